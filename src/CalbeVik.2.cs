@@ -914,10 +914,10 @@ namespace CalbeVik
             // nh is a struct, so every field must be set on the success branch before it is used;
             // the throwing branch never reaches the return.
             DravoTia.NOXHandler nh;
-            if (mType == (uint)NCommon.NXType.T_Glyphs)
+            if (mType == (uint)NCommon.NXType.xGlyphs)
             {
                 nh.mDoc = mDoc;
-                nh.mType = (uint)NCommon.NXType.T_Glyphs;
+                nh.mType = (uint)NCommon.NXType.xGlyphs;
                 nh.mCursor = mID;
                 // The rebuilt handler starts with no error, whatever mError the NOBase held.
                 nh.mError = 0;
@@ -937,10 +937,10 @@ namespace CalbeVik
         public NOXPath asPath()
         {
             DravoTia.NOXHandler nh;
-            if (mType == (uint)NCommon.NXType.T_Path)
+            if (mType == (uint)NCommon.NXType.xPath)
             {
                 nh.mDoc = mDoc;
-                nh.mType = (uint)NCommon.NXType.T_Path;
+                nh.mType = (uint)NCommon.NXType.xPath;
                 // mID was filled from the original handler's cursor, so this points at the same
                 // native object.
                 nh.mCursor = mID;

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using NCommon;
+using CoreProperty = NCommon.CoreProperty;
 
 namespace CalbeVik
 {
