@@ -59,6 +59,8 @@ int str_put(NOVoidHandler h, const char *s);   /* writes into the caller's strin
 void strvec_push(NStrVec *v, const char *s);
 char *cstr(const char *bytes);                 /* C# byte[] (may be NULL) → malloc'd C string */
 NOSelectionHandler sel_new(void *doc, const uint32_t *ids, uint32_t n);
+const char *options_get(NOVoidHandler h, const char *key);   /* NOOptions value or NULL */
+uint32_t vec_fill(NOVectorHandler h, const uint32_t *ids, uint32_t n); /* NOVector := ids; returns n */
 
 struct Package;
 /* One XML part's live DOM. Node ids live in node->_private (1…, per part). */
@@ -127,6 +129,10 @@ uint32_t pkg_page_resources(Package *p, uint32_t page, uint32_t type, uint32_t *
 const char *type_for_ext(const char *name, uint32_t *type);
 uint32_t pkg_copy_part(Package *dst, Package *src, uint32_t id, uint32_t page); /* font/image into dst as a resource of page */
 
+unsigned char *read_file(const char *name, size_t *len);  /* malloc'd, NULL if unreadable */
+/* Copies len bytes into buf when size allows (returns 1), else 0; *needed is set always. */
+uint32_t to_buffer(const unsigned char *data, size_t len, char *buf, uint32_t size, uint32_t *needed);
+
 /* Fonts (plain bytes, de-obfuscated for .odttf). */
 unsigned char *font_bytes(Package *p, uint32_t id, size_t *len);
 
@@ -145,6 +151,11 @@ doubleMatrixC node_ctm(xmlNodePtr n);  /* RenderTransforms of the node and its c
 doubleRectC box_transform(doubleRectC r, doubleMatrixC m);
 /* A Glyphs run's box in page units, of characters [from, to) (to < 0: all), with its matrix. */
 int glyphs_box(XDoc *x, xmlNodePtr g, int from, int to, doubleRectC *box);
+
+#ifdef FT_FREETYPE_H
+/* The FreeType face of a Glyphs run's font; *data holds its bytes until FT_Done_Face, then free it. */
+FT_Face glyphs_face(XDoc *x, xmlNodePtr glyphs, unsigned char **data);
+#endif
 
 /* The callback of NOProgressReporterHandler. */
 typedef void (*progress_fn)(void *handler, unsigned percent);

@@ -1,0 +1,169 @@
+/* Stand-in for the native XPS engine: matrices, RenderTransforms, font bytes (with XPS font
+ * de-obfuscation) and the boxes of Glyphs runs from FreeType advance widths. */
+#include "engine.h"
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <stdio.h>
+#include <ft2build.h>
+#include FT_FREETYPE_H
+
+doubleMatrixC m_ident(void)
+{
+	return (doubleMatrixC){ 1, 0, 0, 1, 0, 0 };
+}
+
+doubleMatrixC m_mul(doubleMatrixC a, doubleMatrixC b)
+{
+	return (doubleMatrixC){ a.xx * b.xx + a.yx * b.xy, a.xx * b.yx + a.yx * b.yy,
+		a.xy * b.xx + a.yy * b.xy, a.xy * b.yx + a.yy * b.yy,
+		a.x0 * b.xx + a.y0 * b.xy + b.x0, a.x0 * b.yx + a.y0 * b.yy + b.y0 };
+}
+
+doubleMatrixC m_parse(const char *pS)
+{
+	doubleMatrixC m = m_ident();
+	if (pS && pS[0] != '{')
+		sscanf(pS, " %lf , %lf , %lf , %lf , %lf , %lf", &m.xx, &m.yx, &m.xy, &m.yy, &m.x0, &m.y0);
+	return m;
+}
+
+void m_apply(doubleMatrixC m, double *pX, double *pY)
+{
+	double lX = *pX;
+	*pX = m.xx * lX + m.xy * *pY + m.x0;
+	*pY = m.yx * lX + m.yy * *pY + m.y0;
+}
+
+/* The element's own RenderTransform: the attribute, or a MatrixTransform in Owner.RenderTransform. */
+static doubleMatrixC own_transform(xmlNodePtr pN)
+{
+	char *lV = x_attr(pN, "RenderTransform");
+	if (!lV) {
+		char lProp[128];
+		snprintf(lProp, sizeof lProp, "%s.RenderTransform", (const char *)pN->name);
+		lV = x_attr(x_child(x_child(pN, lProp, 0), "MatrixTransform", 0), "Matrix");
+	}
+	doubleMatrixC m = m_parse(lV);
+	xmlFree(lV);
+	return m;
+}
+
+doubleMatrixC node_ctm(xmlNodePtr pN)
+{
+	doubleMatrixC m = m_ident();
+	for (; pN && pN->type == XML_ELEMENT_NODE; pN = pN->parent)
+		if (!strchr((const char *)pN->name, '.'))
+			m = m_mul(m, own_transform(pN));
+	return m;
+}
+
+doubleRectC box_transform(doubleRectC r, doubleMatrixC m)
+{
+	double lX[4] = { r.mLeft, r.mRight, r.mLeft, r.mRight }, lY[4] = { r.mTop, r.mTop, r.mBottom, r.mBottom };
+	doubleRectC lOut = { 1e300, 1e300, -1e300, -1e300 };
+	for (int i = 0; i < 4; i++) {
+		m_apply(m, &lX[i], &lY[i]);
+		if (lX[i] < lOut.mLeft) lOut.mLeft = lX[i];
+		if (lX[i] > lOut.mRight) lOut.mRight = lX[i];
+		if (lY[i] < lOut.mTop) lOut.mTop = lY[i];
+		if (lY[i] > lOut.mBottom) lOut.mBottom = lY[i];
+	}
+	return lOut;
+}
+
+/* An obfuscated font's key is the GUID of its part name; the first 32 bytes are XORed with it. */
+unsigned char *font_bytes(Package *pP, uint32_t pID, size_t *pLen)
+{
+	Part *lPart = pkg_part(pP, pID);
+	unsigned char *lData = lPart ? pkg_bytes(pP, pID, pLen) : NULL;
+	if (!lData || !strstr(lPart->ctype, "obfuscated") || *pLen < 32)
+		return lData;
+	const char *lBase = strrchr(lPart->name, '/') + 1;
+	unsigned char lKey[16];
+	int k = 0;
+	for (const char *s = lBase; *s && *s != '.' && k < 32; s++) {
+		int lHex = *s >= '0' && *s <= '9' ? *s - '0' : (*s | 32) >= 'a' && (*s | 32) <= 'f' ? (*s | 32) - 'a' + 10 : -1;
+		if (lHex < 0)
+			continue;
+		lKey[k / 2] = k % 2 ? (lKey[k / 2] | lHex) : lHex << 4;
+		k++;
+	}
+	if (k == 32)
+		for (int i = 0; i < 32; i++)
+			lData[i] ^= lKey[15 - i % 16];
+	return lData;
+}
+
+static FT_Library mFT;
+
+/* The FreeType face of a Glyphs run's font (FontUri against the page), or NULL. */
+FT_Face glyphs_face(XDoc *pX, xmlNodePtr pG, unsigned char **pData)
+{
+	char *lUri = x_attr(pG, "FontUri");
+	Part *lPage = pkg_part(pX->pkg, pX->part);
+	char *lAbs = lUri && lPage ? uri_resolve(lPage->name, lUri) : NULL;
+	size_t lLen;
+	FT_Face lFace = NULL;
+	*pData = font_bytes(pX->pkg, pkg_find(pX->pkg, lAbs), &lLen);
+	xmlFree(lUri);
+	free(lAbs);
+	if (*pData && (mFT || !FT_Init_FreeType(&mFT)) && FT_New_Memory_Face(mFT, *pData, (FT_Long)lLen, 0, &lFace)) {
+		free(*pData);
+		*pData = NULL;
+		lFace = NULL;
+	}
+	return lFace;
+}
+
+/* Next code point of UTF-8 text. */
+static uint32_t utf8_next(const unsigned char **pS)
+{
+	const unsigned char *s = *pS;
+	uint32_t c = *s++;
+	int lMore = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
+	c &= lMore ? 0x3F >> lMore : 0x7F;
+	while (lMore-- && (*s & 0xC0) == 0x80)
+		c = c << 6 | (*s++ & 0x3F);
+	*pS = s;
+	return c;
+}
+
+int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)
+{
+	double lEm = x_num(pG, "FontRenderingEmSize", 0), lX = x_num(pG, "OriginX", 0), lY = x_num(pG, "OriginY", 0);
+	char *lText = x_attr(pG, "UnicodeString"), *lIdx = x_attr(pG, "Indices");
+	unsigned char *lData;
+	FT_Face lFace = glyphs_face(pX, pG, &lData);
+	double lUpem = lFace ? lFace->units_per_EM : 1, lAsc = lFace ? lFace->ascender / lUpem : 0.8, lDesc = lFace ? lFace->descender / lUpem : -0.2;
+	const unsigned char *s = (const unsigned char *)(lText ? lText : "");
+	if (!strncmp((const char *)s, "{}", 2))
+		s += 2;
+	const char *lI = lIdx;
+	double lStart = lX, lEnd = lX;
+	for (int i = 0; *s && (pTo < 0 || i < pTo); i++) {
+		uint32_t c = utf8_next(&s);
+		double lAdv = -1;
+		/* Indices: "glyph,advance,…;" entries, one a character here; an advance is in 1/100 em. */
+		if (lI && *lI) {
+			const char *lComma = strchr(lI, ','), *lSemi = strchr(lI, ';');
+			if (lComma && (!lSemi || lComma < lSemi) && lComma[1] != ',' && lComma[1] != ';' && lComma[1])
+				lAdv = strtod(lComma + 1, NULL) * lEm / 100;
+			lI = lSemi ? lSemi + 1 : lI + strlen(lI);
+		}
+		if (lAdv < 0)
+			lAdv = lFace && !FT_Load_Glyph(lFace, FT_Get_Char_Index(lFace, c), FT_LOAD_NO_SCALE)
+				? lFace->glyph->metrics.horiAdvance / lUpem * lEm : 0.6 * lEm;
+		if (i == pFrom)
+			lStart = lX;
+		lX += lAdv;
+		lEnd = lX;
+	}
+	if (lFace)
+		FT_Done_Face(lFace);
+	free(lData);
+	xmlFree(lText);
+	xmlFree(lIdx);
+	*pBox = box_transform((doubleRectC){ lY - lAsc * lEm, lStart, lY - lDesc * lEm, lEnd }, node_ctm(pG));
+	return 1;
+}
