@@ -131,11 +131,11 @@ namespace CalbeVik.Tests
 			File.WriteAllBytes(lXps, TestXps.build(new[] { TestXps.page(mBody) }));
 			Assert.Equal(0u, NOUtility.convertToXPSViaPrinter(lXps, lOut, "", "", 1000));
 			Assert.Equal(1u, NOPackage.readPackageFromFile(lOut).getNumberOfPages());
+			File.WriteAllText(lText, "not a package");
+			Assert.NotEqual(0u, NOUtility.convertToXPSViaPrinter(lText, TestXps.tempFile(".xps"), "", "", 1000));
 			File.WriteAllBytes(lPng, png(4, 2));
 			Assert.Equal(0u, NOUtility.convertToXPSViaPrinter(lPng, lOut, "", "", 1000));
 			Assert.Equal(1u, NOPackage.readPackageFromFile(lOut).getNumberOfPages());
-			File.WriteAllText(lText, "not a package");
-			Assert.NotEqual(0u, NOUtility.convertToXPSViaPrinter(lText, TestXps.tempFile(".xps"), "", "", 1000));
 		}
 
 		static byte[] png(int pWidth, int pHeight)

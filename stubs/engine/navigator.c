@@ -8,404 +8,386 @@
 #include <string.h>
 #include <strings.h>
 #include <libxml/parser.h>
-#include <libxml/xmlsave.h>
 
 typedef NOContentStreamNavigatorHandler Nav;
 #define ID(n) ((uint32_t)(uintptr_t)(n)->_private)
 #define IS_ELEM(n) ((n)->type == XML_ELEMENT_NODE)
 #define IS_ATTR(n) ((n)->type == XML_ATTRIBUTE_NODE)
 
-static xmlNodePtr attr_by_id(xmlNodePtr n, uint32_t id)
+static xmlNodePtr attr_by_id(xmlNodePtr pN, uint32_t pID)
 {
-	for (; n; n = n->next) {
-		if (!IS_ELEM(n))
+	for (; pN; pN = pN->next) {
+		if (!IS_ELEM(pN))
 			continue;
-		for (xmlAttrPtr a = n->properties; a; a = a->next)
-			if (ID(a) == id)
-				return (xmlNodePtr)a;
-		xmlNodePtr r = attr_by_id(n->children, id);
-		if (r)
-			return r;
+		for (xmlAttrPtr lA = pN->properties; lA; lA = lA->next)
+			if (ID(lA) == pID)
+				return (xmlNodePtr)lA;
+		xmlNodePtr lHit = attr_by_id(pN->children, pID);
+		if (lHit)
+			return lHit;
 	}
 	return NULL;
 }
 
 /* The node under the cursor (NULL and mError 1 when the handler or cursor is not valid). */
-static xmlNodePtr nav_at(Nav *h, XDoc **px)
+static xmlNodePtr nav_at(Nav *pH, XDoc **pX)
 {
-	if (!h)
+	if (!pH)
 		return NULL;
-	h->mError = 0;
-	XDoc *x = live_is(h->mPackage, K_PACKAGE) ? pkg_xml(h->mPackage, h->mID) : NULL;
-	xmlNodePtr n = x && h->mCursor ? node_by_id(x, h->mCursor) : NULL;
-	if (x && h->mCursor && !n)
-		n = attr_by_id(xmlDocGetRootElement(x->doc), h->mCursor);
-	if (!n || !(IS_ELEM(n) || IS_ATTR(n))) {
-		h->mError = E_ARG;
+	pH->mError = 0;
+	XDoc *lX = live_is(pH->mPackage, K_PACKAGE) ? pkg_xml(pH->mPackage, pH->mID) : NULL;
+	xmlNodePtr lN = node_by_id(lX, pH->mCursor);
+	if (lX && pH->mCursor && !lN)
+		lN = attr_by_id(lX->doc->children, pH->mCursor);
+	if (!lN || !(IS_ELEM(lN) || IS_ATTR(lN))) {
+		pH->mError = E_ARG;
 		return NULL;
 	}
-	if (px)
-		*px = x;
-	return n;
+	if (pX)
+		*pX = lX;
+	return lN;
 }
 
-static uint32_t nav_move(Nav *h, XDoc *x, xmlNodePtr n)
+static uint32_t nav_move(Nav *pH, XDoc *pX, xmlNodePtr pN)
 {
-	if (!n)
+	if (!pN)
 		return 0;
-	if (IS_ATTR(n)) {
-		if (!n->_private)
-			n->_private = (void *)++x->next;
-		h->mCursor = ID(n);
-	} else
-		h->mCursor = node_id(x, n);
+	if (IS_ATTR(pN) && !pN->_private)
+		pN->_private = (void *)++pX->next;
+	pH->mCursor = IS_ATTR(pN) ? ID(pN) : node_id(pX, pN);
 	return 1;
 }
 
-static xmlNodePtr elem_from(xmlNodePtr n)
+static xmlNodePtr elem_from(xmlNodePtr pN)
 {
-	while (n && !IS_ELEM(n))
-		n = n->next;
-	return n;
+	while (pN && !IS_ELEM(pN))
+		pN = pN->next;
+	return pN;
 }
 
-static xmlNodePtr kid(xmlNodePtr n, uint32_t i)
+static xmlNodePtr kid(xmlNodePtr pN, uint32_t pIndex)
 {
-	for (n = elem_from(n->children); n && i; i--)
-		n = elem_from(n->next);
-	return n;
+	for (pN = elem_from(pN->children); pN && pIndex; pIndex--)
+		pN = elem_from(pN->next);
+	return pN;
 }
 
 /* "prefix:name" of an element or attribute (malloc'd). */
-static char *qname(xmlNodePtr n)
+static char *qname(xmlNodePtr pN)
 {
-	const char *pre = n->ns && n->ns->prefix ? (const char *)n->ns->prefix : NULL;
-	char *s = malloc(strlen((const char *)n->name) + (pre ? strlen(pre) + 2 : 1));
-	sprintf(s, "%s%s%s", pre ? pre : "", pre ? ":" : "", n->name);
-	return s;
+	const char *lPre = pN->ns && pN->ns->prefix ? (const char *)pN->ns->prefix : NULL;
+	char *lS = malloc(strlen((const char *)pN->name) + (lPre ? strlen(lPre) + 2 : 1));
+	sprintf(lS, "%s%s%s", lPre ? lPre : "", lPre ? ":" : "", pN->name);
+	return lS;
 }
 
-static const char *local(const char *s)
+static const char *local(const char *pS)
 {
-	const char *c = strchr(s, ':');
-	return c ? c + 1 : s;
+	const char *lC = strchr(pS, ':');
+	return lC ? lC + 1 : pS;
 }
 
-static xmlAttrPtr attr_find(xmlNodePtr n, const char *key)
+/* The namespace in scope for a qualified name's prefix (the default one without a prefix);
+ * 0 when the name has a prefix that is not declared. */
+static int ns_for(xmlNodePtr pN, const char *pQName, xmlNsPtr *pNs)
 {
-	if (!n || !IS_ELEM(n) || !key)
-		return NULL;
-	for (xmlAttrPtr a = n->properties; a; a = a->next) {
-		char *q = qname((xmlNodePtr)a);
-		int eq = !strcmp(q, key);
-		free(q);
-		if (eq)
-			return a;
+	char *lPre = local(pQName) != pQName ? strndup(pQName, local(pQName) - pQName - 1) : NULL;
+	*pNs = xmlSearchNs(pN->doc, pN, (const xmlChar *)lPre);
+	free(lPre);
+	return *pNs || local(pQName) == pQName;
+}
+
+static xmlAttrPtr attr_find(xmlNodePtr pN, const char *pKey)
+{
+	for (xmlAttrPtr lA = pKey ? pN->properties : NULL; lA; lA = lA->next) {
+		char *lQ = qname((xmlNodePtr)lA);
+		int lEq = !strcmp(lQ, pKey);
+		free(lQ);
+		if (lEq)
+			return lA;
 	}
 	return NULL;
 }
 
-/* An element for the cursor's (and a key's) calls; sets mError 1 if there is none. */
+/* The cursor's element, for calls that need one: else mError 1 and return ret. */
 #define ELEM_OR(h, x, n, ret) \
 	XDoc *x = NULL; xmlNodePtr n = nav_at(h, &x); \
 	if (!n || !IS_ELEM(n)) { if (h) h->mError = E_ARG; return ret; }
 
-EXPORT Nav NOContentStreamNavigator_new(NOHandler *p)
+EXPORT Nav NOContentStreamNavigator_new(NOHandler *pPart)
 {
-	Nav r = {0};
-	XDoc *x = xdoc_of(p);
-	xmlNodePtr root = x ? xmlDocGetRootElement(x->doc) : NULL;
-	if (!root) {
-		r.mError = p && p->mError ? p->mError : E_FORMAT;
-		return r;
-	}
-	r.mPackage = x->pkg;
-	r.mID = x->part;
-	r.mCursor = node_id(x, root);
-	return r;
+	XDoc *lX = xdoc_of(pPart);
+	if (!lX)
+		return (Nav){ .mError = pPart && pPart->mError ? pPart->mError : E_FORMAT };
+	return (Nav){ lX->pkg, lX->part, node_id(lX, xmlDocGetRootElement(lX->doc)), 0 };
 }
 
-EXPORT uint32_t NOContentStreamNavigator_getNumberOfChilds(Nav *h)
+EXPORT uint32_t NOContentStreamNavigator_getNumberOfChilds(Nav *pH)
 {
-	ELEM_OR(h, x, n, 0);
-	return x_count(n, NULL);
+	ELEM_OR(pH, lX, lN, 0);
+	return x_count(lN, NULL);
 }
 
-EXPORT uint32_t NOContentStreamNavigator_toChild(Nav *h, uint32_t i)
+EXPORT uint32_t NOContentStreamNavigator_toChild(Nav *pH, uint32_t pIndex)
 {
-	ELEM_OR(h, x, n, 0);
-	return nav_move(h, x, kid(n, i));
+	ELEM_OR(pH, lX, lN, 0);
+	return nav_move(pH, lX, kid(lN, pIndex));
 }
 
-EXPORT uint32_t NOContentStreamNavigator_toChildWithName(Nav *h, NOVoidHandler *name, uint32_t cs, uint32_t noprefix)
+EXPORT uint32_t NOContentStreamNavigator_toChildWithName(Nav *pH, NOVoidHandler *pName, uint32_t pCaseSensitive, uint32_t pIgnorePrefix)
 {
-	ELEM_OR(h, x, n, 0);
-	const char *want = str_get(*name);
-	if (!want)
-		return h->mError = E_ARG, 0;
-	if (noprefix)
-		want = local(want);
-	for (xmlNodePtr c = elem_from(n->children); c; c = elem_from(c->next)) {
-		char *q = qname(c);
-		const char *have = noprefix ? local(q) : q;
-		int eq = cs ? !strcmp(have, want) : !strcasecmp(have, want);
-		free(q);
-		if (eq)
-			return nav_move(h, x, c);
+	ELEM_OR(pH, lX, lN, 0);
+	const char *lWant = str_get(*pName);
+	if (!lWant)
+		return pH->mError = E_ARG, 0;
+	if (pIgnorePrefix)
+		lWant = local(lWant);
+	for (xmlNodePtr lC = elem_from(lN->children); lC; lC = elem_from(lC->next)) {
+		char *lQ = qname(lC);
+		const char *lHave = pIgnorePrefix ? local(lQ) : lQ;
+		int lEq = pCaseSensitive ? !strcmp(lHave, lWant) : !strcasecmp(lHave, lWant);
+		free(lQ);
+		if (lEq)
+			return nav_move(pH, lX, lC);
 	}
 	return 0;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_toSibling(Nav *h)
+/* The next element; from an attribute, the next attribute. */
+EXPORT uint32_t NOContentStreamNavigator_toSibling(Nav *pH)
 {
-	XDoc *x;
-	xmlNodePtr n = nav_at(h, &x);
-	return n ? nav_move(h, x, IS_ATTR(n) ? n->next : elem_from(n->next)) : 0;
+	XDoc *lX;
+	xmlNodePtr lN = nav_at(pH, &lX);
+	return lN ? nav_move(pH, lX, IS_ATTR(lN) ? lN->next : elem_from(lN->next)) : 0;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_toParent(Nav *h)
+EXPORT uint32_t NOContentStreamNavigator_toParent(Nav *pH)
 {
-	XDoc *x;
-	xmlNodePtr n = nav_at(h, &x);
-	return n && n->parent && IS_ELEM(n->parent) ? nav_move(h, x, n->parent) : 0;
+	XDoc *lX;
+	xmlNodePtr lN = nav_at(pH, &lX);
+	return lN && lN->parent && IS_ELEM(lN->parent) ? nav_move(pH, lX, lN->parent) : 0;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_toID(Nav *h, uint32_t id)
+EXPORT uint32_t NOContentStreamNavigator_toID(Nav *pH, uint32_t pID)
 {
-	XDoc *x;
-	if (!nav_at(h, &x))
+	XDoc *lX;
+	if (!nav_at(pH, &lX))
 		return 0;
-	xmlNodePtr n = id ? node_by_id(x, id) : NULL;
-	return n && IS_ELEM(n) ? nav_move(h, x, n) : (h->mError = E_ARG, 0);
+	xmlNodePtr lN = node_by_id(lX, pID);
+	if (!lN || !IS_ELEM(lN))
+		return pH->mError = E_ARG, 0;
+	return nav_move(pH, lX, lN);
 }
 
-EXPORT void NOContentStreamNavigator_getName(Nav *h, NOVoidHandler *out)
+EXPORT void NOContentStreamNavigator_getName(Nav *pH, NOVoidHandler *pOut)
 {
-	xmlNodePtr n = nav_at(h, NULL);
-	char *q = n ? qname(n) : NULL;
-	str_put(*out, q ? q : "");
-	free(q);
+	xmlNodePtr lN = nav_at(pH, NULL);
+	char *lQ = lN ? qname(lN) : NULL;
+	str_put(*pOut, lQ ? lQ : "");
+	free(lQ);
 }
 
-EXPORT uint32_t NOContentStreamNavigator_hasAttributeValue(Nav *h, NOVoidHandler *key)
+EXPORT uint32_t NOContentStreamNavigator_hasAttributeValue(Nav *pH, NOVoidHandler *pKey)
 {
-	ELEM_OR(h, x, n, 0);
-	return attr_find(n, str_get(*key)) != NULL;
+	ELEM_OR(pH, lX, lN, 0);
+	return attr_find(lN, str_get(*pKey)) != NULL;
 }
 
-EXPORT void NOContentStreamNavigator_getAttributeValue(Nav *h, NOVoidHandler *key, NOVoidHandler *out)
+EXPORT void NOContentStreamNavigator_getAttributeValue(Nav *pH, NOVoidHandler *pKey, NOVoidHandler *pOut)
 {
-	ELEM_OR(h, x, n, );
-	xmlAttrPtr a = attr_find(n, str_get(*key));
-	xmlChar *v = a ? xmlNodeGetContent((xmlNodePtr)a) : NULL;
-	str_put(*out, v ? (const char *)v : "");
-	xmlFree(v);
+	ELEM_OR(pH, lX, lN, );
+	xmlAttrPtr lA = attr_find(lN, str_get(*pKey));
+	xmlChar *lV = lA ? xmlNodeGetContent((xmlNodePtr)lA) : NULL;
+	str_put(*pOut, lV ? (const char *)lV : "");
+	xmlFree(lV);
 }
 
 /* set: only an attribute that is there (0 otherwise); add: only one that is not. */
-static uint32_t attr_put(Nav *h, NOVoidHandler *key, NOVoidHandler *val, int add)
+static uint32_t attr_put(Nav *pH, NOVoidHandler *pKey, NOVoidHandler *pValue, int pAdd)
 {
-	ELEM_OR(h, x, n, 0);
-	const char *k = str_get(*key), *v = str_get(*val);
-	if (!k || !v || !*k)
-		return h->mError = E_ARG, 0;
-	xmlAttrPtr a = attr_find(n, k);
-	if (!a == !add)
+	ELEM_OR(pH, lX, lN, 0);
+	const char *lK = str_get(*pKey), *lV = str_get(*pValue);
+	xmlNsPtr lNs = NULL;
+	if (!lK || !lV || !*lK || (pAdd && !ns_for(lN, lK, &lNs)))
+		return pH->mError = E_ARG, 0;
+	xmlAttrPtr lA = attr_find(lN, lK);
+	if (!lA == !pAdd)
 		return 0;
-	if (a)
-		xmlSetNsProp(n, a->ns, a->name, (const xmlChar *)v);
-	else {
-		xmlNsPtr ns = NULL;
-		if (local(k) != k) {
-			char *pre = strndup(k, local(k) - k - 1);
-			ns = xmlSearchNs(n->doc, n, (const xmlChar *)pre);
-			free(pre);
-			if (!ns)
-				return h->mError = E_ARG, 0;
-		}
-		xmlNewNsProp(n, ns, (const xmlChar *)local(k), (const xmlChar *)v);
-	}
-	x_dirty(x);
+	if (lA)
+		xmlSetNsProp(lN, lA->ns, lA->name, (const xmlChar *)lV);
+	else
+		xmlNewNsProp(lN, local(lK) != lK ? lNs : NULL, (const xmlChar *)local(lK), (const xmlChar *)lV);
+	x_dirty(lX);
 	return 1;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_setAttributeValue(Nav *h, NOVoidHandler *k, NOVoidHandler *v)
+EXPORT uint32_t NOContentStreamNavigator_setAttributeValue(Nav *pH, NOVoidHandler *pKey, NOVoidHandler *pValue)
 {
-	return attr_put(h, k, v, 0);
+	return attr_put(pH, pKey, pValue, 0);
 }
 
-EXPORT uint32_t NOContentStreamNavigator_addAttribute(Nav *h, NOVoidHandler *k, NOVoidHandler *v)
+EXPORT uint32_t NOContentStreamNavigator_addAttribute(Nav *pH, NOVoidHandler *pKey, NOVoidHandler *pValue)
 {
-	return attr_put(h, k, v, 1);
+	return attr_put(pH, pKey, pValue, 1);
 }
 
-EXPORT uint32_t NOContentStreamNavigator_toAttributeValue(Nav *h, NOVoidHandler *key)
+EXPORT uint32_t NOContentStreamNavigator_toAttributeValue(Nav *pH, NOVoidHandler *pKey)
 {
-	ELEM_OR(h, x, n, 0);
-	return nav_move(h, x, (xmlNodePtr)attr_find(n, str_get(*key)));
+	ELEM_OR(pH, lX, lN, 0);
+	return nav_move(pH, lX, (xmlNodePtr)attr_find(lN, str_get(*pKey)));
 }
 
 /* Character data: an attribute's value, or an element's own text and CDATA children. */
-static char *chardata(xmlNodePtr n)
+static char *chardata(xmlNodePtr pN)
 {
-	if (IS_ATTR(n))
-		return (char *)xmlNodeGetContent(n);
-	xmlChar *s = xmlStrdup((const xmlChar *)"");
-	for (xmlNodePtr c = n->children; c; c = c->next)
-		if (c->type == XML_TEXT_NODE || c->type == XML_CDATA_SECTION_NODE)
-			s = xmlStrcat(s, c->content);
-	return (char *)s;
+	if (IS_ATTR(pN))
+		return (char *)xmlNodeGetContent(pN);
+	xmlChar *lS = xmlStrdup((const xmlChar *)"");
+	for (xmlNodePtr lC = pN->children; lC; lC = lC->next)
+		if (lC->type == XML_TEXT_NODE || lC->type == XML_CDATA_SECTION_NODE)
+			lS = xmlStrcat(lS, lC->content);
+	return (char *)lS;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_hasCharacterData(Nav *h)
+EXPORT uint32_t NOContentStreamNavigator_hasCharacterData(Nav *pH)
 {
-	xmlNodePtr n = nav_at(h, NULL);
-	char *s = n ? chardata(n) : NULL;
-	uint32_t r = s && s[strspn(s, " \t\r\n")];
-	xmlFree(s);
-	return r;
+	xmlNodePtr lN = nav_at(pH, NULL);
+	char *lS = lN ? chardata(lN) : NULL;
+	uint32_t lHas = lS && lS[strspn(lS, " \t\r\n")];
+	xmlFree(lS);
+	return lHas;
 }
 
-EXPORT void NOContentStreamNavigator_getCharacterData(Nav *h, NOVoidHandler *out)
+EXPORT void NOContentStreamNavigator_getCharacterData(Nav *pH, NOVoidHandler *pOut)
 {
-	xmlNodePtr n = nav_at(h, NULL);
-	char *s = n ? chardata(n) : NULL;
-	str_put(*out, s ? s : "");
-	xmlFree(s);
+	xmlNodePtr lN = nav_at(pH, NULL);
+	char *lS = lN ? chardata(lN) : NULL;
+	str_put(*pOut, lS ? lS : "");
+	xmlFree(lS);
 }
 
-/* Node ids are per part: a node brought in from elsewhere starts without any. */
-static void clear_ids(xmlNodePtr n)
+/* Node ids are per part: nodes brought in get new ones, elements at once as on parsing. */
+static void ids_give(XDoc *pX, xmlNodePtr pN)
 {
-	for (; n; n = n->next) {
-		n->_private = NULL;
-		if (IS_ELEM(n)) {
-			for (xmlAttrPtr a = n->properties; a; a = a->next)
-				a->_private = NULL;
-			clear_ids(n->children);
+	for (; pN; pN = pN->next) {
+		pN->_private = NULL;
+		if (IS_ELEM(pN)) {
+			for (xmlAttrPtr lA = pN->properties; lA; lA = lA->next)
+				lA->_private = NULL;
+			node_id(pX, pN);
+			ids_give(pX, pN->children);
 		}
 	}
 }
 
-EXPORT uint32_t NOContentStreamNavigator_insertChild(Nav *h, NOVoidHandler *name, uint32_t pos, uint32_t to)
+/* A new element before the pIndex-th element child (appended past the last), in the namespace
+ * its prefix (or the default one) has there; pTo moves the cursor onto it. */
+EXPORT uint32_t NOContentStreamNavigator_insertChild(Nav *pH, NOVoidHandler *pName, uint32_t pIndex, uint32_t pTo)
 {
-	ELEM_OR(h, x, n, 0);
-	const char *q = str_get(*name);
-	if (!q || !*q)
-		return h->mError = E_ARG, 0;
-	char *pre = local(q) != q ? strndup(q, local(q) - q - 1) : NULL;
-	xmlNsPtr ns = xmlSearchNs(n->doc, n, (const xmlChar *)pre);
-	free(pre);
-	if (local(q) != q && !ns)
-		return h->mError = E_ARG, 0;
-	xmlNodePtr c = xmlNewDocNode(n->doc, ns, (const xmlChar *)local(q), NULL), at = kid(n, pos);
-	if (at)
-		xmlAddPrevSibling(at, c);
+	ELEM_OR(pH, lX, lN, 0);
+	const char *lQ = str_get(*pName);
+	xmlNsPtr lNs;
+	if (!lQ || !*lQ || !ns_for(lN, lQ, &lNs))
+		return pH->mError = E_ARG, 0;
+	xmlNodePtr lC = xmlNewDocNode(lN->doc, lNs, (const xmlChar *)local(lQ), NULL), lAt = kid(lN, pIndex);
+	if (lAt)
+		xmlAddPrevSibling(lAt, lC);
 	else
-		xmlAddChild(n, c);
-	x_dirty(x);
-	if (to)
-		nav_move(h, x, c);
+		xmlAddChild(lN, lC);
+	ids_give(lX, lC);
+	x_dirty(lX);
+	if (pTo)
+		nav_move(pH, lX, lC);
 	return 1;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_insertAsChild(Nav *h, NOVoidHandler *markup)
+/* Markup parsed in the cursor element's context (its namespaces), appended as children. */
+EXPORT uint32_t NOContentStreamNavigator_insertAsChild(Nav *pH, NOVoidHandler *pMarkup)
 {
-	ELEM_OR(h, x, n, 0);
-	const char *s = str_get(*markup);
-	xmlNodePtr list = NULL;
-	if (!s || xmlParseInNodeContext(n, s, strlen(s), XML_PARSE_NONET | XML_PARSE_NOERROR | XML_PARSE_NOWARNING, &list) != XML_ERR_OK) {
-		xmlFreeNodeList(list);
-		return h->mError = E_FORMAT, 0;
+	ELEM_OR(pH, lX, lN, 0);
+	const char *lS = str_get(*pMarkup);
+	xmlNodePtr lList = NULL;
+	if (!lS || xmlParseInNodeContext(lN, lS, strlen(lS), XML_PARSE_NONET | XML_PARSE_NOERROR | XML_PARSE_NOWARNING, &lList) != XML_ERR_OK) {
+		xmlFreeNodeList(lList);
+		return pH->mError = E_FORMAT, 0;
 	}
-	if (!list)
+	if (!lList)
 		return 0;
-	clear_ids(list);
-	for (xmlNodePtr c = list, next; c; c = next) {
-		next = c->next;
-		xmlUnlinkNode(c);
-		xmlAddChild(n, c);
+	ids_give(lX, lList);
+	for (xmlNodePtr lC = lList, lNext; lC; lC = lNext) {
+		lNext = lC->next;
+		xmlUnlinkNode(lC);
+		xmlAddChild(lN, lC);
 	}
-	x_dirty(x);
+	x_dirty(lX);
 	return 1;
 }
 
-EXPORT uint32_t NOContentStreamNavigator_insertAsChildWithNavigator(Nav *h, Nav *from)
+/* A copy of the other navigator's element (of any part or package) appended as a child. */
+EXPORT uint32_t NOContentStreamNavigator_insertAsChildWithNavigator(Nav *pH, Nav *pFrom)
 {
-	xmlNodePtr src = nav_at(from, NULL), c = NULL;
-	ELEM_OR(h, x, n, 0);
-	if (!src || !IS_ELEM(src))
-		return h->mError = E_ARG, 0;
-	if (xmlDOMWrapCloneNode(NULL, src->doc, src, &c, n->doc, n, 1, 0) || !c)
-		return h->mError = E_ARG, 0;
-	c->next = c->prev = NULL;
-	clear_ids(c);
-	xmlAddChild(n, c);
-	xmlDOMWrapReconcileNamespaces(NULL, c, 0);
-	x_dirty(x);
+	xmlNodePtr lSrc = nav_at(pFrom, NULL), lC = NULL;
+	ELEM_OR(pH, lX, lN, 0);
+	if (!lSrc || !IS_ELEM(lSrc) || xmlDOMWrapCloneNode(NULL, lSrc->doc, lSrc, &lC, lN->doc, lN, 1, 0) || !lC)
+		return pH->mError = E_ARG, 0;
+	lC->next = lC->prev = NULL;
+	ids_give(lX, lC);
+	xmlAddChild(lN, lC);
+	xmlDOMWrapReconcileNamespaces(NULL, lC, 0);
+	x_dirty(lX);
 	return 1;
 }
 
-/* Where the node lies in the part's serialised bytes: the part is serialised by the core with
- * markers that shift nothing before the point they mark. An element gets a marker attribute
- * (its '<' is the last one before it) and a marker comment after it (its end is the last
- * non-blank byte before that); an attribute's value is wrapped in two markers. */
+/* Where the node lies in the part's bytes as the core serialises them (pkg_bytes, the bytes of
+ * NOXMLPartBased_getContentStream), found through markers that shift nothing before the point
+ * they mark: an element gets a marker attribute (its start is the last '<' before it) and a
+ * marker comment after it (its end is the last non-blank byte before that, less the marker
+ * attribute); an attribute's value is wrapped in two markers. */
 #define MARK "n4vMk7q"
-EXPORT void NOContentStreamNavigator_getNodeInfo(Nav *h, uint32_t *pos, uint32_t *len)
+EXPORT void NOContentStreamNavigator_getNodeInfo(Nav *pH, uint32_t *pPos, uint32_t *pLen)
 {
-	XDoc *x;
-	xmlNodePtr n = nav_at(h, &x), extra = NULL, keep = NULL, keepLast = NULL;
-	xmlAttrPtr mark = NULL;
-	if (pos)
-		*pos = 0;
-	if (len)
-		*len = 0;
-	if (!n)
+	static const char lAttrMark[] = " " MARK "=\"" MARK "\"", lEndMark[] = "<!--" MARK "C";
+	XDoc *lX;
+	xmlNodePtr lN = nav_at(pH, &lX), lExtra = NULL, lKeep = NULL, lKeepLast = NULL;
+	xmlAttrPtr lMark = NULL;
+	*pPos = *pLen = 0;
+	if (!lN)
 		return;
-	const char *attrMark = " " MARK "=\"" MARK "\"";
-	if (IS_ATTR(n)) {
-		xmlChar *v = xmlNodeGetContent(n), *w = xmlStrdup((const xmlChar *)MARK "A");
-		w = xmlStrcat(xmlStrcat(w, v), (const xmlChar *)MARK "B");
-		keep = n->children, keepLast = n->last;
-		n->children = n->last = extra = xmlNewDocText(n->doc, w);
-		extra->parent = n;
-		xmlFree(v);
-		xmlFree(w);
+	int lAttr = IS_ATTR(lN);
+	if (lAttr) {
+		xmlChar *lV = xmlNodeGetContent(lN), *lW = xmlStrdup((const xmlChar *)MARK "A");
+		lW = xmlStrcat(xmlStrcat(lW, lV), (const xmlChar *)MARK "B");
+		lKeep = lN->children, lKeepLast = lN->last;
+		lN->children = lN->last = lExtra = xmlNewDocText(lN->doc, lW);
+		lExtra->parent = lN;
+		xmlFree(lV);
+		xmlFree(lW);
 	} else {
-		mark = xmlNewProp(n, (const xmlChar *)MARK, (const xmlChar *)MARK);
-		extra = xmlNewDocComment(n->doc, (const xmlChar *)MARK "C");
-		xmlAddNextSibling(n, extra);
+		lMark = xmlNewProp(lN, (const xmlChar *)MARK, (const xmlChar *)MARK);
+		lExtra = xmlNewDocComment(lN->doc, (const xmlChar *)MARK "C");
+		xmlAddNextSibling(lN, lExtra);
 	}
-	int wasDirty = x->pkg->dirty;
-	size_t size = 0;
-	unsigned char *b = pkg_bytes(x->pkg, x->part, &size);
-	x->pkg->dirty = wasDirty;
-	if (IS_ATTR(n)) {
-		n->children = keep, n->last = keepLast;
-	} else {
-		xmlRemoveProp(mark);
-		xmlUnlinkNode(extra);
+	size_t lSize = 0;
+	char *lB = (char *)pkg_bytes(lX->pkg, lX->part, &lSize);
+	if (lAttr)
+		lN->children = lKeep, lN->last = lKeepLast;
+	else {
+		xmlRemoveProp(lMark);
+		xmlUnlinkNode(lExtra);
 	}
-	xmlFreeNode(extra);
-	char *s = b ? memmem(b, size, IS_ATTR(n) ? MARK "A" : attrMark, IS_ATTR(n) ? 8 : strlen(attrMark)) : NULL;
-	char *e = b ? memmem(b, size, IS_ATTR(n) ? MARK "B" : "<!--" MARK "C", IS_ATTR(n) ? 8 : 12) : NULL;
-	if (!s || !e || e < s)
-		h->mError = E_FORMAT;
-	else if (IS_ATTR(n)) {
-		if (pos)
-			*pos = s - (char *)b;
-		if (len)
-			*len = e - s - 8;
-	} else {
-		while (e > s && strchr(" \t\r\n", e[-1]))
-			e--;
-		e -= strlen(attrMark);
-		while (s > (char *)b && *s != '<')
-			s--;
-		if (pos)
-			*pos = s - (char *)b;
-		if (len)
-			*len = e - s;
+	xmlFreeNode(lExtra);
+	char *lS = lB ? memmem(lB, lSize, lAttr ? MARK "A" : lAttrMark, lAttr ? 8 : sizeof lAttrMark - 1) : NULL;
+	char *lE = lB ? memmem(lB, lSize, lAttr ? MARK "B" : lEndMark, lAttr ? 8 : sizeof lEndMark - 1) : NULL;
+	if (!lS || !lE || lE < lS)
+		pH->mError = E_FORMAT;
+	else if (lAttr)
+		*pPos = lS - lB, *pLen = lE - lS - 8;
+	else {
+		while (lE > lS && strchr(" \t\r\n", lE[-1]))
+			lE--;
+		while (lS > lB && *lS != '<')
+			lS--;
+		*pPos = lS - lB, *pLen = lE - lS - (sizeof lAttrMark - 1);
 	}
-	free(b);
+	free(lB);
 }

@@ -8,131 +8,119 @@
 #include <strings.h>
 #include <libxml/parser.h>
 
-/* Entry points of the package core and of the image issue (resources.c). */
-NOHandler NOPackage_createFromImage(const char *file);
-void NOPackage_writePackageToFile(NOHandler *h, const char *file);
+/* Entry points of the package core and of resources.c (weak until that file is built in). */
+NOHandler NOPackage_createFromImage(const char *pFile) __attribute__((weak));
+void NOPackage_writePackageToFile(NOHandler *pH, const char *pFile);
 
-static unsigned char *slurp(const char *file, size_t *len)
+static unsigned char *file_of(const char *pName, size_t *pLen)
 {
-	FILE *f = file ? fopen(file, "rb") : NULL;
-	unsigned char *b = NULL;
-	size_t cap = 0, n = 0, r;
-	if (!f)
-		return NULL;
-	do {
-		if (n == cap)
-			b = realloc(b, cap = cap * 2 + 65536);
-		n += r = fread(b + n, 1, cap - n, f);
-	} while (r);
-	fclose(f);
-	*len = n;
-	return b;
+	char *lName = cstr(pName);
+	unsigned char *lData = lName ? read_file(lName, pLen) : NULL;
+	free(lName);
+	return lData;
 }
 
 /* The first record: fields split on commas, "..." quoted with "" for a quote inside. */
-EXPORT void NOUtility_getCSVFileColumnNames(const char *file, NOVoidHandler *vec)
+EXPORT void NOUtility_getCSVFileColumnNames(const char *pFile, NOVoidHandler *pNames)
 {
-	if (!vec)
+	if (!pNames)
 		return;
-	vec->mError = 0;
-	char *name = cstr(file);
-	size_t n = 0, i = 0, k = 0;
-	unsigned char *b = slurp(name, &n);
-	free(name);
-	if (!live_is(vec->mPtr, K_STRVEC) || !b) {
-		vec->mError = live_is(vec->mPtr, K_STRVEC) ? E_IO : E_ARG;
-		free(b);
+	pNames->mError = 0;
+	size_t lN = 0, i = 0, k = 0;
+	unsigned char *lB = live_is(pNames->mPtr, K_STRVEC) ? file_of(pFile, &lN) : NULL;
+	if (!lB) {
+		pNames->mError = live_is(pNames->mPtr, K_STRVEC) ? E_IO : E_ARG;
 		return;
 	}
-	if (n >= 3 && !memcmp(b, "\xEF\xBB\xBF", 3))
+	if (lN >= 3 && !memcmp(lB, "\xEF\xBB\xBF", 3))
 		i = 3;
-	char *field = malloc(n + 1);
-	int quoted = 0, any = i < n && b[i] != '\n' && b[i] != '\r';
-	for (; any; i++) {
-		int c = i < n ? b[i] : -1;
-		if (quoted && c == '"' && i + 1 < n && b[i + 1] == '"')
-			field[k++] = b[i++];
+	char *lField = malloc(lN + 1);
+	int lQuoted = 0, lAny = i < lN && lB[i] != '\n' && lB[i] != '\r';
+	for (; lAny; i++) {
+		int c = i < lN ? lB[i] : -1;
+		if (lQuoted && c == '"' && i + 1 < lN && lB[i + 1] == '"')
+			lField[k++] = lB[i++];
 		else if (c == '"')
-			quoted = !quoted;
-		else if (quoted && c >= 0)
-			field[k++] = c;
+			lQuoted = !lQuoted;
+		else if (lQuoted && c >= 0)
+			lField[k++] = c;
 		else if (c == ',' || c == '\n' || c == '\r' || c < 0) {
-			field[k] = 0;
-			strvec_push(vec->mPtr, field);
+			lField[k] = 0;
+			strvec_push(pNames->mPtr, lField);
 			k = 0;
 			if (c != ',')
 				break;
 		} else
-			field[k++] = c;
+			lField[k++] = c;
 	}
-	free(field);
-	free(b);
+	free(lField);
+	free(lB);
 }
 
-/* #RRGGBB, #AARRGGBB (sRGB bytes) and sc#r,g,b or sc#a,r,g,b (scRGB floats). */
-EXPORT void NOUtility_getColorFromXPSString(const char *s, double *r, double *g, double *b, double *a)
+/* #RRGGBB, #AARRGGBB (sRGB bytes) and sc#r,g,b or sc#a,r,g,b (scRGB numbers); alpha defaults to
+ * 1; anything else gives all 0. */
+EXPORT void NOUtility_getColorFromXPSString(const char *pText, double *pR, double *pG, double *pB, double *pA)
 {
-	char *t = cstr(s), *p = t ? t + strspn(t, " \t") : NULL, *end;
-	double v[4] = { 1, 0, 0, 0 }, w[4];
-	int n = 0, ok = 0;
-	if (p && *p == '#') {
-		size_t len = strspn(p + 1, "0123456789abcdefABCDEF");
-		unsigned long x = strtoul(p + 1, NULL, 16);
-		ok = len == 6 || len == 8;
-		for (n = ok ? len / 2 : 0; n > 0; n--, x >>= 8)
-			w[n - 1] = (x & 255) / 255.0;
-		n = ok ? len / 2 : 0;
-	} else if (p && !strncasecmp(p, "sc#", 3))
-		for (p += 3; n < 4; n++, p = end + strspn(end, " \t,")) {
-			w[n] = strtod(p, &end);
-			if (end == p)
+	char *lT = cstr(pText), *lP = lT ? lT + strspn(lT, " \t") : NULL, *lEnd;
+	double lV[4] = { 1, 0, 0, 0 }, lW[4];
+	int n = 0;
+	if (lP && *lP == '#') {
+		size_t lLen = strspn(lP + 1, "0123456789abcdefABCDEF");
+		unsigned long lX = strtoul(lP + 1, NULL, 16);
+		n = lLen == 6 || lLen == 8 ? lLen / 2 : 0;
+		for (int i = n - 1; i >= 0; i--, lX >>= 8)
+			lW[i] = (lX & 255) / 255.0;
+	} else if (lP && !strncasecmp(lP, "sc#", 3))
+		for (lP += 3; n < 4; n++, lP = lEnd + strspn(lEnd, " \t,")) {
+			lW[n] = strtod(lP, &lEnd);
+			if (lEnd == lP)
 				break;
 		}
-	ok = n == 3 || n == 4;
-	memcpy(v + 4 - n, w, ok ? n * sizeof(double) : 0);
-	free(t);
-	if (!ok)
-		v[0] = 0;
-	*a = v[0], *r = v[1], *g = v[2], *b = v[3];
+	free(lT);
+	if (n == 3 || n == 4)
+		memcpy(lV + 4 - n, lW, n * sizeof(double));
+	else
+		lV[0] = 0;
+	*pA = lV[0], *pR = lV[1], *pG = lV[2], *pB = lV[3];
 }
 
 /* The script is XML; the stand-in knows no commands, so a well-formed script does nothing. */
-EXPORT uint32_t NOUtility_runScript(const char *xml, NOVoidHandler *in, NOVoidHandler *out, NOProgressReporterHandler rep, NOVoidHandler *output)
+EXPORT uint32_t NOUtility_runScript(const char *pScript, NOVoidHandler *pIn, NOVoidHandler *pOut, NOProgressReporterHandler pReporter, NOVoidHandler *pOutput)
 {
-	NOVoidHandler *hs[] = { in, out, output };
+	NOVoidHandler *lHs[] = { pIn, pOut, pOutput };
 	for (int i = 0; i < 3; i++)
-		if (hs[i])
-			hs[i]->mError = 0;
-	char *t = cstr(xml);
-	xmlDocPtr d = t ? xmlReadMemory(t, strlen(t), "script.xml", NULL, XML_PARSE_NONET | XML_PARSE_NOERROR | XML_PARSE_NOWARNING) : NULL;
-	free(t);
-	if (!d)
+		if (lHs[i])
+			lHs[i]->mError = 0;
+	char *lT = cstr(pScript);
+	xmlDocPtr lDoc = lT ? xmlReadMemory(lT, strlen(lT), "script.xml", NULL, XML_PARSE_NONET | XML_PARSE_NOERROR | XML_PARSE_NOWARNING) : NULL;
+	free(lT);
+	if (!lDoc)
 		return E_FORMAT;
-	xmlFreeDoc(d);
-	if (rep.mFunction)
-		((progress_fn)rep.mFunction)(rep.mHandler, 100);
+	xmlFreeDoc(lDoc);
+	if (pReporter.mFunction)
+		((progress_fn)pReporter.mFunction)(pReporter.mHandler, 100);
 	return 0;
 }
 
-EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *src, const char *dst, const char *printerFile, const char *driver, uint32_t timeout)
+/* An XPS package is copied as it is, a PNG/JPEG/TIFF image made into one; 0 on success. */
+EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char *pDestination, const char *pPrinterOutputFile, const char *pDriverName, uint32_t pTimeOut)
 {
-	char *from = cstr(src), *to = cstr(dst);
+	char *lTo = cstr(pDestination);
 	size_t n = 0;
-	unsigned char *b = slurp(from, &n);
-	uint32_t rc = !b || !to || !*to ? E_IO : E_FORMAT, err = 0;
-	if (rc == E_FORMAT && pkg_read(b, n, &err)) {
-		FILE *f = fopen(to, "wb");
-		rc = f && fwrite(b, 1, n, f) == n ? 0 : E_IO;
-		if (f && fclose(f))
-			rc = E_IO;
-	} else if (rc == E_FORMAT && n >= 4 && (!memcmp(b, "\x89PNG", 4) || !memcmp(b, "\xFF\xD8\xFF", 3) || !memcmp(b, "II*\0", 4) || !memcmp(b, "MM\0*", 4))) {
-		NOHandler h = NOPackage_createFromImage(from);
-		if (!h.mError)
-			NOPackage_writePackageToFile(&h, to);
-		rc = h.mError;
+	unsigned char *lB = file_of(pSource, &n);
+	uint32_t lRC = !lB || !lTo || !*lTo ? E_IO : E_FORMAT, lErr = 0;
+	if (lRC == E_FORMAT && pkg_read(lB, n, &lErr)) {
+		FILE *lF = fopen(lTo, "wb");
+		lRC = lF && fwrite(lB, 1, n, lF) == n ? 0 : E_IO;
+		if (lF && fclose(lF))
+			lRC = E_IO;
+	} else if (lRC == E_FORMAT && n >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
+		NOHandler lH = NOPackage_createFromImage ? NOPackage_createFromImage(pSource) : (NOHandler){ .mError = E_NOTHING };
+		if (!lH.mError)
+			NOPackage_writePackageToFile(&lH, lTo);
+		lRC = lH.mError;
 	}
-	free(b);
-	free(from);
-	free(to);
-	return rc;
+	free(lB);
+	free(lTo);
+	return lRC;
 }
