@@ -11,6 +11,8 @@
 /* Entry points of the package core and of resources.c (weak until that file is built in). */
 NOHandler NOPackage_createFromImage(const char *pFile) __attribute__((weak));
 void NOPackage_writePackageToFile(NOHandler *pH, const char *pFile);
+NOHandler NOPackage_readPackageFromBuffer(const char *pName, const char *pBuf, uint32_t pSize);
+void NOPackage_destroyPackage(NOHandler *pH);
 
 static unsigned char *file_of(const char *pName, size_t *pLen)
 {
@@ -108,8 +110,10 @@ EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char
 	char *lTo = cstr(pDestination);
 	size_t n = 0;
 	unsigned char *lB = file_of(pSource, &n);
-	uint32_t lRC = !lB || !lTo || !*lTo ? E_IO : E_FORMAT, lErr = 0;
-	if (lRC == E_FORMAT && pkg_read(lB, n, &lErr)) {
+	uint32_t lRC = !lB || !lTo || !*lTo ? E_IO : E_FORMAT;
+	NOHandler lPkg = lRC == E_FORMAT ? NOPackage_readPackageFromBuffer("", (const char *)lB, (uint32_t)n) : (NOHandler){ .mError = E_IO };
+	NOPackage_destroyPackage(&lPkg);
+	if (lRC == E_FORMAT && !lPkg.mError) {
 		FILE *lF = fopen(lTo, "wb");
 		lRC = lF && fwrite(lB, 1, n, lF) == n ? 0 : E_IO;
 		if (lF && fclose(lF))
@@ -119,6 +123,7 @@ EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char
 		if (!lH.mError)
 			NOPackage_writePackageToFile(&lH, lTo);
 		lRC = lH.mError;
+		NOPackage_destroyPackage(&lH);
 	}
 	free(lB);
 	free(lTo);
