@@ -76,6 +76,17 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
+		public void render_drawsTheCurrentMarkup()
+		{
+			NOPage lPage = redPage();
+			byte[] lMarkup = Encoding.UTF8.GetBytes(mRedPage.Replace("#FF0000", "#0000FF"));
+			lPage.replaceContentStream(lMarkup, (uint)lMarkup.Length);
+			byte[] lBuffer = new byte[200 * 100 * 4];
+			uint lStride = lPage.renderToImage(lBuffer, 200, 100, 1, 0);
+			Assert.Equal(0xFF0000FFu, pixel(lBuffer, lStride, 75, 50));
+		}
+
+		[Fact]
 		public void renderToTiff_writesSizeAndResolution()
 		{
 			string lFile = TestXps.tempFile(".tif");

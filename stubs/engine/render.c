@@ -13,284 +13,335 @@
 #include <cairo-svg.h>
 #include <tiffio.h>
 
-/* Options of NOOptions_setOption, read from the core's options object. */
-const char *opt_get(NOVoidHandler o, const char *key);
-
 /* The package as libgxps sees it, from a temporary copy of its current bytes. */
-typedef struct { GXPSFile *f; char *tmp; } Gx;
+typedef struct { GXPSFile *mFile; char *mTemp; } Gx;
 
-static void gx_close(Gx *g)
+static void gx_close(Gx *pG)
 {
-	if (g->f) g_object_unref(g->f);
-	if (g->tmp) g_unlink(g->tmp);
-	g_free(g->tmp);
-	memset(g, 0, sizeof *g);
+	if (pG->mFile)
+		g_object_unref(pG->mFile);
+	if (pG->mTemp)
+		g_unlink(pG->mTemp);
+	g_free(pG->mTemp);
+	memset(pG, 0, sizeof *pG);
 }
 
-static uint32_t gx_open(Gx *g, Package *p)
+static uint32_t gx_open(Gx *pG, Package *pP)
 {
-	unsigned char *b = NULL;
-	size_t n = 0;
-	memset(g, 0, sizeof *g);
-	if (pkg_write(p, &b, &n)) { free(b); return E_FORMAT; }
-	g->tmp = g_build_filename(g_get_tmp_dir(), "dravotia-XXXXXX", NULL);
-	int fd = g_mkstemp(g->tmp), ok = fd >= 0 && write(fd, b, n) == (ssize_t)n;
-	if (fd >= 0) close(fd);
-	free(b);
-	if (ok) {
-		GFile *gf = g_file_new_for_path(g->tmp);
-		g->f = gxps_file_new(gf, NULL);
-		g_object_unref(gf);
+	unsigned char *lBytes = NULL;
+	size_t lLen = 0;
+	memset(pG, 0, sizeof *pG);
+	if (pkg_write(pP, &lBytes, &lLen)) {
+		free(lBytes);
+		return E_FORMAT;
 	}
-	if (!g->f) { gx_close(g); return ok ? E_FORMAT : E_IO; }
+	pG->mTemp = g_build_filename(g_get_tmp_dir(), "dravotia-XXXXXX", NULL);
+	int lFd = g_mkstemp(pG->mTemp), lOk = lFd >= 0 && write(lFd, lBytes, lLen) == (ssize_t)lLen;
+	if (lFd >= 0)
+		close(lFd);
+	free(lBytes);
+	if (lOk) {
+		GFile *lFile = g_file_new_for_path(pG->mTemp);
+		pG->mFile = gxps_file_new(lFile, NULL);
+		g_object_unref(lFile);
+	}
+	if (!pG->mFile) {
+		gx_close(pG);
+		return lOk ? E_FORMAT : E_IO;
+	}
 	return 0;
 }
 
 /* A page by its position: document index in the sequence, page index in the document. */
-typedef struct { uint32_t doc, page; } Ref;
+typedef struct { uint32_t mDoc, mPage; } Ref;
 
 /* The pages a handler stands for (package: all, document: its pages, page: itself), in order.
- * Returns the count with *out malloc'd; 0 and h->mError set when there are none. */
-static uint32_t refs_of(NOHandler *h, Ref **out)
+ * Returns the count with *pOut malloc'd; 0 with pH->mError set when there are none. */
+static uint32_t refs_of(NOHandler *pH, Ref **pOut)
 {
-	Package *p = pkg_of(h);
-	*out = NULL;
-	if (!p) return 0;
-	Part *part = h->mID ? part_of(h) : NULL;
-	if (h->mID && (!part || (part->type != PT_FixedDocument && part->type != PT_FixedPage))) {
-		h->mError = E_ARG;
+	Package *lP = pkg_of(pH);
+	*pOut = NULL;
+	if (!lP)
+		return 0;
+	Part *lPart = pH->mID ? part_of(pH) : NULL;
+	if (pH->mID && (!lPart || (lPart->type != PT_FixedDocument && lPart->type != PT_FixedPage))) {
+		pH->mError = E_ARG;
 		return 0;
 	}
-	uint32_t *docs = malloc((p->n + 1) * sizeof *docs), *pages = malloc((p->n + 1) * sizeof *pages);
-	uint32_t nd = pkg_docs(p, docs, p->n), n = 0;
-	Ref *r = malloc((p->n + 1) * sizeof *r);
-	for (uint32_t d = 0; d < nd; d++) {
-		uint32_t np = pkg_pages(p, docs[d], pages, p->n);
-		for (uint32_t i = 0; i < np; i++)
-			if (!part || docs[d] == h->mID || pages[i] == h->mID) r[n++] = (Ref){ d, i };
+	uint32_t *lDocs = malloc((lP->n + 1) * sizeof *lDocs), *lPages = malloc((lP->n + 1) * sizeof *lPages);
+	uint32_t lND = pkg_docs(lP, lDocs, lP->n), lN = 0;
+	Ref *lRefs = malloc((lP->n + 1) * sizeof *lRefs);
+	for (uint32_t d = 0; d < lND; d++) {
+		uint32_t lNP = pkg_pages(lP, lDocs[d], lPages, lP->n);
+		for (uint32_t i = 0; i < lNP; i++)
+			if (!lPart || lDocs[d] == pH->mID || lPages[i] == pH->mID)
+				lRefs[lN++] = (Ref){ d, i };
 	}
-	free(docs);
-	free(pages);
-	if (!n) { free(r); h->mError = part && part->type == PT_FixedPage ? E_ARG : E_NOTHING; return 0; }
-	*out = r;
-	return n;
+	free(lDocs);
+	free(lPages);
+	if (!lN) {
+		free(lRefs);
+		pH->mError = lPart && lPart->type == PT_FixedPage ? E_ARG : E_NOTHING;
+		return 0;
+	}
+	*pOut = lRefs;
+	return lN;
 }
 
-static GXPSPage *gx_page(Gx *g, Ref r, double *w, double *h)
+static GXPSPage *gx_page(Gx *pG, Ref pRef, double *pW, double *pH)
 {
-	GXPSDocument *d = gxps_file_get_document(g->f, r.doc, NULL);
-	GXPSPage *pg = d ? gxps_document_get_page(d, r.page, NULL) : NULL;
-	if (d) g_object_unref(d);
-	if (pg) gxps_page_get_size(pg, w, h);
-	return pg;
+	GXPSDocument *lDoc = gxps_file_get_document(pG->mFile, pRef.mDoc, NULL);
+	GXPSPage *lPage = lDoc ? gxps_document_get_page(lDoc, pRef.mPage, NULL) : NULL;
+	if (lDoc)
+		g_object_unref(lDoc);
+	if (lPage)
+		gxps_page_get_size(lPage, pW, pH);
+	return lPage;
 }
 
-static int gx_draw(GXPSPage *pg, cairo_t *cr)
+/* Draws and releases the page; 1 on success. */
+static int gx_draw(GXPSPage *pPage, cairo_t *pCr)
 {
-	GError *e = NULL; /* libgxps needs one to report a failure into */
-	int ok = gxps_page_render(pg, cr, &e);
-	if (e) g_error_free(e);
-	g_object_unref(pg);
-	return ok;
+	GError *lErr = NULL; /* libgxps dereferences it on failure, so one is always given */
+	int lOk = gxps_page_render(pPage, pCr, &lErr);
+	if (lErr)
+		g_error_free(lErr);
+	g_object_unref(pPage);
+	return lOk;
 }
 
-/* Renders one page (h is a page handler) into a w × hh ARGB32 buffer on white, the page rectangle
- * rect (page units; NULL: the whole page) scaled to fill it. buf NULL: a buffer is malloc'd into
- * *own. Returns the stride, 0 on error (h->mError set). */
-static uint32_t raster(NOHandler *h, unsigned char *buf, uint32_t w, uint32_t hh, const doubleRectC *rect, uint32_t aa, unsigned char **own)
+/* Renders one page into a pW × pH ARGB32 buffer on white, the page rectangle pRect (page units;
+ * NULL: the whole page) scaled to fill it. pBuf NULL: a buffer is malloc'd into *pOwn.
+ * Returns the stride, 0 on error (pH->mError set). */
+static uint32_t raster(NOHandler *pH, unsigned char *pBuf, uint32_t pW, uint32_t pHt, const doubleRectC *pRect, uint32_t pAA, unsigned char **pOwn)
 {
-	Ref *r;
-	Gx g;
-	uint32_t err, stride = 0;
-	double pw, ph;
-	if (!refs_of(h, &r)) return 0;
-	if (!w || !hh || (!buf && !own) || (rect && (rect->mRight <= rect->mLeft || rect->mBottom <= rect->mTop))) err = E_ARG;
-	else if (!(err = gx_open(&g, pkg_of(h)))) {
-		GXPSPage *pg = gx_page(&g, r[0], &pw, &ph);
-		stride = cairo_format_stride_for_width(CAIRO_FORMAT_ARGB32, w);
-		if (!buf) buf = *own = calloc(hh, stride);
-		cairo_surface_t *s = cairo_image_surface_create_for_data(buf, CAIRO_FORMAT_ARGB32, w, hh, stride);
-		cairo_t *cr = cairo_create(s);
-		cairo_set_source_rgb(cr, 1, 1, 1);
-		cairo_paint(cr);
-		if (rect) {
-			cairo_scale(cr, w / (rect->mRight - rect->mLeft), hh / (rect->mBottom - rect->mTop));
-			cairo_translate(cr, -rect->mLeft, -rect->mTop);
-		} else if (pg) cairo_scale(cr, w / pw, hh / ph);
-		if (!aa) {
-			cairo_font_options_t *fo = cairo_font_options_create();
-			cairo_font_options_set_antialias(fo, CAIRO_ANTIALIAS_NONE);
-			cairo_set_font_options(cr, fo);
-			cairo_font_options_destroy(fo);
-			cairo_set_antialias(cr, CAIRO_ANTIALIAS_NONE);
+	Ref *lRefs;
+	Gx lG;
+	uint32_t lErr, lStride = 0;
+	double lPW, lPH;
+	if (!refs_of(pH, &lRefs))
+		return 0;
+	if (!pW || !pHt || (!pBuf && !pOwn) || (pRect && (pRect->mRight <= pRect->mLeft || pRect->mBottom <= pRect->mTop)))
+		lErr = E_ARG;
+	else if (!(lErr = gx_open(&lG, pkg_of(pH)))) {
+		GXPSPage *lPage = gx_page(&lG, lRefs[0], &lPW, &lPH);
+		lStride = cairo_format_stride_for_width(CAIRO_FORMAT_ARGB32, pW);
+		if (!pBuf)
+			pBuf = *pOwn = calloc(pHt, lStride);
+		cairo_surface_t *lS = cairo_image_surface_create_for_data(pBuf, CAIRO_FORMAT_ARGB32, pW, pHt, lStride);
+		cairo_t *lCr = cairo_create(lS);
+		cairo_set_source_rgb(lCr, 1, 1, 1);
+		cairo_paint(lCr);
+		if (pRect) {
+			cairo_scale(lCr, pW / (pRect->mRight - pRect->mLeft), pHt / (pRect->mBottom - pRect->mTop));
+			cairo_translate(lCr, -pRect->mLeft, -pRect->mTop);
+		} else if (lPage)
+			cairo_scale(lCr, pW / lPW, pHt / lPH);
+		if (!pAA) {
+			cairo_font_options_t *lFO = cairo_font_options_create();
+			cairo_font_options_set_antialias(lFO, CAIRO_ANTIALIAS_NONE);
+			cairo_set_font_options(lCr, lFO);
+			cairo_font_options_destroy(lFO);
+			cairo_set_antialias(lCr, CAIRO_ANTIALIAS_NONE);
 		}
-		if (!pg || !gx_draw(pg, cr)) { err = E_FORMAT; stride = 0; }
-		cairo_destroy(cr);
-		cairo_surface_flush(s);
-		cairo_surface_destroy(s);
-		gx_close(&g);
+		if (!lPage || !gx_draw(lPage, lCr)) {
+			lErr = E_FORMAT;
+			lStride = 0;
+		}
+		cairo_destroy(lCr);
+		cairo_surface_flush(lS);
+		cairo_surface_destroy(lS);
+		gx_close(&lG);
 	}
-	free(r);
-	h->mError = err;
-	return stride;
+	free(lRefs);
+	pH->mError = lErr;
+	return lStride;
 }
 
-EXPORT uint32_t NOPage_renderToImage(NOHandler *h, const char *buf, uint32_t w, uint32_t hh, uint32_t aa, uint32_t outline)
+EXPORT uint32_t NOPage_renderToImage(NOHandler *pH, const char *pBuf, uint32_t pW, uint32_t pHt, uint32_t pAA, uint32_t pOutline)
 {
-	return raster(h, (unsigned char *)buf, w, hh, NULL, aa, NULL);
+	return raster(pH, (unsigned char *)pBuf, pW, pHt, NULL, pAA, NULL);
 }
 
-EXPORT uint32_t NOPage_renderToImagePartial(NOHandler *h, const char *buf, uint32_t w, uint32_t hh, doubleRectC rect, uint32_t aa, uint32_t outline)
+EXPORT uint32_t NOPage_renderToImagePartial(NOHandler *pH, const char *pBuf, uint32_t pW, uint32_t pHt, doubleRectC pRect, uint32_t pAA, uint32_t pOutline)
 {
-	return raster(h, (unsigned char *)buf, w, hh, &rect, aa, NULL);
+	return raster(pH, (unsigned char *)pBuf, pW, pHt, &pRect, pAA, NULL);
 }
 
-/* The file name of a call, or NULL with error 4 when none is given. */
-static char *out_name(NOHandler *h, const char *bytes)
+/* The output file name of a call, or NULL with error 4 when none is given. */
+static char *out_name(NOHandler *pH, const char *pBytes)
 {
-	char *f = cstr(bytes);
-	if (f && *f) return f;
-	free(f);
-	h->mError = E_NOTHING;
+	char *lName = cstr(pBytes);
+	if (lName && *lName)
+		return lName;
+	free(lName);
+	pH->mError = E_NOTHING;
 	return NULL;
 }
 
-EXPORT uint32_t NOPage_renderToTiff(NOHandler *h, const char *file, uint32_t w, uint32_t hh, uint32_t res, uint32_t aa)
+EXPORT uint32_t NOPage_renderToTiff(NOHandler *pH, const char *pFile, uint32_t pW, uint32_t pHt, uint32_t pRes, uint32_t pAA)
 {
-	unsigned char *px = NULL, *row;
-	char *f = out_name(h, file);
-	uint32_t stride = f ? raster(h, NULL, w, hh, NULL, aa, &px) : 0;
-	TIFF *t = stride ? TIFFOpen(f, "w") : NULL;
-	if (stride && !t) { h->mError = E_IO; stride = 0; }
-	if (t) {
-		TIFFSetField(t, TIFFTAG_IMAGEWIDTH, w);
-		TIFFSetField(t, TIFFTAG_IMAGELENGTH, hh);
-		TIFFSetField(t, TIFFTAG_SAMPLESPERPIXEL, 3);
-		TIFFSetField(t, TIFFTAG_BITSPERSAMPLE, 8);
-		TIFFSetField(t, TIFFTAG_PHOTOMETRIC, PHOTOMETRIC_RGB);
-		TIFFSetField(t, TIFFTAG_PLANARCONFIG, PLANARCONFIG_CONTIG);
-		TIFFSetField(t, TIFFTAG_COMPRESSION, COMPRESSION_LZW);
-		TIFFSetField(t, TIFFTAG_ROWSPERSTRIP, TIFFDefaultStripSize(t, 0));
-		TIFFSetField(t, TIFFTAG_XRESOLUTION, (float)res);
-		TIFFSetField(t, TIFFTAG_YRESOLUTION, (float)res);
-		TIFFSetField(t, TIFFTAG_RESOLUTIONUNIT, RESUNIT_INCH);
-		row = malloc(w * 3);
-		for (uint32_t y = 0; y < hh && stride; y++) {
-			/* Opaque on white, so the premultiplied ARGB words are plain RGB. */
-			const uint32_t *src = (const uint32_t *)(px + (size_t)y * stride);
-			for (uint32_t x = 0; x < w; x++) {
-				row[3 * x] = src[x] >> 16;
-				row[3 * x + 1] = src[x] >> 8;
-				row[3 * x + 2] = src[x];
-			}
-			if (TIFFWriteScanline(t, row, y, 0) < 0) { h->mError = E_IO; stride = 0; }
-		}
-		free(row);
-		TIFFClose(t);
+	unsigned char *lPx = NULL;
+	char *lName = out_name(pH, pFile);
+	uint32_t lStride = lName ? raster(pH, NULL, pW, pHt, NULL, pAA, &lPx) : 0;
+	TIFF *lT = lStride ? TIFFOpen(lName, "w") : NULL;
+	if (lStride && !lT) {
+		pH->mError = E_IO;
+		lStride = 0;
 	}
-	free(px);
-	free(f);
-	return stride;
+	if (lT) {
+		TIFFSetField(lT, TIFFTAG_IMAGEWIDTH, pW);
+		TIFFSetField(lT, TIFFTAG_IMAGELENGTH, pHt);
+		TIFFSetField(lT, TIFFTAG_SAMPLESPERPIXEL, 3);
+		TIFFSetField(lT, TIFFTAG_BITSPERSAMPLE, 8);
+		TIFFSetField(lT, TIFFTAG_PHOTOMETRIC, PHOTOMETRIC_RGB);
+		TIFFSetField(lT, TIFFTAG_PLANARCONFIG, PLANARCONFIG_CONTIG);
+		TIFFSetField(lT, TIFFTAG_COMPRESSION, COMPRESSION_LZW);
+		TIFFSetField(lT, TIFFTAG_ROWSPERSTRIP, TIFFDefaultStripSize(lT, 0));
+		TIFFSetField(lT, TIFFTAG_XRESOLUTION, (float)pRes);
+		TIFFSetField(lT, TIFFTAG_YRESOLUTION, (float)pRes);
+		TIFFSetField(lT, TIFFTAG_RESOLUTIONUNIT, RESUNIT_INCH);
+		unsigned char *lRow = malloc(pW * 3);
+		for (uint32_t y = 0; y < pHt && lStride; y++) {
+			/* Opaque on white, so the premultiplied ARGB words are plain RGB. */
+			const uint32_t *lSrc = (const uint32_t *)(lPx + (size_t)y * lStride);
+			for (uint32_t x = 0; x < pW; x++) {
+				lRow[3 * x] = lSrc[x] >> 16;
+				lRow[3 * x + 1] = lSrc[x] >> 8;
+				lRow[3 * x + 2] = lSrc[x];
+			}
+			if (TIFFWriteScanline(lT, lRow, y, 0) < 0) {
+				pH->mError = E_IO;
+				lStride = 0;
+			}
+		}
+		free(lRow);
+		TIFFClose(lT);
+	}
+	free(lPx);
+	free(lName);
+	return lStride;
 }
 
 /* Where cairo's vector output goes: an open file or a growing buffer. */
-typedef struct { FILE *f; unsigned char *b; size_t n, cap; } Sink;
+typedef struct { FILE *mFile; unsigned char *mBuf; size_t mLen, mCap; } Sink;
 
-static cairo_status_t sink_write(void *c, const unsigned char *data, unsigned int len)
+static cairo_status_t sink_write(void *pSink, const unsigned char *pData, unsigned int pLen)
 {
-	Sink *s = c;
-	if (s->f) return fwrite(data, 1, len, s->f) == len ? CAIRO_STATUS_SUCCESS : CAIRO_STATUS_WRITE_ERROR;
-	if (s->n + len > s->cap) {
-		s->cap = (s->n + len) * 2;
-		s->b = realloc(s->b, s->cap);
+	Sink *lS = pSink;
+	if (lS->mFile)
+		return fwrite(pData, 1, pLen, lS->mFile) == pLen ? CAIRO_STATUS_SUCCESS : CAIRO_STATUS_WRITE_ERROR;
+	if (lS->mLen + pLen > lS->mCap) {
+		lS->mCap = (lS->mLen + pLen) * 2;
+		lS->mBuf = realloc(lS->mBuf, lS->mCap);
 	}
-	memcpy(s->b + s->n, data, len);
-	s->n += len;
+	memcpy(lS->mBuf + lS->mLen, pData, pLen);
+	lS->mLen += pLen;
 	return CAIRO_STATUS_SUCCESS;
 }
 
 /* PDF metadata from options: option name → cairo field. */
-static const struct { const char *key; cairo_pdf_metadata_t field; } meta[] = {
+static const struct { const char *mKey; cairo_pdf_metadata_t mField; } mMeta[] = {
 	{ "Title", CAIRO_PDF_METADATA_TITLE }, { "Author", CAIRO_PDF_METADATA_AUTHOR },
 	{ "Subject", CAIRO_PDF_METADATA_SUBJECT }, { "Keywords", CAIRO_PDF_METADATA_KEYWORDS },
 	{ "Creator", CAIRO_PDF_METADATA_CREATOR },
 };
 
-/* Draws the handler's pages into an SVG (one page) or PDF (one PDF page each, 72/96 scale)
- * written to the file named by the bytes, or into *mem. Returns 1 on success. */
-static uint32_t vector(NOHandler *h, const char *file, Sink *mem, int svg, NOProgressReporterHandler *pr, NOVoidHandler *opts)
+/* Draws the handler's pages into an SVG (one page, in px) or a PDF (one PDF page each, at 72/96)
+ * written to the file the bytes name, or into *pMem. Returns 1 on success. */
+static uint32_t vector(NOHandler *pH, const char *pFile, Sink *pMem, int pSvg, NOProgressReporterHandler *pPR, NOVoidHandler *pOpts)
 {
-	Sink fs = { 0 }, *out = mem ? mem : &fs;
-	Ref *r = NULL;
-	Gx g = { 0 };
-	uint32_t n = 0, err = 0;
-	char *f = mem ? NULL : out_name(h, file);
-	if (!mem && !f) return 0;
-	if (!(n = refs_of(h, &r))) { free(f); return 0; }
-	if (f && !(fs.f = fopen(f, "wb"))) err = E_IO;
-	else err = gx_open(&g, pkg_of(h));
-	double k = svg ? 1 : 72.0 / 96, pw = 0, ph = 0;
-	cairo_surface_t *s = NULL;
-	for (uint32_t i = 0; i < n && !err; i++) {
-		GXPSPage *pg = gx_page(&g, r[i], &pw, &ph);
-		if (!pg) { err = E_FORMAT; break; }
-		if (!s) {
-			s = svg ? cairo_svg_surface_create_for_stream(sink_write, out, pw, ph)
-				: cairo_pdf_surface_create_for_stream(sink_write, out, pw * k, ph * k);
-			if (svg) cairo_svg_surface_set_document_unit(s, CAIRO_SVG_UNIT_PX);
-			for (size_t m = 0; opts && !svg && m < sizeof meta / sizeof *meta; m++) {
-				const char *v = opt_get(*opts, meta[m].key);
-				if (v) cairo_pdf_surface_set_metadata(s, meta[m].field, v);
+	Sink lFS = { 0 }, *lOut = pMem ? pMem : &lFS;
+	Ref *lRefs = NULL;
+	Gx lG = { 0 };
+	uint32_t lN = 0, lErr = 0;
+	char *lName = pMem ? NULL : out_name(pH, pFile);
+	if (!pMem && !lName)
+		return 0;
+	if (!(lN = refs_of(pH, &lRefs))) {
+		free(lName);
+		return 0;
+	}
+	if (lName && !(lFS.mFile = fopen(lName, "wb")))
+		lErr = E_IO;
+	else
+		lErr = gx_open(&lG, pkg_of(pH));
+	double lK = pSvg ? 1 : 72.0 / 96, lPW = 0, lPH = 0;
+	cairo_surface_t *lS = NULL;
+	for (uint32_t i = 0; i < lN && !lErr; i++) {
+		GXPSPage *lPage = gx_page(&lG, lRefs[i], &lPW, &lPH);
+		if (!lPage) {
+			lErr = E_FORMAT;
+			break;
+		}
+		if (!lS) {
+			lS = pSvg ? cairo_svg_surface_create_for_stream(sink_write, lOut, lPW, lPH)
+				: cairo_pdf_surface_create_for_stream(sink_write, lOut, lPW * lK, lPH * lK);
+			if (pSvg)
+				cairo_svg_surface_set_document_unit(lS, CAIRO_SVG_UNIT_PX);
+			for (size_t m = 0; pOpts && !pSvg && m < sizeof mMeta / sizeof *mMeta; m++) {
+				const char *lV = options_get(*pOpts, mMeta[m].mKey);
+				if (lV)
+					cairo_pdf_surface_set_metadata(lS, mMeta[m].mField, lV);
 			}
-		} else cairo_pdf_surface_set_size(s, pw * k, ph * k);
-		cairo_t *cr = cairo_create(s);
-		cairo_scale(cr, k, k);
-		if (!gx_draw(pg, cr)) err = E_FORMAT;
-		cairo_show_page(cr);
-		cairo_destroy(cr);
-		if (pr && pr->mFunction) ((progress_fn)pr->mFunction)(pr->mHandler, (i + 1) * 100 / n);
+		} else
+			cairo_pdf_surface_set_size(lS, lPW * lK, lPH * lK);
+		cairo_t *lCr = cairo_create(lS);
+		cairo_scale(lCr, lK, lK);
+		if (!gx_draw(lPage, lCr))
+			lErr = E_FORMAT;
+		cairo_show_page(lCr);
+		cairo_destroy(lCr);
+		if (pPR && pPR->mFunction)
+			((progress_fn)pPR->mFunction)(pPR->mHandler, (i + 1) * 100 / lN);
 	}
-	if (s) {
-		cairo_surface_finish(s);
-		if (!err && cairo_surface_status(s)) err = E_IO;
-		cairo_surface_destroy(s);
+	if (lS) {
+		cairo_surface_finish(lS);
+		if (!lErr && cairo_surface_status(lS))
+			lErr = E_IO;
+		cairo_surface_destroy(lS);
 	}
-	if (fs.f && fclose(fs.f) && !err) err = E_IO;
-	if (err && fs.f) remove(f);
-	gx_close(&g);
-	free(r);
-	free(f);
-	h->mError = err;
-	return !err;
+	if (lFS.mFile && fclose(lFS.mFile) && !lErr)
+		lErr = E_IO;
+	if (lErr && lFS.mFile)
+		remove(lName);
+	gx_close(&lG);
+	free(lRefs);
+	free(lName);
+	pH->mError = lErr;
+	return !lErr;
 }
 
-EXPORT uint32_t NOPage_exportToSVG(NOHandler *h, const char *file)
+EXPORT uint32_t NOPage_exportToSVG(NOHandler *pH, const char *pFile)
 {
-	return vector(h, file, NULL, 1, NULL, NULL);
+	return vector(pH, pFile, NULL, 1, NULL, NULL);
 }
 
-EXPORT uint32_t NOPackage_exportToPDF(NOHandler *h, const char *file, NOProgressReporterHandler pr)
+EXPORT uint32_t NOPackage_exportToPDF(NOHandler *pH, const char *pFile, NOProgressReporterHandler pPR)
 {
-	return vector(h, file, NULL, 0, &pr, NULL);
+	return vector(pH, pFile, NULL, 0, &pPR, NULL);
 }
 
-EXPORT uint32_t NOPackage_exportToPDFWithOptions(NOHandler *h, const char *file, NOProgressReporterHandler pr, NOVoidHandler opts)
+EXPORT uint32_t NOPackage_exportToPDFWithOptions(NOHandler *pH, const char *pFile, NOProgressReporterHandler pPR, NOVoidHandler pOpts)
 {
-	return vector(h, file, NULL, 0, &pr, &opts);
+	return vector(pH, pFile, NULL, 0, &pPR, &pOpts);
 }
 
-EXPORT uint32_t NODocument_exportToPDF(NOHandler *h, const char *file, NOProgressReporterHandler pr)
+EXPORT uint32_t NODocument_exportToPDF(NOHandler *pH, const char *pFile, NOProgressReporterHandler pPR)
 {
-	return vector(h, file, NULL, 0, &pr, NULL);
+	return vector(pH, pFile, NULL, 0, &pPR, NULL);
 }
 
-EXPORT uint32_t NODocument_exportToPDFInMemory(NOHandler *h, const char *buf, uint32_t size, uint32_t *pdfSize, NOProgressReporterHandler pr)
+/* Like writePackageToBuffer: *pPDFSize is always set, the bytes copied only when they fit. */
+EXPORT uint32_t NODocument_exportToPDFInMemory(NOHandler *pH, const char *pBuf, uint32_t pBufSize, uint32_t *pPDFSize, NOProgressReporterHandler pPR)
 {
-	Sink m = { 0 };
-	uint32_t ok = vector(h, NULL, &m, 0, &pr, NULL);
-	if (pdfSize) *pdfSize = (uint32_t)m.n;
-	ok = ok && buf && size >= m.n;
-	if (ok) memcpy((unsigned char *)buf, m.b, m.n);
-	free(m.b);
-	return ok;
+	Sink lMem = { 0 };
+	uint32_t lOk = vector(pH, NULL, &lMem, 0, &pPR, NULL);
+	if (pPDFSize)
+		*pPDFSize = (uint32_t)lMem.mLen;
+	lOk = lOk && pBuf && pBufSize >= lMem.mLen;
+	if (lOk)
+		memcpy((unsigned char *)pBuf, lMem.mBuf, lMem.mLen);
+	free(lMem.mBuf);
+	return lOk;
 }
