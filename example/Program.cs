@@ -5,7 +5,8 @@ namespace Example
 {
 	/// <summary>
 	/// Opens the XPS package named on the command line (or creates one), prints its documents,
-	/// pages and page sizes, and saves a copy beside it.
+	/// pages and page sizes, saves a copy beside it, renders its first page to a TIFF file and
+	/// exports it to PDF.
 	/// </summary>
 	public static class Program
 	{
@@ -37,6 +38,17 @@ namespace Example
 			}
 			lPackage.writePackageToFile(lCopy);
 			Console.WriteLine("saved " + lCopy);
+			if (lPackage.getNumberOfPages() > 0)
+			{
+				// The first page as a TIFF at 96 dpi (one pixel per page unit), the package as a PDF.
+				NOPage lFirst = lPackage.getDocument(0).getPage(0);
+				double lWidth = 0, lHeight = 0;
+				lFirst.getPageSize(ref lWidth, ref lHeight);
+				string lTiff = System.IO.Path.ChangeExtension(lCopy, ".tif"), lPdf = System.IO.Path.ChangeExtension(lCopy, ".pdf");
+				lFirst.renderToTiff(lTiff, (uint)lWidth, (uint)lHeight, 96, 1);
+				lPackage.exportToPDF(lPdf, new NOProgressReporter());
+				Console.WriteLine("rendered " + lTiff + ", exported " + lPdf);
+			}
 			return 0;
 		}
 	}
