@@ -1,0 +1,266 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using Xunit;
+
+namespace CalbeVik.Tests
+{
+	public class FontImageTests
+	{
+		private const string mSans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+		private const string mBold = "/usr/share/fonts/truetype/dejavu/DejaVuSans-Bold.ttf";
+		private const string mGuid = "B0CBBC3C-A2B1-4A5E-8D2F-0123456789AB";
+		// A 6 × 4 grey JPEG, JFIF 48 dpi.
+		private static readonly byte[] mJpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQEAMAAwAAD/2wBDAFA3PEY8MlBGQUZaVVBfeMiCeG5uePWvuZHI////////////////////////////////////////////////////wAALCAAEAAYBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAAAv/EABYQAAMAAAAAAAAAAAAAAAAAAAAEMv/aAAgBAQAAPwBpQf/Z");
+
+		/// XPS font obfuscation: the first 32 bytes XOR the GUID's bytes, last byte first.
+		private static byte[] obfuscate(byte[] pFont)
+		{
+			byte[] lKey = new Guid(mGuid).ToByteArray(), lOut = (byte[])pFont.Clone();
+			for (int i = 0; i < 32; i++)
+			{
+				lOut[i] ^= lKey[15 - i % 16];
+			}
+			return lOut;
+		}
+
+		/// A copy of the font with the OS/2 fsType "restricted licence embedding" bit.
+		private static byte[] restricted(byte[] pFont)
+		{
+			byte[] lOut = (byte[])pFont.Clone();
+			int i = 12;
+			while (Encoding.ASCII.GetString(lOut, i, 4) != "OS/2")
+			{
+				i += 16;
+			}
+			lOut[(lOut[i + 8] << 24 | lOut[i + 9] << 16 | lOut[i + 10] << 8 | lOut[i + 11]) + 9] = 2;
+			return lOut;
+		}
+
+		/// A w × h RGB PNG, with a pHYs chunk when pPixelsPerMetre > 0.
+		private static byte[] png(int pW, int pH, uint pPixelsPerMetre)
+		{
+			MemoryStream lOut = new MemoryStream();
+			lOut.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			chunk(lOut, "IHDR", be(pW), be(pH), new byte[] { 8, 2, 0, 0, 0 });
+			if (pPixelsPerMetre > 0)
+			{
+				chunk(lOut, "pHYs", be((int)pPixelsPerMetre), be((int)pPixelsPerMetre), new byte[] { 1 });
+			}
+			MemoryStream lZ = new MemoryStream();
+			using (ZLibStream lZip = new ZLibStream(lZ, CompressionLevel.Optimal, true))
+			{
+				lZip.Write(new byte[(pW * 3 + 1) * pH]);
+			}
+			chunk(lOut, "IDAT", lZ.ToArray());
+			chunk(lOut, "IEND");
+			return lOut.ToArray();
+		}
+
+		private static byte[] be(int pValue)
+		{
+			return new byte[] { (byte)(pValue >> 24), (byte)(pValue >> 16), (byte)(pValue >> 8), (byte)pValue };
+		}
+
+		private static void chunk(MemoryStream pOut, string pType, params byte[][] pParts)
+		{
+			MemoryStream lBody = new MemoryStream();
+			lBody.Write(Encoding.ASCII.GetBytes(pType));
+			foreach (byte[] lPart in pParts)
+			{
+				lBody.Write(lPart);
+			}
+			byte[] lData = lBody.ToArray();
+			uint lCrc = 0xFFFFFFFF;
+			foreach (byte lByte in lData)
+			{
+				lCrc ^= lByte;
+				for (int k = 0; k < 8; k++)
+				{
+					lCrc = (lCrc >> 1) ^ (0xEDB88320 & (0 - (lCrc & 1)));
+				}
+			}
+			pOut.Write(be(lData.Length - 4));
+			pOut.Write(lData);
+			pOut.Write(be((int)~lCrc));
+		}
+
+		private static string glyphs(string pFont)
+		{
+			return "<Glyphs FontUri=\"" + pFont + "\" FontRenderingEmSize=\"12\" OriginX=\"10\" OriginY=\"20\" UnicodeString=\"Hi\" Fill=\"#FF000000\"/>";
+		}
+
+		private static string imagePath(string pImage)
+		{
+			return "<Path Data=\"M 0,0 L 9,0 9,9 Z\"><Path.Fill><ImageBrush ImageSource=\"" + pImage + "\" Viewbox=\"0,0,1,1\" ViewboxUnits=\"Absolute\" Viewport=\"0,0,9,9\" ViewportUnits=\"Absolute\"/></Path.Fill></Path>";
+		}
+
+		/// Page 1 uses the plain DejaVu Sans, page 2 the obfuscated DejaVu Sans Bold.
+		private static NOPackage fontPackage()
+		{
+			return TestXps.open(new[] { TestXps.page(glyphs("/Resources/DejaVuSans.ttf")), TestXps.page(glyphs("/Resources/" + mGuid + ".odttf")) },
+				new[] { ("Resources/DejaVuSans.ttf", File.ReadAllBytes(mSans)), ("Resources/" + mGuid + ".odttf", obfuscate(File.ReadAllBytes(mBold))) });
+		}
+
+		private static NOPage firstPage(NOPackage pPackage)
+		{
+			return pPackage.getDocument(0).getPage(0);
+		}
+
+		private static uint fontCount(NOPage pPage, NOPackage pPackage)
+		{
+			return pPage.getFonts(new NOFontVector(pPackage));
+		}
+
+		private static NOPackage reopen(NOPackage pPackage)
+		{
+			uint lSize = 0;
+			pPackage.writePackageToBuffer(new byte[0], 0, ref lSize);
+			byte[] lBuffer = new byte[lSize];
+			pPackage.writePackageToBuffer(lBuffer, lSize, ref lSize);
+			return NOPackage.readPackageFromBuffer("re.xps", lBuffer, lSize);
+		}
+
+		[Fact]
+		public void FontsAreListedPerLevelWithTheirProperties()
+		{
+			NOPackage lPackage = fontPackage();
+			NOFontVector lFonts = new NOFontVector(lPackage);
+			Assert.Equal(2u, lPackage.getFonts(lFonts));
+			Assert.Equal(2u, lPackage.getDocument(0).getFonts(new NOFontVector(lPackage)));
+			Assert.Equal(1u, fontCount(firstPage(lPackage), lPackage));
+			NOFont lPlain = lFonts.elementAt(0), lObfuscated = lFonts.elementAt(1);
+			if (lPlain.getFileName() != "DejaVuSans.ttf")
+			{
+				(lPlain, lObfuscated) = (lObfuscated, lPlain);
+			}
+			Assert.Equal("DejaVuSans.ttf", lPlain.getFileName());
+			Assert.Equal("DejaVu Sans", lPlain.getFontFamilyName());
+			Assert.Equal("Book", lPlain.getFontStyleName());
+			Assert.Equal(1u, lPlain.hasGlyphsFor("Hello, wörld"));
+			Assert.Equal(0u, lPlain.hasGlyphsFor("Hello 中"));
+			Assert.Equal(0u, lPlain.isRestricted());
+			Assert.Equal("Bold", lObfuscated.getFontStyleName());
+			string lFile = TestXps.tempFile(".ttf");
+			lObfuscated.writeToFile(lFile);
+			Assert.Equal(File.ReadAllBytes(mBold), File.ReadAllBytes(lFile));
+		}
+
+		[Fact]
+		public void ReplacedObfuscatedFontReadsAsTheNewFile()
+		{
+			NOPackage lPackage = fontPackage();
+			NOFont lFont = lPackage.getDocument(0).getPage(1).getFont("/Resources/" + mGuid + ".odttf");
+			string lNew = TestXps.tempFile(".ttf"), lOut = TestXps.tempFile(".ttf");
+			File.WriteAllBytes(lNew, restricted(File.ReadAllBytes(mSans)));
+			Assert.Equal(1u, lFont.replaceWithFile(lNew));
+			Assert.Equal("Book", lFont.getFontStyleName());
+			Assert.Equal(1u, lFont.isRestricted());
+			lFont.writeToFile(lOut);
+			Assert.Equal(File.ReadAllBytes(lNew), File.ReadAllBytes(lOut));
+		}
+
+		[Fact]
+		public void FontsAreAddedThreeWaysAndKept()
+		{
+			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") }), lOther = fontPackage();
+			NOPage lPage = firstPage(lPackage);
+			Assert.Equal("DejaVu Sans", lPage.addFont(mSans).getFontFamilyName());
+			Assert.Equal("DejaVu Sans", lPage.addFont(firstPage(lOther).getFont("/Resources/DejaVuSans.ttf")).getFontFamilyName());
+			Assert.Equal("Bold", lPage.addFontWithFamilyAndStyle("DejaVu Sans", "Bold").getFontStyleName());
+			Assert.Equal(3u, fontCount(lPage, lPackage));
+			NOPackage lSaved = reopen(lPackage);
+			Assert.Equal(3u, fontCount(firstPage(lSaved), lSaved));
+		}
+
+		[Fact]
+		public void ImagesAreListedWithPropertiesAndWritten()
+		{
+			byte[] lPng = png(4, 2, 7559);
+			NOPackage lPackage = TestXps.open(new[] { TestXps.page(imagePath("/Resources/a.png") + imagePath("/Resources/b.jpg")) },
+				new[] { ("Resources/a.png", lPng), ("Resources/b.jpg", mJpeg) });
+			NOImageVector lImages = new NOImageVector(lPackage);
+			Assert.Equal(2u, firstPage(lPackage).getImages(lImages));
+			for (uint i = 0; i < 2; i++)
+			{
+				NOImage lImage = lImages.elementAt(i);
+				bool lIsPng = lImage.getFileName() == "a.png";
+				byte[] lBytes = lIsPng ? lPng : mJpeg, lData = new byte[lImage.getImageSize()];
+				Assert.Equal(lIsPng ? 4u : 6u, lImage.getWidthInPixels());
+				Assert.Equal(lIsPng ? 2u : 4u, lImage.getHeightInPixels());
+				Assert.Equal(lIsPng ? 192.0 : 48.0, lImage.getXResolution(), 1);
+				Assert.Equal(lIsPng ? 192.0 : 48.0, lImage.getYResolution(), 1);
+				Assert.Equal((uint)lBytes.Length, lImage.getImageData(lData, (uint)lData.Length));
+				Assert.Equal(lBytes, lData);
+				Assert.Equal(lBytes, File.ReadAllBytes(writeImage(lImage)));
+			}
+		}
+
+		[Fact]
+		public void ImagesAreAddedFromFileAndFromAnotherPackage()
+		{
+			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") });
+			NOPackage lOther = TestXps.open(new[] { TestXps.page(imagePath("/Resources/b.jpg")) }, new[] { ("Resources/b.jpg", mJpeg) });
+			NOImageVector lOtherImages = new NOImageVector(lOther);
+			firstPage(lOther).getImages(lOtherImages);
+			string lFile = TestXps.tempFile(".png");
+			File.WriteAllBytes(lFile, png(3, 5, 0));
+			NOPage lPage = firstPage(lPackage);
+			NOImage lFromFile = lPage.addImage(lFile);
+			Assert.Equal(96.0, lFromFile.getXResolution());
+			Assert.Equal(6u, lPage.addImage(lOtherImages.elementAt(0)).getWidthInPixels());
+			Assert.Equal(2u, firstPage(lPackage).getImages(new NOImageVector(lPackage)));
+		}
+
+		[Theory]
+		[InlineData(".png", 2.0, 1.0)]
+		[InlineData(".jpg", 12.0, 8.0)]
+		public void PackageIsMadeFromAnImage(string pExtension, double pWidth, double pHeight)
+		{
+			string lFile = TestXps.tempFile(pExtension), lXps = TestXps.tempFile(".xps");
+			File.WriteAllBytes(lFile, pExtension == ".png" ? png(4, 2, 7559) : mJpeg);
+			NOPackage lPackage = NOPackage.createFromImage(lFile);
+			lPackage.writePackageToFile(lXps);
+			NOPackage lRead = NOPackage.readPackageFromFile(lXps);
+			Assert.Equal(1u, lRead.getNumberOfPages());
+			double lWidth = 0, lHeight = 0;
+			NOPage lPage = firstPage(lRead);
+			lPage.getPageSize(ref lWidth, ref lHeight);
+			Assert.Equal(pWidth, lWidth, 3);
+			Assert.Equal(pHeight, lHeight, 3);
+			NOImageVector lImages = new NOImageVector(lRead);
+			Assert.Equal(1u, lPage.getImages(lImages));
+			Assert.Equal(File.ReadAllBytes(lFile), File.ReadAllBytes(writeImage(lImages.elementAt(0))));
+		}
+
+		private static string writeImage(NOImage pImage)
+		{
+			string lFile = TestXps.tempFile(".img");
+			pImage.writeImageToFile(lFile);
+			return lFile;
+		}
+
+		[Fact]
+		public void SuitableFontIsFoundInTheCachedFontList()
+		{
+			NOUtility lUtility = new NOUtility();
+			Assert.Equal(mBold, lUtility.getSuitableFontForFamilyAndStyle("DejaVu Sans", "Bold", new NOProgressReporter()));
+			Assert.Equal(1u, lUtility.haveCachedFontList());
+		}
+
+		[Fact]
+		public void UnreadableOrWrongFilesThrow()
+		{
+			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") });
+			NOPage lPage = firstPage(lPackage);
+			string lPng = TestXps.tempFile(".png");
+			File.WriteAllBytes(lPng, png(1, 1, 0));
+			Assert.Throws<NOException>(() => lPage.addFont("/nonexistent/font.ttf"));
+			Assert.Throws<NOException>(() => lPage.addFont(lPng));
+			Assert.Throws<NOException>(() => lPage.addImage(mSans));
+			Assert.Throws<NOException>(() => NOPackage.createFromImage(mSans));
+			Assert.Equal(0u, fontCount(lPage, lPackage));
+		}
+	}
+}
