@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using System.Xml.Linq;
 using Xunit;
 
 namespace CalbeVik.Tests
@@ -14,10 +15,10 @@ namespace CalbeVik.Tests
 		// A 6 × 4 grey JPEG, JFIF 48 dpi.
 		private static readonly byte[] mJpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQEAMAAwAAD/2wBDAFA3PEY8MlBGQUZaVVBfeMiCeG5uePWvuZHI////////////////////////////////////////////////////wAALCAAEAAYBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAAAv/EABYQAAMAAAAAAAAAAAAAAAAAAAAEMv/aAAgBAQAAPwBpQf/Z");
 
-		/// XPS font obfuscation: the first 32 bytes XOR the GUID's bytes, last byte first.
+		/// XPS font obfuscation: the first 32 bytes XOR the GUID's hex bytes, last byte first.
 		private static byte[] obfuscate(byte[] pFont)
 		{
-			byte[] lKey = new Guid(mGuid).ToByteArray(), lOut = (byte[])pFont.Clone();
+			byte[] lKey = Convert.FromHexString(mGuid.Replace("-", "")), lOut = (byte[])pFont.Clone();
 			for (int i = 0; i < 32; i++)
 			{
 				lOut[i] ^= lKey[15 - i % 16];
@@ -232,6 +233,13 @@ namespace CalbeVik.Tests
 			NOImageVector lImages = new NOImageVector(lRead);
 			Assert.Equal(1u, lPage.getImages(lImages));
 			Assert.Equal(File.ReadAllBytes(lFile), File.ReadAllBytes(writeImage(lImages.elementAt(0))));
+			byte[] lMarkup = new byte[lPage.getContentStreamLength()];
+			lPage.getContentStream(lMarkup, (uint)lMarkup.Length);
+			XNamespace lNs = "http://schemas.microsoft.com/xps/2005/06";
+			XElement lRoot = XDocument.Parse(Encoding.UTF8.GetString(lMarkup)).Root;
+			XElement lBrush = lRoot.Element(lNs + "Path").Element(lNs + "Path.Fill").Element(lNs + "ImageBrush");
+			Assert.Equal(lImages.elementAt(0).getPartName(), (string)lBrush.Attribute("ImageSource"));
+			Assert.Equal("0,0," + (string)lRoot.Attribute("Width") + "," + (string)lRoot.Attribute("Height"), (string)lBrush.Attribute("Viewport"));
 		}
 
 		private static string writeImage(NOImage pImage)

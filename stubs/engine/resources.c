@@ -18,22 +18,6 @@ NOHandler NOPackage_create(uint32_t emptyDoc, const char *name);
 NOHandler NOPackage_getDocument(NOHandler *h, uint32_t n);
 NOHandler NODocument_createPage(NOHandler *h);
 
-static unsigned char *read_file(const char *path, size_t *len)
-{
-	FILE *f = path ? fopen(path, "rb") : NULL;
-	if (!f) return NULL;
-	unsigned char *b = NULL;
-	size_t cap = 0, n = 0, r;
-	do {
-		if (n == cap) b = realloc(b, cap = cap ? cap * 2 : 65536);
-		r = fread(b + n, 1, cap - n, f);
-		n += r;
-	} while (r > 0);
-	fclose(f);
-	*len = n;
-	return b;
-}
-
 static int write_file(const char *path, const unsigned char *b, size_t n)
 {
 	FILE *f = path ? fopen(path, "wb") : NULL;
@@ -384,14 +368,14 @@ static Package *page_of(NOHandler *h)
 	return typed(h, PT_FixedPage);
 }
 
-/* Adds bytes as /Resources/N.ext, a required resource of the page; takes data. */
+/* Adds bytes as /Resources/Fonts|Images/N.ext (as pkg_copy_part names them), a required
+ * resource of the page; takes data. */
 static uint32_t add_resource(Package *p, uint32_t page, const char *ext, uint32_t type, unsigned char *data, size_t n)
 {
-	char *name = pkg_unique_name(p, "/Resources", ext);
+	char *name = pkg_unique_name(p, type == PT_Font ? "/Resources/Fonts" : "/Resources/Images", ext);
 	uint32_t t;
 	const char *ctype = type_for_ext(name, &t);
-	uint32_t id = pkg_add(p, name, ctype ? ctype : type == PT_Font ? "application/vnd.ms-opentype"
-		: formats[IF_unknown].ctype, type, data, n);
+	uint32_t id = pkg_add(p, name, t == type ? ctype : "application/vnd.ms-opentype", type, data, n);
 	rels_add(p, page, REL_RES, id);
 	free(name);
 	return id;
@@ -425,13 +409,7 @@ static NOHandler add_part(NOHandler *h, NOHandler src, uint32_t type)
 	Package *p = page_of(h), *sp = p ? typed(&src, type) : NULL;
 	if (!p) return handler(NULL, 0, type);
 	if (!sp) { h->mError = src.mError; return handler(NULL, 0, type); }
-	uint32_t id = src.mID, have[256], k = 0,
-		n = sp == p ? rels_find(p, h->mID, REL_RES, have, 256) : 0;
-	while (k < n && have[k] != id) k++;
-	if (sp != p) id = pkg_copy_part(p, sp, src.mID, h->mID);
-	else if (k == n) rels_add(p, h->mID, REL_RES, id);
-	if (!id) h->mError = E_ARG;
-	return handler(id ? p : NULL, id, type);
+	return handler(p, pkg_copy_part(p, sp, src.mID, h->mID), type);
 }
 
 EXPORT NOHandler NOPage_addFont(NOHandler *h, NOHandler font) { return add_part(h, font, PT_Font); }
