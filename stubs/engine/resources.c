@@ -6,7 +6,6 @@
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
-#include <ctype.h>
 #include <ft2build.h>
 #include FT_FREETYPE_H
 #include FT_TRUETYPE_TABLES_H
@@ -373,9 +372,7 @@ static Package *page_of(NOHandler *h)
 static uint32_t add_resource(Package *p, uint32_t page, const char *ext, uint32_t type, unsigned char *data, size_t n)
 {
 	char *name = pkg_unique_name(p, type == PT_Font ? "/Resources/Fonts" : "/Resources/Images", ext);
-	uint32_t t;
-	const char *ctype = type_for_ext(name, &t);
-	uint32_t id = pkg_add(p, name, t == type ? ctype : "application/vnd.ms-opentype", type, data, n);
+	uint32_t t, id = pkg_add(p, name, type_for_ext(name, &t), type, data, n);
 	rels_add(p, page, REL_RES, id);
 	free(name);
 	return id;
@@ -386,19 +383,17 @@ static NOHandler add_file(NOHandler *h, const char *path, uint32_t type)
 {
 	size_t n;
 	Package *p = page_of(h);
-	unsigned char *b = p ? read_file(path, &n) : NULL;
+	unsigned char *b = p && path ? read_file(path, &n) : NULL;
 	if (!p) return handler(NULL, 0, type);
 	if (!b) { h->mError = E_IO; return handler(NULL, 0, type); }
-	char ext[8] = "ttf";
+	const char *ext, *dot = strrchr(path, '.');
 	ImgInfo i;
 	FT_Face f = type == PT_Font ? face_of(b, n) : NULL;
 	if (f) {
-		const char *dot = strrchr(path, '.'), *slash = strrchr(path, '/');
-		if (dot && dot > (slash ? slash : path) && strlen(dot + 1) < sizeof ext)
-			for (int k = 0; (ext[k] = tolower((unsigned char)dot[1 + k])); k++) ;
+		ext = dot && !strcasecmp(dot, ".otf") ? "otf" : "ttf";
 		FT_Done_Face(f);
 	}
-	else if (type == PT_Image && img_info(b, n, NULL, &i)) strcpy(ext, formats[i.fmt].ext);
+	else if (type == PT_Image && img_info(b, n, NULL, &i)) ext = formats[i.fmt].ext;
 	else { free(b); h->mError = E_FORMAT; return handler(NULL, 0, type); }
 	return handler(p, add_resource(p, h->mID, ext, type, b, n), type);
 }
@@ -490,7 +485,7 @@ EXPORT NOHandler NOPackage_createFromImage(const char *file)
 	size_t n;
 	ImgInfo i;
 	char *path = cstr(file), *out = NULL;
-	unsigned char *b = read_file(path, &n);
+	unsigned char *b = path ? read_file(path, &n) : NULL;
 	NOHandler h = handler(NULL, 0, 0);
 	if (!b) h.mError = E_IO;
 	else if (!img_info(b, n, NULL, &i) || !i.w || !i.h) { h.mError = E_FORMAT; free(b); }
