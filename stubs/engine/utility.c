@@ -8,8 +8,8 @@
 #include <strings.h>
 #include <libxml/parser.h>
 
-/* Entry points of the package core and of resources.c (weak until that file is built in). */
-NOHandler NOPackage_createFromImage(const char *pFile) __attribute__((weak));
+/* Entry points of the package core and of resources.c. */
+NOHandler NOPackage_createFromImage(const char *pFile);
 void NOPackage_writePackageToFile(NOHandler *pH, const char *pFile);
 NOHandler NOPackage_readPackageFromBuffer(const char *pName, const char *pBuf, uint32_t pSize);
 void NOPackage_destroyPackage(NOHandler *pH);
@@ -119,7 +119,7 @@ EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char
 		if (lF && fclose(lF))
 			lRC = E_IO;
 	} else if (lRC == E_FORMAT && n >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
-		NOHandler lH = NOPackage_createFromImage ? NOPackage_createFromImage(pSource) : (NOHandler){ .mError = E_NOTHING };
+		NOHandler lH = NOPackage_createFromImage(pSource);
 		if (!lH.mError)
 			NOPackage_writePackageToFile(&lH, lTo);
 		lRC = lH.mError;
