@@ -351,7 +351,7 @@ NOSelectionHandler sel_new(void *pDoc, const uint32_t *pIds, uint32_t pN)
 
 /* ---- the object model's plumbing ---- */
 static const char *mTypeNames[] = { "", "DocumentStructure", "DocumentStructure.Outline", "DocumentOutline",
-	"OutlineEntry", "Story", "StoryFragmentReference", "StoryFragments", "StoryFragment", "BreakStructure",
+	"OutlineEntry", "Story", "StoryFragmentReference", "StoryFragments", "StoryFragment", "StoryBreak",
 	"SectionStructure", "ParagraphStructure", "TableStructure", "TableRowGroupStructure", "TableRowStructure",
 	"TableCellStructure", "ListStructure", "ListItemStructure", "FigureStructure", "NamedElement",
 	"MatrixTransform", "SolidColorBrush", "ImageBrush", "VisualBrush", "LinearGradientBrush",
