@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text;
+using System.Reflection;
 using NCommon;
 using Xunit;
 using LineJoin = CalbeVik.NOXLineJoinType.NOXLineJoinType;
@@ -28,6 +28,12 @@ namespace CalbeVik.Tests
 			NOString lString = new NOString();
 			pGet(lString);
 			return lString.getUTF8String();
+		}
+
+		/// <summary>The page's StoryFragments part, which NOPage only reaches privately.</summary>
+		static NOXStoryFragments fragments(NOPage pPage)
+		{
+			return (NOXStoryFragments)typeof(NOPage).GetMethod("getStoryFragments", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pPage, null);
 		}
 
 		static NOXFixedPage fixedPage(NOPackage pPackage)
@@ -171,6 +177,10 @@ namespace CalbeVik.Tests
 			NOXStoryFragmentReference lReference = lStory.createStoryFragmentReference(0);
 			lReference.intialize(1);
 			lReference.setFragmentName("Body");
+			NOXStoryFragment lFragment = fragments(lDoc.getPage(0)).createStoryFragment(0);
+			lFragment.intialize((int)NOXFragmentTypeType.NOXFragmentTypeType.Content);
+			lFragment.setFragmentName("Body");
+			lFragment.createParagraphStructure(0).createNamedElement(0).intialize("Target1");
 
 			string lFile = TestXps.tempFile(".xps");
 			lPackage.writePackageToFile(lFile);
@@ -188,6 +198,9 @@ namespace CalbeVik.Tests
 			Assert.Equal("Main", text(lStory.getStoryName));
 			Assert.Equal(1, lStory.getStoryFragmentReference(0).getPage());
 			Assert.Equal("Body", text(lStory.getStoryFragmentReference(0).getFragmentName));
+			lFragment = fragments(lRead.getPage(0)).getStoryFragment(0);
+			Assert.Equal("Body", text(lFragment.getFragmentName));
+			Assert.Equal("Target1", text(lFragment.getParagraphStructure(0).getNamedElement(0).getNameReference));
 		}
 
 		[Fact]

@@ -92,8 +92,7 @@ static unsigned rank(const char *name)
 
 static NOXHandler fail(NOXHandler *h, uint32_t code)
 {
-	if (h)
-		h->mError = code;
+	h->mError = code;
 	return xh_err(code);
 }
 
@@ -101,7 +100,7 @@ static NOXHandler ch_get(NOXHandler *h, const char *name, uint32_t i)
 {
 	XDoc *x;
 	xmlNodePtr n = xnode(h, &x), c = n ? kid(n, name, i, NULL) : NULL;
-	return c ? xh_make(x, c) : fail(h, n ? E_ARG : h ? h->mError : E_ARG);
+	return c ? xh_make(x, c) : fail(h, n ? E_ARG : h->mError);
 }
 
 static uint32_t ch_num(NOXHandler *h, const char *name)
@@ -119,7 +118,7 @@ static NOXHandler ch_create(NOXHandler *h, const char *name, uint32_t i)
 	XDoc *x;
 	xmlNodePtr n = xnode(h, &x);
 	if (!n)
-		return fail(h, h ? h->mError : E_ARG);
+		return xh_err(h->mError);
 	xmlNodePtr at = kid(n, name, i, NULL), c = xmlNewDocNode(n->doc, n->ns, BAD_CAST name, NULL);
 	if (!at)   /* appending: before the first element that must come after it */
 		for (at = n->children; at; at = at->next)
