@@ -1,0 +1,131 @@
+/* Stand-in for the native XPS engine (libDravoTia.so): NOUtility_getCSVFileColumnNames,
+ * getColorFromXPSString, runScript and convertToXPSViaPrinter (there is no printer here: what the
+ * stand-in can read itself, an XPS package or an image, is "printed" to the destination). */
+#include "engine.h"
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <libxml/parser.h>
+
+/* Entry points of the package core and of resources.c (weak until that file is built in). */
+NOHandler NOPackage_createFromImage(const char *pFile) __attribute__((weak));
+void NOPackage_writePackageToFile(NOHandler *pH, const char *pFile);
+NOHandler NOPackage_readPackageFromBuffer(const char *pName, const char *pBuf, uint32_t pSize);
+void NOPackage_destroyPackage(NOHandler *pH);
+
+static unsigned char *file_of(const char *pName, size_t *pLen)
+{
+	char *lName = cstr(pName);
+	unsigned char *lData = lName ? read_file(lName, pLen) : NULL;
+	free(lName);
+	return lData;
+}
+
+/* The first record: fields split on commas, "..." quoted with "" for a quote inside. */
+EXPORT void NOUtility_getCSVFileColumnNames(const char *pFile, NOVoidHandler *pNames)
+{
+	if (!pNames)
+		return;
+	pNames->mError = 0;
+	size_t lN = 0, i = 0, k = 0;
+	unsigned char *lB = live_is(pNames->mPtr, K_STRVEC) ? file_of(pFile, &lN) : NULL;
+	if (!lB) {
+		pNames->mError = live_is(pNames->mPtr, K_STRVEC) ? E_IO : E_ARG;
+		return;
+	}
+	if (lN >= 3 && !memcmp(lB, "\xEF\xBB\xBF", 3))
+		i = 3;
+	char *lField = malloc(lN + 1);
+	int lQuoted = 0, lAny = i < lN && lB[i] != '\n' && lB[i] != '\r';
+	for (; lAny; i++) {
+		int c = i < lN ? lB[i] : -1;
+		if (lQuoted && c == '"' && i + 1 < lN && lB[i + 1] == '"')
+			lField[k++] = lB[i++];
+		else if (c == '"')
+			lQuoted = !lQuoted;
+		else if (lQuoted && c >= 0)
+			lField[k++] = c;
+		else if (c == ',' || c == '\n' || c == '\r' || c < 0) {
+			lField[k] = 0;
+			strvec_push(pNames->mPtr, lField);
+			k = 0;
+			if (c != ',')
+				break;
+		} else
+			lField[k++] = c;
+	}
+	free(lField);
+	free(lB);
+}
+
+/* #RRGGBB, #AARRGGBB (sRGB bytes) and sc#r,g,b or sc#a,r,g,b (scRGB numbers); alpha defaults to
+ * 1; anything else gives all 0. */
+EXPORT void NOUtility_getColorFromXPSString(const char *pText, double *pR, double *pG, double *pB, double *pA)
+{
+	char *lT = cstr(pText), *lP = lT ? lT + strspn(lT, " \t") : NULL, *lEnd;
+	double lV[4] = { 1, 0, 0, 0 }, lW[4];
+	int n = 0;
+	if (lP && *lP == '#') {
+		size_t lLen = strspn(lP + 1, "0123456789abcdefABCDEF");
+		unsigned long lX = strtoul(lP + 1, NULL, 16);
+		n = lLen == 6 || lLen == 8 ? lLen / 2 : 0;
+		for (int i = n - 1; i >= 0; i--, lX >>= 8)
+			lW[i] = (lX & 255) / 255.0;
+	} else if (lP && !strncasecmp(lP, "sc#", 3))
+		for (lP += 3; n < 4; n++, lP = lEnd + strspn(lEnd, " \t,")) {
+			lW[n] = strtod(lP, &lEnd);
+			if (lEnd == lP)
+				break;
+		}
+	free(lT);
+	if (n == 3 || n == 4)
+		memcpy(lV + 4 - n, lW, n * sizeof(double));
+	else
+		lV[0] = 0;
+	*pA = lV[0], *pR = lV[1], *pG = lV[2], *pB = lV[3];
+}
+
+/* The script is XML; the stand-in knows no commands, so a well-formed script does nothing. */
+EXPORT uint32_t NOUtility_runScript(const char *pScript, NOVoidHandler *pIn, NOVoidHandler *pOut, NOProgressReporterHandler pReporter, NOVoidHandler *pOutput)
+{
+	NOVoidHandler *lHs[] = { pIn, pOut, pOutput };
+	for (int i = 0; i < 3; i++)
+		if (lHs[i])
+			lHs[i]->mError = 0;
+	char *lT = cstr(pScript);
+	xmlDocPtr lDoc = lT ? xmlReadMemory(lT, strlen(lT), "script.xml", NULL, XML_PARSE_NONET | XML_PARSE_NOERROR | XML_PARSE_NOWARNING) : NULL;
+	free(lT);
+	if (!lDoc)
+		return E_FORMAT;
+	xmlFreeDoc(lDoc);
+	if (pReporter.mFunction)
+		((progress_fn)pReporter.mFunction)(pReporter.mHandler, 100);
+	return 0;
+}
+
+/* An XPS package is copied as it is, a PNG/JPEG/TIFF image made into one; 0 on success. */
+EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char *pDestination, const char *pPrinterOutputFile, const char *pDriverName, uint32_t pTimeOut)
+{
+	char *lTo = cstr(pDestination);
+	size_t n = 0;
+	unsigned char *lB = file_of(pSource, &n);
+	uint32_t lRC = !lB || !lTo || !*lTo ? E_IO : E_FORMAT;
+	NOHandler lPkg = lRC == E_FORMAT ? NOPackage_readPackageFromBuffer("", (const char *)lB, (uint32_t)n) : (NOHandler){ .mError = E_IO };
+	NOPackage_destroyPackage(&lPkg);
+	if (lRC == E_FORMAT && !lPkg.mError) {
+		FILE *lF = fopen(lTo, "wb");
+		lRC = lF && fwrite(lB, 1, n, lF) == n ? 0 : E_IO;
+		if (lF && fclose(lF))
+			lRC = E_IO;
+	} else if (lRC == E_FORMAT && n >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
+		NOHandler lH = NOPackage_createFromImage ? NOPackage_createFromImage(pSource) : (NOHandler){ .mError = E_NOTHING };
+		if (!lH.mError)
+			NOPackage_writePackageToFile(&lH, lTo);
+		lRC = lH.mError;
+		NOPackage_destroyPackage(&lH);
+	}
+	free(lB);
+	free(lTo);
+	return lRC;
+}
