@@ -27,293 +27,289 @@ static const char *const E_FRAG[] = { "Content", "Header", "Footer", 0 };
 
 static locale_t c_locale(void)
 {
-	static locale_t l;
-	if (!l)
-		l = newlocale(LC_ALL_MASK, "C", (locale_t)0);
-	return l;
+	static locale_t mC;
+	if (!mC)
+		mC = newlocale(LC_ALL_MASK, "C", (locale_t)0);
+	return mC;
 }
 
-static void fmt_num(char *b, size_t n, double v)
+static void fmt_num(char *pBuf, size_t pSize, double pV)
 {
-	locale_t old = uselocale(c_locale());
-	for (int p = 15; p <= 17; p++) {   /* the shortest text that reads back as v */
-		snprintf(b, n, "%.*g", p, v);
-		if (strtod(b, NULL) == v)
+	locale_t lOld = uselocale(c_locale());
+	for (int i = 15; i <= 17; i++) {   /* the shortest text that reads back as pV */
+		snprintf(pBuf, pSize, "%.*g", i, pV);
+		if (strtod(pBuf, NULL) == pV)
 			break;
 	}
-	uselocale(old);
+	uselocale(lOld);
 }
 
-static int parse_num(const char *s, double *v)
+static int parse_num(const char *pS, double *pV)
 {
-	char *e;
-	locale_t old = uselocale(c_locale());
-	*v = strtod(s, &e);
-	uselocale(old);
-	while (*e == ' ')
-		e++;
-	return e != s && !*e;
+	char *lEnd;
+	locale_t lOld = uselocale(c_locale());
+	*pV = strtod(pS, &lEnd);
+	uselocale(lOld);
+	while (*lEnd == ' ')
+		lEnd++;
+	return lEnd != pS && !*lEnd;
 }
 
 /* ---- children ---- */
 
-static int is_el(xmlNodePtr c, const char *name)
+static int is_el(xmlNodePtr pC, const char *pName)
 {
-	return c->type == XML_ELEMENT_NODE && (!name || !strcmp((const char *)c->name, name));
+	return pC->type == XML_ELEMENT_NODE && (!pName || !strcmp((const char *)pC->name, pName));
 }
 
-/* The i-th element child of that local name (NULL: any element); *count gets how many there are. */
-static xmlNodePtr kid(xmlNodePtr n, const char *name, uint32_t i, uint32_t *count)
+/* The pI-th element child of that local name (NULL: any element); *pCount gets how many there are. */
+static xmlNodePtr kid(xmlNodePtr pN, const char *pName, uint32_t pI, uint32_t *pCount)
 {
-	xmlNodePtr found = NULL;
-	uint32_t k = 0;
-	for (xmlNodePtr c = n->children; c; c = c->next)
-		if (is_el(c, name) && k++ == i)
-			found = c;
-	if (count)
-		*count = k;
-	return found;
+	xmlNodePtr lFound = NULL;
+	uint32_t lK = 0;
+	for (xmlNodePtr lC = pN->children; lC; lC = lC->next)
+		if (is_el(lC, pName) && lK++ == pI)
+			lFound = lC;
+	if (pCount)
+		*pCount = lK;
+	return lFound;
 }
 
 /* Schema order of property elements (Canvas.Resources before Canvas.RenderTransform …), all
  * before content elements, so that appended properties keep the markup valid. */
-static unsigned rank(const char *name)
+static unsigned rank(const char *pName)
 {
-	static const char *const order[] = { "Resources", "RenderTransform", "Transform", "Clip",
+	static const char *const mOrder[] = { "Resources", "RenderTransform", "Transform", "Clip",
 		"OpacityMask", "Fill", "Stroke", "Data", "GradientStops", "Visual", "Outline", "LinkTargets", 0 };
-	const char *dot = strchr(name, '.');
-	if (!dot)
+	const char *lDot = strchr(pName, '.');
+	if (!lDot)
 		return 100;
-	for (unsigned i = 0; order[i]; i++)
-		if (!strcmp(dot + 1, order[i]))
+	for (unsigned i = 0; mOrder[i]; i++)
+		if (!strcmp(lDot + 1, mOrder[i]))
 			return i;
 	return 50;
 }
 
-static NOXHandler fail(NOXHandler *h, uint32_t code)
+static NOXHandler fail(NOXHandler *pH, uint32_t pCode)
 {
-	h->mError = code;
-	return xh_err(code);
+	pH->mError = pCode;
+	return xh_err(pCode);
 }
 
-static NOXHandler ch_get(NOXHandler *h, const char *name, uint32_t i)
+static NOXHandler ch_get(NOXHandler *pH, const char *pName, uint32_t pI)
 {
-	XDoc *x;
-	xmlNodePtr n = xnode(h, &x), c = n ? kid(n, name, i, NULL) : NULL;
-	return c ? xh_make(x, c) : fail(h, n ? E_ARG : h->mError);
+	XDoc *lX;
+	xmlNodePtr lN = xnode(pH, &lX), lC = lN ? kid(lN, pName, pI, NULL) : NULL;
+	return lC ? xh_make(lX, lC) : fail(pH, lN ? E_ARG : pH->mError);
 }
 
-static uint32_t ch_num(NOXHandler *h, const char *name)
+static uint32_t ch_num(NOXHandler *pH, const char *pName)
 {
-	XDoc *x;
-	uint32_t k = 0;
-	xmlNodePtr n = xnode(h, &x);
-	if (n)
-		kid(n, name, 0, &k);
-	return k;
+	XDoc *lX;
+	uint32_t lK = 0;
+	xmlNodePtr lN = xnode(pH, &lX);
+	if (lN)
+		kid(lN, pName, 0, &lK);
+	return lK;
 }
 
-static NOXHandler ch_create(NOXHandler *h, const char *name, uint32_t i)
+static NOXHandler ch_create(NOXHandler *pH, const char *pName, uint32_t pI)
 {
-	XDoc *x;
-	xmlNodePtr n = xnode(h, &x);
-	if (!n)
-		return xh_err(h->mError);
-	xmlNodePtr at = kid(n, name, i, NULL), c = xmlNewDocNode(n->doc, n->ns, BAD_CAST name, NULL);
-	if (!at)   /* appending: before the first element that must come after it */
-		for (at = n->children; at; at = at->next)
-			if (is_el(at, NULL) && rank((const char *)at->name) > rank(name))
+	XDoc *lX;
+	xmlNodePtr lN = xnode(pH, &lX);
+	if (!lN)
+		return xh_err(pH->mError);
+	xmlNodePtr lAt = kid(lN, pName, pI, NULL), lC = xmlNewDocNode(lN->doc, lN->ns, BAD_CAST pName, NULL);
+	if (!lAt)   /* appending: before the first element that must come after it */
+		for (lAt = lN->children; lAt; lAt = lAt->next)
+			if (is_el(lAt, NULL) && rank((const char *)lAt->name) > rank(pName))
 				break;
-	if (at)
-		xmlAddPrevSibling(at, c);
+	if (lAt)
+		xmlAddPrevSibling(lAt, lC);
 	else
-		xmlAddChild(n, c);
-	if (!strcmp((const char *)n->name, "ResourceDictionary")) {
+		xmlAddChild(lN, lC);
+	if (!strcmp((const char *)lN->name, "ResourceDictionary")) {
 		/* Every dictionary entry needs an x:Key and the object model has no setter for it. */
-		char key[64];
-		xmlNsPtr ns = xmlSearchNsByHref(n->doc, n, BAD_CAST NS_KEY);
-		if (!ns)
-			ns = xmlNewNs(n, BAD_CAST NS_KEY, BAD_CAST "x");
-		snprintf(key, sizeof key, "%s%u", name, node_id(x, c));
-		xmlSetNsProp(c, ns, BAD_CAST "Key", BAD_CAST key);
+		char lKey[64];
+		xmlNsPtr lNs = xmlSearchNsByHref(lN->doc, lN, BAD_CAST NS_KEY);
+		if (!lNs)
+			lNs = xmlNewNs(lN, BAD_CAST NS_KEY, BAD_CAST "x");
+		snprintf(lKey, sizeof lKey, "%s%u", pName, node_id(lX, lC));
+		xmlSetNsProp(lC, lNs, BAD_CAST "Key", BAD_CAST lKey);
 	}
-	x_dirty(x);
-	return xh_make(x, c);
+	x_dirty(lX);
+	return xh_make(lX, lC);
 }
 
-static uint32_t ch_delete(NOXHandler *h, const char *name, uint32_t i)
+static uint32_t ch_delete(NOXHandler *pH, const char *pName, uint32_t pI)
 {
-	XDoc *x;
-	xmlNodePtr n = xnode(h, &x), c = n ? kid(n, name, i, NULL) : NULL;
-	if (!c) {
-		if (n)
-			h->mError = E_ARG;
+	XDoc *lX;
+	xmlNodePtr lN = xnode(pH, &lX), lC = lN ? kid(lN, pName, pI, NULL) : NULL;
+	if (!lC) {
+		if (lN)
+			pH->mError = E_ARG;
 		return 0;
 	}
-	xmlUnlinkNode(c);
-	xmlFreeNode(c);
-	x_dirty(x);
+	xmlUnlinkNode(lC);
+	xmlFreeNode(lC);
+	x_dirty(lX);
 	return 1;
 }
 
 /* ---- attributes ---- */
 
-/* The attribute's value (xmlFree it), or NULL with mError set. */
-static char *a_val(NOXHandler *h, const char *a, void *out)
+/* The attribute's value (xmlFree it), or NULL with mError set (also when there is no pOut). */
+static char *a_val(NOXHandler *pH, const char *pA, void *pOut)
 {
-	XDoc *x;
-	xmlNodePtr n = xnode(h, &x);
-	char *v = n ? (char *)xmlGetNoNsProp(n, BAD_CAST a) : NULL;
-	if (n && (!v || !out))
-		h->mError = E_ARG;
-	if (v && !out) {
-		xmlFree(v);
-		v = NULL;
-	}
-	return v;
+	XDoc *lX;
+	xmlNodePtr lN = xnode(pH, &lX);
+	char *lV = lN && pOut ? (char *)xmlGetNoNsProp(lN, BAD_CAST pA) : NULL;
+	if (lN && !lV)
+		pH->mError = E_ARG;
+	return lV;
 }
 
-static uint32_t a_has(NOXHandler *h, const char *a)
+static uint32_t a_has(NOXHandler *pH, const char *pA)
 {
-	XDoc *x;
-	xmlNodePtr n = xnode(h, &x);
-	return n && xmlHasNsProp(n, BAD_CAST a, NULL);
+	XDoc *lX;
+	xmlNodePtr lN = xnode(pH, &lX);
+	return lN && xmlHasNsProp(lN, BAD_CAST pA, NULL);
 }
 
-static uint32_t a_remove(NOXHandler *h, const char *a)
+static uint32_t a_remove(NOXHandler *pH, const char *pA)
 {
-	XDoc *x;
-	xmlNodePtr n = xnode(h, &x);
-	xmlAttrPtr p = n ? xmlHasNsProp(n, BAD_CAST a, NULL) : NULL;
-	if (!p)
+	XDoc *lX;
+	xmlNodePtr lN = xnode(pH, &lX);
+	xmlAttrPtr lP = lN ? xmlHasNsProp(lN, BAD_CAST pA, NULL) : NULL;
+	if (!lP)
 		return 0;
-	xmlRemoveProp(p);
-	x_dirty(x);
+	xmlRemoveProp(lP);
+	x_dirty(lX);
 	return 1;
 }
 
 /* Setting: each put_* writes one attribute of a node and returns 0 or an error code. */
-static uint32_t put_text(xmlNodePtr n, const char *a, const char *v)
+static uint32_t put_text(xmlNodePtr pN, const char *pA, const char *pV)
 {
-	if (!v)
+	if (!pV)
 		return E_ARG;
-	xmlSetProp(n, BAD_CAST a, BAD_CAST v);
+	xmlSetProp(pN, BAD_CAST pA, BAD_CAST pV);
 	return 0;
 }
 
-static uint32_t put_s(xmlNodePtr n, const char *a, NOVoidHandler v) { return put_text(n, a, str_get(v)); }
-static uint32_t put_f(xmlNodePtr n, const char *a, uint32_t v) { return put_text(n, a, v ? "true" : "false"); }
+static uint32_t put_s(xmlNodePtr pN, const char *pA, NOVoidHandler pV) { return put_text(pN, pA, str_get(pV)); }
+static uint32_t put_f(xmlNodePtr pN, const char *pA, uint32_t pV) { return put_text(pN, pA, pV ? "true" : "false"); }
 
-static uint32_t put_d(xmlNodePtr n, const char *a, double v)
+static uint32_t put_d(xmlNodePtr pN, const char *pA, double pV)
 {
-	char b[40];
-	fmt_num(b, sizeof b, v);
-	return put_text(n, a, b);
+	char lBuf[40];
+	fmt_num(lBuf, sizeof lBuf, pV);
+	return put_text(pN, pA, lBuf);
 }
 
-static uint32_t put_i(xmlNodePtr n, const char *a, int32_t v)
+static uint32_t put_i(xmlNodePtr pN, const char *pA, int32_t pV)
 {
-	char b[16];
-	snprintf(b, sizeof b, "%d", (int)v);
-	return put_text(n, a, b);
+	char lBuf[16];
+	snprintf(lBuf, sizeof lBuf, "%d", (int)pV);
+	return put_text(pN, pA, lBuf);
 }
 
-static uint32_t put_e(xmlNodePtr n, const char *a, const char *const *names, int32_t v)
+static uint32_t put_e(xmlNodePtr pN, const char *pA, const char *const *pNames, int32_t pV)
 {
-	int k = 0;
-	while (names[k])
-		k++;
-	return v >= 0 && v < k ? put_text(n, a, names[v]) : E_ARG;
+	int lK = 0;
+	while (pNames[lK])
+		lK++;
+	return pV >= 0 && pV < lK ? put_text(pN, pA, pNames[pV]) : E_ARG;
 }
 
-/* Runs one or more put_* on the handler's element: mError gets the first failure. */
-#define PUT(h, expr) do { XDoc *x; xmlNodePtr n = xnode(h, &x); \
-	if (n) { h->mError = (expr); x_dirty(x); } } while (0)
+/* Runs one or more put_* on the handler's element lN: mError gets their failures. */
+#define PUT(pH, expr) do { XDoc *lX; xmlNodePtr lN = xnode(pH, &lX); \
+	if (lN) { pH->mError = (expr); x_dirty(lX); } } while (0)
 
 /* Reading: the value is written only when the attribute is there and well-formed. */
-static void get_s(NOXHandler *h, const char *a, NOVoidHandler *s)
+static void get_s(NOXHandler *pH, const char *pA, NOVoidHandler *pOut)
 {
-	char *v = a_val(h, a, s);
-	if (v && !str_put(*s, v))
-		h->mError = E_ARG;
-	xmlFree(v);
+	char *lV = a_val(pH, pA, pOut);
+	if (lV && !str_put(*pOut, lV))
+		pH->mError = E_ARG;
+	xmlFree(lV);
 }
 
-static void get_d(NOXHandler *h, const char *a, double *out)
+static void get_d(NOXHandler *pH, const char *pA, double *pOut)
 {
-	double d;
-	char *v = a_val(h, a, out);
-	if (v && parse_num(v, &d))
-		*out = d;
-	else if (v)
-		h->mError = E_FORMAT;
-	xmlFree(v);
+	double lD;
+	char *lV = a_val(pH, pA, pOut);
+	if (lV && parse_num(lV, &lD))
+		*pOut = lD;
+	else if (lV)
+		pH->mError = E_FORMAT;
+	xmlFree(lV);
 }
 
-static void get_i(NOXHandler *h, const char *a, int32_t *out)
+static void get_i(NOXHandler *pH, const char *pA, int32_t *pOut)
 {
-	double d;
-	char *v = a_val(h, a, out);
-	if (v && parse_num(v, &d))
-		*out = (int32_t)d;
-	else if (v)
-		h->mError = E_FORMAT;
-	xmlFree(v);
+	double lD;
+	char *lV = a_val(pH, pA, pOut);
+	if (lV && parse_num(lV, &lD))
+		*pOut = (int32_t)lD;
+	else if (lV)
+		pH->mError = E_FORMAT;
+	xmlFree(lV);
 }
 
-static void get_e(NOXHandler *h, const char *a, const char *const *names, int32_t *out)
+static void get_e(NOXHandler *pH, const char *pA, const char *const *pNames, int32_t *pOut)
 {
-	int k = 0;
-	char *v = a_val(h, a, out);
-	while (v && names[k] && strcmp(names[k], v))
-		k++;
-	if (v && names[k])
-		*out = k;
-	else if (v)
-		h->mError = E_FORMAT;
-	xmlFree(v);
+	int lK = 0;
+	char *lV = a_val(pH, pA, pOut);
+	while (lV && pNames[lK] && strcmp(pNames[lK], lV))
+		lK++;
+	if (lV && pNames[lK])
+		*pOut = lK;
+	else if (lV)
+		pH->mError = E_FORMAT;
+	xmlFree(lV);
 }
 
-static void get_f(NOXHandler *h, const char *a, uint32_t *out)
+static void get_f(NOXHandler *pH, const char *pA, uint32_t *pOut)
 {
-	char *v = a_val(h, a, out);
-	if (v)
-		*out = !strcmp(v, "true") || !strcmp(v, "1");
-	xmlFree(v);
+	char *lV = a_val(pH, pA, pOut);
+	if (lV)
+		*pOut = !strcmp(lV, "true") || !strcmp(lV, "1");
+	xmlFree(lV);
 }
 
 /* ---- the table's macros: one line per element class, child list or attribute ---- */
 
-#define H NOXHandler *h
+#define H NOXHandler *pH
 #define CLASS(C) \
-	EXPORT NOXHandler NAX##C##_getChild(H, uint32_t i) { return ch_get(h, NULL, i); } \
-	EXPORT uint32_t NAX##C##_getNumChilds(H) { return ch_num(h, NULL); }
+	EXPORT NOXHandler NAX##C##_getChild(H, uint32_t pI) { return ch_get(pH, NULL, pI); } \
+	EXPORT uint32_t NAX##C##_getNumChilds(H) { return ch_num(pH, NULL); }
 #define CHILD(C, N, name) \
-	EXPORT NOXHandler NAX##C##_get##N(H, uint32_t i) { return ch_get(h, name, i); } \
-	EXPORT uint32_t NAX##C##_getNum##N(H) { return ch_num(h, name); } \
-	EXPORT NOXHandler NAX##C##_create##N(H, uint32_t i) { return ch_create(h, name, i); } \
-	EXPORT uint32_t NAX##C##_delete##N(H, uint32_t i) { return ch_delete(h, name, i); }
+	EXPORT NOXHandler NAX##C##_get##N(H, uint32_t pI) { return ch_get(pH, name, pI); } \
+	EXPORT uint32_t NAX##C##_getNum##N(H) { return ch_num(pH, name); } \
+	EXPORT NOXHandler NAX##C##_create##N(H, uint32_t pI) { return ch_create(pH, name, pI); } \
+	EXPORT uint32_t NAX##C##_delete##N(H, uint32_t pI) { return ch_delete(pH, name, pI); }
 #define ATTR(C, N, a, T, get, put) \
-	EXPORT uint32_t NAX##C##_has##N(H) { return a_has(h, a); } \
-	EXPORT uint32_t NAX##C##_remove##N(H) { return a_remove(h, a); } \
-	EXPORT void NAX##C##_get##N(H, T *v) { get; } \
-	EXPORT void NAX##C##_set##N(H, T v) { PUT(h, put); }
+	EXPORT uint32_t NAX##C##_has##N(H) { return a_has(pH, a); } \
+	EXPORT uint32_t NAX##C##_remove##N(H) { return a_remove(pH, a); } \
+	EXPORT void NAX##C##_get##N(H, T *pV) { get; } \
+	EXPORT void NAX##C##_set##N(H, T pV) { PUT(pH, put); }
 #define DEFAULT(C, N, T, d) EXPORT T NAX##C##_getDefault##N(void) { return d; }
 
-#define ASTR(C, N, a) ATTR(C, N, a, NOVoidHandler, get_s(h, a, v), put_s(n, a, v))
-#define ADBL(C, N, a) ATTR(C, N, a, double, get_d(h, a, v), put_d(n, a, v))
-#define AINT(C, N, a) ATTR(C, N, a, int32_t, get_i(h, a, v), put_i(n, a, v))
-#define AFLAG(C, N, a) ATTR(C, N, a, uint32_t, get_f(h, a, v), put_f(n, a, v))
-#define AENUM(C, N, a, E) ATTR(C, N, a, int32_t, get_e(h, a, E, v), put_e(n, a, E, v))
+#define ASTR(C, N, a) ATTR(C, N, a, NOVoidHandler, get_s(pH, a, pV), put_s(lN, a, pV))
+#define ADBL(C, N, a) ATTR(C, N, a, double, get_d(pH, a, pV), put_d(lN, a, pV))
+#define AINT(C, N, a) ATTR(C, N, a, int32_t, get_i(pH, a, pV), put_i(lN, a, pV))
+#define AFLAG(C, N, a) ATTR(C, N, a, uint32_t, get_f(pH, a, pV), put_f(lN, a, pV))
+#define AENUM(C, N, a, E) ATTR(C, N, a, int32_t, get_e(pH, a, E, pV), put_e(lN, a, E, pV))
 #define ADBLD(C, N, a, d) ADBL(C, N, a) DEFAULT(C, N, double, d)
 #define AINTD(C, N, a, d) AINT(C, N, a) DEFAULT(C, N, int32_t, d)
 #define AFLAGD(C, N, a, d) AFLAG(C, N, a) DEFAULT(C, N, uint32_t, d)
 #define AENUMD(C, N, a, E, d) AENUM(C, N, a, E) DEFAULT(C, N, int32_t, d)
 
 /* intialize(...): sets the attributes its parameters name (none: the element is left as it is). */
-#define INIT0(C) EXPORT void NAX##C##_intialize(H) { XDoc *x; xnode(h, &x); }
-#define INIT(C, expr, ...) EXPORT void NAX##C##_intialize(H, __VA_ARGS__) { PUT(h, expr); }
-#define INITS(C, a) INIT(C, put_s(n, a, s), NOVoidHandler s)
+#define INIT0(C) EXPORT void NAX##C##_intialize(H) { xnode(pH, NULL); }
+#define INIT(C, expr, ...) EXPORT void NAX##C##_intialize(H, __VA_ARGS__) { PUT(pH, expr); }
+#define INITS(C, a) INIT(C, put_s(lN, a, pS), NOVoidHandler pS)
 
 #include "nax_table.h"
 
@@ -327,77 +323,78 @@ INITS(DocumentReference, "Source") INITS(LinkTarget, "Name") INITS(MatrixTransfo
 INITS(NamedElement, "NameReference") INITS(PageContent, "Source") INITS(PathFigure, "StartPoint")
 INITS(PolyBezierSegment, "Points") INITS(PolyLineSegment, "Points")
 INITS(PolyQuadraticBezierSegment, "Points") INITS(SolidColorBrush, "Color") INITS(Story, "StoryName")
-INIT(ArcSegment, put_s(n, "Point", pt) | put_s(n, "Size", sz) | put_d(n, "RotationAngle", ang)
-	| put_f(n, "IsLargeArc", large) | put_e(n, "SweepDirection", E_SWEEP, dir),
-	NOVoidHandler pt, NOVoidHandler sz, double ang, uint32_t large, int32_t dir)
-INIT(FixedPage, put_d(n, "Width", w) | put_d(n, "Height", ht), double w, double ht)
-INIT(Glyphs, put_d(n, "FontRenderingEmSize", em) | put_s(n, "FontUri", uri) | put_d(n, "OriginX", ox)
-	| put_d(n, "OriginY", oy), double em, NOVoidHandler uri, double ox, double oy)
-INIT(GradientStop, put_s(n, "Color", c) | put_d(n, "Offset", o), NOVoidHandler c, double o)
-INIT(ImageBrush, put_s(n, "Viewbox", vb) | put_s(n, "Viewport", vp) | put_e(n, "ViewboxUnits", E_UNITS, vbu)
-	| put_e(n, "ViewportUnits", E_UNITS, vpu) | put_s(n, "ImageSource", src),
-	NOVoidHandler vb, NOVoidHandler vp, int32_t vbu, int32_t vpu, NOVoidHandler src)
-INIT(LinearGradientBrush, put_e(n, "MappingMode", E_UNITS, mm) | put_s(n, "StartPoint", sp)
-	| put_s(n, "EndPoint", ep), int32_t mm, NOVoidHandler sp, NOVoidHandler ep)
-INIT(OutlineEntry, put_s(n, "OutlineTarget", t) | put_s(n, "Description", d), NOVoidHandler t, NOVoidHandler d)
-INIT(RadialGradientBrush, put_e(n, "MappingMode", E_UNITS, mm) | put_s(n, "Center", c)
-	| put_s(n, "GradientOrigin", o) | put_d(n, "RadiusX", rx) | put_d(n, "RadiusY", ry),
-	int32_t mm, NOVoidHandler c, NOVoidHandler o, double rx, double ry)
-INIT(StoryFragmentReference, put_i(n, "Page", pg), int32_t pg)
-INIT(StoryFragment, put_e(n, "FragmentType", E_FRAG, t), int32_t t)
-INIT(VisualBrush, put_s(n, "Viewbox", vb) | put_s(n, "Viewport", vp) | put_e(n, "ViewboxUnits", E_UNITS, vbu)
-	| put_e(n, "ViewportUnits", E_UNITS, vpu), NOVoidHandler vb, NOVoidHandler vp, int32_t vbu, int32_t vpu)
+INIT(ArcSegment, put_s(lN, "Point", pPoint) | put_s(lN, "Size", pSize) | put_d(lN, "RotationAngle", pAngle)
+	| put_f(lN, "IsLargeArc", pLarge) | put_e(lN, "SweepDirection", E_SWEEP, pSweep),
+	NOVoidHandler pPoint, NOVoidHandler pSize, double pAngle, uint32_t pLarge, int32_t pSweep)
+INIT(FixedPage, put_d(lN, "Width", pWidth) | put_d(lN, "Height", pHeight), double pWidth, double pHeight)
+INIT(Glyphs, put_d(lN, "FontRenderingEmSize", pEm) | put_s(lN, "FontUri", pUri) | put_d(lN, "OriginX", pX)
+	| put_d(lN, "OriginY", pY), double pEm, NOVoidHandler pUri, double pX, double pY)
+INIT(GradientStop, put_s(lN, "Color", pColor) | put_d(lN, "Offset", pOffset), NOVoidHandler pColor, double pOffset)
+INIT(ImageBrush, put_s(lN, "Viewbox", pBox) | put_s(lN, "Viewport", pPort)
+	| put_e(lN, "ViewboxUnits", E_UNITS, pBoxUnits) | put_e(lN, "ViewportUnits", E_UNITS, pPortUnits)
+	| put_s(lN, "ImageSource", pSource),
+	NOVoidHandler pBox, NOVoidHandler pPort, int32_t pBoxUnits, int32_t pPortUnits, NOVoidHandler pSource)
+INIT(LinearGradientBrush, put_e(lN, "MappingMode", E_UNITS, pMode) | put_s(lN, "StartPoint", pStart)
+	| put_s(lN, "EndPoint", pEnd), int32_t pMode, NOVoidHandler pStart, NOVoidHandler pEnd)
+INIT(OutlineEntry, put_s(lN, "OutlineTarget", pTarget) | put_s(lN, "Description", pText),
+	NOVoidHandler pTarget, NOVoidHandler pText)
+INIT(RadialGradientBrush, put_e(lN, "MappingMode", E_UNITS, pMode) | put_s(lN, "Center", pCenter)
+	| put_s(lN, "GradientOrigin", pOrigin) | put_d(lN, "RadiusX", pRX) | put_d(lN, "RadiusY", pRY),
+	int32_t pMode, NOVoidHandler pCenter, NOVoidHandler pOrigin, double pRX, double pRY)
+INIT(StoryFragmentReference, put_i(lN, "Page", pPage), int32_t pPage)
+INIT(StoryFragment, put_e(lN, "FragmentType", E_FRAG, pType), int32_t pType)
+INIT(VisualBrush, put_s(lN, "Viewbox", pBox) | put_s(lN, "Viewport", pPort)
+	| put_e(lN, "ViewboxUnits", E_UNITS, pBoxUnits) | put_e(lN, "ViewportUnits", E_UNITS, pPortUnits),
+	NOVoidHandler pBox, NOVoidHandler pPort, int32_t pBoxUnits, int32_t pPortUnits)
 
 /* ---- DocumentStructure (from the FixedDocument) and StoryFragments (from the FixedPage) ---- */
 
-/* The part related to the handler's part (a document or page) by rel; when there is none, a new one
- * with an empty root goes into dir beside the FixedDocument part. */
-static NOXHandler struct_part(NOHandler *h, const char *rel, const char *dir, const char *ext,
-	const char *ctype, uint32_t type, const char *root)
+/* The part related to the handler's part (a document or page) by pRel; when there is none, a new
+ * one with an empty pRoot goes into pDir beside the FixedDocument part. */
+static NOXHandler struct_part(NOHandler *pH, const char *pRel, const char *pDir, const char *pExt,
+	const char *pCType, uint32_t pType, const char *pRoot)
 {
-	Package *p = pkg_of(h);
-	Part *src = p ? part_of(h) : NULL;
-	uint32_t id = 0;
-	if (!src)
-		return xh_err(h ? h->mError : E_ARG);
-	if (!rels_find(p, h->mID, rel, &id, 1)) {
-		Part *doc = src->type == PT_FixedPage ? pkg_part(p, pkg_doc_of_page(p, h->mID)) : NULL;
-		char *base = strdup((doc ? doc : src)->name), *name, *xml;
-		strrchr(base, '/')[1] = 0;
-		if (asprintf(&xml, "<%s xmlns=\"" NS_DS "\"/>", root) < 0 || asprintf(&name, "%s%s", base, dir) < 0)
-			abort();
-		free(base);
-		base = pkg_unique_name(p, name, ext);
-		id = pkg_add(p, base, ctype, type, (unsigned char *)xml, strlen(xml));
-		rels_add(p, h->mID, rel, id);
-		p->dirty = 1;
-		free(name);
-		free(base);
+	Package *lP = pkg_of(pH);
+	Part *lSrc = lP ? part_of(pH) : NULL;
+	uint32_t lID = 0;
+	if (!lSrc)
+		return xh_err(pH->mError);
+	if (!rels_find(lP, pH->mID, pRel, &lID, 1)) {
+		Part *lDoc = lSrc->type == PT_FixedPage ? pkg_part(lP, pkg_doc_of_page(lP, pH->mID)) : NULL;
+		const char *lBase = (lDoc ? lDoc : lSrc)->name;
+		size_t lLen = strrchr(lBase, '/') - lBase + 1;
+		char lDir[lLen + strlen(pDir) + 1], lXml[200];
+		snprintf(lDir, sizeof lDir, "%.*s%s", (int)lLen, lBase, pDir);
+		snprintf(lXml, sizeof lXml, "<%s xmlns=\"" NS_DS "\"/>", pRoot);
+		char *lName = pkg_unique_name(lP, lDir, pExt);
+		lID = pkg_add(lP, lName, pCType, pType, (unsigned char *)strdup(lXml), strlen(lXml));
+		rels_add(lP, pH->mID, pRel, lID);
+		free(lName);
 	}
-	XDoc *x = id ? pkg_xml(p, id) : NULL;
-	xmlNodePtr r = x ? xmlDocGetRootElement(x->doc) : NULL;
-	if (!r) {
-		h->mError = E_FORMAT;
+	XDoc *lX = pkg_xml(lP, lID);
+	xmlNodePtr lRoot = lX ? xmlDocGetRootElement(lX->doc) : NULL;
+	if (!lRoot) {
+		pH->mError = E_FORMAT;
 		return xh_err(E_FORMAT);
 	}
-	return xh_make(x, r);
+	return xh_make(lX, lRoot);
 }
 
-EXPORT NOXHandler NODocument_getDocumentStructure(NOHandler *h)
+EXPORT NOXHandler NODocument_getDocumentStructure(NOHandler *pH)
 {
-	return struct_part(h, REL_DS, "Structure", "struct",
+	return struct_part(pH, REL_DS, "Structure", "struct",
 		"application/vnd.ms-package.xps-documentstructure+xml", PT_DocumentStructure, "DocumentStructure");
 }
 
-EXPORT uint32_t NODocument_hasDocumentStructure(NOHandler *h)
+EXPORT uint32_t NODocument_hasDocumentStructure(NOHandler *pH)
 {
-	Package *p = pkg_of(h);
-	uint32_t id;
-	return p && part_of(h) && rels_find(p, h->mID, REL_DS, &id, 1) > 0;
+	Package *lP = pkg_of(pH);
+	uint32_t lID;
+	return lP && part_of(pH) && rels_find(lP, pH->mID, REL_DS, &lID, 1) > 0;
 }
 
-EXPORT NOXHandler NOPage_getStoryFragments(NOHandler *h)
+EXPORT NOXHandler NOPage_getStoryFragments(NOHandler *pH)
 {
-	return struct_part(h, REL_SF, "Structure/Fragments", "frag",
+	return struct_part(pH, REL_SF, "Structure/Fragments", "frag",
 		"application/vnd.ms-package.xps-storyfragments+xml", PT_StoryFragments, "StoryFragments");
 }
