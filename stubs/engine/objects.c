@@ -79,8 +79,10 @@ static xmlNodePtr page_obj(NOHandler *h, uint32_t id, XDoc **px)
 {
 	xmlNodePtr root, n = NULL;
 	XDoc *x = page_x(h, &root);
-	if (x && !(n = node_by_id(x, id)))
+	if (x && (!(n = node_by_id(x, id)) || n->type != XML_ELEMENT_NODE)) {
 		h->mError = E_ARG;
+		n = NULL;
+	}
 	*px = x;
 	return n;
 }
@@ -925,20 +927,6 @@ EXPORT uint32_t NOPage_redo(NOHandler *h) { return step(h, 0); }
 
 /* ---- composition ---- */
 
-/* The part a resource reference (relative to the source part) names, made available to page
- * dpage of dst: copied over from another package, or linked by a relationship in the same one. */
-static uint32_t res_bring(Package *dst, uint32_t dpage, Package *src, uint32_t sid)
-{
-	if (src != dst)
-		return pkg_copy_part(dst, src, sid, dpage);
-	uint32_t have[256], k = rels_find(dst, dpage, REL_RES, have, 256);
-	for (uint32_t i = 0; i < k; i++)
-		if (have[i] == sid)
-			return sid;
-	rels_add(dst, dpage, REL_RES, sid);
-	return sid;
-}
-
 EXPORT void NOPage_copyResourcesFrom(NOHandler *h, NOHandler *o)
 {
 	xmlNodePtr root;
@@ -951,16 +939,27 @@ EXPORT void NOPage_copyResourcesFrom(NOHandler *h, NOHandler *o)
 	}
 	static const uint32_t types[] = { PT_Font, PT_Image };
 	uint32_t ids[1024];
-	for (int t = 0; t < 2; t++) {
+	for (int t = 0; t < 2; t++) {   /* parts of another package are copied, the same one's linked */
 		uint32_t k = pkg_page_resources(src, o->mID, types[t], ids, 1024);
 		for (uint32_t i = 0; i < k; i++)
-			res_bring(x->pkg, x->part, src, ids[i]);
+			pkg_copy_part(x->pkg, src, ids[i], x->part);
 	}
 	x->pkg->dirty = 1;
 }
 
-/* Rewrites the font/image references of copied markup for the page it now lives on. */
-static void refs_rebase(XDoc *x, xmlNodePtr n, Package *src, const char *sname)
+/* A deep copy of n appended to parent (which may be in another document), namespaces taken from
+ * the new place. */
+static xmlNodePtr clone(xmlNodePtr n, xmlNodePtr parent)
+{
+	xmlNodePtr k = NULL;
+	if (xmlDOMWrapCloneNode(NULL, n->doc, n, &k, parent->doc, parent, 1, 0) || !k)
+		return NULL;
+	return xmlAddChild(parent, k);
+}
+
+/* Rewrites the font/image references of copied markup for the page it now lives on, bringing
+ * each part over once (map: source id → id here). */
+static void refs_rebase(XDoc *x, xmlNodePtr n, Package *src, const char *sname, uint32_t *map)
 {
 	static const char *attrs[] = { "FontUri", "ImageSource" };
 	Part *dp = pkg_part(x->pkg, x->part);
@@ -974,7 +973,9 @@ static void refs_rebase(XDoc *x, xmlNodePtr n, Package *src, const char *sname)
 				if (frag)
 					*frag = 0;
 				uint32_t sid = (abs = uri_resolve(sname, v)) ? pkg_find(src, abs) : 0;
-				uint32_t nid = sid ? res_bring(x->pkg, x->part, src, sid) : 0;
+				uint32_t nid = 0;
+				if (sid && sid < 65536)
+					nid = map[sid] ? map[sid] : (map[sid] = pkg_copy_part(x->pkg, src, sid, x->part));
 				Part *np = nid ? pkg_part(x->pkg, nid) : NULL;
 				if (np && (rel = uri_relative(dp->name, np->name))) {
 					size_t len = strlen(rel) + (frag ? strlen(frag + 1) + 2 : 1);
@@ -988,7 +989,7 @@ static void refs_rebase(XDoc *x, xmlNodePtr n, Package *src, const char *sname)
 			}
 			xmlFree(v);
 		}
-		refs_rebase(x, c->children, src, sname);
+		refs_rebase(x, c->children, src, sname, map);
 	}
 }
 
@@ -1006,19 +1007,15 @@ EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *h, NOHandler o)
 		return xh_err(h->mError);
 	}
 	xmlNodePtr cv = xmlNewDocNode(x->doc, root->ns, (const xmlChar *)"Canvas", NULL);
-	xmlNodePtr last = xmlGetLastChild(oroot);
-	for (xmlNodePtr c = oroot->children; c; c = c->next) {
-		if (c->type != XML_ELEMENT_NODE)
-			continue;
-		xmlNodePtr k = xmlDocCopyNode(c, x->doc, 1);
-		if (NODE_IS(c, "FixedPage.Resources"))
+	xmlAddChild(root, cv);   /* last, so a page copied onto itself stops at it */
+	for (xmlNodePtr c = oroot->children; c && c != cv; c = c->next) {
+		xmlNodePtr k = c->type == XML_ELEMENT_NODE ? clone(c, cv) : NULL;
+		if (k && NODE_IS(c, "FixedPage.Resources"))
 			xmlNodeSetName(k, (const xmlChar *)"Canvas.Resources");
-		xmlAddChild(cv, k);
-		if (c == last)
-			break;
 	}
-	xmlAddChild(root, cv);
-	refs_rebase(x, cv->children, ox->pkg, op->name);
+	uint32_t *map = calloc(65536, sizeof *map);
+	refs_rebase(x, cv->children, ox->pkg, op->name, map);
+	free(map);
 	x_dirty(x);
 	return xh_make(x, cv);
 }
@@ -1036,15 +1033,24 @@ static int inline_refs(XDoc *x, xmlNodePtr n)
 		if (r) {
 			char name[96];
 			snprintf(name, sizeof name, "%s.%s", (const char *)n->name, (const char *)a->name);
-			xmlNodePtr pe = xmlNewDocNode(x->doc, n->ns, (const xmlChar *)name, NULL);
-			xmlNodePtr k = xmlDocCopyNode(r, x->doc, 1);
+			xmlNodePtr pe = xmlNewDocNode(x->doc, n->ns, (const xmlChar *)name, NULL), at;
+			xmlAddChild(n, pe);
+			xmlNodePtr k = clone(r, pe);
 			for (xmlAttrPtr ka = k->properties; ka; ka = ka->next)
 				if (!strcmp((const char *)ka->name, "Key")) {
 					xmlRemoveProp(ka);
 					break;
 				}
-			xmlAddChild(pe, k);
-			xmlNodePtr at = n->children;   /* after the other property elements */
+			for (xmlNsPtr *d = &k->nsDef; *d; d = &(*d)->next)
+				if (!strcmp((const char *)(*d)->href, NS_KEY)) {
+					xmlNsPtr gone = *d;
+					*d = gone->next;
+					gone->next = NULL;
+					xmlFreeNs(gone);
+					break;
+				}
+			xmlUnlinkNode(pe);
+			at = n->children;   /* after the other property elements */
 			while (at && (at->type != XML_ELEMENT_NODE || strchr((const char *)at->name, '.')))
 				at = at->next;
 			if (at)
