@@ -227,9 +227,8 @@ static void geo_abbr(const char *s, doubleMatrixC m, Pts *P)
 	static const char cmds[] = "MLHVCQSA", argc[] = { 2, 2, 1, 1, 6, 4, 4, 7 };
 	double cx = 0, cy = 0, sx = 0, sy = 0, lx = 0, ly = 0, a[7];
 	char cmd = 0, prev = 0;
-	s = sep(s);
-	if (s[0] == 'F' && (s[1] == '0' || s[1] == '1'))
-		s += 2;
+	if (*(s = sep(s)) == 'F' && (*(s = sep(s + 1)) == '0' || *s == '1'))
+		s++;
 	while (*(s = sep(s))) {
 		if (isalpha((unsigned char)*s)) {
 			cmd = *s++;
@@ -280,14 +279,19 @@ static void geo_abbr(const char *s, doubleMatrixC m, Pts *P)
 	}
 }
 
-/* Numbers of an attribute (Points="x,y x,y", StartPoint, Size); returns how many, up to max. */
-static int nums(xmlNodePtr n, const char *name, double *v, int max)
+/* Numbers of an attribute (Points="x,y x,y", StartPoint, Size): into v up to max, or with max 0
+ * into a malloc'd *all; returns how many. */
+static int nums(xmlNodePtr n, const char *name, double *v, int max, double **all)
 {
 	char *s = x_attr(n, name);
 	const char *p = s;
 	int k = 0;
-	while (p && k < max && num(&p, &v[k]))
-		k++;
+	double d;
+	while (p && (!max || k < max) && num(&p, &d)) {
+		if (!max && !(k & 15))
+			*all = v = realloc(v, (k + 16) * sizeof *v);
+		v[k++] = d;
+	}
 	xmlFree(s);
 	return k;
 }
@@ -315,7 +319,7 @@ static doubleMatrixC transform_of(XDoc *x, xmlNodePtr n, const char *name)
 static int flag(xmlNodePtr n, const char *name, const char *yes)
 {
 	char *v = x_attr(n, name);
-	int r = v && !strcmp(v, yes);
+	int r = v && (!strcmp(v, yes) || !strcmp(v, "1"));
 	xmlFree(v);
 	return r;
 }
@@ -329,14 +333,14 @@ static void geo_element(XDoc *x, xmlNodePtr g, doubleMatrixC m, Pts *P)
 		geo_abbr(f, m, P);
 	xmlFree(f);
 	for (xmlNodePtr fig = g->children; fig; fig = fig->next) {
-		double p[3 * 2 * 64], st[2] = { 0, 0 }, cx, cy, sz[2];
+		double *p = NULL, st[2] = { 0, 0 }, cx, cy, sz[2];
 		if (!NODE_IS(fig, "PathFigure"))
 			continue;
-		nums(fig, "StartPoint", st, 2);
+		nums(fig, "StartPoint", st, 2, NULL);
 		pt_add(P, m, cx = st[0], cy = st[1], 1);
 		for (xmlNodePtr s = fig->children; s; s = s->next) {
 			int arcseg = NODE_IS(s, "ArcSegment"), k = s->type == XML_ELEMENT_NODE ?
-				nums(s, arcseg ? "Point" : "Points", p, 3 * 2 * 64) : 0;
+				nums(s, arcseg ? "Point" : "Points", NULL, 0, &p) : 0;
 			int step = NODE_IS(s, "PolyBezierSegment") ? 6 : NODE_IS(s, "PolyQuadraticBezierSegment") ? 4 : 2;
 			for (int i = 0; i + step <= k; i += step) {
 				double *q = p + i, *e = q + step - 2;
@@ -344,13 +348,15 @@ static void geo_element(XDoc *x, xmlNodePtr g, doubleMatrixC m, Pts *P)
 					cubic(P, m, cx, cy, q[0], q[1], q[2], q[3], e[0], e[1]);
 				else if (step == 4)
 					quad(P, m, cx, cy, q[0], q[1], e[0], e[1]);
-				else if (arcseg && nums(s, "Size", sz, 2) == 2)
+				else if (arcseg && nums(s, "Size", sz, 2, NULL) == 2)
 					arc(P, m, cx, cy, sz[0], sz[1], x_num(s, "RotationAngle", 0), flag(s, "IsLargeArc", "true"),
 						flag(s, "SweepDirection", "Clockwise"), e[0], e[1]);
 				else
 					pt_add(P, m, e[0], e[1], 0);
 				cx = e[0], cy = e[1];
 			}
+			free(p);
+			p = NULL;
 		}
 		if (flag(fig, "IsClosed", "true"))
 			pt_add(P, m, st[0], st[1], 0);
