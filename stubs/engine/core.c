@@ -10,24 +10,24 @@ static pthread_mutex_t mLock = PTHREAD_MUTEX_INITIALIZER;
 static struct { const void *p; int kind; } *mLive;
 static size_t mCap, mUsed;
 
-static size_t live_slot(const void *p)
+static size_t live_slot(const void *pP)
 {
-	size_t i = ((uintptr_t)p >> 4) * 2654435761u % mCap;
-	while (mLive[i].p && mLive[i].p != p)
+	size_t i = ((uintptr_t)pP >> 4) * 2654435761u % mCap;
+	while (mLive[i].p && mLive[i].p != pP)
 		i = (i + 1) % mCap;
 	return i;
 }
 
-static void live_put(const void *p, int kind)
+static void live_put(const void *pP, int pKind)
 {
-	size_t i = live_slot(p);
+	size_t i = live_slot(pP);
 	if (!mLive[i].p)
 		mUsed++;
-	mLive[i].p = p;
-	mLive[i].kind = kind;
+	mLive[i].p = pP;
+	mLive[i].kind = pKind;
 }
 
-void live_add(void *p, int kind)
+void live_add(void *pP, int pKind)
 {
 	pthread_mutex_lock(&mLock);
 	if (mUsed * 2 >= mCap) {
@@ -41,44 +41,44 @@ void live_add(void *p, int kind)
 				live_put(lTable[i].p, lTable[i].kind);
 		free(lTable);
 	}
-	live_put(p, kind);
+	live_put(pP, pKind);
 	pthread_mutex_unlock(&mLock);
 }
 
 /* A removed entry keeps its pointer with kind 0, so probing chains stay intact. */
-void live_del(void *p)
+void live_del(void *pP)
 {
 	pthread_mutex_lock(&mLock);
 	if (mCap) {
-		size_t i = live_slot(p);
+		size_t i = live_slot(pP);
 		if (mLive[i].p)
 			mLive[i].kind = 0;
 	}
 	pthread_mutex_unlock(&mLock);
 }
 
-int live_is(const void *p, int kind)
+int live_is(const void *pP, int pKind)
 {
 	int lOk = 0;
 	pthread_mutex_lock(&mLock);
-	if (p && mCap) {
-		size_t i = live_slot(p);
-		lOk = mLive[i].p == p && mLive[i].kind == kind;
+	if (pP && mCap) {
+		size_t i = live_slot(pP);
+		lOk = mLive[i].p == pP && mLive[i].kind == pKind;
 	}
 	pthread_mutex_unlock(&mLock);
 	return lOk;
 }
 
 /* Takes a live object of that kind out of the registry; returns it, or NULL when it was not live. */
-static void *live_take(void *p, int kind)
+static void *live_take(void *pP, int pKind)
 {
 	void *lRet = NULL;
 	pthread_mutex_lock(&mLock);
-	if (p && mCap) {
-		size_t i = live_slot(p);
-		if (mLive[i].p == p && mLive[i].kind == kind) {
+	if (pP && mCap) {
+		size_t i = live_slot(pP);
+		if (mLive[i].p == pP && mLive[i].kind == pKind) {
 			mLive[i].kind = 0;
-			lRet = p;
+			lRet = pP;
 		}
 	}
 	pthread_mutex_unlock(&mLock);

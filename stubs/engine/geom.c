@@ -13,11 +13,11 @@ doubleMatrixC m_ident(void)
 	return (doubleMatrixC){ 1, 0, 0, 1, 0, 0 };
 }
 
-doubleMatrixC m_mul(doubleMatrixC a, doubleMatrixC b)
+doubleMatrixC m_mul(doubleMatrixC pA, doubleMatrixC pB)
 {
-	return (doubleMatrixC){ a.xx * b.xx + a.yx * b.xy, a.xx * b.yx + a.yx * b.yy,
-		a.xy * b.xx + a.yy * b.xy, a.xy * b.yx + a.yy * b.yy,
-		a.x0 * b.xx + a.y0 * b.xy + b.x0, a.x0 * b.yx + a.y0 * b.yy + b.y0 };
+	return (doubleMatrixC){ pA.xx * pB.xx + pA.yx * pB.xy, pA.xx * pB.yx + pA.yx * pB.yy,
+		pA.xy * pB.xx + pA.yy * pB.xy, pA.xy * pB.yx + pA.yy * pB.yy,
+		pA.x0 * pB.xx + pA.y0 * pB.xy + pB.x0, pA.x0 * pB.yx + pA.y0 * pB.yy + pB.y0 };
 }
 
 doubleMatrixC m_parse(const char *pS)

@@ -23,1066 +23,1066 @@ typedef struct { Pt *v; int n, cap; } Pts;
 
 /* The Canvas/Path/Glyphs tree of a page: Path and Glyphs in document order (property elements,
  * resources and brushes are not objects). */
-static void objs_collect(xmlNodePtr n, NodeList *l)
+static void objs_collect(xmlNodePtr pN, NodeList *pL)
 {
-	for (xmlNodePtr c = n->children; c; c = c->next) {
+	for (xmlNodePtr c = pN->children; c; c = c->next) {
 		if (NODE_IS(c, "Canvas"))
-			objs_collect(c, l);
+			objs_collect(c, pL);
 		else if (IS_OBJ(c))
-			PUSH(l, c);
+			PUSH(pL, c);
 	}
 }
 
-/* Every element under n with attribute name = value (value NULL: any), in document order. */
-static void attr_collect(xmlNodePtr n, const char *name, const char *value, NodeList *l)
+/* Every element under pN with attribute pName = pValue (pValue NULL: any), in document order. */
+static void attr_collect(xmlNodePtr pN, const char *pName, const char *pValue, NodeList *pL)
 {
-	for (xmlNodePtr c = n->children; c; c = c->next) {
+	for (xmlNodePtr c = pN->children; c; c = c->next) {
 		if (c->type != XML_ELEMENT_NODE)
 			continue;
-		xmlChar *v = xmlGetProp(c, (const xmlChar *)name);
-		if (v && (!value || !strcmp((char *)v, value)))
-			PUSH(l, c);
-		xmlFree(v);
-		attr_collect(c, name, value, l);
+		xmlChar *lV = xmlGetProp(c, (const xmlChar *)pName);
+		if (lV && (!pValue || !strcmp((char *)lV, pValue)))
+			PUSH(pL, c);
+		xmlFree(lV);
+		attr_collect(c, pName, pValue, pL);
 	}
 }
 
-static xmlNodePtr first_elem(xmlNodePtr n)
+static xmlNodePtr first_elem(xmlNodePtr pN)
 {
-	for (n = n ? n->children : NULL; n && n->type != XML_ELEMENT_NODE; n = n->next)
+	for (pN = pN ? pN->children : NULL; pN && pN->type != XML_ELEMENT_NODE; pN = pN->next)
 		;
-	return n;
+	return pN;
 }
 
 /* <Name.prop> child of an element, e.g. Path.Fill */
-static xmlNodePtr prop_elem(xmlNodePtr n, const char *prop)
+static xmlNodePtr prop_elem(xmlNodePtr pN, const char *pProp)
 {
-	char name[96];
-	snprintf(name, sizeof name, "%s.%s", (const char *)n->name, prop);
-	return x_child(n, name, 0);
+	char lName[96];
+	snprintf(lName, sizeof lName, "%s.%s", (const char *)pN->name, pProp);
+	return x_child(pN, lName, 0);
 }
 
 /* ---- handlers ---- */
 
-static XDoc *page_x(NOHandler *h, xmlNodePtr *root)
+static XDoc *page_x(NOHandler *pH, xmlNodePtr *pRoot)
 {
-	XDoc *x = xdoc_of(h);
-	*root = x ? xmlDocGetRootElement(x->doc) : NULL;
-	if (x && !*root) {
-		h->mError = E_FORMAT;
+	XDoc *lX = xdoc_of(pH);
+	*pRoot = lX ? xmlDocGetRootElement(lX->doc) : NULL;
+	if (lX && !*pRoot) {
+		pH->mError = E_FORMAT;
 		return NULL;
 	}
-	return x;
+	return lX;
 }
 
-static xmlNodePtr page_obj(NOHandler *h, uint32_t id, XDoc **px)
+static xmlNodePtr page_obj(NOHandler *pH, uint32_t pID, XDoc **pPx)
 {
-	xmlNodePtr root, n = NULL;
-	XDoc *x = page_x(h, &root);
-	if (x && (!(n = node_by_id(x, id)) || n->type != XML_ELEMENT_NODE)) {
-		h->mError = E_ARG;
-		n = NULL;
+	xmlNodePtr lRoot, lN = NULL;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (lX && (!(lN = node_by_id(lX, pID)) || lN->type != XML_ELEMENT_NODE)) {
+		pH->mError = E_ARG;
+		lN = NULL;
 	}
-	*px = x;
-	return n;
+	*pPx = lX;
+	return lN;
 }
 
 /* ---- static resources ---- */
 
 #define NS_KEY "http://schemas.microsoft.com/xps/2005/06/resourcedictionary-key"
 
-static char *attr_key(xmlNodePtr n)
+static char *attr_key(xmlNodePtr pN)
 {
-	for (xmlAttrPtr a = n->properties; a; a = a->next)
+	for (xmlAttrPtr a = pN->properties; a; a = a->next)
 		if (!strcmp((const char *)a->name, "Key"))
 			return (char *)xmlNodeGetContent((xmlNodePtr)a);
 	return NULL;
 }
 
-/* The element a "{StaticResource key}" value names, looked up from n outwards through the
+/* The element a "{StaticResource key}" value names, looked up from pN outwards through the
  * X.Resources dictionaries (local or Source= parts); NULL when it is no reference or unknown. */
-static xmlNodePtr res_find(XDoc *x, xmlNodePtr n, const char *ref)
+static xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
 {
-	const char *s = ref;
+	const char *s = pRef;
 	while (isspace((unsigned char)*s))
 		s++;
 	if (strncmp(s, "{StaticResource", 15))
 		return NULL;
 	for (s += 15; isspace((unsigned char)*s); s++)
 		;
-	size_t len = strcspn(s, "} \t");
-	for (xmlNodePtr a = n; a && a->type == XML_ELEMENT_NODE; a = a->parent) {
-		xmlNodePtr d = first_elem(prop_elem(a, "Resources"));
-		char *src = d ? x_attr(d, "Source") : NULL;
-		if (src) {
-			Part *pt = pkg_part(x->pkg, x->part);
-			char *abs = pt ? uri_resolve(pt->name, src) : NULL;
-			uint32_t id = abs ? pkg_find(x->pkg, abs) : 0;
-			XDoc *rx = id ? pkg_xml(x->pkg, id) : NULL;
-			d = rx ? xmlDocGetRootElement(rx->doc) : NULL;
-			free(abs);
-			xmlFree(src);
+	size_t lLen = strcspn(s, "} \t");
+	for (xmlNodePtr a = pN; a && a->type == XML_ELEMENT_NODE; a = a->parent) {
+		xmlNodePtr lD = first_elem(prop_elem(a, "Resources"));
+		char *lSrc = lD ? x_attr(lD, "Source") : NULL;
+		if (lSrc) {
+			Part *lPt = pkg_part(pX->pkg, pX->part);
+			char *lAbs = lPt ? uri_resolve(lPt->name, lSrc) : NULL;
+			uint32_t lID = lAbs ? pkg_find(pX->pkg, lAbs) : 0;
+			XDoc *lRx = lID ? pkg_xml(pX->pkg, lID) : NULL;
+			lD = lRx ? xmlDocGetRootElement(lRx->doc) : NULL;
+			free(lAbs);
+			xmlFree(lSrc);
 		}
-		for (xmlNodePtr c = first_elem(d); c; c = c->next) {
-			char *k = c->type == XML_ELEMENT_NODE ? attr_key(c) : NULL;
-			int hit = k && strlen(k) == len && !strncmp(k, s, len);
-			xmlFree(k);
-			if (hit)
+		for (xmlNodePtr c = first_elem(lD); c; c = c->next) {
+			char *lK = c->type == XML_ELEMENT_NODE ? attr_key(c) : NULL;
+			int lHit = lK && strlen(lK) == lLen && !strncmp(lK, s, lLen);
+			xmlFree(lK);
+			if (lHit)
 				return c;
 		}
 	}
 	return NULL;
 }
 
-/* An attribute's value or, for a reference, the element it names (*res). */
-static char *attr_or_res(XDoc *x, xmlNodePtr n, const char *name, xmlNodePtr *res)
+/* An attribute's value or, for a reference, the element it names (*pRes). */
+static char *attr_or_res(XDoc *pX, xmlNodePtr pN, const char *pName, xmlNodePtr *pRes)
 {
-	char *v = x_attr(n, name);
-	*res = v && v[0] == '{' ? res_find(x, n, v) : NULL;
-	return v;
+	char *lV = x_attr(pN, pName);
+	*pRes = lV && lV[0] == '{' ? res_find(pX, pN, lV) : NULL;
+	return lV;
 }
 
 /* ---- geometry ---- */
 
-static void pt_add(Pts *P, doubleMatrixC m, double x, double y, int k)
+static void pt_add(Pts *pP, doubleMatrixC pM, double pX, double pY, int pK)
 {
-	m_apply(m, &x, &y);
-	Pt p = { x, y, k };
-	PUSH(P, p);
+	m_apply(pM, &pX, &pY);
+	Pt lP = { pX, pY, pK };
+	PUSH(pP, lP);
 }
 
-static void cubic(Pts *P, doubleMatrixC m, double x0, double y0, double x1, double y1,
-	double x2, double y2, double x3, double y3)
+static void cubic(Pts *pP, doubleMatrixC pM, double pX0, double pY0, double pX1, double pY1,
+	double pX2, double pY2, double pX3, double pY3)
 {
 	for (int i = 1; i <= 8; i++) {
-		double t = i / 8.0, u = 1 - t;
-		double a = u * u * u, b = 3 * u * u * t, c = 3 * u * t * t, d = t * t * t;
-		pt_add(P, m, a * x0 + b * x1 + c * x2 + d * x3, a * y0 + b * y1 + c * y2 + d * y3, 2);
+		double lT = i / 8.0, lU = 1 - lT;
+		double lA = lU * lU * lU, lB = 3 * lU * lU * lT, lC = 3 * lU * lT * lT, lD = lT * lT * lT;
+		pt_add(pP, pM, lA * pX0 + lB * pX1 + lC * pX2 + lD * pX3, lA * pY0 + lB * pY1 + lC * pY2 + lD * pY3, 2);
 	}
 }
 
-static void quad(Pts *P, doubleMatrixC m, double x0, double y0, double x1, double y1, double x2, double y2)
+static void quad(Pts *pP, doubleMatrixC pM, double pX0, double pY0, double pX1, double pY1, double pX2, double pY2)
 {
-	cubic(P, m, x0, y0, x0 + 2 * (x1 - x0) / 3, y0 + 2 * (y1 - y0) / 3,
-		x2 + 2 * (x1 - x2) / 3, y2 + 2 * (y1 - y2) / 3, x2, y2);
+	cubic(pP, pM, pX0, pY0, pX0 + 2 * (pX1 - pX0) / 3, pY0 + 2 * (pY1 - pY0) / 3,
+		pX2 + 2 * (pX1 - pX2) / 3, pY2 + 2 * (pY1 - pY2) / 3, pX2, pY2);
 }
 
-/* Elliptical arc from (x1,y1) to (x2,y2), endpoint form; sampled along the ellipse. */
-static void arc(Pts *P, doubleMatrixC m, double x1, double y1, double rx, double ry, double deg,
-	int large, int sweep, double x2, double y2)
+/* Elliptical arc from (pX1,pY1) to (pX2,pY2), endpoint form; sampled along the ellipse. */
+static void arc(Pts *pP, doubleMatrixC pM, double pX1, double pY1, double pRx, double pRy, double pDeg,
+	int pLarge, int pSweep, double pX2, double pY2)
 {
-	rx = fabs(rx), ry = fabs(ry);
-	if (rx == 0 || ry == 0 || (x1 == x2 && y1 == y2)) {
-		pt_add(P, m, x2, y2, 0);
+	pRx = fabs(pRx), pRy = fabs(pRy);
+	if (pRx == 0 || pRy == 0 || (pX1 == pX2 && pY1 == pY2)) {
+		pt_add(pP, pM, pX2, pY2, 0);
 		return;
 	}
-	double c = cos(deg * M_PI / 180), s = sin(deg * M_PI / 180);
-	double dx = (x1 - x2) / 2, dy = (y1 - y2) / 2;
-	double xp = c * dx + s * dy, yp = -s * dx + c * dy;
-	double L = xp * xp / (rx * rx) + yp * yp / (ry * ry);
-	if (L > 1)
-		rx *= sqrt(L), ry *= sqrt(L);
-	double den = rx * rx * yp * yp + ry * ry * xp * xp;
-	double co = den > 0 ? sqrt(fmax(0, (rx * rx * ry * ry - den) / den)) : 0;
-	if (large == sweep)
-		co = -co;
-	double cxp = co * rx * yp / ry, cyp = -co * ry * xp / rx;
-	double cx = c * cxp - s * cyp + (x1 + x2) / 2, cy = s * cxp + c * cyp + (y1 + y2) / 2;
-	double t1 = atan2((yp - cyp) / ry, (xp - cxp) / rx);
-	double dt = atan2((-yp - cyp) / ry, (-xp - cxp) / rx) - t1;
-	if (sweep && dt < 0)
-		dt += 2 * M_PI;
-	else if (!sweep && dt > 0)
-		dt -= 2 * M_PI;
+	double lC = cos(pDeg * M_PI / 180), lS = sin(pDeg * M_PI / 180);
+	double lDx = (pX1 - pX2) / 2, lDy = (pY1 - pY2) / 2;
+	double lXp = lC * lDx + lS * lDy, lYp = -lS * lDx + lC * lDy;
+	double lL = lXp * lXp / (pRx * pRx) + lYp * lYp / (pRy * pRy);
+	if (lL > 1)
+		pRx *= sqrt(lL), pRy *= sqrt(lL);
+	double lDen = pRx * pRx * lYp * lYp + pRy * pRy * lXp * lXp;
+	double lCo = lDen > 0 ? sqrt(fmax(0, (pRx * pRx * pRy * pRy - lDen) / lDen)) : 0;
+	if (pLarge == pSweep)
+		lCo = -lCo;
+	double lCxp = lCo * pRx * lYp / pRy, lCyp = -lCo * pRy * lXp / pRx;
+	double lCx = lC * lCxp - lS * lCyp + (pX1 + pX2) / 2, lCy = lS * lCxp + lC * lCyp + (pY1 + pY2) / 2;
+	double lT1 = atan2((lYp - lCyp) / pRy, (lXp - lCxp) / pRx);
+	double lDt = atan2((-lYp - lCyp) / pRy, (-lXp - lCxp) / pRx) - lT1;
+	if (pSweep && lDt < 0)
+		lDt += 2 * M_PI;
+	else if (!pSweep && lDt > 0)
+		lDt -= 2 * M_PI;
 	for (int i = 1; i < 16; i++) {
-		double t = t1 + dt * i / 16, ex = rx * cos(t), ey = ry * sin(t);
-		pt_add(P, m, cx + ex * c - ey * s, cy + ex * s + ey * c, 2);
+		double lT = lT1 + lDt * i / 16, lEx = pRx * cos(lT), lEy = pRy * sin(lT);
+		pt_add(pP, pM, lCx + lEx * lC - lEy * lS, lCy + lEx * lS + lEy * lC, 2);
 	}
-	pt_add(P, m, x2, y2, 2);
+	pt_add(pP, pM, pX2, pY2, 2);
 }
 
-static const char *sep(const char *s)
+static const char *sep(const char *pS)
 {
-	while (*s && (isspace((unsigned char)*s) || *s == ','))
-		s++;
-	return s;
+	while (*pS && (isspace((unsigned char)*pS) || *pS == ','))
+		pS++;
+	return pS;
 }
 
-static int num(const char **s, double *v)
+static int num(const char **pS, double *pV)
 {
-	const char *t = sep(*s);
-	char *e;
-	if (!(isdigit((unsigned char)*t) || *t == '-' || *t == '+' || *t == '.'))
+	const char *lT = sep(*pS);
+	char *lE;
+	if (!(isdigit((unsigned char)*lT) || *lT == '-' || *lT == '+' || *lT == '.'))
 		return 0;
-	*v = strtod(t, &e);
-	if (e == t)
+	*pV = strtod(lT, &lE);
+	if (lE == lT)
 		return 0;
-	*s = e;
+	*pS = lE;
 	return 1;
 }
 
 /* The abbreviated geometry syntax: F0/F1, M L H V C Q S A Z and their relative forms. */
-static void geo_abbr(const char *s, doubleMatrixC m, Pts *P)
+static void geo_abbr(const char *pS, doubleMatrixC pM, Pts *pP)
 {
-	static const char cmds[] = "MLHVCQSA", argc[] = { 2, 2, 1, 1, 6, 4, 4, 7 };
-	double cx = 0, cy = 0, sx = 0, sy = 0, lx = 0, ly = 0, a[7];
-	char cmd = 0, prev = 0;
-	if (*(s = sep(s)) == 'F' && (*(s = sep(s + 1)) == '0' || *s == '1'))
-		s++;
-	while (*(s = sep(s))) {
-		if (isalpha((unsigned char)*s)) {
-			cmd = *s++;
-			if (cmd == 'Z' || cmd == 'z') {
-				pt_add(P, m, cx = sx, cy = sy, 0);
-				prev = cmd = 0;
+	static const char lCmds[] = "MLHVCQSA", lArgc[] = { 2, 2, 1, 1, 6, 4, 4, 7 };
+	double lCx = 0, lCy = 0, lSx = 0, lSy = 0, lLx = 0, lLy = 0, lA[7];
+	char lCmd = 0, lPrev = 0;
+	if (*(pS = sep(pS)) == 'F' && (*(pS = sep(pS + 1)) == '0' || *pS == '1'))
+		pS++;
+	while (*(pS = sep(pS))) {
+		if (isalpha((unsigned char)*pS)) {
+			lCmd = *pS++;
+			if (lCmd == 'Z' || lCmd == 'z') {
+				pt_add(pP, pM, lCx = lSx, lCy = lSy, 0);
+				lPrev = lCmd = 0;
 				continue;
 			}
 		}
-		const char *w = cmd ? strchr(cmds, toupper(cmd)) : NULL;
-		if (!w)
+		const char *lW = lCmd ? strchr(lCmds, toupper(lCmd)) : NULL;
+		if (!lW)
 			return;
-		int k = argc[w - cmds], i, rel = islower(cmd);
-		for (i = 0; i < k && num(&s, &a[i]); i++)
+		int lK = lArgc[lW - lCmds], i, lRel = islower(lCmd);
+		for (i = 0; i < lK && num(&pS, &lA[i]); i++)
 			;
-		if (i < k)
+		if (i < lK)
 			return;
-		double ox = rel ? cx : 0, oy = rel ? cy : 0;
-		switch (*w) {
+		double lOx = lRel ? lCx : 0, lOy = lRel ? lCy : 0;
+		switch (*lW) {
 		case 'M':
-			pt_add(P, m, sx = cx = a[0] + ox, sy = cy = a[1] + oy, 1);
-			cmd = rel ? 'l' : 'L';
+			pt_add(pP, pM, lSx = lCx = lA[0] + lOx, lSy = lCy = lA[1] + lOy, 1);
+			lCmd = lRel ? 'l' : 'L';
 			break;
-		case 'L': pt_add(P, m, cx = a[0] + ox, cy = a[1] + oy, 0); break;
-		case 'H': pt_add(P, m, cx = a[0] + ox, cy, 0); break;
-		case 'V': pt_add(P, m, cx, cy = a[0] + oy, 0); break;
+		case 'L': pt_add(pP, pM, lCx = lA[0] + lOx, lCy = lA[1] + lOy, 0); break;
+		case 'H': pt_add(pP, pM, lCx = lA[0] + lOx, lCy, 0); break;
+		case 'V': pt_add(pP, pM, lCx, lCy = lA[0] + lOy, 0); break;
 		case 'C':
 		case 'S':
-			if (*w == 'S') {   /* first control point: the reflection of the last one */
-				int smooth = prev && strchr("CcSs", prev);
-				memmove(a + 2, a, 4 * sizeof *a);
-				a[0] = smooth ? 2 * cx - lx - ox : cx - ox;
-				a[1] = smooth ? 2 * cy - ly - oy : cy - oy;
+			if (*lW == 'S') {   /* first control point: the reflection of the last one */
+				int lSmooth = lPrev && strchr("CcSs", lPrev);
+				memmove(lA + 2, lA, 4 * sizeof *lA);
+				lA[0] = lSmooth ? 2 * lCx - lLx - lOx : lCx - lOx;
+				lA[1] = lSmooth ? 2 * lCy - lLy - lOy : lCy - lOy;
 			}
-			cubic(P, m, cx, cy, a[0] + ox, a[1] + oy, lx = a[2] + ox, ly = a[3] + oy, a[4] + ox, a[5] + oy);
-			cx = a[4] + ox, cy = a[5] + oy;
+			cubic(pP, pM, lCx, lCy, lA[0] + lOx, lA[1] + lOy, lLx = lA[2] + lOx, lLy = lA[3] + lOy, lA[4] + lOx, lA[5] + lOy);
+			lCx = lA[4] + lOx, lCy = lA[5] + lOy;
 			break;
 		case 'Q':
-			quad(P, m, cx, cy, a[0] + ox, a[1] + oy, a[2] + ox, a[3] + oy);
-			cx = a[2] + ox, cy = a[3] + oy;
+			quad(pP, pM, lCx, lCy, lA[0] + lOx, lA[1] + lOy, lA[2] + lOx, lA[3] + lOy);
+			lCx = lA[2] + lOx, lCy = lA[3] + lOy;
 			break;
 		case 'A':
-			arc(P, m, cx, cy, a[0], a[1], a[2], a[3] != 0, a[4] != 0, a[5] + ox, a[6] + oy);
-			cx = a[5] + ox, cy = a[6] + oy;
+			arc(pP, pM, lCx, lCy, lA[0], lA[1], lA[2], lA[3] != 0, lA[4] != 0, lA[5] + lOx, lA[6] + lOy);
+			lCx = lA[5] + lOx, lCy = lA[6] + lOy;
 			break;
 		}
-		prev = cmd;
+		lPrev = lCmd;
 	}
 }
 
-/* Numbers of an attribute (Points="x,y x,y", StartPoint, Size): into v up to max, or with max 0
- * into a malloc'd *all; returns how many. */
-static int nums(xmlNodePtr n, const char *name, double *v, int max, double **all)
+/* Numbers of an attribute (Points="x,y x,y", StartPoint, Size): into pV up to pMax, or with pMax 0
+ * into a malloc'd *pAll; returns how many. */
+static int nums(xmlNodePtr pN, const char *pName, double *pV, int pMax, double **pAll)
 {
-	char *s = x_attr(n, name);
-	const char *p = s;
-	int k = 0;
-	double d;
-	while (p && (!max || k < max) && num(&p, &d)) {
-		if (!max && !(k & 15))
-			*all = v = realloc(v, (k + 16) * sizeof *v);
-		v[k++] = d;
+	char *lS = x_attr(pN, pName);
+	const char *lP = lS;
+	int lK = 0;
+	double lD;
+	while (lP && (!pMax || lK < pMax) && num(&lP, &lD)) {
+		if (!pMax && !(lK & 15))
+			*pAll = pV = realloc(pV, (lK + 16) * sizeof *pV);
+		pV[lK++] = lD;
 	}
-	xmlFree(s);
-	return k;
+	xmlFree(lS);
+	return lK;
 }
 
 /* The matrix a Transform attribute or X.Transform / X.RenderTransform property element gives. */
-static doubleMatrixC transform_of(XDoc *x, xmlNodePtr n, const char *name)
+static doubleMatrixC transform_of(XDoc *pX, xmlNodePtr pN, const char *pName)
 {
-	xmlNodePtr r, mt = NULL;
-	char *v = attr_or_res(x, n, name, &r);
-	doubleMatrixC m = m_ident();
-	if (r)
-		mt = r;
-	else if (v)
-		m = m_parse(v);
+	xmlNodePtr lR, lMt = NULL;
+	char *lV = attr_or_res(pX, pN, pName, &lR);
+	doubleMatrixC lM = m_ident();
+	if (lR)
+		lMt = lR;
+	else if (lV)
+		lM = m_parse(lV);
 	else
-		mt = first_elem(prop_elem(n, name));
-	xmlFree(v);
-	if (NODE_IS(mt, "MatrixTransform") && (v = x_attr(mt, "Matrix"))) {
-		m = m_parse(v);
-		xmlFree(v);
+		lMt = first_elem(prop_elem(pN, pName));
+	xmlFree(lV);
+	if (NODE_IS(lMt, "MatrixTransform") && (lV = x_attr(lMt, "Matrix"))) {
+		lM = m_parse(lV);
+		xmlFree(lV);
 	}
-	return m;
+	return lM;
 }
 
-static int flag(xmlNodePtr n, const char *name, const char *yes)
+static int flag(xmlNodePtr pN, const char *pName, const char *pYes)
 {
-	char *v = x_attr(n, name);
-	int r = v && (!strcmp(v, yes) || !strcmp(v, "1"));
-	xmlFree(v);
-	return r;
+	char *lV = x_attr(pN, pName);
+	int lR = lV && (!strcmp(lV, pYes) || !strcmp(lV, "1"));
+	xmlFree(lV);
+	return lR;
 }
 
 /* A PathGeometry: its Figures string and its PathFigure elements. */
-static void geo_element(XDoc *x, xmlNodePtr g, doubleMatrixC m, Pts *P)
+static void geo_element(XDoc *pX, xmlNodePtr pG, doubleMatrixC pM, Pts *pP)
 {
-	m = m_mul(transform_of(x, g, "Transform"), m);
-	char *f = x_attr(g, "Figures");
-	if (f)
-		geo_abbr(f, m, P);
-	xmlFree(f);
-	for (xmlNodePtr fig = g->children; fig; fig = fig->next) {
-		double *p = NULL, st[2] = { 0, 0 }, cx, cy, sz[2];
+	pM = m_mul(transform_of(pX, pG, "Transform"), pM);
+	char *lF = x_attr(pG, "Figures");
+	if (lF)
+		geo_abbr(lF, pM, pP);
+	xmlFree(lF);
+	for (xmlNodePtr fig = pG->children; fig; fig = fig->next) {
+		double *lP = NULL, lSt[2] = { 0, 0 }, lCx, lCy, lSz[2];
 		if (!NODE_IS(fig, "PathFigure"))
 			continue;
-		nums(fig, "StartPoint", st, 2, NULL);
-		pt_add(P, m, cx = st[0], cy = st[1], 1);
+		nums(fig, "StartPoint", lSt, 2, NULL);
+		pt_add(pP, pM, lCx = lSt[0], lCy = lSt[1], 1);
 		for (xmlNodePtr s = fig->children; s; s = s->next) {
-			int arcseg = NODE_IS(s, "ArcSegment"), k = s->type == XML_ELEMENT_NODE ?
-				nums(s, arcseg ? "Point" : "Points", NULL, 0, &p) : 0;
-			int step = NODE_IS(s, "PolyBezierSegment") ? 6 : NODE_IS(s, "PolyQuadraticBezierSegment") ? 4 : 2;
-			for (int i = 0; i + step <= k; i += step) {
-				double *q = p + i, *e = q + step - 2;
-				if (step == 6)
-					cubic(P, m, cx, cy, q[0], q[1], q[2], q[3], e[0], e[1]);
-				else if (step == 4)
-					quad(P, m, cx, cy, q[0], q[1], e[0], e[1]);
-				else if (arcseg && nums(s, "Size", sz, 2, NULL) == 2)
-					arc(P, m, cx, cy, sz[0], sz[1], x_num(s, "RotationAngle", 0), flag(s, "IsLargeArc", "true"),
-						flag(s, "SweepDirection", "Clockwise"), e[0], e[1]);
+			int lArcSeg = NODE_IS(s, "ArcSegment"), lK = s->type == XML_ELEMENT_NODE ?
+				nums(s, lArcSeg ? "Point" : "Points", NULL, 0, &lP) : 0;
+			int lStep = NODE_IS(s, "PolyBezierSegment") ? 6 : NODE_IS(s, "PolyQuadraticBezierSegment") ? 4 : 2;
+			for (int i = 0; i + lStep <= lK; i += lStep) {
+				double *lQ = lP + i, *lE = lQ + lStep - 2;
+				if (lStep == 6)
+					cubic(pP, pM, lCx, lCy, lQ[0], lQ[1], lQ[2], lQ[3], lE[0], lE[1]);
+				else if (lStep == 4)
+					quad(pP, pM, lCx, lCy, lQ[0], lQ[1], lE[0], lE[1]);
+				else if (lArcSeg && nums(s, "Size", lSz, 2, NULL) == 2)
+					arc(pP, pM, lCx, lCy, lSz[0], lSz[1], x_num(s, "RotationAngle", 0), flag(s, "IsLargeArc", "true"),
+						flag(s, "SweepDirection", "Clockwise"), lE[0], lE[1]);
 				else
-					pt_add(P, m, e[0], e[1], 0);
-				cx = e[0], cy = e[1];
+					pt_add(pP, pM, lE[0], lE[1], 0);
+				lCx = lE[0], lCy = lE[1];
 			}
-			free(p);
-			p = NULL;
+			free(lP);
+			lP = NULL;
 		}
 		if (flag(fig, "IsClosed", "true"))
-			pt_add(P, m, st[0], st[1], 0);
+			pt_add(pP, pM, lSt[0], lSt[1], 0);
 	}
 }
 
 /* The outline points of a Path in page units. */
-static void path_pts(XDoc *x, xmlNodePtr n, Pts *P)
+static void path_pts(XDoc *pX, xmlNodePtr pN, Pts *pP)
 {
-	doubleMatrixC m = node_ctm(n);
-	xmlNodePtr r;
-	char *v = attr_or_res(x, n, "Data", &r);
-	if (r)
-		geo_element(x, r, m, P);
-	else if (v)
-		geo_abbr(v, m, P);
-	else if ((r = first_elem(prop_elem(n, "Data"))))
-		geo_element(x, r, m, P);
-	xmlFree(v);
+	doubleMatrixC lM = node_ctm(pN);
+	xmlNodePtr lR;
+	char *lV = attr_or_res(pX, pN, "Data", &lR);
+	if (lR)
+		geo_element(pX, lR, lM, pP);
+	else if (lV)
+		geo_abbr(lV, lM, pP);
+	else if ((lR = first_elem(prop_elem(pN, "Data"))))
+		geo_element(pX, lR, lM, pP);
+	xmlFree(lV);
 }
 
-static void box_add(doubleRectC *b, int *any, doubleRectC r)
+static void box_add(doubleRectC *pB, int *pAny, doubleRectC pR)
 {
-	if (!*any)
-		*b = r;
-	b->mLeft = fmin(b->mLeft, r.mLeft), b->mTop = fmin(b->mTop, r.mTop);
-	b->mRight = fmax(b->mRight, r.mRight), b->mBottom = fmax(b->mBottom, r.mBottom);
-	*any = 1;
+	if (!*pAny)
+		*pB = pR;
+	pB->mLeft = fmin(pB->mLeft, pR.mLeft), pB->mTop = fmin(pB->mTop, pR.mTop);
+	pB->mRight = fmax(pB->mRight, pR.mRight), pB->mBottom = fmax(pB->mBottom, pR.mBottom);
+	*pAny = 1;
 }
 
 /* The box of an object in page units; of any other element, the union of its objects. */
-static int obj_box(XDoc *x, xmlNodePtr n, doubleRectC *b)
+static int obj_box(XDoc *pX, xmlNodePtr pN, doubleRectC *pB)
 {
-	int any = 0;
-	memset(b, 0, sizeof *b);
-	if (NODE_IS(n, "Glyphs"))
-		return glyphs_box(x, n, 0, -1, b);
-	if (NODE_IS(n, "Path")) {
-		Pts P = { 0 };
-		path_pts(x, n, &P);
-		for (int i = 0; i < P.n; i++) {
-			doubleRectC r = { P.v[i].y, P.v[i].x, P.v[i].y, P.v[i].x };
-			box_add(b, &any, r);
+	int lAny = 0;
+	memset(pB, 0, sizeof *pB);
+	if (NODE_IS(pN, "Glyphs"))
+		return glyphs_box(pX, pN, 0, -1, pB);
+	if (NODE_IS(pN, "Path")) {
+		Pts lP = { 0 };
+		path_pts(pX, pN, &lP);
+		for (int i = 0; i < lP.n; i++) {
+			doubleRectC lR = { lP.v[i].y, lP.v[i].x, lP.v[i].y, lP.v[i].x };
+			box_add(pB, &lAny, lR);
 		}
-		free(P.v);
-		return any;
+		free(lP.v);
+		return lAny;
 	}
-	NodeList l = { 0 };
-	objs_collect(n, &l);
-	for (uint32_t i = 0; i < l.n; i++) {
-		doubleRectC r;
-		if (obj_box(x, l.v[i], &r))
-			box_add(b, &any, r);
+	NodeList lL = { 0 };
+	objs_collect(pN, &lL);
+	for (uint32_t i = 0; i < lL.n; i++) {
+		doubleRectC lR;
+		if (obj_box(pX, lL.v[i], &lR))
+			box_add(pB, &lAny, lR);
 	}
-	free(l.v);
-	return any;
+	free(lL.v);
+	return lAny;
 }
 
 /* ---- colours and brushes ---- */
 
 typedef struct { double a, c[3]; int sc; } Col;
 
-static int col_parse(const char *s, Col *c)
+static int col_parse(const char *pS, Col *pC)
 {
-	unsigned v;
-	size_t n = strlen(s);
-	memset(c, 0, sizeof *c);
-	if (s[0] == '#' && (n == 7 || n == 9) && sscanf(s + 1, "%x", &v) == 1) {
-		c->a = n == 9 ? (v >> 24) / 255.0 : 1;
+	unsigned lV;
+	size_t lN = strlen(pS);
+	memset(pC, 0, sizeof *pC);
+	if (pS[0] == '#' && (lN == 7 || lN == 9) && sscanf(pS + 1, "%x", &lV) == 1) {
+		pC->a = lN == 9 ? (lV >> 24) / 255.0 : 1;
 		for (int i = 0; i < 3; i++)
-			c->c[i] = ((v >> (16 - 8 * i)) & 255) / 255.0;
+			pC->c[i] = ((lV >> (16 - 8 * i)) & 255) / 255.0;
 		return 1;
 	}
-	if (strncmp(s, "sc#", 3))
+	if (strncmp(pS, "sc#", 3))
 		return 0;
-	double f[4];
-	int k = 0;
-	for (s += 3; k < 4 && num(&s, &f[k]); k++)
+	double lF[4];
+	int lK = 0;
+	for (pS += 3; lK < 4 && num(&pS, &lF[lK]); lK++)
 		;
-	if (k < 3)
+	if (lK < 3)
 		return 0;
-	c->sc = 1, c->a = k == 4 ? f[0] : 1;
-	memcpy(c->c, f + (k == 4), 3 * sizeof(double));
+	pC->sc = 1, pC->a = lK == 4 ? lF[0] : 1;
+	memcpy(pC->c, lF + (lK == 4), 3 * sizeof(double));
 	return 1;
 }
 
-static void col_print(const Col *c, char *buf, size_t len)
+static void col_print(const Col *pC, char *pBuf, size_t pLen)
 {
-	if (c->sc)
-		snprintf(buf, len, "sc#%g,%g,%g", c->c[0], c->c[1], c->c[2]);
+	if (pC->sc)
+		snprintf(pBuf, pLen, "sc#%g,%g,%g", pC->c[0], pC->c[1], pC->c[2]);
 	else
-		snprintf(buf, len, "#%02X%02X%02X", (int)lround(c->c[0] * 255), (int)lround(c->c[1] * 255),
-			(int)lround(c->c[2] * 255));
+		snprintf(pBuf, pLen, "#%02X%02X%02X", (int)lround(pC->c[0] * 255), (int)lround(pC->c[1] * 255),
+			(int)lround(pC->c[2] * 255));
 }
 
 /* An object's Fill or Stroke: kind 0 none, 1 a solid colour, 2 another brush; alpha = colour alpha
  * times brush Opacity; el = the SolidColorBrush element to edit (NULL: edit the attribute). */
 typedef struct { int kind; Col c; double alpha; xmlNodePtr el; } Brush;
 
-static void brush_of(XDoc *x, xmlNodePtr n, const char *prop, Brush *b)
+static void brush_of(XDoc *pX, xmlNodePtr pN, const char *pProp, Brush *pB)
 {
-	xmlNodePtr r;
-	char *v = attr_or_res(x, n, prop, &r);
-	memset(b, 0, sizeof *b);
-	b->alpha = 1;
-	if (!v && (r = first_elem(prop_elem(n, prop))))
-		b->el = r;
-	if (r) {
-		char *col = NODE_IS(r, "SolidColorBrush") ? x_attr(r, "Color") : NULL;
-		b->kind = col && col_parse(col, &b->c) ? 1 : 2;
-		b->alpha = x_num(r, "Opacity", 1) * (b->kind == 1 ? b->c.a : 1);
-		xmlFree(col);
-	} else if (v) {
-		b->kind = col_parse(v, &b->c) ? 1 : 2;
-		b->alpha = b->kind == 1 ? b->c.a : 1;
+	xmlNodePtr lR;
+	char *lV = attr_or_res(pX, pN, pProp, &lR);
+	memset(pB, 0, sizeof *pB);
+	pB->alpha = 1;
+	if (!lV && (lR = first_elem(prop_elem(pN, pProp))))
+		pB->el = lR;
+	if (lR) {
+		char *lCol = NODE_IS(lR, "SolidColorBrush") ? x_attr(lR, "Color") : NULL;
+		pB->kind = lCol && col_parse(lCol, &pB->c) ? 1 : 2;
+		pB->alpha = x_num(lR, "Opacity", 1) * (pB->kind == 1 ? pB->c.a : 1);
+		xmlFree(lCol);
+	} else if (lV) {
+		pB->kind = col_parse(lV, &pB->c) ? 1 : 2;
+		pB->alpha = pB->kind == 1 ? pB->c.a : 1;
 	}
-	xmlFree(v);
+	xmlFree(lV);
 }
 
-static int has_mask(XDoc *x, xmlNodePtr n)
+static int has_mask(XDoc *pX, xmlNodePtr pN)
 {
-	char *v = x_attr(n, "OpacityMask");
-	int r = v || prop_elem(n, "OpacityMask");
-	xmlFree(v);
-	return r;
+	char *lV = x_attr(pN, "OpacityMask");
+	int lR = lV || prop_elem(pN, "OpacityMask");
+	xmlFree(lV);
+	return lR;
 }
 
 static const char *brush_props[] = { "Fill", "Stroke" };
 #define NPROPS(n) (NODE_IS(n, "Path") ? 2 : 1)
 
-static int transparent(XDoc *x, xmlNodePtr n)
+static int transparent(XDoc *pX, xmlNodePtr pN)
 {
-	if (x_num(n, "Opacity", 1) < 1 || has_mask(x, n))
+	if (x_num(pN, "Opacity", 1) < 1 || has_mask(pX, pN))
 		return 1;
-	for (int i = 0; i < NPROPS(n); i++) {
-		Brush b;
-		brush_of(x, n, brush_props[i], &b);
-		if (b.alpha < 1)
+	for (int i = 0; i < NPROPS(pN); i++) {
+		Brush lB;
+		brush_of(pX, pN, brush_props[i], &lB);
+		if (lB.alpha < 1)
 			return 1;
 	}
 	return 0;
 }
 
 /* Blends an object's solid fill/stroke with its opacity over white; 1 if it changed. */
-static int flatten(XDoc *x, xmlNodePtr n)
+static int flatten(XDoc *pX, xmlNodePtr pN)
 {
-	double op = x_num(n, "Opacity", 1);
-	Brush b[2];
-	int changed = 0;
-	if (has_mask(x, n))
+	double lOp = x_num(pN, "Opacity", 1);
+	Brush lB[2];
+	int lChanged = 0;
+	if (has_mask(pX, pN))
 		return 0;
-	for (int i = 0; i < NPROPS(n); i++) {
-		brush_of(x, n, brush_props[i], &b[i]);
-		if (b[i].kind == 2 && (op < 1 || b[i].alpha < 1))
+	for (int i = 0; i < NPROPS(pN); i++) {
+		brush_of(pX, pN, brush_props[i], &lB[i]);
+		if (lB[i].kind == 2 && (lOp < 1 || lB[i].alpha < 1))
 			return 0;
 	}
-	for (int i = 0; i < NPROPS(n); i++) {
-		double a = op * b[i].alpha;
-		char buf[64];
-		if (b[i].kind != 1 || a >= 1)
+	for (int i = 0; i < NPROPS(pN); i++) {
+		double lA = lOp * lB[i].alpha;
+		char lBuf[64];
+		if (lB[i].kind != 1 || lA >= 1)
 			continue;
 		for (int k = 0; k < 3; k++)
-			b[i].c.c[k] = b[i].c.c[k] * a + (1 - a);
-		col_print(&b[i].c, buf, sizeof buf);
-		if (b[i].el) {
-			xmlSetProp(b[i].el, (const xmlChar *)"Color", (const xmlChar *)buf);
-			xmlUnsetProp(b[i].el, (const xmlChar *)"Opacity");
+			lB[i].c.c[k] = lB[i].c.c[k] * lA + (1 - lA);
+		col_print(&lB[i].c, lBuf, sizeof lBuf);
+		if (lB[i].el) {
+			xmlSetProp(lB[i].el, (const xmlChar *)"Color", (const xmlChar *)lBuf);
+			xmlUnsetProp(lB[i].el, (const xmlChar *)"Opacity");
 		} else
-			xmlSetProp(n, (const xmlChar *)brush_props[i], (const xmlChar *)buf);
-		changed = 1;
+			xmlSetProp(pN, (const xmlChar *)brush_props[i], (const xmlChar *)lBuf);
+		lChanged = 1;
 	}
-	if (op < 1)
-		changed = 1, xmlUnsetProp(n, (const xmlChar *)"Opacity");
-	return changed;
+	if (lOp < 1)
+		lChanged = 1, xmlUnsetProp(pN, (const xmlChar *)"Opacity");
+	return lChanged;
 }
 
 /* ---- objects ---- */
 
-EXPORT uint32_t NOPage_findObjectAt(NOHandler *h, uint32_t px, uint32_t py, uint32_t w, uint32_t ht)
+EXPORT uint32_t NOPage_findObjectAt(NOHandler *pH, uint32_t pPx, uint32_t pPy, uint32_t pW, uint32_t pHt)
 {
-	xmlNodePtr root, found = NULL;
-	XDoc *x = page_x(h, &root);
-	if (!x)
+	xmlNodePtr lRoot, lFound = NULL;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (!lX)
 		return 0;
-	if (!w || !ht) {
-		h->mError = E_ARG;
+	if (!pW || !pHt) {
+		pH->mError = E_ARG;
 		return 0;
 	}
-	double X = (px + 0.5) * x_num(root, "Width", 816) / w, Y = (py + 0.5) * x_num(root, "Height", 1056) / ht;
-	NodeList l = { 0 };
-	objs_collect(root, &l);
-	for (uint32_t i = 0; i < l.n; i++) {
-		doubleRectC b;
-		if (obj_box(x, l.v[i], &b) && X >= b.mLeft && X <= b.mRight && Y >= b.mTop && Y <= b.mBottom)
-			found = l.v[i];
+	double lPageX = (pPx + 0.5) * x_num(lRoot, "Width", 816) / pW, lPageY = (pPy + 0.5) * x_num(lRoot, "Height", 1056) / pHt;
+	NodeList lL = { 0 };
+	objs_collect(lRoot, &lL);
+	for (uint32_t i = 0; i < lL.n; i++) {
+		doubleRectC lB;
+		if (obj_box(lX, lL.v[i], &lB) && lPageX >= lB.mLeft && lPageX <= lB.mRight && lPageY >= lB.mTop && lPageY <= lB.mBottom)
+			lFound = lL.v[i];
 	}
-	free(l.v);
-	return found ? node_id(x, found) : 0;
+	free(lL.v);
+	return lFound ? node_id(lX, lFound) : 0;
 }
 
-EXPORT void NOPage_getObject(NOHandler *h, uint32_t id, NOXHandler *out)
+EXPORT void NOPage_getObject(NOHandler *pH, uint32_t pID, NOXHandler *pOut)
 {
-	XDoc *x;
-	xmlNodePtr n = page_obj(h, id, &x);
-	if (out)
-		*out = n ? xh_make(x, n) : xh_err(h->mError);
+	XDoc *lX;
+	xmlNodePtr lN = page_obj(pH, pID, &lX);
+	if (pOut)
+		*pOut = lN ? xh_make(lX, lN) : xh_err(pH->mError);
 }
 
-EXPORT doubleRectC NOPage_getBoundingBox(NOHandler *h, uint32_t id)
+EXPORT doubleRectC NOPage_getBoundingBox(NOHandler *pH, uint32_t pID)
 {
-	XDoc *x;
-	doubleRectC b = { 0 };
-	xmlNodePtr n = page_obj(h, id, &x);
-	if (n)
-		obj_box(x, n, &b);
-	return b;
+	XDoc *lX;
+	doubleRectC lB = { 0 };
+	xmlNodePtr lN = page_obj(pH, pID, &lX);
+	if (lN)
+		obj_box(lX, lN, &lB);
+	return lB;
 }
 
-EXPORT void NOPage_moveObject(NOHandler *h, uint32_t id, double dx, double dy)
+EXPORT void NOPage_moveObject(NOHandler *pH, uint32_t pID, double pDx, double pDy)
 {
-	XDoc *x;
-	xmlNodePtr n = page_obj(h, id, &x);
-	if (!n)
+	XDoc *lX;
+	xmlNodePtr lN = page_obj(pH, pID, &lX);
+	if (!lN)
 		return;
 	/* the delta is in page units: bring it into the parent's space, then translate after the
 	 * object's own transform */
-	doubleMatrixC p = node_ctm(n->parent), t = m_ident();
-	double det = p.xx * p.yy - p.xy * p.yx;
-	t.x0 = det ? (p.yy * dx - p.xy * dy) / det : dx;
-	t.y0 = det ? (-p.yx * dx + p.xx * dy) / det : dy;
-	doubleMatrixC m = m_mul(transform_of(x, n, "RenderTransform"), t);
-	char buf[200];
-	snprintf(buf, sizeof buf, "%.10g,%.10g,%.10g,%.10g,%.10g,%.10g", m.xx, m.yx, m.xy, m.yy, m.x0, m.y0);
-	xmlNodePtr mt = first_elem(prop_elem(n, "RenderTransform"));
-	if (NODE_IS(mt, "MatrixTransform"))
-		xmlSetProp(mt, (const xmlChar *)"Matrix", (const xmlChar *)buf);
+	doubleMatrixC lP = node_ctm(lN->parent), lT = m_ident();
+	double lDet = lP.xx * lP.yy - lP.xy * lP.yx;
+	lT.x0 = lDet ? (lP.yy * pDx - lP.xy * pDy) / lDet : pDx;
+	lT.y0 = lDet ? (-lP.yx * pDx + lP.xx * pDy) / lDet : pDy;
+	doubleMatrixC lM = m_mul(transform_of(lX, lN, "RenderTransform"), lT);
+	char lBuf[200];
+	snprintf(lBuf, sizeof lBuf, "%.10g,%.10g,%.10g,%.10g,%.10g,%.10g", lM.xx, lM.yx, lM.xy, lM.yy, lM.x0, lM.y0);
+	xmlNodePtr lMt = first_elem(prop_elem(lN, "RenderTransform"));
+	if (NODE_IS(lMt, "MatrixTransform"))
+		xmlSetProp(lMt, (const xmlChar *)"Matrix", (const xmlChar *)lBuf);
 	else
-		xmlSetProp(n, (const xmlChar *)"RenderTransform", (const xmlChar *)buf);
-	x_dirty(x);
+		xmlSetProp(lN, (const xmlChar *)"RenderTransform", (const xmlChar *)lBuf);
+	x_dirty(lX);
 }
 
-static void sel_drop(NSel *s, uint32_t i)
+static void sel_drop(NSel *pS, uint32_t pI)
 {
-	memmove(s->ids + i, s->ids + i + 1, (s->n - i - 1) * sizeof *s->ids);
-	s->n--;
+	memmove(pS->ids + pI, pS->ids + pI + 1, (pS->n - pI - 1) * sizeof *pS->ids);
+	pS->n--;
 }
 
-static int sel_find(const NSel *s, uint32_t id)
+static int sel_find(const NSel *pS, uint32_t pID)
 {
-	for (uint32_t i = 0; i < s->n; i++)
-		if (s->ids[i] == id)
+	for (uint32_t i = 0; i < pS->n; i++)
+		if (pS->ids[i] == pID)
 			return (int)i;
 	return -1;
 }
 
-EXPORT void NOPage_removeObject(NOHandler *h, uint32_t id)
+EXPORT void NOPage_removeObject(NOHandler *pH, uint32_t pID)
 {
-	XDoc *x;
-	xmlNodePtr n = page_obj(h, id, &x);
-	if (!n)
+	XDoc *lX;
+	xmlNodePtr lN = page_obj(pH, pID, &lX);
+	if (!lN)
 		return;
-	if (!n->parent || n->parent->type != XML_ELEMENT_NODE) {
-		h->mError = E_ARG;   /* the FixedPage itself */
+	if (!lN->parent || lN->parent->type != XML_ELEMENT_NODE) {
+		pH->mError = E_ARG;   /* the FixedPage itself */
 		return;
 	}
-	int i = sel_find(&x->sel, id);
-	if (i >= 0)
-		sel_drop(&x->sel, i);
-	xmlUnlinkNode(n);
-	xmlFreeNode(n);
-	x_dirty(x);
+	int lI = sel_find(&lX->sel, pID);
+	if (lI >= 0)
+		sel_drop(&lX->sel, lI);
+	xmlUnlinkNode(lN);
+	xmlFreeNode(lN);
+	x_dirty(lX);
 }
 
-EXPORT uint32_t NOPage_isTransparentObject(NOHandler *h, uint32_t id)
+EXPORT uint32_t NOPage_isTransparentObject(NOHandler *pH, uint32_t pID)
 {
-	XDoc *x;
-	xmlNodePtr n = page_obj(h, id, &x);
-	return n && transparent(x, n);
+	XDoc *lX;
+	xmlNodePtr lN = page_obj(pH, pID, &lX);
+	return lN && transparent(lX, lN);
 }
 
-EXPORT uint32_t NOPage_isRectangularObject(NOHandler *h, uint32_t id)
+EXPORT uint32_t NOPage_isRectangularObject(NOHandler *pH, uint32_t pID)
 {
-	XDoc *x;
-	xmlNodePtr n = page_obj(h, id, &x);
-	if (!NODE_IS(n, "Path"))
+	XDoc *lX;
+	xmlNodePtr lN = page_obj(pH, pID, &lX);
+	if (!NODE_IS(lN, "Path"))
 		return 0;
-	Pts P = { 0 };
-	path_pts(x, n, &P);
-	int k = 0, ok = P.n > 0 && P.v[0].k == 1;
-	for (int i = 0; ok && i < P.n; i++) {   /* one figure of straight lines, repeats dropped */
-		if ((i && P.v[i].k == 1) || P.v[i].k == 2)
-			ok = 0;
-		else if (!k || fabs(P.v[i].x - P.v[k - 1].x) > 1e-9 || fabs(P.v[i].y - P.v[k - 1].y) > 1e-9)
-			P.v[k++] = P.v[i];
+	Pts lP = { 0 };
+	path_pts(lX, lN, &lP);
+	int lK = 0, lOk = lP.n > 0 && lP.v[0].k == 1;
+	for (int i = 0; lOk && i < lP.n; i++) {   /* one figure of straight lines, repeats dropped */
+		if ((i && lP.v[i].k == 1) || lP.v[i].k == 2)
+			lOk = 0;
+		else if (!lK || fabs(lP.v[i].x - lP.v[lK - 1].x) > 1e-9 || fabs(lP.v[i].y - lP.v[lK - 1].y) > 1e-9)
+			lP.v[lK++] = lP.v[i];
 	}
-	if (k == 5 && fabs(P.v[4].x - P.v[0].x) < 1e-9 && fabs(P.v[4].y - P.v[0].y) < 1e-9)
-		k = 4;
-	ok = ok && k == 4;
-	for (int i = 0; ok && i < 4; i++) {   /* edges alternate between horizontal and vertical */
-		Pt a = P.v[i], b = P.v[(i + 1) % 4];
-		int vx = fabs(a.x - b.x) < 1e-9, vy = fabs(a.y - b.y) < 1e-9;
-		ok = vx != vy && vx == ((fabs(P.v[0].x - P.v[1].x) < 1e-9) ^ (i % 2));
+	if (lK == 5 && fabs(lP.v[4].x - lP.v[0].x) < 1e-9 && fabs(lP.v[4].y - lP.v[0].y) < 1e-9)
+		lK = 4;
+	lOk = lOk && lK == 4;
+	for (int i = 0; lOk && i < 4; i++) {   /* edges alternate between horizontal and vertical */
+		Pt lA = lP.v[i], lB = lP.v[(i + 1) % 4];
+		int lVx = fabs(lA.x - lB.x) < 1e-9, lVy = fabs(lA.y - lB.y) < 1e-9;
+		lOk = lVx != lVy && lVx == ((fabs(lP.v[0].x - lP.v[1].x) < 1e-9) ^ (i % 2));
 	}
-	free(P.v);
-	return ok;
+	free(lP.v);
+	return lOk;
 }
 
 /* ---- selections ---- */
 
-static void sel_set(NSel *s, uint32_t id, int mode)   /* mode 1 add, 0 remove, 2 toggle */
+static void sel_set(NSel *pS, uint32_t pID, int pMode)   /* pMode 1 add, 0 remove, 2 toggle */
 {
-	int i = sel_find(s, id);
-	if (i >= 0 && mode != 1)
-		sel_drop(s, i);
-	else if (i < 0 && mode) {
-		s->ids = realloc(s->ids, (s->n + 1) * sizeof *s->ids);
-		s->ids[s->n++] = id;
+	int lI = sel_find(pS, pID);
+	if (lI >= 0 && pMode != 1)
+		sel_drop(pS, lI);
+	else if (lI < 0 && pMode) {
+		pS->ids = realloc(pS->ids, (pS->n + 1) * sizeof *pS->ids);
+		pS->ids[pS->n++] = pID;
 	}
 }
 
-static void page_sel(NOHandler *h, uint32_t id, int mode)
+static void page_sel(NOHandler *pH, uint32_t pID, int pMode)
 {
-	XDoc *x;
-	if (page_obj(h, id, &x)) {
-		x->sel.doc = x;
-		sel_set(&x->sel, id, mode);
+	XDoc *lX;
+	if (page_obj(pH, pID, &lX)) {
+		lX->sel.doc = lX;
+		sel_set(&lX->sel, pID, pMode);
 	}
 }
 
-EXPORT void NOPage_selectObject(NOHandler *h, uint32_t id, uint32_t on) { page_sel(h, id, on != 0); }
-EXPORT void NOPage_swapSelection(NOHandler *h, uint32_t id) { page_sel(h, id, 2); }
+EXPORT void NOPage_selectObject(NOHandler *pH, uint32_t pID, uint32_t pOn) { page_sel(pH, pID, pOn != 0); }
+EXPORT void NOPage_swapSelection(NOHandler *pH, uint32_t pID) { page_sel(pH, pID, 2); }
 
-EXPORT void NOPage_clearSelection(NOHandler *h)
+EXPORT void NOPage_clearSelection(NOHandler *pH)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (x)
-		x->sel.n = 0;
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (lX)
+		lX->sel.n = 0;
 }
 
-/* Adds (or toggles) the objects inside r, or meeting it with intersect; r == NULL: all. */
-static void marquee(NOHandler *h, XDoc *x, xmlNodePtr root, const doubleRectC *r, int swap, int intersect)
+/* Adds (or toggles) the objects inside pR, or meeting it with pIntersect; pR == NULL: all. */
+static void marquee(NOHandler *pH, XDoc *pX, xmlNodePtr pRoot, const doubleRectC *pR, int pSwap, int pIntersect)
 {
-	NodeList l = { 0 };
-	objs_collect(root, &l);
-	double x0 = 0, x1 = 0, y0 = 0, y1 = 0;
-	if (r) {
-		x0 = fmin(r->mLeft, r->mRight), x1 = fmax(r->mLeft, r->mRight);
-		y0 = fmin(r->mTop, r->mBottom), y1 = fmax(r->mTop, r->mBottom);
+	NodeList lL = { 0 };
+	objs_collect(pRoot, &lL);
+	double lX0 = 0, lX1 = 0, lY0 = 0, lY1 = 0;
+	if (pR) {
+		lX0 = fmin(pR->mLeft, pR->mRight), lX1 = fmax(pR->mLeft, pR->mRight);
+		lY0 = fmin(pR->mTop, pR->mBottom), lY1 = fmax(pR->mTop, pR->mBottom);
 	}
-	x->sel.doc = x;
-	for (uint32_t i = 0; i < l.n; i++) {
-		doubleRectC b;
-		int hit = !r;
-		if (r && obj_box(x, l.v[i], &b))
-			hit = intersect ? b.mLeft <= x1 && b.mRight >= x0 && b.mTop <= y1 && b.mBottom >= y0
-				: b.mLeft >= x0 && b.mRight <= x1 && b.mTop >= y0 && b.mBottom <= y1;
-		if (hit)
-			sel_set(&x->sel, node_id(x, l.v[i]), swap ? 2 : 1);
+	pX->sel.doc = pX;
+	for (uint32_t i = 0; i < lL.n; i++) {
+		doubleRectC lB;
+		int lHit = !pR;
+		if (pR && obj_box(pX, lL.v[i], &lB))
+			lHit = pIntersect ? lB.mLeft <= lX1 && lB.mRight >= lX0 && lB.mTop <= lY1 && lB.mBottom >= lY0
+				: lB.mLeft >= lX0 && lB.mRight <= lX1 && lB.mTop >= lY0 && lB.mBottom <= lY1;
+		if (lHit)
+			sel_set(&pX->sel, node_id(pX, lL.v[i]), pSwap ? 2 : 1);
 	}
-	free(l.v);
+	free(lL.v);
 }
 
-EXPORT void NOPage_selectXPSMarquee(NOHandler *h, doubleRectC r, uint32_t swap, uint32_t intersect)
+EXPORT void NOPage_selectXPSMarquee(NOHandler *pH, doubleRectC pR, uint32_t pSwap, uint32_t pIntersect)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (x)
-		marquee(h, x, root, &r, swap, intersect);
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (lX)
+		marquee(pH, lX, lRoot, &pR, pSwap, pIntersect);
 }
 
-EXPORT void NOPage_selectMarquee(NOHandler *h, UInt32RectC r, uint32_t w, uint32_t ht, uint32_t swap, uint32_t intersect)
+EXPORT void NOPage_selectMarquee(NOHandler *pH, UInt32RectC pR, uint32_t pW, uint32_t pHt, uint32_t pSwap, uint32_t pIntersect)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (!x)
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (!lX)
 		return;
-	if (!w || !ht) {
-		h->mError = E_ARG;
+	if (!pW || !pHt) {
+		pH->mError = E_ARG;
 		return;
 	}
-	double sx = x_num(root, "Width", 816) / w, sy = x_num(root, "Height", 1056) / ht;
-	doubleRectC d = { r.mTop * sy, r.mLeft * sx, r.mBottom * sy, r.mRight * sx };
-	marquee(h, x, root, &d, swap, intersect);
+	double lSx = x_num(lRoot, "Width", 816) / pW, lSy = x_num(lRoot, "Height", 1056) / pHt;
+	doubleRectC lD = { pR.mTop * lSy, pR.mLeft * lSx, pR.mBottom * lSy, pR.mRight * lSx };
+	marquee(pH, lX, lRoot, &lD, pSwap, pIntersect);
 }
 
-EXPORT void NOPage_selectAll(NOHandler *h)
+EXPORT void NOPage_selectAll(NOHandler *pH)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (x)
-		marquee(h, x, root, NULL, 0, 0);
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (lX)
+		marquee(pH, lX, lRoot, NULL, 0, 0);
 }
 
-EXPORT NOSelectionHandler NOPage_getCopyOfSelection(NOHandler *h)
+EXPORT NOSelectionHandler NOPage_getCopyOfSelection(NOHandler *pH)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	NOSelectionHandler s = { 0 };
-	return x ? sel_new(x, x->sel.ids, x->sel.n) : s;
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	NOSelectionHandler lS = { 0 };
+	return lX ? sel_new(lX, lX->sel.ids, lX->sel.n) : lS;
 }
 
-static int has_ancestor(xmlNodePtr n, xmlNodePtr a)
+static int has_ancestor(xmlNodePtr pN, xmlNodePtr pA)
 {
-	for (; n; n = n->parent)
-		if (n == a)
+	for (; pN; pN = pN->parent)
+		if (pN == pA)
 			return 1;
 	return 0;
 }
 
-EXPORT NOSelectionHandler NOPage_getObjectsInParagraph(NOHandler *h, uint32_t id)
+EXPORT NOSelectionHandler NOPage_getObjectsInParagraph(NOHandler *pH, uint32_t pID)
 {
-	XDoc *x;
-	NOSelectionHandler s = { 0 };
-	xmlNodePtr n = page_obj(h, id, &x), para = NULL;
-	if (!n)
-		return s;
-	char *name = x_attr(n, "Name");
-	uint32_t sf = 0;
-	XDoc *fx = name && rels_find(x->pkg, x->part, REL_SF, &sf, 1) ? pkg_xml(x->pkg, sf) : NULL;
-	NodeList refs = { 0 }, objs = { 0 };
-	if (fx && xmlDocGetRootElement(fx->doc))
-		attr_collect((xmlNodePtr)fx->doc, "NameReference", name, &refs);
-	for (uint32_t i = 0; i < refs.n && !para; i++)
-		for (para = refs.v[i]->parent; para && !NODE_IS(para, "ParagraphStructure"); para = para->parent)
+	XDoc *lX;
+	NOSelectionHandler lS = { 0 };
+	xmlNodePtr lN = page_obj(pH, pID, &lX), lPara = NULL;
+	if (!lN)
+		return lS;
+	char *lName = x_attr(lN, "Name");
+	uint32_t lSf = 0;
+	XDoc *lFx = lName && rels_find(lX->pkg, lX->part, REL_SF, &lSf, 1) ? pkg_xml(lX->pkg, lSf) : NULL;
+	NodeList lRefs = { 0 }, lObjs = { 0 };
+	if (lFx && xmlDocGetRootElement(lFx->doc))
+		attr_collect((xmlNodePtr)lFx->doc, "NameReference", lName, &lRefs);
+	for (uint32_t i = 0; i < lRefs.n && !lPara; i++)
+		for (lPara = lRefs.v[i]->parent; lPara && !NODE_IS(lPara, "ParagraphStructure"); lPara = lPara->parent)
 			;
-	NSel out = { 0 };
-	if (para) {
-		refs.n = 0;
-		attr_collect((xmlNodePtr)fx->doc, "NameReference", NULL, &refs);
-		for (uint32_t i = 0; i < refs.n; i++) {
-			char *ref = x_attr(refs.v[i], "NameReference");
-			objs.n = 0;
-			if (has_ancestor(refs.v[i], para))
-				attr_collect((xmlNodePtr)x->doc, "Name", ref, &objs);
-			for (uint32_t k = 0; k < objs.n; k++)
-				sel_set(&out, node_id(x, objs.v[k]), 1);
-			xmlFree(ref);
+	NSel lOut = { 0 };
+	if (lPara) {
+		lRefs.n = 0;
+		attr_collect((xmlNodePtr)lFx->doc, "NameReference", NULL, &lRefs);
+		for (uint32_t i = 0; i < lRefs.n; i++) {
+			char *lRef = x_attr(lRefs.v[i], "NameReference");
+			lObjs.n = 0;
+			if (has_ancestor(lRefs.v[i], lPara))
+				attr_collect((xmlNodePtr)lX->doc, "Name", lRef, &lObjs);
+			for (uint32_t k = 0; k < lObjs.n; k++)
+				sel_set(&lOut, node_id(lX, lObjs.v[k]), 1);
+			xmlFree(lRef);
 		}
 	}
-	if (!out.n)
-		sel_set(&out, id, 1);
-	s = sel_new(x, out.ids, out.n);
-	free(out.ids);
-	free(refs.v);
-	free(objs.v);
-	xmlFree(name);
-	return s;
+	if (!lOut.n)
+		sel_set(&lOut, pID, 1);
+	lS = sel_new(lX, lOut.ids, lOut.n);
+	free(lOut.ids);
+	free(lRefs.v);
+	free(lObjs.v);
+	xmlFree(lName);
+	return lS;
 }
 
 /* ---- NOSelection ---- */
 
-static NSel *sel_of(NOSelectionHandler *h)
+static NSel *sel_of(NOSelectionHandler *pH)
 {
-	if (!h)
+	if (!pH)
 		return NULL;
-	h->mError = 0;
-	if (!live_is(h->mPtr, K_SELECTION)) {
-		h->mError = E_ARG;
-		return NULL;
-	}
-	return h->mPtr;
-}
-
-static NSel *sel_at(NOSelectionHandler *h, uint32_t i)
-{
-	NSel *s = sel_of(h);
-	if (s && i >= s->n) {
-		h->mError = E_ARG;
+	pH->mError = 0;
+	if (!live_is(pH->mPtr, K_SELECTION)) {
+		pH->mError = E_ARG;
 		return NULL;
 	}
-	return s;
+	return pH->mPtr;
 }
 
-EXPORT void NOSelection_delete(NOSelectionHandler *h)
+static NSel *sel_at(NOSelectionHandler *pH, uint32_t pI)
 {
-	NSel *s = sel_of(h);
-	if (!s)
+	NSel *lS = sel_of(pH);
+	if (lS && pI >= lS->n) {
+		pH->mError = E_ARG;
+		return NULL;
+	}
+	return lS;
+}
+
+EXPORT void NOSelection_delete(NOSelectionHandler *pH)
+{
+	NSel *lS = sel_of(pH);
+	if (!lS)
 		return;
-	live_del(s);
-	free(s->ids);
-	free(s);
-	h->mPtr = NULL;
+	live_del(lS);
+	free(lS->ids);
+	free(lS);
+	pH->mPtr = NULL;
 }
 
-EXPORT uint32_t NOSelection_getNumberOfSelectedObjects(NOSelectionHandler *h)
+EXPORT uint32_t NOSelection_getNumberOfSelectedObjects(NOSelectionHandler *pH)
 {
-	NSel *s = sel_of(h);
-	return s ? s->n : 0;
+	NSel *lS = sel_of(pH);
+	return lS ? lS->n : 0;
 }
 
-EXPORT uint32_t NOSelection_getSelectedObjectID(NOSelectionHandler *h, uint32_t i)
+EXPORT uint32_t NOSelection_getSelectedObjectID(NOSelectionHandler *pH, uint32_t pI)
 {
-	NSel *s = sel_at(h, i);
-	return s ? s->ids[i] : 0;
+	NSel *lS = sel_at(pH, pI);
+	return lS ? lS->ids[pI] : 0;
 }
 
-EXPORT void NOSelection_getSelectedObject(NOSelectionHandler *h, uint32_t i, NOXHandler *out)
+EXPORT void NOSelection_getSelectedObject(NOSelectionHandler *pH, uint32_t pI, NOXHandler *pOut)
 {
-	NSel *s = sel_at(h, i);
-	xmlNodePtr n = s && live_is(s->doc, K_XDOC) ? node_by_id(s->doc, s->ids[i]) : NULL;
-	if (s && !n)
-		h->mError = E_ARG;
-	if (out)
-		*out = n ? xh_make(s->doc, n) : xh_err(h ? h->mError : E_ARG);
+	NSel *lS = sel_at(pH, pI);
+	xmlNodePtr lN = lS && live_is(lS->doc, K_XDOC) ? node_by_id(lS->doc, lS->ids[pI]) : NULL;
+	if (lS && !lN)
+		pH->mError = E_ARG;
+	if (pOut)
+		*pOut = lN ? xh_make(lS->doc, lN) : xh_err(pH ? pH->mError : E_ARG);
 }
 
-EXPORT uint32_t NOSelection_hasObject(NOSelectionHandler *h, uint32_t id)
+EXPORT uint32_t NOSelection_hasObject(NOSelectionHandler *pH, uint32_t pID)
 {
-	NSel *s = sel_of(h);
-	return s && sel_find(s, id) >= 0;
+	NSel *lS = sel_of(pH);
+	return lS && sel_find(lS, pID) >= 0;
 }
 
-EXPORT void NOSelection_removeObjectFromSelection(NOSelectionHandler *h, uint32_t i)
+EXPORT void NOSelection_removeObjectFromSelection(NOSelectionHandler *pH, uint32_t pI)
 {
-	NSel *s = sel_at(h, i);
-	if (s)
-		sel_drop(s, i);
+	NSel *lS = sel_at(pH, pI);
+	if (lS)
+		sel_drop(lS, pI);
 }
 
 /* ---- undo / redo ---- */
 
 /* Copies node ids (_private) from one tree to its copy. */
-static void ids_copy(xmlNodePtr d, xmlNodePtr s)
+static void ids_copy(xmlNodePtr pD, xmlNodePtr pS)
 {
-	for (; d && s; d = d->next, s = s->next) {
-		d->_private = s->_private;
-		if (d->type == XML_ELEMENT_NODE)
-			ids_copy(d->children, s->children);
+	for (; pD && pS; pD = pD->next, pS = pS->next) {
+		pD->_private = pS->_private;
+		if (pD->type == XML_ELEMENT_NODE)
+			ids_copy(pD->children, pS->children);
 	}
 }
 
-static xmlDocPtr doc_copy(xmlDocPtr s)
+static xmlDocPtr doc_copy(xmlDocPtr pS)
 {
-	xmlDocPtr d = xmlCopyDoc(s, 1);
-	if (d) {
-		d->_private = s->_private;
-		ids_copy(d->children, s->children);
+	xmlDocPtr lD = xmlCopyDoc(pS, 1);
+	if (lD) {
+		lD->_private = pS->_private;
+		ids_copy(lD->children, pS->children);
 	}
-	return d;
+	return lD;
 }
 
 /* Checkpoints: undo[0, pos) are undo states (latest last), undo[pos, nundo) redo states (next first). */
-EXPORT void NOPage_checkpoint(NOHandler *h)
+EXPORT void NOPage_checkpoint(NOHandler *pH)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (!x)
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (!lX)
 		return;
-	while (x->nundo > x->pos)
-		xmlFreeDoc(x->undo[--x->nundo]);
-	x->undo = realloc(x->undo, (x->nundo + 1) * sizeof *x->undo);
-	x->undo[x->nundo++] = doc_copy(x->doc);
-	x->pos = x->nundo;
+	while (lX->nundo > lX->pos)
+		xmlFreeDoc(lX->undo[--lX->nundo]);
+	lX->undo = realloc(lX->undo, (lX->nundo + 1) * sizeof *lX->undo);
+	lX->undo[lX->nundo++] = doc_copy(lX->doc);
+	lX->pos = lX->nundo;
 }
 
 /* Swaps the page's DOM with a stored state. */
-static uint32_t step(NOHandler *h, int back)
+static uint32_t step(NOHandler *pH, int pBack)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (!x || (back ? x->pos == 0 : x->pos == x->nundo))
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (!lX || (pBack ? lX->pos == 0 : lX->pos == lX->nundo))
 		return 0;
-	int i = back ? --x->pos : x->pos++;
-	xmlDocPtr d = x->undo[i];
-	x->undo[i] = x->doc;
-	x->doc = d;
-	x_dirty(x);
+	int lI = pBack ? --lX->pos : lX->pos++;
+	xmlDocPtr lD = lX->undo[lI];
+	lX->undo[lI] = lX->doc;
+	lX->doc = lD;
+	x_dirty(lX);
 	return 1;
 }
 
-EXPORT uint32_t NOPage_undo(NOHandler *h) { return step(h, 1); }
-EXPORT uint32_t NOPage_redo(NOHandler *h) { return step(h, 0); }
+EXPORT uint32_t NOPage_undo(NOHandler *pH) { return step(pH, 1); }
+EXPORT uint32_t NOPage_redo(NOHandler *pH) { return step(pH, 0); }
 
 /* ---- composition ---- */
 
-EXPORT void NOPage_copyResourcesFrom(NOHandler *h, NOHandler *o)
+EXPORT void NOPage_copyResourcesFrom(NOHandler *pH, NOHandler *pO)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	Package *src = x ? pkg_of(o) : NULL;
-	if (!src || !part_of(o)) {
-		if (x)
-			h->mError = o && o->mError ? o->mError : E_ARG;
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	Package *lSrc = lX ? pkg_of(pO) : NULL;
+	if (!lSrc || !part_of(pO)) {
+		if (lX)
+			pH->mError = pO && pO->mError ? pO->mError : E_ARG;
 		return;
 	}
-	static const uint32_t types[] = { PT_Font, PT_Image };
-	uint32_t ids[1024];
+	static const uint32_t lTypes[] = { PT_Font, PT_Image };
+	uint32_t lIds[1024];
 	for (int t = 0; t < 2; t++) {   /* parts of another package are copied, the same one's linked */
-		uint32_t k = pkg_page_resources(src, o->mID, types[t], ids, 1024);
-		for (uint32_t i = 0; i < k; i++)
-			pkg_copy_part(x->pkg, src, ids[i], x->part);
+		uint32_t lK = pkg_page_resources(lSrc, pO->mID, lTypes[t], lIds, 1024);
+		for (uint32_t i = 0; i < lK; i++)
+			pkg_copy_part(lX->pkg, lSrc, lIds[i], lX->part);
 	}
-	x->pkg->dirty = 1;
+	lX->pkg->dirty = 1;
 }
 
-/* A deep copy of n appended to parent (which may be in another document), namespaces taken from
+/* A deep copy of pN appended to pParent (which may be in another document), namespaces taken from
  * the new place. */
-static xmlNodePtr clone(xmlNodePtr n, xmlNodePtr parent)
+static xmlNodePtr clone(xmlNodePtr pN, xmlNodePtr pParent)
 {
-	xmlNodePtr k = NULL;
-	if (xmlDOMWrapCloneNode(NULL, n->doc, n, &k, parent->doc, parent, 1, 0) || !k)
+	xmlNodePtr lK = NULL;
+	if (xmlDOMWrapCloneNode(NULL, pN->doc, pN, &lK, pParent->doc, pParent, 1, 0) || !lK)
 		return NULL;
-	return xmlAddChild(parent, k);
+	return xmlAddChild(pParent, lK);
 }
 
 /* Rewrites the font/image references of copied markup for the page it now lives on, bringing
- * each part over once (map: source id → id here). */
-static void refs_rebase(XDoc *x, xmlNodePtr n, Package *src, const char *sname, uint32_t *map)
+ * each part over once (pMap: source id → id here). */
+static void refs_rebase(XDoc *pX, xmlNodePtr pN, Package *pSrc, const char *pSName, uint32_t *pMap)
 {
-	static const char *attrs[] = { "FontUri", "ImageSource" };
-	Part *dp = pkg_part(x->pkg, x->part);
-	for (xmlNodePtr c = n; c; c = c->next) {
+	static const char *lAttrs[] = { "FontUri", "ImageSource" };
+	Part *lDp = pkg_part(pX->pkg, pX->part);
+	for (xmlNodePtr c = pN; c; c = c->next) {
 		if (c->type != XML_ELEMENT_NODE)
 			continue;
 		for (int i = 0; i < 2; i++) {
-			char *v = x_attr(c, attrs[i]);
-			if (v && v[0] != '{') {
-				char *frag = strchr(v, '#'), *abs, *rel;
-				if (frag)
-					*frag = 0;
-				uint32_t sid = (abs = uri_resolve(sname, v)) ? pkg_find(src, abs) : 0;
-				uint32_t nid = 0;
-				if (sid && sid < 65536)
-					nid = map[sid] ? map[sid] : (map[sid] = pkg_copy_part(x->pkg, src, sid, x->part));
-				Part *np = nid ? pkg_part(x->pkg, nid) : NULL;
-				if (np && (rel = uri_relative(dp->name, np->name))) {
-					size_t len = strlen(rel) + (frag ? strlen(frag + 1) + 2 : 1);
-					char *nv = malloc(len);
-					snprintf(nv, len, frag ? "%s#%s" : "%s", rel, frag ? frag + 1 : "");
-					xmlSetProp(c, (const xmlChar *)attrs[i], (const xmlChar *)nv);
-					free(nv);
-					free(rel);
+			char *lV = x_attr(c, lAttrs[i]);
+			if (lV && lV[0] != '{') {
+				char *lFrag = strchr(lV, '#'), *lAbs, *lRel;
+				if (lFrag)
+					*lFrag = 0;
+				uint32_t lSid = (lAbs = uri_resolve(pSName, lV)) ? pkg_find(pSrc, lAbs) : 0;
+				uint32_t lNid = 0;
+				if (lSid && lSid < 65536)
+					lNid = pMap[lSid] ? pMap[lSid] : (pMap[lSid] = pkg_copy_part(pX->pkg, pSrc, lSid, pX->part));
+				Part *lNp = lNid ? pkg_part(pX->pkg, lNid) : NULL;
+				if (lNp && (lRel = uri_relative(lDp->name, lNp->name))) {
+					size_t lLen = strlen(lRel) + (lFrag ? strlen(lFrag + 1) + 2 : 1);
+					char *lNv = malloc(lLen);
+					snprintf(lNv, lLen, lFrag ? "%s#%s" : "%s", lRel, lFrag ? lFrag + 1 : "");
+					xmlSetProp(c, (const xmlChar *)lAttrs[i], (const xmlChar *)lNv);
+					free(lNv);
+					free(lRel);
 				}
-				free(abs);
+				free(lAbs);
 			}
-			xmlFree(v);
+			xmlFree(lV);
 		}
-		refs_rebase(x, c->children, src, sname, map);
+		refs_rebase(pX, c->children, pSrc, pSName, pMap);
 	}
 }
 
-EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *h, NOHandler o)
+EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *pH, NOHandler pO)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (!x)
-		return xh_err(h->mError);
-	XDoc *ox = xdoc_of(&o);
-	xmlNodePtr oroot = ox ? xmlDocGetRootElement(ox->doc) : NULL;
-	Part *op = ox ? pkg_part(ox->pkg, ox->part) : NULL;
-	if (!oroot || !op) {
-		h->mError = o.mError ? o.mError : E_ARG;
-		return xh_err(h->mError);
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (!lX)
+		return xh_err(pH->mError);
+	XDoc *lOx = xdoc_of(&pO);
+	xmlNodePtr lORoot = lOx ? xmlDocGetRootElement(lOx->doc) : NULL;
+	Part *lOp = lOx ? pkg_part(lOx->pkg, lOx->part) : NULL;
+	if (!lORoot || !lOp) {
+		pH->mError = pO.mError ? pO.mError : E_ARG;
+		return xh_err(pH->mError);
 	}
-	xmlNodePtr cv = xmlNewDocNode(x->doc, root->ns, (const xmlChar *)"Canvas", NULL);
-	xmlAddChild(root, cv);   /* last, so a page copied onto itself stops at it */
-	for (xmlNodePtr c = oroot->children; c && c != cv; c = c->next) {
-		xmlNodePtr k = c->type == XML_ELEMENT_NODE ? clone(c, cv) : NULL;
-		if (k && NODE_IS(c, "FixedPage.Resources"))
-			xmlNodeSetName(k, (const xmlChar *)"Canvas.Resources");
+	xmlNodePtr lCv = xmlNewDocNode(lX->doc, lRoot->ns, (const xmlChar *)"Canvas", NULL);
+	xmlAddChild(lRoot, lCv);   /* last, so a page copied onto itself stops at it */
+	for (xmlNodePtr c = lORoot->children; c && c != lCv; c = c->next) {
+		xmlNodePtr lK = c->type == XML_ELEMENT_NODE ? clone(c, lCv) : NULL;
+		if (lK && NODE_IS(c, "FixedPage.Resources"))
+			xmlNodeSetName(lK, (const xmlChar *)"Canvas.Resources");
 	}
-	uint32_t *map = calloc(65536, sizeof *map);
-	refs_rebase(x, cv->children, ox->pkg, op->name, map);
-	free(map);
-	x_dirty(x);
-	return xh_make(x, cv);
+	uint32_t *lMap = calloc(65536, sizeof *lMap);
+	refs_rebase(lX, lCv->children, lOx->pkg, lOp->name, lMap);
+	free(lMap);
+	x_dirty(lX);
+	return xh_make(lX, lCv);
 }
 
-/* Replaces every {StaticResource key} attribute under n by a property element holding a copy of
+/* Replaces every {StaticResource key} attribute under pN by a property element holding a copy of
  * the resource; returns how many references could not be resolved. */
-static int inline_refs(XDoc *x, xmlNodePtr n)
+static int inline_refs(XDoc *pX, xmlNodePtr pN)
 {
-	int missing = 0;
-	xmlAttrPtr a = n->properties;
-	while (a) {
-		xmlAttrPtr next = a->next;
-		xmlChar *v = xmlNodeGetContent((xmlNodePtr)a);
-		xmlNodePtr r = v && v[0] == '{' ? res_find(x, n, (const char *)v) : NULL;
-		if (r) {
-			char name[96];
-			snprintf(name, sizeof name, "%s.%s", (const char *)n->name, (const char *)a->name);
-			xmlNodePtr pe = xmlNewDocNode(x->doc, n->ns, (const xmlChar *)name, NULL), at;
-			xmlAddChild(n, pe);
-			xmlNodePtr k = clone(r, pe);
-			for (xmlAttrPtr ka = k->properties; ka; ka = ka->next)
+	int lMissing = 0;
+	xmlAttrPtr lA = pN->properties;
+	while (lA) {
+		xmlAttrPtr lNext = lA->next;
+		xmlChar *lV = xmlNodeGetContent((xmlNodePtr)lA);
+		xmlNodePtr lR = lV && lV[0] == '{' ? res_find(pX, pN, (const char *)lV) : NULL;
+		if (lR) {
+			char lName[96];
+			snprintf(lName, sizeof lName, "%s.%s", (const char *)pN->name, (const char *)lA->name);
+			xmlNodePtr lPe = xmlNewDocNode(pX->doc, pN->ns, (const xmlChar *)lName, NULL), lAt;
+			xmlAddChild(pN, lPe);
+			xmlNodePtr lK = clone(lR, lPe);
+			for (xmlAttrPtr ka = lK->properties; ka; ka = ka->next)
 				if (!strcmp((const char *)ka->name, "Key")) {
 					xmlRemoveProp(ka);
 					break;
 				}
-			for (xmlNsPtr *d = &k->nsDef; *d; d = &(*d)->next)
+			for (xmlNsPtr *d = &lK->nsDef; *d; d = &(*d)->next)
 				if (!strcmp((const char *)(*d)->href, NS_KEY)) {
-					xmlNsPtr gone = *d;
-					*d = gone->next;
-					gone->next = NULL;
-					xmlFreeNs(gone);
+					xmlNsPtr lGone = *d;
+					*d = lGone->next;
+					lGone->next = NULL;
+					xmlFreeNs(lGone);
 					break;
 				}
-			xmlUnlinkNode(pe);
-			at = n->children;   /* after the other property elements */
-			while (at && (at->type != XML_ELEMENT_NODE || strchr((const char *)at->name, '.')))
-				at = at->next;
-			if (at)
-				xmlAddPrevSibling(at, pe);
+			xmlUnlinkNode(lPe);
+			lAt = pN->children;   /* after the other property elements */
+			while (lAt && (lAt->type != XML_ELEMENT_NODE || strchr((const char *)lAt->name, '.')))
+				lAt = lAt->next;
+			if (lAt)
+				xmlAddPrevSibling(lAt, lPe);
 			else
-				xmlAddChild(n, pe);
-			xmlRemoveProp(a);
-		} else if (v && v[0] == '{')
-			missing++;
-		xmlFree(v);
-		a = next;
+				xmlAddChild(pN, lPe);
+			xmlRemoveProp(lA);
+		} else if (lV && lV[0] == '{')
+			lMissing++;
+		xmlFree(lV);
+		lA = lNext;
 	}
-	for (xmlNodePtr c = n->children; c; c = c->next) {
-		const char *dot = c->type == XML_ELEMENT_NODE ? strrchr((const char *)c->name, '.') : NULL;
-		if (c->type == XML_ELEMENT_NODE && !(dot && !strcmp(dot, ".Resources")))
-			missing += inline_refs(x, c);
+	for (xmlNodePtr c = pN->children; c; c = c->next) {
+		const char *lDot = c->type == XML_ELEMENT_NODE ? strrchr((const char *)c->name, '.') : NULL;
+		if (c->type == XML_ELEMENT_NODE && !(lDot && !strcmp(lDot, ".Resources")))
+			lMissing += inline_refs(pX, c);
 	}
-	return missing;
+	return lMissing;
 }
 
-static void drop_resources(xmlNodePtr n)
+static void drop_resources(xmlNodePtr pN)
 {
-	for (xmlNodePtr c = n->children, next; c; c = next) {
+	for (xmlNodePtr c = pN->children, next; c; c = next) {
 		next = c->next;
-		const char *dot = c->type == XML_ELEMENT_NODE ? strrchr((const char *)c->name, '.') : NULL;
-		if (dot && !strcmp(dot, ".Resources")) {
+		const char *lDot = c->type == XML_ELEMENT_NODE ? strrchr((const char *)c->name, '.') : NULL;
+		if (lDot && !strcmp(lDot, ".Resources")) {
 			xmlUnlinkNode(c);
 			xmlFreeNode(c);
 		} else if (c->type == XML_ELEMENT_NODE)
@@ -1090,30 +1090,30 @@ static void drop_resources(xmlNodePtr n)
 	}
 }
 
-EXPORT void NOPage_normalizeContentStream(NOHandler *h)
+EXPORT void NOPage_normalizeContentStream(NOHandler *pH)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	if (!x)
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	if (!lX)
 		return;
-	if (!inline_refs(x, root))
-		drop_resources(root);
-	x_dirty(x);
+	if (!inline_refs(lX, lRoot))
+		drop_resources(lRoot);
+	x_dirty(lX);
 }
 
-EXPORT uint32_t NOPage_flattenTransparency(NOHandler *h)
+EXPORT uint32_t NOPage_flattenTransparency(NOHandler *pH)
 {
-	xmlNodePtr root;
-	XDoc *x = page_x(h, &root);
-	uint32_t count = 0;
-	if (!x)
+	xmlNodePtr lRoot;
+	XDoc *lX = page_x(pH, &lRoot);
+	uint32_t lCount = 0;
+	if (!lX)
 		return 0;
-	NodeList l = { 0 };
-	objs_collect(root, &l);
-	for (uint32_t i = 0; i < l.n; i++)
-		count += flatten(x, l.v[i]);
-	free(l.v);
-	if (count)
-		x_dirty(x);
-	return count;
+	NodeList lL = { 0 };
+	objs_collect(lRoot, &lL);
+	for (uint32_t i = 0; i < lL.n; i++)
+		lCount += flatten(lX, lL.v[i]);
+	free(lL.v);
+	if (lCount)
+		x_dirty(lX);
+	return lCount;
 }

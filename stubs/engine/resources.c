@@ -13,169 +13,197 @@
 #include <tiffio.h>
 
 /* Entry points of the core used to build a package from an image. */
-NOHandler NOPackage_create(uint32_t emptyDoc, const char *name);
-NOHandler NOPackage_getDocument(NOHandler *h, uint32_t n);
-NOHandler NODocument_createPage(NOHandler *h);
+NOHandler NOPackage_create(uint32_t pEmptyDoc, const char *pName);
+NOHandler NOPackage_getDocument(NOHandler *pH, uint32_t pIndex);
+NOHandler NODocument_createPage(NOHandler *pH);
 
-static int write_file(const char *path, const unsigned char *b, size_t n)
+static int write_file(const char *pPath, const unsigned char *pB, size_t pN)
 {
-	FILE *f = path ? fopen(path, "wb") : NULL;
-	if (!f) return 0;
-	int ok = fwrite(b, 1, n, f) == n;
-	return fclose(f) == 0 && ok;
+	FILE *lF = pPath ? fopen(pPath, "wb") : NULL;
+	if (!lF)
+		return 0;
+	int lOk = fwrite(pB, 1, pN, lF) == pN;
+	return fclose(lF) == 0 && lOk;
 }
 
 /* The package of a part handler whose part is of the given type. */
-static Package *typed(NOHandler *h, uint32_t type)
+static Package *typed(NOHandler *pH, uint32_t pType)
 {
-	Package *p = pkg_of(h);
-	Part *pt = p ? part_of(h) : NULL;
-	if (!pt) return NULL;
-	if (pt->type != type) { h->mError = E_ARG; return NULL; }
-	return p;
+	Package *lP = pkg_of(pH);
+	Part *lPt = lP ? part_of(pH) : NULL;
+	if (!lPt)
+		return NULL;
+	if (lPt->type != pType) {
+		pH->mError = E_ARG;
+		return NULL;
+	}
+	return lP;
 }
 
-static NOHandler handler(Package *p, uint32_t id, uint32_t type)
+static NOHandler handler(Package *pP, uint32_t pID, uint32_t pType)
 {
-	NOHandler r = { p, id, type, 0 };
-	return r;
+	NOHandler lR = { pP, pID, pType, 0 };
+	return lR;
 }
 
 /* ---- fonts ---- */
 
 static FT_Library ft_lib(void)
 {
-	static FT_Library lib;
-	if (!lib) FT_Init_FreeType(&lib);
-	return lib;
+	static FT_Library lLib;
+	if (!lLib)
+		FT_Init_FreeType(&lLib);
+	return lLib;
 }
 
 /* A FreeType face over bytes that must outlive it. */
-static FT_Face face_of(const unsigned char *b, size_t n)
+static FT_Face face_of(const unsigned char *pB, size_t pN)
 {
-	FT_Face f;
-	return b && !FT_New_Memory_Face(ft_lib(), b, (FT_Long)n, 0, &f) ? f : NULL;
+	FT_Face lF;
+	return pB && !FT_New_Memory_Face(ft_lib(), pB, (FT_Long)pN, 0, &lF) ? lF : NULL;
 }
 
 typedef struct { FT_Face face; unsigned char *data; } Font;
 
-static int font_open(NOHandler *h, Font *f)
+static int font_open(NOHandler *pH, Font *pF)
 {
-	size_t n;
-	Package *p = typed(h, PT_Font);
-	f->data = p ? font_bytes(p, h->mID, &n) : NULL;
-	f->face = f->data ? face_of(f->data, n) : NULL;
-	if (p && !f->face) { free(f->data); h->mError = E_FORMAT; }
-	return f->face != NULL;
+	size_t lN;
+	Package *lP = typed(pH, PT_Font);
+	pF->data = lP ? font_bytes(lP, pH->mID, &lN) : NULL;
+	pF->face = pF->data ? face_of(pF->data, lN) : NULL;
+	if (lP && !pF->face) {
+		free(pF->data);
+		pH->mError = E_FORMAT;
+	}
+	return pF->face != NULL;
 }
 
-static void font_close(Font *f)
+static void font_close(Font *pF)
 {
-	FT_Done_Face(f->face);
-	free(f->data);
+	FT_Done_Face(pF->face);
+	free(pF->data);
 }
 
-static void put(NOHandler *h, NOVoidHandler *out, const char *s)
+static void put(NOHandler *pH, NOVoidHandler *pOut, const char *pS)
 {
-	if (!out || !str_put(*out, s ? s : "")) h->mError = E_ARG;
+	if (!pOut || !str_put(*pOut, pS ? pS : ""))
+		pH->mError = E_ARG;
 }
 
-static void part_file_name(NOHandler *h, NOVoidHandler *out, uint32_t type)
+static void part_file_name(NOHandler *pH, NOVoidHandler *pOut, uint32_t pType)
 {
-	if (!typed(h, type)) return;
-	const char *name = part_of(h)->name, *s = strrchr(name, '/');
-	put(h, out, s ? s + 1 : name);
+	if (!typed(pH, pType))
+		return;
+	const char *lName = part_of(pH)->name, *lS = strrchr(lName, '/');
+	put(pH, pOut, lS ? lS + 1 : lName);
 }
 
-EXPORT NOHandler NOFont_new(NOHandler *h, uint16_t id)
+EXPORT NOHandler NOFont_new(NOHandler *pH, uint16_t pID)
 {
-	Package *p = pkg_of(h);
-	Part *pt = p ? pkg_part(p, id) : NULL;
-	if (p && (!pt || pt->type != PT_Font)) h->mError = E_ARG;
-	NOHandler r = handler(h->mError ? NULL : p, h->mError ? 0 : id, PT_Font);
-	r.mError = h->mError;
-	return r;
+	Package *lP = pkg_of(pH);
+	Part *lPt = lP ? pkg_part(lP, pID) : NULL;
+	if (lP && (!lPt || lPt->type != PT_Font))
+		pH->mError = E_ARG;
+	NOHandler lR = handler(pH->mError ? NULL : lP, pH->mError ? 0 : pID, PT_Font);
+	lR.mError = pH->mError;
+	return lR;
 }
 
-EXPORT void NOFont_getFileName(NOHandler *h, NOVoidHandler *out) { part_file_name(h, out, PT_Font); }
+EXPORT void NOFont_getFileName(NOHandler *pH, NOVoidHandler *pOut) { part_file_name(pH, pOut, PT_Font); }
 
-EXPORT void NOFont_getFontFamilyName(NOHandler *h, NOVoidHandler *out)
+EXPORT void NOFont_getFontFamilyName(NOHandler *pH, NOVoidHandler *pOut)
 {
-	Font f;
-	if (!font_open(h, &f)) return;
-	put(h, out, f.face->family_name);
-	font_close(&f);
+	Font lF;
+	if (!font_open(pH, &lF))
+		return;
+	put(pH, pOut, lF.face->family_name);
+	font_close(&lF);
 }
 
-EXPORT void NOFont_getFontStyleName(NOHandler *h, NOVoidHandler *out)
+EXPORT void NOFont_getFontStyleName(NOHandler *pH, NOVoidHandler *pOut)
 {
-	Font f;
-	if (!font_open(h, &f)) return;
-	put(h, out, f.face->style_name);
-	font_close(&f);
+	Font lF;
+	if (!font_open(pH, &lF))
+		return;
+	put(pH, pOut, lF.face->style_name);
+	font_close(&lF);
 }
 
-/* Next code point of UTF-8 text (advances *s); invalid bytes come out as themselves. */
-static uint32_t utf8_next(const unsigned char **s)
+/* Next code point of UTF-8 text (advances *pS); invalid bytes come out as themselves. */
+static uint32_t utf8_next(const unsigned char **pS)
 {
-	const unsigned char *p = *s;
-	uint32_t c = *p++;
-	int more = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
-	if (more) c &= 0x3F >> more;
-	for (; more && (*p & 0xC0) == 0x80; more--) c = c << 6 | (*p++ & 0x3F);
-	*s = p;
-	return c;
+	const unsigned char *lP = *pS;
+	uint32_t lC = *lP++;
+	int lMore = lC >= 0xF0 ? 3 : lC >= 0xE0 ? 2 : lC >= 0xC0 ? 1 : 0;
+	if (lMore)
+		lC &= 0x3F >> lMore;
+	for (; lMore && (*lP & 0xC0) == 0x80; lMore--)
+		lC = lC << 6 | (*lP++ & 0x3F);
+	*pS = lP;
+	return lC;
 }
 
-EXPORT uint32_t NOFont_hasGlyphsFor(NOHandler *h, const char *text)
+EXPORT uint32_t NOFont_hasGlyphsFor(NOHandler *pH, const char *pText)
 {
-	Font f;
-	if (!font_open(h, &f)) return 0;
-	char *t = cstr(text);
-	const unsigned char *s = (const unsigned char *)t;
-	uint32_t all = 1;
-	while (all && *s) all = FT_Get_Char_Index(f.face, utf8_next(&s)) != 0;
-	free(t);
-	font_close(&f);
-	return all;
+	Font lF;
+	if (!font_open(pH, &lF))
+		return 0;
+	char *lT = cstr(pText);
+	const unsigned char *s = (const unsigned char *)lT;
+	uint32_t lAll = 1;
+	while (lAll && *s)
+		lAll = FT_Get_Char_Index(lF.face, utf8_next(&s)) != 0;
+	free(lT);
+	font_close(&lF);
+	return lAll;
 }
 
-EXPORT uint32_t NOFont_isRestricted(NOHandler *h)
+EXPORT uint32_t NOFont_isRestricted(NOHandler *pH)
 {
-	Font f;
-	if (!font_open(h, &f)) return 0;
-	uint32_t r = (FT_Get_FSType_Flags(f.face) & FT_FSTYPE_RESTRICTED_LICENSE_EMBEDDING) != 0;
-	font_close(&f);
-	return r;
+	Font lF;
+	if (!font_open(pH, &lF))
+		return 0;
+	uint32_t lR = (FT_Get_FSType_Flags(lF.face) & FT_FSTYPE_RESTRICTED_LICENSE_EMBEDDING) != 0;
+	font_close(&lF);
+	return lR;
 }
 
-EXPORT void NOFont_writeToFile(NOHandler *h, const char *file)
+EXPORT void NOFont_writeToFile(NOHandler *pH, const char *pFile)
 {
-	size_t n;
-	Package *p = typed(h, PT_Font);
-	unsigned char *b = p ? font_bytes(p, h->mID, &n) : NULL;
-	char *path = cstr(file);
-	if (p && !write_file(path, b, b ? n : 0)) h->mError = E_IO;
-	free(path);
-	free(b);
+	size_t lN;
+	Package *lP = typed(pH, PT_Font);
+	unsigned char *lB = lP ? font_bytes(lP, pH->mID, &lN) : NULL;
+	char *lPath = cstr(pFile);
+	if (lP && !write_file(lPath, lB, lB ? lN : 0))
+		pH->mError = E_IO;
+	free(lPath);
+	free(lB);
 }
 
 /* Stores a plain font in the part; font_bytes (an XOR for .odttf) turns it back into the
  * part's stored form. */
-EXPORT uint32_t NOFont_replaceWithFile(NOHandler *h, const char *file)
+EXPORT uint32_t NOFont_replaceWithFile(NOHandler *pH, const char *pFile)
 {
-	size_t n;
-	Package *p = typed(h, PT_Font);
-	char *path = cstr(file);
-	unsigned char *b = p ? read_file(path, &n) : NULL;
-	free(path);
-	if (!p) return 0;
-	if (!b) { h->mError = E_IO; return 0; }
-	FT_Face f = face_of(b, n);
-	if (!f) { free(b); h->mError = E_FORMAT; return 0; }
-	FT_Done_Face(f);
-	pkg_set_bytes(p, h->mID, b, n);
-	pkg_set_bytes(p, h->mID, font_bytes(p, h->mID, &n), n);
+	size_t lN;
+	Package *lP = typed(pH, PT_Font);
+	char *lPath = cstr(pFile);
+	unsigned char *lB = lP ? read_file(lPath, &lN) : NULL;
+	free(lPath);
+	if (!lP)
+		return 0;
+	if (!lB) {
+		pH->mError = E_IO;
+		return 0;
+	}
+	FT_Face lF = face_of(lB, lN);
+	if (!lF) {
+		free(lB);
+		pH->mError = E_FORMAT;
+		return 0;
+	}
+	FT_Done_Face(lF);
+	pkg_set_bytes(lP, pH->mID, lB, lN);
+	pkg_set_bytes(lP, pH->mID, font_bytes(lP, pH->mID, &lN), lN);
 	return 1;
 }
 
@@ -191,122 +219,146 @@ enum { IC_GRAY, IC_GRAYA, IC_PALETTE, IC_RGB, IC_ARGB, IC_CMYK };
 
 typedef struct { uint32_t fmt, w, h, ctype, depth; double xres, yres; } ImgInfo;
 
-static uint32_t be16(const unsigned char *b) { return b[0] << 8 | b[1]; }
-static uint32_t be32(const unsigned char *b) { return (uint32_t)b[0] << 24 | b[1] << 16 | b[2] << 8 | b[3]; }
+static uint32_t be16(const unsigned char *pB) { return pB[0] << 8 | pB[1]; }
+static uint32_t be32(const unsigned char *pB) { return (uint32_t)pB[0] << 24 | pB[1] << 16 | pB[2] << 8 | pB[3]; }
 
 /* NCommon.Image.BitDepth of a sample size: B1, B2, B4, B8, B16. */
-static uint32_t depth_code(uint32_t bits)
+static uint32_t depth_code(uint32_t pBits)
 {
-	uint32_t c = 0;
-	while (c < 4 && (1u << c) < bits) c++;
-	return c;
+	uint32_t lC = 0;
+	while (lC < 4 && (1u << lC) < pBits)
+		lC++;
+	return lC;
 }
 
-static void png_info(const unsigned char *b, size_t n, ImgInfo *i)
+static void png_info(const unsigned char *pB, size_t pN, ImgInfo *pInfo)
 {
-	static const uint8_t ct[7] = { IC_GRAY, IC_GRAY, IC_RGB, IC_PALETTE, IC_GRAYA, IC_RGB, IC_ARGB };
-	if (n < 33) return;
-	i->w = be32(b + 16), i->h = be32(b + 20);
-	i->depth = depth_code(b[24]), i->ctype = ct[b[25] < 7 ? b[25] : 2];
-	for (size_t o = 8; o + 12 <= n; o += 12 + be32(b + o)) {
-		const unsigned char *c = b + o;
-		if (!memcmp(c + 4, "IDAT", 4)) break;
-		if (!memcmp(c + 4, "pHYs", 4) && be32(c) >= 9 && o + 17 <= n && c[16] == 1)
-			i->xres = be32(c + 8) * 0.0254, i->yres = be32(c + 12) * 0.0254;
+	static const uint8_t lCt[7] = { IC_GRAY, IC_GRAY, IC_RGB, IC_PALETTE, IC_GRAYA, IC_RGB, IC_ARGB };
+	if (pN < 33)
+		return;
+	pInfo->w = be32(pB + 16), pInfo->h = be32(pB + 20);
+	pInfo->depth = depth_code(pB[24]), pInfo->ctype = lCt[pB[25] < 7 ? pB[25] : 2];
+	for (size_t o = 8; o + 12 <= pN; o += 12 + be32(pB + o)) {
+		const unsigned char *lC = pB + o;
+		if (!memcmp(lC + 4, "IDAT", 4))
+			break;
+		if (!memcmp(lC + 4, "pHYs", 4) && be32(lC) >= 9 && o + 17 <= pN && lC[16] == 1)
+			pInfo->xres = be32(lC + 8) * 0.0254, pInfo->yres = be32(lC + 12) * 0.0254;
 	}
 }
 
-static void jpeg_info(const unsigned char *b, size_t n, ImgInfo *i)
+static void jpeg_info(const unsigned char *pB, size_t pN, ImgInfo *pInfo)
 {
-	for (size_t o = 2; o + 4 <= n && b[o] == 0xFF;) {
-		uint32_t m = b[o + 1], len = be16(b + o + 2);
-		const unsigned char *s = b + o + 4;
-		if (m == 0xFF) { o++; continue; }
-		if (m == 0x01 || (m >= 0xD0 && m <= 0xD8)) { o += 2; continue; }
-		if (m == 0xDA || o + 2 + len > n) break;
-		if (m == 0xE0 && len >= 16 && !memcmp(s, "JFIF", 5) && s[7]) {
-			double k = s[7] == 2 ? 2.54 : 1;
-			i->xres = be16(s + 8) * k, i->yres = be16(s + 10) * k;
+	for (size_t o = 2; o + 4 <= pN && pB[o] == 0xFF;) {
+		uint32_t lM = pB[o + 1], lLen = be16(pB + o + 2);
+		const unsigned char *lS = pB + o + 4;
+		if (lM == 0xFF) {
+			o++;
+			continue;
 		}
-		if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC && len >= 8) {
-			i->depth = depth_code(s[0]), i->h = be16(s + 1), i->w = be16(s + 3);
-			i->ctype = s[5] == 1 ? IC_GRAY : s[5] == 4 ? IC_CMYK : IC_RGB;
+		if (lM == 0x01 || (lM >= 0xD0 && lM <= 0xD8)) {
+			o += 2;
+			continue;
 		}
-		o += 2 + len;
+		if (lM == 0xDA || o + 2 + lLen > pN)
+			break;
+		if (lM == 0xE0 && lLen >= 16 && !memcmp(lS, "JFIF", 5) && lS[7]) {
+			double lK = lS[7] == 2 ? 2.54 : 1;
+			pInfo->xres = be16(lS + 8) * lK, pInfo->yres = be16(lS + 10) * lK;
+		}
+		if (lM >= 0xC0 && lM <= 0xCF && lM != 0xC4 && lM != 0xC8 && lM != 0xCC && lLen >= 8) {
+			pInfo->depth = depth_code(lS[0]), pInfo->h = be16(lS + 1), pInfo->w = be16(lS + 3);
+			pInfo->ctype = lS[5] == 1 ? IC_GRAY : lS[5] == 4 ? IC_CMYK : IC_RGB;
+		}
+		o += 2 + lLen;
 	}
 }
 
 /* libtiff over a buffer in memory. */
 typedef struct { const unsigned char *b; toff_t n, pos; } Mem;
-static tmsize_t m_read(thandle_t h, void *d, tmsize_t c)
+static tmsize_t m_read(thandle_t pH, void *pD, tmsize_t pC)
 {
-	Mem *m = h;
-	if (m->pos >= m->n) return 0;
-	if ((toff_t)c > m->n - m->pos) c = m->n - m->pos;
-	memcpy(d, m->b + m->pos, c);
-	m->pos += c;
-	return c;
+	Mem *lM = pH;
+	if (lM->pos >= lM->n)
+		return 0;
+	if ((toff_t)pC > lM->n - lM->pos)
+		pC = lM->n - lM->pos;
+	memcpy(pD, lM->b + lM->pos, pC);
+	lM->pos += pC;
+	return pC;
 }
-static tmsize_t m_write(thandle_t h, void *d, tmsize_t c) { return 0; }
-static toff_t m_seek(thandle_t h, toff_t o, int whence)
+static tmsize_t m_write(thandle_t pH, void *pD, tmsize_t pC) { return 0; }
+static toff_t m_seek(thandle_t pH, toff_t pO, int pWhence)
 {
-	Mem *m = h;
-	return m->pos = whence == SEEK_SET ? o : whence == SEEK_CUR ? m->pos + o : m->n + o;
+	Mem *lM = pH;
+	return lM->pos = pWhence == SEEK_SET ? pO : pWhence == SEEK_CUR ? lM->pos + pO : lM->n + pO;
 }
-static int m_close(thandle_t h) { return 0; }
-static toff_t m_size(thandle_t h) { return ((Mem *)h)->n; }
-static int m_map(thandle_t h, void **d, toff_t *n) { return 0; }
-static void m_unmap(thandle_t h, void *d, toff_t n) {}
+static int m_close(thandle_t pH) { return 0; }
+static toff_t m_size(thandle_t pH) { return ((Mem *)pH)->n; }
+static int m_map(thandle_t pH, void **pD, toff_t *pN) { return 0; }
+static void m_unmap(thandle_t pH, void *pD, toff_t pN) {}
 
-static void tiff_info(const unsigned char *b, size_t n, ImgInfo *i)
+static void tiff_info(const unsigned char *pB, size_t pN, ImgInfo *pInfo)
 {
-	Mem m = { b, n, 0 };
-	TIFF *t = TIFFClientOpen("image", "rm", &m, m_read, m_write, m_seek, m_close, m_size, m_map, m_unmap);
-	if (!t) return;
-	uint16_t bits = 1, spp = 1, photo = PHOTOMETRIC_RGB, unit = RESUNIT_INCH;
-	float xr = 0, yr = 0;
-	TIFFGetField(t, TIFFTAG_IMAGEWIDTH, &i->w);
-	TIFFGetField(t, TIFFTAG_IMAGELENGTH, &i->h);
-	TIFFGetFieldDefaulted(t, TIFFTAG_BITSPERSAMPLE, &bits);
-	TIFFGetFieldDefaulted(t, TIFFTAG_SAMPLESPERPIXEL, &spp);
-	TIFFGetField(t, TIFFTAG_PHOTOMETRIC, &photo);
-	TIFFGetFieldDefaulted(t, TIFFTAG_RESOLUTIONUNIT, &unit);
-	TIFFGetField(t, TIFFTAG_XRESOLUTION, &xr);
-	TIFFGetField(t, TIFFTAG_YRESOLUTION, &yr);
-	double k = unit == RESUNIT_CENTIMETER ? 2.54 : unit == RESUNIT_INCH ? 1 : 0;
-	i->xres = xr * k, i->yres = yr * k, i->depth = depth_code(bits);
-	i->ctype = photo <= PHOTOMETRIC_MINISBLACK ? (spp > 1 ? IC_GRAYA : IC_GRAY)
-		: photo == PHOTOMETRIC_PALETTE ? IC_PALETTE : photo == PHOTOMETRIC_SEPARATED ? IC_CMYK
-		: spp > 3 ? IC_ARGB : IC_RGB;
-	TIFFClose(t);
+	Mem lM = { pB, pN, 0 };
+	TIFF *lT = TIFFClientOpen("image", "rm", &lM, m_read, m_write, m_seek, m_close, m_size, m_map, m_unmap);
+	if (!lT)
+		return;
+	uint16_t lBits = 1, lSpp = 1, lPhoto = PHOTOMETRIC_RGB, lUnit = RESUNIT_INCH;
+	float lXr = 0, lYr = 0;
+	TIFFGetField(lT, TIFFTAG_IMAGEWIDTH, &pInfo->w);
+	TIFFGetField(lT, TIFFTAG_IMAGELENGTH, &pInfo->h);
+	TIFFGetFieldDefaulted(lT, TIFFTAG_BITSPERSAMPLE, &lBits);
+	TIFFGetFieldDefaulted(lT, TIFFTAG_SAMPLESPERPIXEL, &lSpp);
+	TIFFGetField(lT, TIFFTAG_PHOTOMETRIC, &lPhoto);
+	TIFFGetFieldDefaulted(lT, TIFFTAG_RESOLUTIONUNIT, &lUnit);
+	TIFFGetField(lT, TIFFTAG_XRESOLUTION, &lXr);
+	TIFFGetField(lT, TIFFTAG_YRESOLUTION, &lYr);
+	double lK = lUnit == RESUNIT_CENTIMETER ? 2.54 : lUnit == RESUNIT_INCH ? 1 : 0;
+	pInfo->xres = lXr * lK, pInfo->yres = lYr * lK, pInfo->depth = depth_code(lBits);
+	pInfo->ctype = lPhoto <= PHOTOMETRIC_MINISBLACK ? (lSpp > 1 ? IC_GRAYA : IC_GRAY)
+		: lPhoto == PHOTOMETRIC_PALETTE ? IC_PALETTE : lPhoto == PHOTOMETRIC_SEPARATED ? IC_CMYK
+		: lSpp > 3 ? IC_ARGB : IC_RGB;
+	TIFFClose(lT);
 }
 
 /* Format by signature, else by content type; header fields where the format is readable. */
-static uint32_t img_info(const unsigned char *b, size_t n, const char *ctype, ImgInfo *i)
+static uint32_t img_info(const unsigned char *pB, size_t pN, const char *pCType, ImgInfo *pInfo)
 {
-	memset(i, 0, sizeof *i);
-	if (n >= 8 && !memcmp(b, "\x89PNG\r\n\x1a\n", 8)) i->fmt = IF_png, png_info(b, n, i);
-	else if (n >= 3 && b[0] == 0xFF && b[1] == 0xD8) i->fmt = IF_jpeg, jpeg_info(b, n, i);
-	else if (n >= 4 && (!memcmp(b, "II*\0", 4) || !memcmp(b, "MM\0*", 4))) i->fmt = IF_tiff, tiff_info(b, n, i);
-	else if (n >= 3 && !memcmp(b, "II\xBC", 3)) i->fmt = IF_hdphoto;
-	for (uint32_t f = IF_png; !i->fmt && ctype && f <= IF_hdphoto; f++)
-		if (!strcasecmp(ctype, formats[f].ctype)) i->fmt = f;
-	if (i->xres <= 0) i->xres = 96;
-	if (i->yres <= 0) i->yres = 96;
-	return i->fmt;
+	memset(pInfo, 0, sizeof *pInfo);
+	if (pN >= 8 && !memcmp(pB, "\x89PNG\r\n\x1a\n", 8))
+		pInfo->fmt = IF_png, png_info(pB, pN, pInfo);
+	else if (pN >= 3 && pB[0] == 0xFF && pB[1] == 0xD8)
+		pInfo->fmt = IF_jpeg, jpeg_info(pB, pN, pInfo);
+	else if (pN >= 4 && (!memcmp(pB, "II*\0", 4) || !memcmp(pB, "MM\0*", 4)))
+		pInfo->fmt = IF_tiff, tiff_info(pB, pN, pInfo);
+	else if (pN >= 3 && !memcmp(pB, "II\xBC", 3))
+		pInfo->fmt = IF_hdphoto;
+	for (uint32_t f = IF_png; !pInfo->fmt && pCType && f <= IF_hdphoto; f++)
+		if (!strcasecmp(pCType, formats[f].ctype))
+			pInfo->fmt = f;
+	if (pInfo->xres <= 0)
+		pInfo->xres = 96;
+	if (pInfo->yres <= 0)
+		pInfo->yres = 96;
+	return pInfo->fmt;
 }
 
 /* The image part's bytes (malloc'd) and header; an unknown format is error 3. */
-static unsigned char *image_of(NOHandler *h, ImgInfo *i, size_t *n)
+static unsigned char *image_of(NOHandler *pH, ImgInfo *pInfo, size_t *pN)
 {
-	Package *p = typed(h, PT_Image);
-	unsigned char *b = p ? pkg_bytes(p, h->mID, n) : NULL;
-	if (p && !img_info(b, b ? *n : 0, part_of(h)->ctype, i)) { free(b); b = NULL; h->mError = E_FORMAT; }
-	return b;
+	Package *lP = typed(pH, PT_Image);
+	unsigned char *lB = lP ? pkg_bytes(lP, pH->mID, pN) : NULL;
+	if (lP && !img_info(lB, lB ? *pN : 0, part_of(pH)->ctype, pInfo)) {
+		free(lB);
+		lB = NULL;
+		pH->mError = E_FORMAT;
+	}
+	return lB;
 }
 
-#define IMG_GET(name, rtype, field) EXPORT rtype NOImage_##name(NOHandler *h) \
-	{ ImgInfo i; size_t n; unsigned char *b = image_of(h, &i, &n); free(b); return b ? i.field : 0; }
+#define IMG_GET(name, rtype, field) EXPORT rtype NOImage_##name(NOHandler *pH) \
+	{ ImgInfo lInfo; size_t lN; unsigned char *lB = image_of(pH, &lInfo, &lN); free(lB); return lB ? lInfo.field : 0; }
 IMG_GET(getFormat, uint32_t, fmt)
 IMG_GET(getWidthInPixels, uint32_t, w)
 IMG_GET(getHeightInPixels, uint32_t, h)
@@ -315,213 +367,249 @@ IMG_GET(getBitDepth, uint32_t, depth)
 IMG_GET(getXResolution, double, xres)
 IMG_GET(getYResolution, double, yres)
 
-EXPORT NOHandler NOImage_new2(NOHandler *h, uint16_t id)
+EXPORT NOHandler NOImage_new2(NOHandler *pH, uint16_t pID)
 {
-	Package *p = pkg_of(h);
-	Part *pt = p ? pkg_part(p, id) : NULL;
-	if (p && (!pt || pt->type != PT_Image)) h->mError = E_ARG;
-	NOHandler r = handler(h->mError ? NULL : p, h->mError ? 0 : id, PT_Image);
-	r.mError = h->mError;
-	return r;
+	Package *lP = pkg_of(pH);
+	Part *lPt = lP ? pkg_part(lP, pID) : NULL;
+	if (lP && (!lPt || lPt->type != PT_Image))
+		pH->mError = E_ARG;
+	NOHandler lR = handler(pH->mError ? NULL : lP, pH->mError ? 0 : pID, PT_Image);
+	lR.mError = pH->mError;
+	return lR;
 }
 
-EXPORT uint32_t NOImage_getImageSize(NOHandler *h)
+EXPORT uint32_t NOImage_getImageSize(NOHandler *pH)
 {
-	size_t n = 0;
-	Package *p = typed(h, PT_Image);
-	free(p ? pkg_bytes(p, h->mID, &n) : NULL);
-	return (uint32_t)n;
+	size_t lN = 0;
+	Package *lP = typed(pH, PT_Image);
+	free(lP ? pkg_bytes(lP, pH->mID, &lN) : NULL);
+	return (uint32_t)lN;
 }
 
-EXPORT void NOImage_getFileName(NOHandler *h, NOVoidHandler *out) { part_file_name(h, out, PT_Image); }
+EXPORT void NOImage_getFileName(NOHandler *pH, NOVoidHandler *pOut) { part_file_name(pH, pOut, PT_Image); }
 
 /* Copies as much of the image as fits in the buffer; returns the bytes copied. */
-EXPORT uint32_t NOImage_getImageData(NOHandler *h, const char *buf, uint32_t size)
+EXPORT uint32_t NOImage_getImageData(NOHandler *pH, const char *pBuf, uint32_t pSize)
 {
-	size_t n;
-	Package *p = typed(h, PT_Image);
-	unsigned char *b = p ? pkg_bytes(p, h->mID, &n) : NULL;
-	if (!p) return 0;
-	if (!buf) { free(b); h->mError = E_ARG; return 0; }
-	if (n > size) n = size;
-	memcpy((unsigned char *)buf, b, n);
-	free(b);
-	return (uint32_t)n;
+	size_t lN;
+	Package *lP = typed(pH, PT_Image);
+	unsigned char *lB = lP ? pkg_bytes(lP, pH->mID, &lN) : NULL;
+	if (!lP)
+		return 0;
+	if (!pBuf) {
+		free(lB);
+		pH->mError = E_ARG;
+		return 0;
+	}
+	if (lN > pSize)
+		lN = pSize;
+	memcpy((unsigned char *)pBuf, lB, lN);
+	free(lB);
+	return (uint32_t)lN;
 }
 
-EXPORT void NOImage_writeImageToFile(NOHandler *h, const char *file)
+EXPORT void NOImage_writeImageToFile(NOHandler *pH, const char *pFile)
 {
-	size_t n;
-	Package *p = typed(h, PT_Image);
-	unsigned char *b = p ? pkg_bytes(p, h->mID, &n) : NULL;
-	char *path = cstr(file);
-	if (p && !write_file(path, b, b ? n : 0)) h->mError = E_IO;
-	free(path);
-	free(b);
+	size_t lN;
+	Package *lP = typed(pH, PT_Image);
+	unsigned char *lB = lP ? pkg_bytes(lP, pH->mID, &lN) : NULL;
+	char *lPath = cstr(pFile);
+	if (lP && !write_file(lPath, lB, lB ? lN : 0))
+		pH->mError = E_IO;
+	free(lPath);
+	free(lB);
 }
 
 /* ---- adding fonts and images to a page ---- */
 
-static Package *page_of(NOHandler *h)
+static Package *page_of(NOHandler *pH)
 {
-	return typed(h, PT_FixedPage);
+	return typed(pH, PT_FixedPage);
 }
 
 /* Adds bytes as /Resources/Fonts|Images/N.ext (as pkg_copy_part names them), a required
- * resource of the page; takes data. */
-static uint32_t add_resource(Package *p, uint32_t page, const char *ext, uint32_t type, unsigned char *data, size_t n)
+ * resource of the page; takes pData. */
+static uint32_t add_resource(Package *pP, uint32_t pPage, const char *pExt, uint32_t pType, unsigned char *pData, size_t pN)
 {
-	char *name = pkg_unique_name(p, type == PT_Font ? "/Resources/Fonts" : "/Resources/Images", ext);
-	uint32_t t, id = pkg_add(p, name, type_for_ext(name, &t), type, data, n);
-	rels_add(p, page, REL_RES, id);
-	free(name);
-	return id;
+	char *lName = pkg_unique_name(pP, pType == PT_Font ? "/Resources/Fonts" : "/Resources/Images", pExt);
+	uint32_t lT, lID = pkg_add(pP, lName, type_for_ext(lName, &lT), pType, pData, pN);
+	rels_add(pP, pPage, REL_RES, lID);
+	free(lName);
+	return lID;
 }
 
 /* A font or image file added to the page (error 2 unreadable, 3 not a font/image). */
-static NOHandler add_file(NOHandler *h, const char *path, uint32_t type)
+static NOHandler add_file(NOHandler *pH, const char *pPath, uint32_t pType)
 {
-	size_t n;
-	Package *p = page_of(h);
-	unsigned char *b = p && path ? read_file(path, &n) : NULL;
-	if (!p) return handler(NULL, 0, type);
-	if (!b) { h->mError = E_IO; return handler(NULL, 0, type); }
-	const char *ext, *dot = strrchr(path, '.');
-	ImgInfo i;
-	FT_Face f = type == PT_Font ? face_of(b, n) : NULL;
-	if (f) {
-		ext = dot && !strcasecmp(dot, ".otf") ? "otf" : "ttf";
-		FT_Done_Face(f);
+	size_t lN;
+	Package *lP = page_of(pH);
+	unsigned char *lB = lP && pPath ? read_file(pPath, &lN) : NULL;
+	if (!lP)
+		return handler(NULL, 0, pType);
+	if (!lB) {
+		pH->mError = E_IO;
+		return handler(NULL, 0, pType);
 	}
-	else if (type == PT_Image && img_info(b, n, NULL, &i)) ext = formats[i.fmt].ext;
-	else { free(b); h->mError = E_FORMAT; return handler(NULL, 0, type); }
-	return handler(p, add_resource(p, h->mID, ext, type, b, n), type);
+	const char *lExt, *lDot = strrchr(pPath, '.');
+	ImgInfo lInfo;
+	FT_Face lF = pType == PT_Font ? face_of(lB, lN) : NULL;
+	if (lF) {
+		lExt = lDot && !strcasecmp(lDot, ".otf") ? "otf" : "ttf";
+		FT_Done_Face(lF);
+	} else if (pType == PT_Image && img_info(lB, lN, NULL, &lInfo))
+		lExt = formats[lInfo.fmt].ext;
+	else {
+		free(lB);
+		pH->mError = E_FORMAT;
+		return handler(NULL, 0, pType);
+	}
+	return handler(lP, add_resource(lP, pH->mID, lExt, pType, lB, lN), pType);
 }
 
 /* A part of another package is copied in; one of this package only gains the relationship. */
-static NOHandler add_part(NOHandler *h, NOHandler src, uint32_t type)
+static NOHandler add_part(NOHandler *pH, NOHandler pSrc, uint32_t pType)
 {
-	Package *p = page_of(h), *sp = p ? typed(&src, type) : NULL;
-	if (!p) return handler(NULL, 0, type);
-	if (!sp) { h->mError = src.mError; return handler(NULL, 0, type); }
-	return handler(p, pkg_copy_part(p, sp, src.mID, h->mID), type);
+	Package *lP = page_of(pH), *lSp = lP ? typed(&pSrc, pType) : NULL;
+	if (!lP)
+		return handler(NULL, 0, pType);
+	if (!lSp) {
+		pH->mError = pSrc.mError;
+		return handler(NULL, 0, pType);
+	}
+	return handler(lP, pkg_copy_part(lP, lSp, pSrc.mID, pH->mID), pType);
 }
 
-EXPORT NOHandler NOPage_addFont(NOHandler *h, NOHandler font) { return add_part(h, font, PT_Font); }
-EXPORT NOHandler NOPage_addImage(NOHandler *h, NOHandler image) { return add_part(h, image, PT_Image); }
+EXPORT NOHandler NOPage_addFont(NOHandler *pH, NOHandler pFont) { return add_part(pH, pFont, PT_Font); }
+EXPORT NOHandler NOPage_addImage(NOHandler *pH, NOHandler pImage) { return add_part(pH, pImage, PT_Image); }
 
-EXPORT NOHandler NOPage_addFontFile(NOHandler *h, const char *file)
+EXPORT NOHandler NOPage_addFontFile(NOHandler *pH, const char *pFile)
 {
-	char *path = cstr(file);
-	NOHandler r = add_file(h, path, PT_Font);
-	free(path);
-	return r;
+	char *lPath = cstr(pFile);
+	NOHandler lR = add_file(pH, lPath, PT_Font);
+	free(lPath);
+	return lR;
 }
 
-EXPORT NOHandler NOPage_addImageFile(NOHandler *h, const char *file)
+EXPORT NOHandler NOPage_addImageFile(NOHandler *pH, const char *pFile)
 {
-	char *path = cstr(file);
-	NOHandler r = add_file(h, path, PT_Image);
-	free(path);
-	return r;
+	char *lPath = cstr(pFile);
+	NOHandler lR = add_file(pH, lPath, PT_Image);
+	free(lPath);
+	return lR;
 }
 
 /* ---- fontconfig ---- */
 
 /* The file of the best match for a family and style (malloc'd), or NULL. */
-static char *font_match(const char *family, const char *style)
+static char *font_match(const char *pFamily, const char *pStyle)
 {
-	FcChar8 *file;
-	char *r = NULL;
-	FcResult res;
-	if (!FcInit()) return NULL;
-	FcPattern *pat = FcPatternCreate();
-	if (family && *family) FcPatternAddString(pat, FC_FAMILY, (const FcChar8 *)family);
-	if (style && *style) FcPatternAddString(pat, FC_STYLE, (const FcChar8 *)style);
-	FcConfigSubstitute(NULL, pat, FcMatchPattern);
-	FcDefaultSubstitute(pat);
-	FcPattern *m = FcFontMatch(NULL, pat, &res);
-	if (m && FcPatternGetString(m, FC_FILE, 0, &file) == FcResultMatch) r = strdup((const char *)file);
-	if (m) FcPatternDestroy(m);
-	FcPatternDestroy(pat);
-	return r;
+	FcChar8 *lFile;
+	char *lR = NULL;
+	FcResult lRes;
+	if (!FcInit())
+		return NULL;
+	FcPattern *lPat = FcPatternCreate();
+	if (pFamily && *pFamily)
+		FcPatternAddString(lPat, FC_FAMILY, (const FcChar8 *)pFamily);
+	if (pStyle && *pStyle)
+		FcPatternAddString(lPat, FC_STYLE, (const FcChar8 *)pStyle);
+	FcConfigSubstitute(NULL, lPat, FcMatchPattern);
+	FcDefaultSubstitute(lPat);
+	FcPattern *lM = FcFontMatch(NULL, lPat, &lRes);
+	if (lM && FcPatternGetString(lM, FC_FILE, 0, &lFile) == FcResultMatch)
+		lR = strdup((const char *)lFile);
+	if (lM)
+		FcPatternDestroy(lM);
+	FcPatternDestroy(lPat);
+	return lR;
 }
 
-static char *font_match_bytes(const char *family, const char *style)
+static char *font_match_bytes(const char *pFamily, const char *pStyle)
 {
-	char *f = cstr(family), *s = cstr(style), *r = font_match(f, s);
-	free(f);
-	free(s);
-	return r;
+	char *lF = cstr(pFamily), *lS = cstr(pStyle), *lR = font_match(lF, lS);
+	free(lF);
+	free(lS);
+	return lR;
 }
 
-EXPORT NOHandler NOPage_addFontWithFamilyAndStyle(NOHandler *h, const char *family, const char *style)
+EXPORT NOHandler NOPage_addFontWithFamilyAndStyle(NOHandler *pH, const char *pFamily, const char *pStyle)
 {
-	char *path = font_match_bytes(family, style);
-	NOHandler r = add_file(h, path, PT_Font);
-	if (!path && h->mError == E_IO) h->mError = E_ARG;
-	free(path);
-	return r;
+	char *lPath = font_match_bytes(pFamily, pStyle);
+	NOHandler lR = add_file(pH, lPath, PT_Font);
+	if (!lPath && pH->mError == E_IO)
+		pH->mError = E_ARG;
+	free(lPath);
+	return lR;
 }
 
-EXPORT void NOUtility_getSuitableFontForFamilyAndStyle(NOVoidHandler *out, const char *family, const char *style, NOProgressReporterHandler rep)
+EXPORT void NOUtility_getSuitableFontForFamilyAndStyle(NOVoidHandler *pOut, const char *pFamily, const char *pStyle, NOProgressReporterHandler pRep)
 {
-	char *path = font_match_bytes(family, style);
-	if (out && !str_put(*out, path ? path : "")) out->mError = E_ARG;
-	if (rep.mFunction) ((progress_fn)rep.mFunction)(rep.mHandler, 100);
-	free(path);
+	char *lPath = font_match_bytes(pFamily, pStyle);
+	if (pOut && !str_put(*pOut, lPath ? lPath : ""))
+		pOut->mError = E_ARG;
+	if (pRep.mFunction)
+		((progress_fn)pRep.mFunction)(pRep.mHandler, 100);
+	free(lPath);
 }
 
 EXPORT uint32_t NOUtility_haveCachedFontList(void)
 {
-	FcFontSet *s = FcInit() ? FcConfigGetFonts(NULL, FcSetSystem) : NULL;
-	return s && s->nfont > 0;
+	FcFontSet *lS = FcInit() ? FcConfigGetFonts(NULL, FcSetSystem) : NULL;
+	return lS && lS->nfont > 0;
 }
 
 /* ---- a package made from an image ---- */
 
-EXPORT NOHandler NOPackage_createFromImage(const char *file)
+EXPORT NOHandler NOPackage_createFromImage(const char *pFile)
 {
-	size_t n;
-	ImgInfo i;
-	char *path = cstr(file), *out = NULL;
-	unsigned char *b = path ? read_file(path, &n) : NULL;
-	NOHandler h = handler(NULL, 0, 0);
-	if (!b) h.mError = E_IO;
-	else if (!img_info(b, n, NULL, &i) || !i.w || !i.h) { h.mError = E_FORMAT; free(b); }
-	else {
-		const char *dot = strrchr(path, '.'), *slash = strrchr(path, '/');
-		size_t stem = dot && dot > (slash ? slash : path) ? (size_t)(dot - path) : strlen(path);
-		out = malloc(stem + 5);
-		memcpy(out, path, stem);
-		strcpy(out + stem, ".xps");
-		h = NOPackage_create(1, out);
+	size_t lN;
+	ImgInfo lInfo;
+	char *lPath = cstr(pFile), *lOut = NULL;
+	unsigned char *lB = lPath ? read_file(lPath, &lN) : NULL;
+	NOHandler lH = handler(NULL, 0, 0);
+	if (!lB)
+		lH.mError = E_IO;
+	else if (!img_info(lB, lN, NULL, &lInfo) || !lInfo.w || !lInfo.h) {
+		lH.mError = E_FORMAT;
+		free(lB);
+	} else {
+		const char *lDot = strrchr(lPath, '.'), *lSlash = strrchr(lPath, '/');
+		size_t lStem = lDot && lDot > (lSlash ? lSlash : lPath) ? (size_t)(lDot - lPath) : strlen(lPath);
+		lOut = malloc(lStem + 5);
+		memcpy(lOut, lPath, lStem);
+		strcpy(lOut + lStem, ".xps");
+		lH = NOPackage_create(1, lOut);
 	}
-	free(path);
-	free(out);
-	if (h.mError || !b) return h;
-	NOHandler doc = NOPackage_getDocument(&h, 0), page = NODocument_createPage(&doc);
-	Package *p = pkg_of(&h);
-	XDoc *x = doc.mError ? NULL : pkg_xml(p, page.mID);
-	if (!x) { free(b); h.mError = E_NOTHING; return h; }
-	uint32_t id = add_resource(p, page.mID, formats[i.fmt].ext, PT_Image, b, n);
-	double w = i.w * 96.0 / i.xres, hh = i.h * 96.0 / i.yres;
-	char num[2][32], rect[80], data[120];
-	snprintf(num[0], 32, "%g", w), snprintf(num[1], 32, "%g", hh);
-	snprintf(rect, sizeof rect, "0,0,%g,%g", w, hh);
-	snprintf(data, sizeof data, "M 0,0 L %g,0 %g,%g 0,%g Z", w, w, hh, hh);
-	xmlNodePtr root = xmlDocGetRootElement(x->doc);
-	xmlSetProp(root, BAD_CAST "Width", BAD_CAST num[0]);
-	xmlSetProp(root, BAD_CAST "Height", BAD_CAST num[1]);
-	xmlNodePtr path_el = xmlNewChild(root, root->ns, BAD_CAST "Path", NULL);
-	xmlSetProp(path_el, BAD_CAST "Data", BAD_CAST data);
-	xmlNodePtr brush = xmlNewChild(xmlNewChild(path_el, root->ns, BAD_CAST "Path.Fill", NULL),
-		root->ns, BAD_CAST "ImageBrush", NULL);
-	xmlSetProp(brush, BAD_CAST "ImageSource", BAD_CAST pkg_part(p, id)->name);
-	xmlSetProp(brush, BAD_CAST "Viewbox", BAD_CAST rect);
-	xmlSetProp(brush, BAD_CAST "ViewboxUnits", BAD_CAST "Absolute");
-	xmlSetProp(brush, BAD_CAST "Viewport", BAD_CAST rect);
-	xmlSetProp(brush, BAD_CAST "ViewportUnits", BAD_CAST "Absolute");
-	x_dirty(x);
-	return h;
+	free(lPath);
+	free(lOut);
+	if (lH.mError || !lB)
+		return lH;
+	NOHandler lDoc = NOPackage_getDocument(&lH, 0), lPage = NODocument_createPage(&lDoc);
+	Package *lP = pkg_of(&lH);
+	XDoc *lX = lDoc.mError ? NULL : pkg_xml(lP, lPage.mID);
+	if (!lX) {
+		free(lB);
+		lH.mError = E_NOTHING;
+		return lH;
+	}
+	uint32_t lID = add_resource(lP, lPage.mID, formats[lInfo.fmt].ext, PT_Image, lB, lN);
+	double lW = lInfo.w * 96.0 / lInfo.xres, lHt = lInfo.h * 96.0 / lInfo.yres;
+	char lNum[2][32], lRect[80], lData[120];
+	snprintf(lNum[0], 32, "%g", lW), snprintf(lNum[1], 32, "%g", lHt);
+	snprintf(lRect, sizeof lRect, "0,0,%g,%g", lW, lHt);
+	snprintf(lData, sizeof lData, "M 0,0 L %g,0 %g,%g 0,%g Z", lW, lW, lHt, lHt);
+	xmlNodePtr lRoot = xmlDocGetRootElement(lX->doc);
+	xmlSetProp(lRoot, BAD_CAST "Width", BAD_CAST lNum[0]);
+	xmlSetProp(lRoot, BAD_CAST "Height", BAD_CAST lNum[1]);
+	xmlNodePtr lPathEl = xmlNewChild(lRoot, lRoot->ns, BAD_CAST "Path", NULL);
+	xmlSetProp(lPathEl, BAD_CAST "Data", BAD_CAST lData);
+	xmlNodePtr lBrush = xmlNewChild(xmlNewChild(lPathEl, lRoot->ns, BAD_CAST "Path.Fill", NULL),
+		lRoot->ns, BAD_CAST "ImageBrush", NULL);
+	xmlSetProp(lBrush, BAD_CAST "ImageSource", BAD_CAST pkg_part(lP, lID)->name);
+	xmlSetProp(lBrush, BAD_CAST "Viewbox", BAD_CAST lRect);
+	xmlSetProp(lBrush, BAD_CAST "ViewboxUnits", BAD_CAST "Absolute");
+	xmlSetProp(lBrush, BAD_CAST "Viewport", BAD_CAST lRect);
+	xmlSetProp(lBrush, BAD_CAST "ViewportUnits", BAD_CAST "Absolute");
+	x_dirty(lX);
+	return lH;
 }
