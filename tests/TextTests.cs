@@ -1,6 +1,5 @@
 using System.IO;
 using System.IO.Compression;
-using System.Text.RegularExpressions;
 using Xunit;
 using static CalbeVik.DravoTia;
 
@@ -156,7 +155,7 @@ namespace CalbeVik.Tests
 			Assert.Equal(0u, lDoc.searchAndReplaceText("world", "世界", lMissing, 0));
 			Assert.Equal(lBefore, markup(lPackage, 1));
 			Assert.Equal(1u, lMissing.size());
-			Assert.Equal("DejaVuSans.ttf", Regex.Match(lMissing.elementAt(0).getFileName(), "[^/]*$").Value);
+			Assert.Equal("DejaVuSans.ttf", lMissing.elementAt(0).getFileName());
 		}
 	}
 }

@@ -1,106 +1,120 @@
 /* Part of the stand-in for the native XPS engine (libDravoTia.so): finding, selecting and
- * replacing the text of Glyphs runs (their UnicodeString), text selections, and resolving
- * links to named elements. */
+ * replacing the text of Glyphs runs (their UnicodeString), text selections (NOTextSelection),
+ * and resolving links to named elements. */
+#include <ft2build.h>
+#include FT_FREETYPE_H
 #include "engine.h"
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
-#include <ft2build.h>
-#include FT_FREETYPE_H
 
-/* Exported by the core's vector entry points. */
-void NOVector_addPartID(NOVectorHandler *h, uint16_t id);
-uint32_t NOVector_size(NOVectorHandler *h);
-uint16_t NOVector_getPartIDAtIndex(NOVectorHandler *h, uint32_t i);
+#define MAXPAGES 65536
 
-/* A text selection: (Glyphs id, its matrix, box of the matched characters, matched text). */
+/* The core's vector entry points. */
+void NOVector_addPartID(NOVectorHandler *pH, uint16_t pID);
+uint32_t NOVector_size(NOVectorHandler *pH);
+uint16_t NOVector_getPartIDAtIndex(NOVectorHandler *pH, uint32_t pIndex);
+
+/* A text selection: entries of (Glyphs id, its matrix, box of the matched characters, text). */
 typedef struct { uint32_t id; doubleMatrixC m; doubleRectC box; char *text; } TItem;
 typedef struct { TItem *v; uint32_t n; } TSel;
 
-static void ts_clear(TSel *t)
+static void ts_clear(TSel *pT)
 {
-	for (uint32_t i = 0; i < t->n; i++)
-		free(t->v[i].text);
-	free(t->v);
-	t->v = NULL;
-	t->n = 0;
+	for (uint32_t i = 0; pT && i < pT->n; i++)
+		free(pT->v[i].text);
+	if (pT) {
+		free(pT->v);
+		pT->v = NULL;
+		pT->n = 0;
+	}
 }
 
-static void ts_add(TSel *t, uint32_t id, doubleMatrixC m, doubleRectC box, const char *text, size_t len)
+static void ts_add(TSel *pT, uint32_t pID, doubleMatrixC m, doubleRectC pBox, const char *pText, size_t pLen)
 {
-	t->v = realloc(t->v, (t->n + 1) * sizeof *t->v);
-	TItem *e = &t->v[t->n++];
-	e->id = id;
-	e->m = m;
-	e->box = box;
-	e->text = strndup(text, len);
+	pT->v = realloc(pT->v, (pT->n + 1) * sizeof *pT->v);
+	pT->v[pT->n++] = (TItem){ pID, m, pBox, strndup(pText, pLen) };
 }
 
-static void ts_copy(TSel *dst, const TSel *src)
+static void ts_copy(TSel *pDst, const TSel *pSrc)
 {
-	if (dst == src)
+	if (pDst == pSrc)
 		return;
-	ts_clear(dst);
-	for (uint32_t i = 0; i < src->n; i++)
-		ts_add(dst, src->v[i].id, src->v[i].m, src->v[i].box, src->v[i].text, strlen(src->v[i].text));
+	ts_clear(pDst);
+	for (uint32_t i = 0; i < pSrc->n; i++)
+		ts_add(pDst, pSrc->v[i].id, pSrc->v[i].m, pSrc->v[i].box, pSrc->v[i].text, strlen(pSrc->v[i].text));
 }
 
 static TSel *ts_new(void)
 {
-	TSel *t = calloc(1, sizeof *t);
-	live_add(t, K_TEXTSEL);
-	return t;
+	TSel *lT = calloc(1, sizeof *lT);
+	live_add(lT, K_TEXTSEL);
+	return lT;
 }
 
-/* The DOM of a FixedPage handler, with its text selection made on demand. */
-static XDoc *page_x(NOHandler *h)
+static TSel *ts_of(NOVoidHandler *pH)
 {
-	XDoc *x = xdoc_of(h);
-	xmlNodePtr r = x ? xmlDocGetRootElement(x->doc) : NULL;
-	if (x && (!r || strcmp((const char *)r->name, "FixedPage"))) {
-		h->mError = E_ARG;
-		return NULL;
-	}
-	if (x && !x->tsel)
-		x->tsel = calloc(1, sizeof(TSel));
-	return x;
-}
-
-static TSel *ts_of(NOVoidHandler *h)
-{
-	h->mError = 0;
-	if (live_is(h->mPtr, K_TEXTSEL))
-		return h->mPtr;
-	h->mError = E_ARG;
+	pH->mError = 0;
+	if (live_is(pH->mPtr, K_TEXTSEL))
+		return pH->mPtr;
+	pH->mError = E_ARG;
 	return NULL;
 }
 
-/* The text of a run, after the "{}" escape; *skip = the escape's length. */
-static char *run_text(xmlNodePtr g, int *skip)
+/* The DOM of a FixedPage handler, its text selection made on demand. */
+static XDoc *page_x(NOHandler *pH)
 {
-	char *s = x_attr(g, "UnicodeString");
-	*skip = s && !strncmp(s, "{}", 2) ? 2 : 0;
+	XDoc *lX = xdoc_of(pH);
+	xmlNodePtr lRoot = lX ? xmlDocGetRootElement(lX->doc) : NULL;
+	if (lX && (!lRoot || strcmp((const char *)lRoot->name, "FixedPage"))) {
+		pH->mError = E_ARG;
+		return NULL;
+	}
+	if (lX && !lX->tsel)
+		lX->tsel = calloc(1, sizeof(TSel));
+	return lX;
+}
+
+/* The page part ids of a FixedDocument handler (malloc'd), else error 1 and NULL. */
+static uint32_t *doc_pages(NOHandler *pH, Package **pP, uint32_t *pN)
+{
+	Package *lP = *pP = pkg_of(pH);
+	Part *lDoc = lP ? part_of(pH) : NULL;
+	if (lP && (!lDoc || lDoc->type != PT_FixedDocument))
+		pH->mError = E_ARG;
+	if (!lDoc || pH->mError)
+		return NULL;
+	uint32_t *lPages = malloc(MAXPAGES * sizeof *lPages);
+	*pN = pkg_pages(lP, pH->mID, lPages, MAXPAGES);
+	return lPages;
+}
+
+/* A run's text and the length of its "{}" escape. */
+static char *run_text(xmlNodePtr pG, int *pSkip)
+{
+	char *s = x_attr(pG, "UnicodeString");
+	*pSkip = s && !strncmp(s, "{}", 2) ? 2 : 0;
 	return s;
 }
 
-static int cps(const char *s, size_t n)   /* code points in the first n bytes */
+static int cps(const char *s, size_t pBytes)   /* code points in the first pBytes of s */
 {
-	int c = 0;
-	for (size_t i = 0; i < n && s[i]; i++)
-		c += ((unsigned char)s[i] & 0xC0) != 0x80;
-	return c;
+	int lN = 0;
+	for (size_t i = 0; i < pBytes && s[i]; i++)
+		lN += ((unsigned char)s[i] & 0xC0) != 0x80;
+	return lN;
 }
 
-/* Visits the Glyphs runs drawn on a page in markup order (not those inside property elements,
- * e.g. resources); stops when f returns non-zero. */
-typedef int (*run_fn)(XDoc *x, xmlNodePtr g, void *ctx);
+/* Visits the Glyphs runs of a page in markup order (none inside property elements such as
+ * resources or brushes); stops when pF returns non-zero. */
+typedef int (*run_fn)(XDoc *pX, xmlNodePtr pG, void *pCtx);
 
-static int walk(XDoc *x, xmlNodePtr n, run_fn f, void *ctx)
+static int walk(XDoc *pX, xmlNodePtr pN, run_fn pF, void *pCtx)
 {
-	for (xmlNodePtr c = n->children; c; c = c->next) {
+	for (xmlNodePtr c = pN->children; c; c = c->next) {
 		if (c->type != XML_ELEMENT_NODE || strchr((const char *)c->name, '.'))
 			continue;
-		if (!strcmp((const char *)c->name, "Glyphs") ? f(x, c, ctx) : walk(x, c, f, ctx))
+		if (!strcmp((const char *)c->name, "Glyphs") ? pF(pX, c, pCtx) : walk(pX, c, pF, pCtx))
 			return 1;
 	}
 	return 0;
@@ -109,367 +123,351 @@ static int walk(XDoc *x, xmlNodePtr n, run_fn f, void *ctx)
 /* Finding: every non-overlapping match, or only the want-th (want >= 0). */
 typedef struct { const char *find; TSel *t; long want, seen; } Find;
 
-static int find_run(XDoc *x, xmlNodePtr g, void *ctx)
+static int find_run(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
-	Find *f = ctx;
-	int skip, done = 0;
-	char *s = run_text(g, &skip);
-	size_t len = strlen(f->find);
-	for (char *p = s ? strstr(s + skip, f->find) : NULL; p && !done; p = strstr(p + len, f->find)) {
-		if (f->want < 0 || f->seen == f->want) {
-			doubleRectC box;
-			int from = cps(s + skip, p - s - skip);
-			glyphs_box(x, g, from, from + cps(p, len), &box);
-			ts_add(f->t, node_id(x, g), node_ctm(g), box, p, len);
-			done = f->want >= 0;
+	Find *lF = pCtx;
+	int lSkip, lDone = 0;
+	char *s = run_text(pG, &lSkip);
+	size_t lLen = strlen(lF->find);
+	for (char *p = s ? strstr(s + lSkip, lF->find) : NULL; p && !lDone; p = strstr(p + lLen, lF->find)) {
+		if (lF->want < 0 || lF->seen == lF->want) {
+			doubleRectC lBox;
+			int lFrom = cps(s + lSkip, p - s - lSkip);
+			glyphs_box(pX, pG, lFrom, lFrom + cps(p, lLen), &lBox);
+			ts_add(lF->t, node_id(pX, pG), node_ctm(pG), lBox, p, lLen);
+			lDone = lF->want >= 0;
 		}
-		f->seen++;
+		lF->seen++;
 	}
 	xmlFree(s);
-	return done;
+	return lDone;
 }
 
-static uint32_t find_text(NOHandler *h, const char *text, long want)
+static uint32_t find_text(NOHandler *pH, const char *pText, long pWant)
 {
-	XDoc *x = page_x(h);
-	if (!x)
+	XDoc *lX = page_x(pH);
+	if (!lX)
 		return 0;
-	TSel *t = x->tsel;
-	ts_clear(t);
-	char *find = cstr(text);
-	if (find && *find) {
-		Find f = { find, t, want, 0 };
-		walk(x, xmlDocGetRootElement(x->doc), find_run, &f);
+	ts_clear(lX->tsel);
+	char *lFind = cstr(pText);
+	if (lFind && *lFind) {
+		Find lF = { lFind, lX->tsel, pWant, 0 };
+		walk(lX, xmlDocGetRootElement(lX->doc), find_run, &lF);
 	} else
-		h->mError = E_ARG;
-	free(find);
-	return t->n;
+		pH->mError = E_ARG;
+	free(lFind);
+	return ((TSel *)lX->tsel)->n;
 }
 
-EXPORT uint32_t NOPage_findAndSelectText(NOHandler *h, const char *text, uint32_t n)
+EXPORT uint32_t NOPage_findAndSelectText(NOHandler *pH, const char *pText, uint32_t pOccurrence)
 {
-	return find_text(h, text, n) > 0;
+	return find_text(pH, pText, pOccurrence) > 0;
 }
 
-EXPORT uint32_t NOPage_findAndSelectTextAll(NOHandler *h, const char *text)
+EXPORT uint32_t NOPage_findAndSelectTextAll(NOHandler *pH, const char *pText)
 {
-	return find_text(h, text, -1);
+	return find_text(pH, pText, -1);
 }
 
-EXPORT uint32_t NOPage_hasTextSelection(NOHandler *h)
+EXPORT uint32_t NOPage_hasTextSelection(NOHandler *pH)
 {
-	XDoc *x = page_x(h);
-	return x && ((TSel *)x->tsel)->n > 0;
+	XDoc *lX = page_x(pH);
+	return lX && ((TSel *)lX->tsel)->n > 0;
 }
 
-EXPORT void NOPage_clearTextSelection(NOHandler *h)
+EXPORT void NOPage_clearTextSelection(NOHandler *pH)
 {
-	XDoc *x = page_x(h);
-	if (x)
-		ts_clear(x->tsel);
+	XDoc *lX = page_x(pH);
+	if (lX)
+		ts_clear(lX->tsel);
 }
 
-EXPORT uint32_t NOPage_getIDForTextSelection(NOHandler *h)
+EXPORT uint32_t NOPage_getIDForTextSelection(NOHandler *pH)
 {
-	XDoc *x = page_x(h);
-	TSel *t = x ? x->tsel : NULL;
-	return t && t->n ? t->v[0].id : 0;
+	XDoc *lX = page_x(pH);
+	TSel *lT = lX ? lX->tsel : NULL;
+	return lT && lT->n ? lT->v[0].id : 0;
 }
 
-EXPORT NOVoidHandler NOPage_getTextSelection(NOHandler *h)
+EXPORT NOVoidHandler NOPage_getTextSelection(NOHandler *pH)
 {
-	NOVoidHandler r = { NULL, 0 };
-	XDoc *x = page_x(h);
-	if (x)
-		ts_copy(r.mPtr = ts_new(), x->tsel);
-	return r;
+	NOVoidHandler lR = { NULL, 0 };
+	XDoc *lX = page_x(pH);
+	if (lX)
+		ts_copy(lR.mPtr = ts_new(), lX->tsel);
+	return lR;
 }
 
 /* The marquee: whole runs whose boxes meet the rectangle. */
-static int marquee_run(XDoc *x, xmlNodePtr g, void *ctx)
+static int marquee_run(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
-	doubleRectC *r = ctx, b;
-	int skip;
-	char *s = run_text(g, &skip);
-	if (s && glyphs_box(x, g, 0, -1, &b) && b.mLeft <= r->mRight && b.mRight >= r->mLeft
+	doubleRectC *r = pCtx, b;
+	int lSkip;
+	char *s = run_text(pG, &lSkip);
+	if (s && glyphs_box(pX, pG, 0, -1, &b) && b.mLeft <= r->mRight && b.mRight >= r->mLeft
 			&& b.mTop <= r->mBottom && b.mBottom >= r->mTop)
-		ts_add(x->tsel, node_id(x, g), node_ctm(g), b, s + skip, strlen(s + skip));
+		ts_add(pX->tsel, node_id(pX, pG), node_ctm(pG), b, s + lSkip, strlen(s + lSkip));
 	xmlFree(s);
 	return 0;
 }
 
-EXPORT void NOPage_selectTextMarquee(NOHandler *h, doubleRectC r)
+EXPORT void NOPage_selectTextMarquee(NOHandler *pH, doubleRectC pRect)
 {
-	XDoc *x = page_x(h);
-	if (!x)
+	XDoc *lX = page_x(pH);
+	if (!lX)
 		return;
-	ts_clear(x->tsel);
-	walk(x, xmlDocGetRootElement(x->doc), marquee_run, &r);
+	ts_clear(lX->tsel);
+	walk(lX, xmlDocGetRootElement(lX->doc), marquee_run, &pRect);
 }
 
 /* The Glyphs element with that id on the page, else error 1. */
-static xmlNodePtr run_by_id(NOHandler *h, XDoc *x, uint32_t id)
+static xmlNodePtr run_by_id(NOHandler *pH, XDoc *pX, uint32_t pID)
 {
-	xmlNodePtr g = x ? node_by_id(x, id) : NULL;
-	if (x && (!g || strcmp((const char *)g->name, "Glyphs"))) {
-		h->mError = E_ARG;
+	xmlNodePtr lG = pX ? node_by_id(pX, pID) : NULL;
+	if (pX && (!lG || lG->type != XML_ELEMENT_NODE || strcmp((const char *)lG->name, "Glyphs"))) {
+		pH->mError = E_ARG;
 		return NULL;
 	}
-	return g;
+	return lG;
 }
 
-EXPORT void NOPage_getTextProperties(NOHandler *h, uint32_t id, double *x1, double *y1, double *x2,
-	double *y2, double *x3, double *y3, double *x4, double *y4, double *size)
+EXPORT void NOPage_getTextProperties(NOHandler *pH, uint32_t pID, double *pX1, double *pY1, double *pX2,
+	double *pY2, double *pX3, double *pY3, double *pX4, double *pY4, double *pSize)
 {
-	XDoc *x = page_x(h);
-	xmlNodePtr g = run_by_id(h, x, id);
+	XDoc *lX = page_x(pH);
+	xmlNodePtr lG = run_by_id(pH, lX, pID);
 	doubleRectC b = { 0, 0, 0, 0 };
-	if (g && !glyphs_box(x, g, 0, -1, &b))
-		h->mError = E_ARG;
+	if (lG)
+		glyphs_box(lX, lG, 0, -1, &b);
 	/* clockwise from the top left */
-	*x1 = *x4 = b.mLeft;
-	*x2 = *x3 = b.mRight;
-	*y1 = *y2 = b.mTop;
-	*y3 = *y4 = b.mBottom;
-	*size = g ? x_num(g, "FontRenderingEmSize", 0) : 0;
+	*pX1 = *pX4 = b.mLeft;
+	*pX2 = *pX3 = b.mRight;
+	*pY1 = *pY2 = b.mTop;
+	*pY3 = *pY4 = b.mBottom;
+	*pSize = lG ? x_num(lG, "FontRenderingEmSize", 0) : 0;
 }
 
-/* Replaces every match in a run's text; returns how many (the run is left alone when dry). */
-static uint32_t replace_run(XDoc *x, xmlNodePtr g, const char *find, const char *with, int dry)
+/* Replaces every match in a run's text, unless dry; returns how many there are. */
+static uint32_t replace_run(XDoc *pX, xmlNodePtr pG, const char *pFind, const char *pWith, int pDry)
 {
-	int skip;
-	char *s = run_text(g, &skip);
-	size_t fl = strlen(find), wl = strlen(with);
-	uint32_t n = 0;
-	for (char *p = s ? strstr(s + skip, find) : NULL; p; p = strstr(p + fl, find))
-		n++;
-	if (n && !dry) {
-		char *out = malloc(strlen(s) + n * wl + 3), *o = out + 2, *v = o;
-		const char *q = s + skip;
-		for (char *p; (p = strstr(q, find)); q = p + fl) {
+	int lSkip;
+	char *s = run_text(pG, &lSkip);
+	size_t lFL = strlen(pFind), lWL = strlen(pWith);
+	uint32_t lN = 0;
+	for (char *p = s ? strstr(s + lSkip, pFind) : NULL; p; p = strstr(p + lFL, pFind))
+		lN++;
+	if (lN && !pDry) {
+		char *lOut = malloc(strlen(s) + lN * lWL + 3), *o = lOut + 2, *v = o;
+		const char *q = s + lSkip;
+		for (char *p; (p = strstr(q, pFind)); q = p + lFL) {
 			memcpy(o, q, p - q);
-			o += p - q;
-			o = stpcpy(o, with);
+			o = stpcpy(o + (p - q), pWith);
 		}
 		strcpy(o, q);
-		if (skip || *v == '{')            /* the escape stays, or is needed before a '{' */
-			memcpy(v = out, "{}", 2);
-		xmlSetProp(g, BAD_CAST "UnicodeString", BAD_CAST v);
-		xmlUnsetProp(g, BAD_CAST "Indices");
-		if (x->tsel)
-			ts_clear(x->tsel);
-		x_dirty(x);
-		free(out);
+		if (lSkip || *v == '{')            /* the escape stays, or is needed before a '{' */
+			memcpy(v = lOut, "{}", 2);
+		xmlSetProp(pG, BAD_CAST "UnicodeString", BAD_CAST v);
+		xmlUnsetProp(pG, BAD_CAST "Indices");
+		ts_clear(pX->tsel);
+		x_dirty(pX);
+		free(lOut);
 	}
 	xmlFree(s);
-	return n;
+	return lN;
 }
 
-EXPORT void NOPage_replaceText(NOHandler *h, uint32_t id, const char *search, const char *replace)
+EXPORT void NOPage_replaceText(NOHandler *pH, uint32_t pID, const char *pSearch, const char *pReplace)
 {
-	XDoc *x = page_x(h);
-	xmlNodePtr g = run_by_id(h, x, id);
-	char *find = cstr(search), *with = cstr(replace);
-	if (g && (!find || !*find))
-		h->mError = E_ARG;
-	else if (g && !replace_run(x, g, find, with ? with : "", 0))
-		h->mError = E_NOTHING;
-	free(find);
-	free(with);
+	XDoc *lX = page_x(pH);
+	xmlNodePtr lG = run_by_id(pH, lX, pID);
+	char *lFind = cstr(pSearch), *lWith = cstr(pReplace);
+	if (lG && (!lFind || !*lFind))
+		pH->mError = E_ARG;
+	else if (lG && !replace_run(lX, lG, lFind, lWith ? lWith : "", 0))
+		pH->mError = E_NOTHING;
+	free(lFind);
+	free(lWith);
 }
 
-/* The font part of a run (FontUri against the page's part name); 0 if none. */
-static uint32_t run_font(XDoc *x, xmlNodePtr g)
+/* 1 when the run's font has a glyph for every character of the UTF-8 text. */
+static int font_draws(XDoc *pX, xmlNodePtr pG, const char *pText)
 {
-	char *uri = x_attr(g, "FontUri"), *name = uri ? uri_resolve(pkg_part(x->pkg, x->part)->name, uri) : NULL;
-	uint32_t id = name ? pkg_find(x->pkg, name) : 0;
-	xmlFree(uri);
-	free(name);
-	return id;
-}
-
-/* 1 when the font part has a glyph for every character of the UTF-8 text. */
-static int font_draws(Package *p, uint32_t font, const char *text)
-{
-	static FT_Library lib;
-	size_t len;
-	unsigned char *data = font_bytes(p, font, &len);
-	FT_Face face;
-	int ok = 0;
-	if (data && (lib || !FT_Init_FreeType(&lib)) && !FT_New_Memory_Face(lib, data, len, 0, &face)) {
-		ok = 1;
-		for (const unsigned char *s = (const unsigned char *)text; *s && ok; ) {
-			int n = *s < 0x80 ? 1 : *s < 0xE0 ? 2 : *s < 0xF0 ? 3 : 4;
-			FT_ULong c = n == 1 ? *s : *s & (0x7F >> n);
-			for (int i = 1; i < n && s[i]; i++)
-				c = c << 6 | (s[i] & 0x3F);
-			s += n;
-			ok = FT_Get_Char_Index(face, c) != 0;
-		}
-		FT_Done_Face(face);
+	unsigned char *lData;
+	FT_Face lFace = glyphs_face(pX, pG, &lData);
+	int lOk = lFace != NULL;
+	for (const unsigned char *s = (const unsigned char *)pText; *s && lOk; ) {
+		int lN = *s < 0x80 ? 1 : *s < 0xE0 ? 2 : *s < 0xF0 ? 3 : 4;
+		FT_ULong c = lN == 1 ? *s : *s & (0x7F >> lN);
+		for (int i = 1; i < lN && s[i]; i++)
+			c = c << 6 | (s[i] & 0x3F);
+		s += lN;
+		lOk = FT_Get_Char_Index(lFace, c) != 0;
 	}
-	free(data);
-	return ok;
+	if (lFace)
+		FT_Done_Face(lFace);
+	free(lData);
+	return lOk;
+}
+
+/* The font part of a run: FontUri against the page's part name; 0 if none. */
+static uint32_t run_font(XDoc *pX, xmlNodePtr pG)
+{
+	char *lUri = x_attr(pG, "FontUri"), *lAbs = lUri ? uri_resolve(pkg_part(pX->pkg, pX->part)->name, lUri) : NULL;
+	uint32_t lID = lAbs ? pkg_find(pX->pkg, lAbs) : 0;
+	xmlFree(lUri);
+	free(lAbs);
+	return lID;
 }
 
 typedef struct { const char *find, *with; NOVectorHandler *missing; int dry; uint32_t count; } Replace;
 
-static int replace_each(XDoc *x, xmlNodePtr g, void *ctx)
+static int replace_each(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
-	Replace *r = ctx;
-	int skip;
-	char *s = run_text(g, &skip);
-	int hit = s && strstr(s + skip, r->find);
+	Replace *r = pCtx;
+	int lSkip;
+	char *s = run_text(pG, &lSkip);
+	int lHit = s && strstr(s + lSkip, r->find);
 	xmlFree(s);
-	if (!hit)
+	if (!lHit)
 		return 0;
-	uint32_t font = run_font(x, g), i = 0, n = NOVector_size(r->missing);
-	if (font && font_draws(x->pkg, font, r->with))
-		r->count += replace_run(x, g, r->find, r->with, r->dry);
-	else if (font) {                     /* listed once */
-		while (i < n && NOVector_getPartIDAtIndex(r->missing, i) != font)
+	uint32_t lFont = run_font(pX, pG), i = 0, lN = NOVector_size(r->missing);
+	if (font_draws(pX, pG, r->with))
+		r->count += replace_run(pX, pG, r->find, r->with, r->dry);
+	else if (lFont) {                     /* listed once */
+		while (i < lN && NOVector_getPartIDAtIndex(r->missing, i) != lFont)
 			i++;
-		if (i == n)
-			NOVector_addPartID(r->missing, font);
+		if (i == lN)
+			NOVector_addPartID(r->missing, lFont);
 	}
 	return 0;
 }
 
-EXPORT uint32_t NODocument_searchAndReplaceText(NOHandler *h, const char *search, const char *replace,
-	NOVectorHandler missing, uint32_t dry)
+EXPORT uint32_t NODocument_searchAndReplaceText(NOHandler *pH, const char *pSearch, const char *pReplace,
+	NOVectorHandler pMissing, uint32_t pDryRun)
 {
-	Package *p = pkg_of(h);
-	Part *d = p ? part_of(h) : NULL;
-	char *find = cstr(search), *with = cstr(replace);
-	Replace r = { find, with ? with : "", &missing, dry != 0, 0 };
-	if (p && (!d || d->type != PT_FixedDocument || !find || !*find))
-		h->mError = E_ARG;
-	else if (p) {
-		uint32_t n = pkg_pages(p, h->mID, NULL, 0), *pages = calloc(n + 1, sizeof *pages);
-		pkg_pages(p, h->mID, pages, n);
-		for (uint32_t i = 0; i < n; i++) {
-			XDoc *x = pkg_xml(p, pages[i]);
-			if (x)
-				walk(x, xmlDocGetRootElement(x->doc), replace_each, &r);
-		}
-		free(pages);
+	Package *lP;
+	uint32_t lN = 0, *lPages = doc_pages(pH, &lP, &lN);
+	char *lFind = cstr(pSearch), *lWith = cstr(pReplace);
+	Replace r = { lFind, lWith ? lWith : "", &pMissing, pDryRun != 0, 0 };
+	if (lPages && (!lFind || !*lFind))
+		pH->mError = E_ARG;
+	for (uint32_t i = 0; lPages && !pH->mError && i < lN; i++) {
+		XDoc *lX = pkg_xml(lP, lPages[i]);
+		if (lX)
+			walk(lX, xmlDocGetRootElement(lX->doc), replace_each, &r);
 	}
-	free(find);
-	free(with);
+	free(lPages);
+	free(lFind);
+	free(lWith);
 	return r.count;
 }
 
-/* The first element of a subtree whose Name is that name. */
-static xmlNodePtr by_name(xmlNodePtr n, const char *name)
+/* The first element from pN on (and below) whose Name is pName. */
+static xmlNodePtr by_name(xmlNodePtr pN, const char *pName)
 {
-	for (xmlNodePtr c = n; c; c = c->next) {
+	for (xmlNodePtr c = pN; c; c = c->next) {
 		if (c->type != XML_ELEMENT_NODE)
 			continue;
-		char *v = x_attr(c, "Name");
-		int hit = v && !strcmp(v, name);
-		xmlFree(v);
-		xmlNodePtr f = hit ? c : by_name(c->children, name);
-		if (f)
-			return f;
+		char *lV = x_attr(c, "Name");
+		int lHit = lV && !strcmp(lV, pName);
+		xmlFree(lV);
+		xmlNodePtr lF = lHit ? c : by_name(c->children, pName);
+		if (lF)
+			return lF;
 	}
 	return NULL;
 }
 
-/* Does the reference (against the document or the page itself) name this page? */
-static int names_page(const char *ref, const char *doc, const char *page)
+/* Does the reference, against the document or against the page itself, name this page? */
+static int names_page(const char *pRef, const char *pDoc, const char *pPage)
 {
-	char *a = uri_resolve(doc, ref), *b = uri_resolve(page, ref);
-	int hit = (a && !strcasecmp(a, page)) || (b && !strcasecmp(b, page));
+	char *a = uri_resolve(pDoc, pRef), *b = uri_resolve(pPage, pRef);
+	int lHit = (a && !strcasecmp(a, pPage)) || (b && !strcasecmp(b, pPage));
 	free(a);
 	free(b);
-	return hit;
+	return lHit;
 }
 
-EXPORT uint32_t NODocument_resolveLink(NOHandler *h, const char *link, uint16_t *page, uint32_t *object)
+EXPORT uint32_t NODocument_resolveLink(NOHandler *pH, const char *pLink, uint16_t *pPage, uint32_t *pObject)
 {
-	Package *p = pkg_of(h);
-	Part *d = p ? part_of(h) : NULL;
-	char *ref = cstr(link), *hash = ref ? strchr(ref, '#') : NULL, *name = hash ? hash + 1 : ref;
-	uint32_t found = 0;
-	*page = 0;
-	*object = 0;
-	if (hash)
-		*hash = 0;
-	if (p && (!d || d->type != PT_FixedDocument || !name || !*name))
-		h->mError = E_ARG;
-	else if (p) {
-		uint32_t n = pkg_pages(p, h->mID, NULL, 0), *pages = calloc(n + 1, sizeof *pages);
-		pkg_pages(p, h->mID, pages, n);
-		for (uint32_t i = 0; i < n && !found; i++) {
-			XDoc *x = hash && *ref && !names_page(ref, d->name, pkg_part(p, pages[i])->name)
-				? NULL : pkg_xml(p, pages[i]);
-			xmlNodePtr e = x ? by_name(xmlDocGetRootElement(x->doc), name) : NULL;
-			if (e) {
-				*page = pages[i];
-				*object = node_id(x, e);
-				found = 1;
-			}
+	Package *lP;
+	uint32_t lN = 0, lFound = 0, *lPages = doc_pages(pH, &lP, &lN);
+	char *lRef = cstr(pLink), *lHash = lRef ? strchr(lRef, '#') : NULL, *lName = lHash ? lHash + 1 : lRef;
+	*pPage = 0;
+	*pObject = 0;
+	if (lHash)
+		*lHash = 0;
+	if (lPages && (!lName || !*lName))
+		pH->mError = E_ARG;
+	for (uint32_t i = 0; lPages && !pH->mError && i < lN && !lFound; i++) {
+		const char *lPageName = pkg_part(lP, lPages[i])->name;
+		XDoc *lX = lHash && *lRef && !names_page(lRef, pkg_part(lP, pH->mID)->name, lPageName)
+			? NULL : pkg_xml(lP, lPages[i]);
+		xmlNodePtr lE = lX ? by_name(xmlDocGetRootElement(lX->doc), lName) : NULL;
+		if (lE) {
+			*pPage = lPages[i];
+			*pObject = node_id(lX, lE);
+			lFound = 1;
 		}
-		free(pages);
 	}
-	free(ref);
-	return found;
+	free(lPages);
+	free(lRef);
+	return lFound;
 }
 
 /* NOTextSelection: a handed-out copy of a page's text selection. */
 EXPORT NOVoidHandler NOTextSelection_new(void)
 {
-	NOVoidHandler r = { ts_new(), 0 };
-	return r;
+	return (NOVoidHandler){ ts_new(), 0 };
 }
 
-EXPORT void NOTextSelection_delete(NOVoidHandler *h)
+EXPORT void NOTextSelection_delete(NOVoidHandler *pH)
 {
-	TSel *t = ts_of(h);
-	if (t) {
-		live_del(t);
-		ts_clear(t);
-		free(t);
-		h->mPtr = NULL;
+	TSel *lT = ts_of(pH);
+	if (lT) {
+		live_del(lT);
+		ts_clear(lT);
+		free(lT);
+		pH->mPtr = NULL;
 	}
 }
 
-EXPORT void NOTextSelection_copy(NOVoidHandler *h, NOVoidHandler from)
+EXPORT void NOTextSelection_copy(NOVoidHandler *pH, NOVoidHandler pFrom)
 {
-	TSel *t = ts_of(h);
-	if (t && !live_is(from.mPtr, K_TEXTSEL))
-		h->mError = E_ARG;
-	else if (t)
-		ts_copy(t, from.mPtr);
+	TSel *lT = ts_of(pH);
+	if (lT && !live_is(pFrom.mPtr, K_TEXTSEL))
+		pH->mError = E_ARG;
+	else if (lT)
+		ts_copy(lT, pFrom.mPtr);
 }
 
-EXPORT uint32_t NOTextSelection_getNumberOfSelections(NOVoidHandler *h)
+EXPORT uint32_t NOTextSelection_getNumberOfSelections(NOVoidHandler *pH)
 {
-	TSel *t = ts_of(h);
-	return t ? t->n : 0;
+	TSel *lT = ts_of(pH);
+	return lT ? lT->n : 0;
 }
 
-/* The i-th entry, else error 1 and NULL. */
-static TItem *ts_item(NOVoidHandler *h, uint32_t i)
+/* The pIndex-th entry, else error 1 and NULL. */
+static TItem *ts_item(NOVoidHandler *pH, uint32_t pIndex)
 {
-	TSel *t = ts_of(h);
-	if (t && i >= t->n)
-		h->mError = E_ARG;
-	return t && i < t->n ? &t->v[i] : NULL;
+	TSel *lT = ts_of(pH);
+	if (lT && pIndex >= lT->n)
+		pH->mError = E_ARG;
+	return lT && pIndex < lT->n ? &lT->v[pIndex] : NULL;
 }
 
-EXPORT void NOTextSelection_getSelection(NOVoidHandler *h, uint32_t i, uint32_t *id, doubleMatrixC *m, doubleRectC *box)
+EXPORT void NOTextSelection_getSelection(NOVoidHandler *pH, uint32_t pIndex, uint32_t *pID, doubleMatrixC *pMatrix, doubleRectC *pBox)
 {
-	TItem *e = ts_item(h, i);
-	if (e) {
-		*id = e->id;
-		*m = e->m;
-		*box = e->box;
+	TItem *lE = ts_item(pH, pIndex);
+	if (lE) {
+		*pID = lE->id;
+		*pMatrix = lE->m;
+		*pBox = lE->box;
 	}
 }
 
-EXPORT NOVoidHandler NOTextSelection_getSelectedTextPart(NOVoidHandler *h, uint32_t i)
+EXPORT NOVoidHandler NOTextSelection_getSelectedTextPart(NOVoidHandler *pH, uint32_t pIndex)
 {
-	TItem *e = ts_item(h, i);
-	return e ? str_new(e->text) : (NOVoidHandler){ NULL, E_ARG };
+	TItem *lE = ts_item(pH, pIndex);
+	return lE ? str_new(lE->text) : (NOVoidHandler){ NULL, E_ARG };
 }
