@@ -70,10 +70,12 @@ typedef struct XDoc {
 	xmlDocPtr doc;
 	uintptr_t next;        /* last node id given */
 	NSel sel;              /* object selection of a page */
-	void *tsel;            /* text selection of a page (owned by text.c) */
+	void *tsel;            /* text selection of a page (owned by text.c, freed by tsel_free) */
 	xmlDocPtr *undo;       /* checkpoints (owned by objects.c) */
 	int nundo, pos;
 } XDoc;
+
+void tsel_free(void *tsel);
 
 typedef struct Part {
 	char *name;            /* absolute part name, e.g. "/Documents/1/Pages/1.fpage" */

@@ -244,6 +244,7 @@ static void xdoc_free(XDoc *pX)
 		xmlFreeDoc(pX->undo[i]);
 	free(pX->undo);
 	free(pX->sel.ids);
+	tsel_free(pX->tsel);
 	free(pX);
 }
 

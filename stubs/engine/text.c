@@ -30,6 +30,12 @@ static void ts_clear(TSel *pT)
 	}
 }
 
+void tsel_free(void *pT)
+{
+	ts_clear(pT);
+	free(pT);
+}
+
 static void ts_add(TSel *pT, uint32_t pID, doubleMatrixC m, doubleRectC pBox, const char *pText, size_t pLen)
 {
 	pT->v = realloc(pT->v, (pT->n + 1) * sizeof *pT->v);
