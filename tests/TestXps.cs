@@ -3,6 +3,9 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 
+// The engine is called from one thread at a time, so the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CalbeVik.Tests
 {
 	/// <summary>

@@ -188,15 +188,18 @@ static void *obj_of(NOVoidHandler *pH, int pKind)
 
 EXPORT NOVoidHandler NOStringVector_new(void) { return obj_new(sizeof(NStrVec), K_STRVEC); }
 
-EXPORT void NOStringVector_delete(NOVoidHandler *pH)
+/* Frees a string vector (also the store of options and package maps) of that kind. */
+static void strvec_delete(NOVoidHandler *pH, int pKind)
 {
-	NStrVec *lV = live_take(pH->mPtr, K_STRVEC);
+	NStrVec *lV = live_take(pH->mPtr, pKind);
 	if (lV) {
 		strvec_clear(lV);
 		free(lV);
 	}
 	pH->mPtr = NULL;
 }
+
+EXPORT void NOStringVector_delete(NOVoidHandler *pH) { strvec_delete(pH, K_STRVEC); }
 
 EXPORT void NOStringVector_clear(NOVoidHandler *pH)
 {
@@ -221,15 +224,7 @@ EXPORT void NOStringVector_getString(NOVoidHandler *pH, uint32_t pIndex, NOVoidH
 /* ---- NOOptions: key/value pairs, kept as a string vector of key, value, key, value… ---- */
 EXPORT NOVoidHandler NOOptions_new(void) { return obj_new(sizeof(NStrVec), K_OPTIONS); }
 
-EXPORT void NOOptions_delete(NOVoidHandler *pH)
-{
-	NStrVec *lV = live_take(pH->mPtr, K_OPTIONS);
-	if (lV) {
-		strvec_clear(lV);
-		free(lV);
-	}
-	pH->mPtr = NULL;
-}
+EXPORT void NOOptions_delete(NOVoidHandler *pH) { strvec_delete(pH, K_OPTIONS); }
 
 EXPORT void NOOptions_setOption(NOVoidHandler *pH, const char *pKey, const char *pValue)
 {
@@ -261,15 +256,7 @@ const char *options_get(NOVoidHandler pH, const char *pKey)
 /* ---- NOPackageMap: a name → package table for scripts; nothing fills it here ---- */
 EXPORT NOVoidHandler NOPackageMap_new(void) { return obj_new(sizeof(NStrVec), K_MAP); }
 
-EXPORT void NOPackageMap_delete(NOVoidHandler *pH)
-{
-	NStrVec *lV = live_take(pH->mPtr, K_MAP);
-	if (lV) {
-		strvec_clear(lV);
-		free(lV);
-	}
-	pH->mPtr = NULL;
-}
+EXPORT void NOPackageMap_delete(NOVoidHandler *pH) { strvec_delete(pH, K_MAP); }
 
 /* ---- NOVector: part ids of one package ---- */
 typedef struct { uint16_t *ids; uint32_t n; } NVec;

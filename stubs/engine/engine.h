@@ -7,6 +7,8 @@
 #include <stdint.h>
 #include <stddef.h>
 #include <libxml/tree.h>
+#include <ft2build.h>
+#include FT_FREETYPE_H
 
 #define EXPORT __attribute__((visibility("default")))
 
@@ -132,6 +134,7 @@ const char *type_for_ext(const char *name, uint32_t *type);
 uint32_t pkg_copy_part(Package *dst, Package *src, uint32_t id, uint32_t page); /* font/image into dst as a resource of page */
 
 unsigned char *read_file(const char *name, size_t *len);  /* malloc'd, NULL if unreadable */
+int write_file(const char *name, const unsigned char *data, size_t len); /* 1 when written */
 /* Copies len bytes into buf when size allows (returns 1), else 0; *needed is set always. */
 uint32_t to_buffer(const unsigned char *data, size_t len, char *buf, uint32_t size, uint32_t *needed);
 
@@ -154,10 +157,9 @@ doubleRectC box_transform(doubleRectC r, doubleMatrixC m);
 /* A Glyphs run's box in page units, of characters [from, to) (to < 0: all), with its matrix. */
 int glyphs_box(XDoc *x, xmlNodePtr g, int from, int to, doubleRectC *box);
 
-#ifdef FT_FREETYPE_H
+FT_Library ft_library(void);   /* the one FreeType instance */
 /* The FreeType face of a Glyphs run's font; *data holds its bytes until FT_Done_Face, then free it. */
 FT_Face glyphs_face(XDoc *x, xmlNodePtr glyphs, unsigned char **data);
-#endif
 
 /* The callback of NOProgressReporterHandler. */
 typedef void (*progress_fn)(void *handler, unsigned percent);

@@ -97,6 +97,13 @@ unsigned char *font_bytes(Package *pP, uint32_t pID, size_t *pLen)
 
 static FT_Library mFT;
 
+FT_Library ft_library(void)
+{
+	if (!mFT)
+		FT_Init_FreeType(&mFT);
+	return mFT;
+}
+
 /* The FreeType face of a Glyphs run's font (FontUri against the page), or NULL. */
 FT_Face glyphs_face(XDoc *pX, xmlNodePtr pG, unsigned char **pData)
 {
@@ -108,7 +115,7 @@ FT_Face glyphs_face(XDoc *pX, xmlNodePtr pG, unsigned char **pData)
 	*pData = font_bytes(pX->pkg, pkg_find(pX->pkg, lAbs), &lLen);
 	xmlFree(lUri);
 	free(lAbs);
-	if (*pData && (mFT || !FT_Init_FreeType(&mFT)) && FT_New_Memory_Face(mFT, *pData, (FT_Long)lLen, 0, &lFace)) {
+	if (*pData && FT_New_Memory_Face(ft_library(), *pData, (FT_Long)lLen, 0, &lFace)) {
 		free(*pData);
 		*pData = NULL;
 		lFace = NULL;

@@ -638,9 +638,9 @@ int pkg_write(Package *pP, unsigned char **pBuf, size_t *pLen)
 	return lFail;
 }
 
-static int write_file(const char *pName, const unsigned char *pData, size_t pLen)
+int write_file(const char *pName, const unsigned char *pData, size_t pLen)
 {
-	FILE *lF = fopen(pName, "wb");
+	FILE *lF = pName ? fopen(pName, "wb") : NULL;
 	int lOk = lF && fwrite(pData, 1, pLen, lF) == pLen;
 	if (lF)
 		lOk &= fclose(lF) == 0;

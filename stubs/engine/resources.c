@@ -17,15 +17,6 @@ NOHandler NOPackage_create(uint32_t pEmptyDoc, const char *pName);
 NOHandler NOPackage_getDocument(NOHandler *pH, uint32_t pIndex);
 NOHandler NODocument_createPage(NOHandler *pH);
 
-static int write_file(const char *pPath, const unsigned char *pB, size_t pN)
-{
-	FILE *lF = pPath ? fopen(pPath, "wb") : NULL;
-	if (!lF)
-		return 0;
-	int lOk = fwrite(pB, 1, pN, lF) == pN;
-	return fclose(lF) == 0 && lOk;
-}
-
 /* The package of a part handler whose part is of the given type. */
 static Package *typed(NOHandler *pH, uint32_t pType)
 {
@@ -48,19 +39,11 @@ static NOHandler handler(Package *pP, uint32_t pID, uint32_t pType)
 
 /* ---- fonts ---- */
 
-static FT_Library ft_lib(void)
-{
-	static FT_Library lLib;
-	if (!lLib)
-		FT_Init_FreeType(&lLib);
-	return lLib;
-}
-
 /* A FreeType face over bytes that must outlive it. */
 static FT_Face face_of(const unsigned char *pB, size_t pN)
 {
 	FT_Face lF;
-	return pB && !FT_New_Memory_Face(ft_lib(), pB, (FT_Long)pN, 0, &lF) ? lF : NULL;
+	return pB && !FT_New_Memory_Face(ft_library(), pB, (FT_Long)pN, 0, &lF) ? lF : NULL;
 }
 
 typedef struct { FT_Face face; unsigned char *data; } Font;
@@ -168,17 +151,20 @@ EXPORT uint32_t NOFont_isRestricted(NOHandler *pH)
 	return lR;
 }
 
-EXPORT void NOFont_writeToFile(NOHandler *pH, const char *pFile)
+/* Writes a font (plain) or image part's bytes to a file. */
+static void write_part(NOHandler *pH, uint32_t pType, const char *pFile)
 {
 	size_t lN;
-	Package *lP = typed(pH, PT_Font);
-	unsigned char *lB = lP ? font_bytes(lP, pH->mID, &lN) : NULL;
+	Package *lP = typed(pH, pType);
+	unsigned char *lB = lP ? (pType == PT_Font ? font_bytes : pkg_bytes)(lP, pH->mID, &lN) : NULL;
 	char *lPath = cstr(pFile);
 	if (lP && !write_file(lPath, lB, lB ? lN : 0))
 		pH->mError = E_IO;
 	free(lPath);
 	free(lB);
 }
+
+EXPORT void NOFont_writeToFile(NOHandler *pH, const char *pFile) { write_part(pH, PT_Font, pFile); }
 
 /* Stores a plain font in the part; font_bytes (an XOR for .odttf) turns it back into the
  * part's stored form. */
@@ -408,17 +394,7 @@ EXPORT uint32_t NOImage_getImageData(NOHandler *pH, const char *pBuf, uint32_t p
 	return (uint32_t)lN;
 }
 
-EXPORT void NOImage_writeImageToFile(NOHandler *pH, const char *pFile)
-{
-	size_t lN;
-	Package *lP = typed(pH, PT_Image);
-	unsigned char *lB = lP ? pkg_bytes(lP, pH->mID, &lN) : NULL;
-	char *lPath = cstr(pFile);
-	if (lP && !write_file(lPath, lB, lB ? lN : 0))
-		pH->mError = E_IO;
-	free(lPath);
-	free(lB);
-}
+EXPORT void NOImage_writeImageToFile(NOHandler *pH, const char *pFile) { write_part(pH, PT_Image, pFile); }
 
 /* ---- adding fonts and images to a page ---- */
 

@@ -114,10 +114,7 @@ EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char
 	NOHandler lPkg = lRC == E_FORMAT ? NOPackage_readPackageFromBuffer("", (const char *)lB, (uint32_t)n) : (NOHandler){ .mError = E_IO };
 	NOPackage_destroyPackage(&lPkg);
 	if (lRC == E_FORMAT && !lPkg.mError) {
-		FILE *lF = fopen(lTo, "wb");
-		lRC = lF && fwrite(lB, 1, n, lF) == n ? 0 : E_IO;
-		if (lF && fclose(lF))
-			lRC = E_IO;
+		lRC = write_file(lTo, lB, n) ? 0 : E_IO;
 	} else if (lRC == E_FORMAT && n >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
 		NOHandler lH = NOPackage_createFromImage(pSource);
 		if (!lH.mError)
