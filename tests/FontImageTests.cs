@@ -124,7 +124,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void FontsAreListedPerLevelWithTheirProperties()
+		public void fontsAreListedPerLevelWithTheirProperties()
 		{
 			NOPackage lPackage = fontPackage();
 			NOFontVector lFonts = new NOFontVector(lPackage);
@@ -149,7 +149,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void ReplacedObfuscatedFontReadsAsTheNewFile()
+		public void replacedObfuscatedFontReadsAsTheNewFile()
 		{
 			NOPackage lPackage = fontPackage();
 			NOFont lFont = lPackage.getDocument(0).getPage(1).getFont("/Resources/" + mGuid + ".odttf");
@@ -163,7 +163,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void FontsAreAddedThreeWaysAndKept()
+		public void fontsAreAddedThreeWaysAndKept()
 		{
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") }), lOther = fontPackage();
 			NOPage lPage = firstPage(lPackage);
@@ -176,7 +176,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void ImagesAreListedWithPropertiesAndWritten()
+		public void imagesAreListedWithPropertiesAndWritten()
 		{
 			byte[] lPng = png(4, 2, 7559);
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page(imagePath("/Resources/a.png") + imagePath("/Resources/b.jpg")) },
@@ -199,7 +199,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void ImagesAreAddedFromFileAndFromAnotherPackage()
+		public void imagesAreAddedFromFileAndFromAnotherPackage()
 		{
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") });
 			NOPackage lOther = TestXps.open(new[] { TestXps.page(imagePath("/Resources/b.jpg")) }, new[] { ("Resources/b.jpg", mJpeg) });
@@ -217,7 +217,7 @@ namespace CalbeVik.Tests
 		[Theory]
 		[InlineData(".png", 2.0, 1.0)]
 		[InlineData(".jpg", 12.0, 8.0)]
-		public void PackageIsMadeFromAnImage(string pExtension, double pWidth, double pHeight)
+		public void packageIsMadeFromAnImage(string pExtension, double pWidth, double pHeight)
 		{
 			string lFile = TestXps.tempFile(pExtension), lXps = TestXps.tempFile(".xps");
 			File.WriteAllBytes(lFile, pExtension == ".png" ? png(4, 2, 7559) : mJpeg);
@@ -250,7 +250,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void SuitableFontIsFoundInTheCachedFontList()
+		public void suitableFontIsFoundInTheCachedFontList()
 		{
 			NOUtility lUtility = new NOUtility();
 			Assert.Equal(mBold, lUtility.getSuitableFontForFamilyAndStyle("DejaVu Sans", "Bold", new NOProgressReporter()));
@@ -258,7 +258,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void UnreadableOrWrongFilesThrow()
+		public void unreadableOrWrongFilesThrow()
 		{
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") });
 			NOPage lPage = firstPage(lPackage);

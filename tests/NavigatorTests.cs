@@ -27,7 +27,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void WalksAPageAndMovesOnlyWhereItCan()
+		public void walksAPageAndMovesOnlyWhereItCan()
 		{
 			NOPage lPage = page(TestXps.open(new[] { TestXps.page(mBody) }));
 			NOContentStreamNavigator lNav = new NOContentStreamNavigator(lPage);
@@ -63,7 +63,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void EditsShowInTheStreamAndSurviveASave()
+		public void editsShowInTheStreamAndSurviveASave()
 		{
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page(mBody) });
 			NOPage lPage = page(lPackage);
@@ -92,7 +92,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void ReadsQuotedCsvColumnNames()
+		public void readsQuotedCsvColumnNames()
 		{
 			string lFile = TestXps.tempFile(".csv");
 			File.WriteAllText(lFile, "\"Name, first\",Age,\"Say \"\"hi\"\"\"\r\nBob,3\n");
@@ -109,7 +109,7 @@ namespace CalbeVik.Tests
 		[InlineData("#80FF0000", 128 / 255.0, 1, 0, 0)]
 		[InlineData("sc#0.5,0.25,0.75,1", 0.5, 0.25, 0.75, 1)]
 		[InlineData("sc#0.25,0.75,1", 1, 0.25, 0.75, 1)]
-		public void ParsesXpsColours(string pText, double pA, double pR, double pG, double pB)
+		public void parsesXpsColours(string pText, double pA, double pR, double pG, double pB)
 		{
 			double lR = -1, lG = -1, lB = -1, lA = -1;
 			NOUtility.getColorFromXPSString(pText, ref lR, ref lG, ref lB, ref lA);
@@ -117,7 +117,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void RunsWellFormedScriptsOnly()
+		public void runsWellFormedScriptsOnly()
 		{
 			NOPackageMap lIn = new NOPackageMap(new DravoTia.NOVoidHandler()), lOut = new NOPackageMap(new DravoTia.NOVoidHandler());
 			Assert.Equal(0u, NOUtility.runScript(Encoding.UTF8.GetBytes("<Script><Unknown a=\"1\"/></Script>\0"), lIn, lOut, new NOProgressReporter(), null));
@@ -125,7 +125,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void PrintsXpsAndImagesButNotText()
+		public void printsXpsAndImagesButNotText()
 		{
 			string lXps = TestXps.tempFile(".xps"), lPng = TestXps.tempFile(".png"), lText = TestXps.tempFile(".txt"), lOut = TestXps.tempFile(".xps");
 			File.WriteAllBytes(lXps, TestXps.build(new[] { TestXps.page(mBody) }));

@@ -121,7 +121,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void BuildsPageContentAndReadsItBack()
+		public void buildsPageContentAndReadsItBack()
 		{
 			NOPackage lPackage = open();
 			NOXFixedPage lPage = fixedPage(lPackage);
@@ -144,7 +144,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void SavedContentReopensAndRenders()
+		public void savedContentReopensAndRenders()
 		{
 			NOPackage lPackage = open();
 			build(fixedPage(lPackage));
@@ -160,7 +160,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void DocumentOutlineAndStoryRoundTrip()
+		public void documentOutlineAndStoryRoundTrip()
 		{
 			NOPackage lPackage = open();
 			NODocument lDoc = lPackage.getDocument(0);
@@ -204,7 +204,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void WalksChildrenWithTheirTypes()
+		public void walksChildrenWithTheirTypes()
 		{
 			NOXFixedPage lPage = fixedPage(open("<Path Data=\"M 0,0 L 1,1\"/><Canvas><Canvas.RenderTransform><MatrixTransform Matrix=\"2,0,0,2,0,0\"/></Canvas.RenderTransform><Glyphs UnicodeString=\"A\"/></Canvas>"));
 			Assert.Equal(2u, lPage.getNumChilds());
@@ -222,7 +222,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void MissingChildrenAndAttributesGiveNothing()
+		public void missingChildrenAndAttributesGiveNothing()
 		{
 			NOXFixedPage lPage = fixedPage(open("<Path Name=\"P\"/>"));
 			// An index past the end: an error and an empty handler, which later calls refuse.
@@ -248,7 +248,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void CreateKeepsIndexAndSchemaOrder()
+		public void createKeepsIndexAndSchemaOrder()
 		{
 			NOXFixedPage lPage = fixedPage(open("<Path Name=\"B\"/>"));
 			// create(i) inserts before the i-th of its kind.

@@ -43,7 +43,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void renderToImage_scalesThePageWithoutAntialiasing()
+		public void renderToImageScalesThePageWithoutAntialiasing()
 		{
 			// 301 × 150 pixels: 1.505 pixels per unit, so the rectangle's edges fall inside pixels.
 			byte[] lBuffer = new byte[304 * 4 * 150];
@@ -63,7 +63,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void renderToImagePartial_scalesTheRegionUp()
+		public void renderToImagePartialScalesTheRegionUp()
 		{
 			// Units (40,20)–(60,40) into 40 × 40: the rectangle's corner (50,25) lands at pixel (20,10).
 			byte[] lBuffer = new byte[40 * 40 * 4];
@@ -76,7 +76,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void render_drawsTheCurrentMarkup()
+		public void renderDrawsTheCurrentMarkup()
 		{
 			NOPage lPage = redPage();
 			byte[] lMarkup = Encoding.UTF8.GetBytes(mRedPage.Replace("#FF0000", "#0000FF"));
@@ -87,7 +87,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void renderToTiff_writesSizeAndResolution()
+		public void renderToTiffWritesSizeAndResolution()
 		{
 			string lFile = TestXps.tempFile(".tif");
 			redPage().renderToTiff(lFile, 300, 150, 150, 1);
@@ -111,7 +111,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void exportToSVG_writesAnSvgOfThePageSize()
+		public void exportToSVGWritesAnSvgOfThePageSize()
 		{
 			string lFile = TestXps.tempFile(".svg");
 			Assert.Equal(1u, redPage().exportToSVG(lFile));
@@ -122,7 +122,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void exportToPDF_writesEveryPageAndTheOptions()
+		public void exportToPDFWritesEveryPageAndTheOptions()
 		{
 			string lFile = TestXps.tempFile(".pdf"), lWithOptions = TestXps.tempFile(".pdf");
 			NOPackage lPackage = twoPages();
@@ -141,7 +141,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void documentExportToPDF_toFileAndBuffer()
+		public void documentExportToPDFToFileAndBuffer()
 		{
 			NODocument lDocument = twoPages().getDocument(0);
 			string lFile = TestXps.tempFile(".pdf");
@@ -156,7 +156,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void progressReporter_isCalledOncePerPageRising()
+		public void progressReporterIsCalledOncePerPageRising()
 		{
 			List<uint> lCalls = new List<uint>();
 			Progress lProgress = (pHandler, pPercent) => lCalls.Add(pPercent);
@@ -168,7 +168,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void unwritableOrMissingPath_throws()
+		public void unwritableOrMissingPathThrows()
 		{
 			string lBad = "/nonexistent-dir/out";
 			NOPage lPage = redPage();

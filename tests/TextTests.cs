@@ -49,7 +49,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void FindsOccurrencesSelectsAllAndClears()
+		public void findsOccurrencesSelectsAllAndClears()
 		{
 			NOPage lPage = open().getDocument(0).getPage(0);
 			Assert.Equal(1u, lPage.findAndSelectText("world", 0));
@@ -77,7 +77,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void SelectsByMarqueeAndReadsTextProperties()
+		public void selectsByMarqueeAndReadsTextProperties()
 		{
 			NOPage lPage = open().getDocument(0).getPage(0);
 			lPage.findAndSelectText("hello", 0);
@@ -98,7 +98,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void ReplacesInOneRunAndAcrossTheDocument()
+		public void replacesInOneRunAndAcrossTheDocument()
 		{
 			NOPackage lPackage = open();
 			NODocument lDoc = lPackage.getDocument(0);
@@ -118,7 +118,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void ResolvesLinksToNamedElements()
+		public void resolvesLinksToNamedElements()
 		{
 			NODocument lDoc = open().getDocument(0);
 			ushort lPage = 0;
@@ -134,7 +134,7 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
-		public void FailsOnNoMatchUnknownNameAndMissingGlyph()
+		public void failsOnNoMatchUnknownNameAndMissingGlyph()
 		{
 			NOPackage lPackage = open();
 			NODocument lDoc = lPackage.getDocument(0);
