@@ -521,8 +521,8 @@ EXPORT NOHandler NOPage_addFontWithFamilyAndStyle(NOHandler *pH, const char *pFa
 EXPORT void NOUtility_getSuitableFontForFamilyAndStyle(NOVoidHandler *pOut, const char *pFamily, const char *pStyle, NOProgressReporterHandler pRep)
 {
 	char *lPath = font_match_bytes(pFamily, pStyle);
-	if (pOut && !str_put(*pOut, lPath ? lPath : ""))
-		pOut->mError = E_ARG;
+	if (pOut)
+		pOut->mError = str_put(*pOut, lPath ? lPath : "") ? 0 : E_ARG;
 	if (pRep.mFunction)
 		((progress_fn)pRep.mFunction)(pRep.mHandler, 100);
 	free(lPath);
