@@ -81,16 +81,19 @@ static void part_file_name(NOHandler *pH, NOVoidHandler *pOut, uint32_t pType)
 	put(pH, pOut, lS ? lS + 1 : lName);
 }
 
-EXPORT NOHandler NOFont_new(NOHandler *pH, uint16_t pID)
+/* A handler for part pID of the package, which must be of that type. */
+static NOHandler typed_new(NOHandler *pH, uint16_t pID, uint32_t pType)
 {
 	Package *lP = pkg_of(pH);
 	Part *lPt = lP ? pkg_part(lP, pID) : NULL;
-	if (lP && (!lPt || lPt->type != PT_Font))
+	if (lP && (!lPt || lPt->type != pType))
 		pH->mError = E_ARG;
-	NOHandler lR = handler(pH->mError ? NULL : lP, pH->mError ? 0 : pID, PT_Font);
+	NOHandler lR = handler(pH->mError ? NULL : lP, pH->mError ? 0 : pID, pType);
 	lR.mError = pH->mError;
 	return lR;
 }
+
+EXPORT NOHandler NOFont_new(NOHandler *pH, uint16_t pID) { return typed_new(pH, pID, PT_Font); }
 
 EXPORT void NOFont_getFileName(NOHandler *pH, NOVoidHandler *pOut) { part_file_name(pH, pOut, PT_Font); }
 
@@ -353,16 +356,7 @@ IMG_GET(getBitDepth, uint32_t, depth)
 IMG_GET(getXResolution, double, xres)
 IMG_GET(getYResolution, double, yres)
 
-EXPORT NOHandler NOImage_new2(NOHandler *pH, uint16_t pID)
-{
-	Package *lP = pkg_of(pH);
-	Part *lPt = lP ? pkg_part(lP, pID) : NULL;
-	if (lP && (!lPt || lPt->type != PT_Image))
-		pH->mError = E_ARG;
-	NOHandler lR = handler(pH->mError ? NULL : lP, pH->mError ? 0 : pID, PT_Image);
-	lR.mError = pH->mError;
-	return lR;
-}
+EXPORT NOHandler NOImage_new2(NOHandler *pH, uint16_t pID) { return typed_new(pH, pID, PT_Image); }
 
 EXPORT uint32_t NOImage_getImageSize(NOHandler *pH)
 {
