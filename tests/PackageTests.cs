@@ -93,9 +93,16 @@ namespace CalbeVik.Tests
 			Assert.Equal(2U, Assert.Throws<NOException>(() => NOPackage.readPackageFromFile("/nonexistent/none.xps")).getError());
 			byte[] lJunk = Encoding.UTF8.GetBytes("not a zip at all");
 			Assert.Equal(3U, Assert.Throws<NOException>(() => NOPackage.readPackageFromBuffer("j.xps", lJunk, (uint)lJunk.Length)).getError());
+			Assert.Equal(2U, Assert.Throws<NOException>(() => NOPackage.readPackageFromFile(Path.GetTempPath())).getError());
+			byte[] lCut = TestXps.build(new[] { TestXps.page("") }, null, null, "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relat");
+			Assert.Equal(3U, Assert.Throws<NOException>(() => NOPackage.readPackageFromBuffer("c.xps", lCut, (uint)lCut.Length)).getError());
 			NOPackage lPackage = twoPages();
 			Assert.NotEqual(0U, Assert.Throws<NOException>(() => lPackage.getDocument(0).getPage(2)).getError());
 			Assert.NotEqual(0U, Assert.Throws<NOException>(() => lPackage.getDocument(1)).getError());
+			NODocument lStale = lPackage.getDocument(0);
+			NOPackage.destroyPackage(ref lPackage);
+			NOPackage.createPackage(1, "").getDocument(0).createPage();
+			Assert.Equal(1U, Assert.Throws<NOException>(() => lStale.getNumberOfPages()).getError());
 		}
 
 		[Fact]

@@ -134,7 +134,16 @@ static NOXHandler ch_create(NOXHandler *pH, const char *pName, uint32_t pI)
 		xmlNsPtr lNs = xmlSearchNsByHref(lN->doc, lN, BAD_CAST NS_KEY);
 		if (!lNs)
 			lNs = xmlNewNs(lN, BAD_CAST NS_KEY, BAD_CAST "x");
-		snprintf(lKey, sizeof lKey, "%s%u", pName, node_id(lX, lC));
+		/* A key no other entry of the dictionary has. */
+		for (uint32_t k = node_id(lX, lC), lUsed = 1; lUsed; k++) {
+			snprintf(lKey, sizeof lKey, "%s%u", pName, k);
+			lUsed = 0;
+			for (xmlNodePtr c = lN->children; c; c = c->next) {
+				xmlChar *lOld = c->type == XML_ELEMENT_NODE ? xmlGetNsProp(c, BAD_CAST "Key", BAD_CAST NS_KEY) : NULL;
+				lUsed |= lOld && !strcmp((const char *)lOld, lKey);
+				xmlFree(lOld);
+			}
+		}
 		xmlSetNsProp(lC, lNs, BAD_CAST "Key", BAD_CAST lKey);
 	}
 	x_dirty(lX);
@@ -224,7 +233,7 @@ static uint32_t put_e(xmlNodePtr pN, const char *pA, const char *const *pNames, 
 
 /* Runs one or more put_* on the handler's element lN: mError gets their failures. */
 #define PUT(pH, expr) do { XDoc *lX; xmlNodePtr lN = xnode(pH, &lX); \
-	if (lN) { pH->mError = (expr); x_dirty(lX); } } while (0)
+	if (lN && !(pH->mError = (expr))) x_dirty(lX); } while (0)
 
 /* Reading: the value is written only when the attribute is there and well-formed. */
 static void get_s(NOXHandler *pH, const char *pA, NOVoidHandler *pOut)

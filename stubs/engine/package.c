@@ -5,6 +5,7 @@
 #include <string.h>
 #include <strings.h>
 #include <stdio.h>
+#include <sys/stat.h>
 #include <zip.h>
 #include <libxml/parser.h>
 
@@ -245,7 +246,9 @@ static void xdoc_free(XDoc *pX)
 	free(pX->undo);
 	free(pX->sel.ids);
 	tsel_free(pX->tsel);
-	free(pX);
+	/* The record itself stays allocated, so no later object takes its address and a stale
+	 * handler keeps being refused. */
+	memset(pX, 0, sizeof *pX);
 }
 
 static void pkg_free(Package *pP)
@@ -261,7 +264,7 @@ static void pkg_free(Package *pP)
 		}
 	free(pP->parts);
 	free(pP->filename);
-	free(pP);
+	memset(pP, 0, sizeof *pP);   /* kept allocated, as an XDoc is */
 }
 
 /* ---- relationships ---- */
@@ -304,6 +307,8 @@ void rels_add(Package *pP, uint32_t pSource, const char *pType, uint32_t pTarget
 			"<Relationships xmlns=\"" NS_RELS "\"/>");
 	free(lName);
 	XDoc *lX = pkg_xml(pP, lID);
+	if (!lX)
+		return;
 	xmlNodePtr lRoot = xmlDocGetRootElement(lX->doc);
 	char lRid[32];
 	for (unsigned i = x_count(lRoot, NULL);; i++) {
@@ -505,7 +510,7 @@ static uint32_t copy_page(Package *pDst, uint32_t pDoc, Package *pSrc, uint32_t 
 	uint32_t lNew = add_page(pDst, pDoc, lData, lLen, pPos), lRes[1024];
 	for (uint32_t t = 0; t < 2; t++) {
 		uint32_t lN = pkg_page_resources(pSrc, pPage, t ? PT_Image : PT_Font, lRes, 1024);
-		for (uint32_t i = 0; i < lN; i++) {
+		for (uint32_t i = 0; i < lN && pkg_xml(pDst, lNew); i++) {
 			uint32_t lCopy = pkg_copy_part(pDst, pSrc, lRes[i], lNew);
 			rename_refs(pkg_xml(pDst, lNew)->doc->children, pkg_part(pSrc, pPage)->name,
 				pkg_part(pSrc, lRes[i])->name, pkg_part(pDst, lCopy)->name);
@@ -575,6 +580,15 @@ Package *pkg_read(const unsigned char *pBuf, size_t pLen, uint32_t *pErr)
 		if (lPart->type == PT_Relationship && !strcmp(lPart->name, "/_rels/.rels"))
 			lPart->type = PT_PackageRelationship;
 	}
+	/* Relationships, the sequence and the documents must be XML: the package rests on them. */
+	for (uint32_t i = 0; i < lP->n; i++)
+		if (lP->parts[i]->type >= PT_Relationship ? lP->parts[i]->type <= PT_PackageRelationship
+				: lP->parts[i]->type == PT_FixedDocumentSequence || lP->parts[i]->type == PT_FixedDocument)
+			if (!pkg_xml(lP, i + 1)) {
+				pkg_free(lP);
+				*pErr = E_FORMAT;
+				return NULL;
+			}
 	/* Thumbnails of the package and of its parts. */
 	for (uint32_t i = 0; i <= lP->n; i++) {
 		uint32_t lThumb[8], lN = !i || lP->parts[i - 1]->type != PT_Relationship ? rels_find(lP, i, REL_THUMB, lThumb, 8) : 0;
@@ -649,14 +663,16 @@ int write_file(const char *pName, const unsigned char *pData, size_t pLen)
 
 unsigned char *read_file(const char *pName, size_t *pLen)
 {
+	struct stat lSt;
 	FILE *lF = fopen(pName, "rb");
+	if (lF && (fstat(fileno(lF), &lSt) || !S_ISREG(lSt.st_mode))) {
+		fclose(lF);
+		lF = NULL;
+	}
 	if (!lF)
 		return NULL;
-	fseek(lF, 0, SEEK_END);
-	long lSize = ftell(lF);
-	fseek(lF, 0, SEEK_SET);
-	unsigned char *lData = malloc(lSize > 0 ? lSize + 1 : 1);
-	*pLen = lSize > 0 ? fread(lData, 1, lSize, lF) : 0;
+	unsigned char *lData = malloc(lSt.st_size + 1);
+	*pLen = fread(lData, 1, lSt.st_size, lF);
 	lData[*pLen] = 0;
 	fclose(lF);
 	return lData;
@@ -1008,6 +1024,10 @@ EXPORT uint32_t NOThumbnail_getImageData(NOHandler *pH, const char *pBuf, uint32
 static uint32_t parts_of_type(NOHandler *pH, NOVectorHandler pV, uint32_t pType)
 {
 	Package *lP = pkg_of(pH);
+	if (lP && pV.mPackage != lP) {
+		pH->mError = E_ARG;
+		return 0;
+	}
 	uint32_t *lIds = malloc(((lP ? lP->n : 0) + 1) * sizeof(uint32_t)), lN = 0;
 	for (uint32_t i = 0; lP && i < lP->n; i++)
 		if (lP->parts[i] && (pType == PT_Unknown || lP->parts[i]->type == pType))
@@ -1103,6 +1123,10 @@ static uint32_t part_resources(NOHandler *pH, NOVectorHandler pV, uint32_t pType
 	static uint32_t lIds[MAXIDS];
 	if (!part_of(pH))
 		return 0;
+	if (pV.mPackage != pH->mPackage) {
+		pH->mError = E_ARG;
+		return 0;
+	}
 	return vec_fill(pV, lIds, resources(pH->mPackage, pIsDoc ? pH->mID : 0, pH->mID, pType, lIds));
 }
 
