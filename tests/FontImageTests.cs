@@ -168,7 +168,8 @@ namespace CalbeVik.Tests
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") }), lOther = fontPackage();
 			NOPage lPage = firstPage(lPackage);
 			Assert.Equal("DejaVu Sans", lPage.addFont(mSans).getFontFamilyName());
-			Assert.Equal("DejaVu Sans", lPage.addFont(firstPage(lOther).getFont("/Resources/DejaVuSans.ttf")).getFontFamilyName());
+			// an obfuscated font comes over plain, under a name of its own
+			Assert.Equal("DejaVu Sans", lPage.addFont(lOther.getDocument(0).getPage(1).getFont("/Resources/" + mGuid + ".odttf")).getFontFamilyName());
 			Assert.Equal("Bold", lPage.addFontWithFamilyAndStyle("DejaVu Sans", "Bold").getFontStyleName());
 			Assert.Equal(3u, fontCount(lPage, lPackage));
 			NOPackage lSaved = reopen(lPackage);

@@ -133,6 +133,9 @@ namespace CalbeVik.Tests
 			Assert.Equal(1u, NOPackage.readPackageFromFile(lOut).getNumberOfPages());
 			File.WriteAllText(lText, "not a package");
 			Assert.NotEqual(0u, NOUtility.convertToXPSViaPrinter(lText, TestXps.tempFile(".xps"), "", "", 1000));
+			// an OPC package that is no XPS document is not printed either
+			File.WriteAllBytes(lText, TestXps.build(new[] { TestXps.page("") }, null, null, "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"/>"));
+			Assert.NotEqual(0u, NOUtility.convertToXPSViaPrinter(lText, TestXps.tempFile(".xps"), "", "", 1000));
 			File.WriteAllBytes(lPng, png(4, 2));
 			Assert.Equal(0u, NOUtility.convertToXPSViaPrinter(lPng, lOut, "", "", 1000));
 			Assert.Equal(1u, NOPackage.readPackageFromFile(lOut).getNumberOfPages());

@@ -172,6 +172,21 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
+		public void copyPageOnTopInlinesDictionariesAndTheirTransforms()
+		{
+			NOPage lPage = open(mRect, out NOPackage lPackage);
+			string lDict = "<ResourceDictionary xmlns=\"http://schemas.microsoft.com/xps/2005/06\" xmlns:x=\"http://schemas.microsoft.com/xps/2005/06/resourcedictionary-key\"><MatrixTransform x:Key=\"m\" Matrix=\"1,0,0,1,400,0\"/></ResourceDictionary>";
+			NOPackage lSource = TestXps.open(new[] { TestXps.page("<FixedPage.Resources><ResourceDictionary Source=\"/Resources/r.dict\"/></FixedPage.Resources><Path Fill=\"#0000FF\" RenderTransform=\"{StaticResource m}\" Data=\"M 0,600 H 50 V 650 Z\"/>") },
+				new[] { ("Resources/r.dict", System.Text.Encoding.UTF8.GetBytes(lDict)) });
+			lPage.copyPageOnTop(lSource.getDocument(0).getPage(0));
+			NOPackage.destroyPackage(ref lSource);
+			string lMarkup = markup(lPackage);
+			Assert.DoesNotContain("Source=", lMarkup);
+			System.Xml.Linq.XDocument.Parse(lMarkup);   // the copied x:Key has its namespace
+			box(lPage.getBoundingBox(at(lPage, 440, 610)), 400, 600, 450, 650);
+		}
+
+		[Fact]
 		public void copyResourcesFromAnotherPackageAddsFontsAndImages()
 		{
 			NOPage lPage = open(mRect, out NOPackage lPackage);

@@ -115,6 +115,11 @@ namespace CalbeVik.Tests
 			Assert.Contains("UnicodeString=\"hello earth\"", markup(lPackage, 1));
 			Assert.Contains("UnicodeString=\"earth again\"", markup(lPackage, 2));
 			Assert.Equal(0u, lMissing.size());
+			// a run left with no text at all is no valid Glyphs element, so it goes
+			lPage.findAndSelectText("hello", 0);
+			lPage.replaceText(lPage.getIDForTextSelection(), "hello earth", "");
+			Assert.DoesNotContain("Name=\"Title\"", markup(lPackage, 1));
+			Assert.Equal(1u, lPage.findAndSelectTextAll("earth"));
 		}
 
 		[Fact]

@@ -153,6 +153,8 @@ doubleMatrixC m_mul(doubleMatrixC a, doubleMatrixC b);           /* a then b */
 doubleMatrixC m_parse(const char *s);                           /* "m11,m12,m21,m22,dx,dy" */
 void m_apply(doubleMatrixC m, double *x, double *y);
 doubleMatrixC node_ctm(xmlNodePtr n);  /* RenderTransforms of the node and its canvases */
+/* The element a "{StaticResource key}" value at node n names, or NULL (objects.c). */
+xmlNodePtr res_find(XDoc *x, xmlNodePtr n, const char *ref);
 doubleRectC box_transform(doubleRectC r, doubleMatrixC m);
 /* A Glyphs run's box in page units, of characters [from, to) (to < 0: all), with its matrix. */
 int glyphs_box(XDoc *x, xmlNodePtr g, int from, int to, doubleRectC *box);

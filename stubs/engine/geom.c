@@ -39,7 +39,11 @@ void m_apply(doubleMatrixC m, double *pX, double *pY)
 static doubleMatrixC own_transform(xmlNodePtr pN)
 {
 	char *lV = x_attr(pN, "RenderTransform");
-	if (!lV) {
+	xmlNodePtr lRes = lV && lV[0] == '{' ? res_find(xdoc_of_node(pN), pN, lV) : NULL;
+	if (lRes) {
+		xmlFree(lV);
+		lV = x_attr(lRes, "Matrix");
+	} else if (!lV) {
 		char lProp[128];
 		snprintf(lProp, sizeof lProp, "%s.RenderTransform", (const char *)pN->name);
 		lV = x_attr(x_child(x_child(pN, lProp, 0), "MatrixTransform", 0), "Matrix");

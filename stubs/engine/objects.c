@@ -101,7 +101,7 @@ static char *attr_key(xmlNodePtr pN)
 
 /* The element a "{StaticResource key}" value names, looked up from pN outwards through the
  * X.Resources dictionaries (local or Source= parts); NULL when it is no reference or unknown. */
-static xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
+xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
 {
 	const char *s = pRef;
 	while (isspace((unsigned char)*s))
@@ -960,7 +960,9 @@ static xmlNodePtr clone(xmlNodePtr pN, xmlNodePtr pParent)
 	xmlNodePtr lK = NULL;
 	if (xmlDOMWrapCloneNode(NULL, pN->doc, pN, &lK, pParent->doc, pParent, 1, 0) || !lK)
 		return NULL;
-	return xmlAddChild(pParent, lK);
+	xmlAddChild(pParent, lK);
+	xmlDOMWrapReconcileNamespaces(NULL, lK, 0);
+	return lK;
 }
 
 /* Rewrites the font/image references of copied markup for the page it now lives on, bringing
@@ -999,6 +1001,26 @@ static void refs_rebase(XDoc *pX, xmlNodePtr pN, Package *pSrc, const char *pSNa
 	}
 }
 
+/* A ResourceDictionary Source (a part of the source package) becomes the dictionary's own children,
+ * so the copied markup names no part that may be missing here. */
+static void inline_sources(xmlNodePtr pN, Package *pSrc, const char *pSName)
+{
+	for (xmlNodePtr c = pN->children; c; c = c->next) {
+		char *lSrc = NODE_IS(c, "ResourceDictionary") ? x_attr(c, "Source") : NULL;
+		char *lAbs = lSrc ? uri_resolve(pSName, lSrc) : NULL;
+		XDoc *lRx = lAbs ? pkg_xml(pSrc, pkg_find(pSrc, lAbs)) : NULL;
+		for (xmlNodePtr r = lRx ? first_elem(xmlDocGetRootElement(lRx->doc)) : NULL; r; r = r->next)
+			if (r->type == XML_ELEMENT_NODE)
+				clone(r, c);
+		if (lRx)
+			xmlUnsetProp(c, BAD_CAST "Source");
+		xmlFree(lSrc);
+		free(lAbs);
+		if (c->type == XML_ELEMENT_NODE)
+			inline_sources(c, pSrc, pSName);
+	}
+}
+
 EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *pH, NOHandler pO)
 {
 	xmlNodePtr lRoot;
@@ -1019,6 +1041,7 @@ EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *pH, NOHandler pO)
 		if (lK && NODE_IS(c, "FixedPage.Resources"))
 			xmlNodeSetName(lK, (const xmlChar *)"Canvas.Resources");
 	}
+	inline_sources(lCv, lOx->pkg, lOp->name);
 	uint32_t *lMap = calloc(65536, sizeof *lMap);
 	refs_rebase(lX, lCv->children, lOx->pkg, lOp->name, lMap);
 	free(lMap);

@@ -440,19 +440,13 @@ uint32_t pkg_copy_part(Package *pDst, Package *pSrc, uint32_t pID, uint32_t pPag
 		return 0;
 	uint32_t lNew = pID;
 	if (pDst != pSrc) {
+		/* The key of an obfuscated font is its part name's GUID, so a renamed one is stored plain. */
+		int lPlain = strstr(lPart->ctype, "obfuscated") != NULL;
 		const char *lDot = strrchr(lPart->name, '.');
-		char *lName = pkg_unique_name(pDst, lPart->type == PT_Font ? "/Resources/Fonts" : "/Resources/Images", lDot ? lDot + 1 : "bin");
+		char *lName = pkg_unique_name(pDst, lPart->type == PT_Font ? "/Resources/Fonts" : "/Resources/Images", lPlain ? "ttf" : lDot ? lDot + 1 : "bin");
 		size_t lLen;
-		unsigned char *lData = pkg_bytes(pSrc, pID, &lLen);
-		if (strstr(lPart->ctype, "obfuscated")) {
-			/* The key is the part name's GUID, so a renamed obfuscated font is stored plain. */
-			free(lData);
-			lData = font_bytes(pSrc, pID, &lLen);
-			strcpy(strrchr(lName, '.'), ".ttf");
-		}
-		uint32_t lType;
-		const char *lCType = lPart->type == PT_Font ? type_for_ext(lName, &lType) : lPart->ctype;
-		lNew = pkg_add(pDst, lName, lCType, lPart->type, lData, lLen);
+		unsigned char *lData = (lPlain ? font_bytes : pkg_bytes)(pSrc, pID, &lLen);
+		lNew = pkg_add(pDst, lName, lPlain ? "application/vnd.ms-opentype" : lPart->ctype, lPart->type, lData, lLen);
 		free(lName);
 	}
 	if (pPage)

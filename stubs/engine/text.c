@@ -117,7 +117,8 @@ typedef int (*run_fn)(XDoc *pX, xmlNodePtr pG, void *pCtx);
 
 static int walk(XDoc *pX, xmlNodePtr pN, run_fn pF, void *pCtx)
 {
-	for (xmlNodePtr c = pN->children; c; c = c->next) {
+	for (xmlNodePtr c = pN->children, lNext; c; c = lNext) {
+		lNext = c->next;   /* pF may remove c */
 		if (c->type != XML_ELEMENT_NODE || strchr((const char *)c->name, '.'))
 			continue;
 		if (!strcmp((const char *)c->name, "Glyphs") ? pF(pX, c, pCtx) : walk(pX, c, pF, pCtx))
@@ -274,6 +275,10 @@ static uint32_t replace_run(XDoc *pX, xmlNodePtr pG, const char *pFind, const ch
 			memcpy(v = lOut, "{}", 2);
 		xmlSetProp(pG, BAD_CAST "UnicodeString", BAD_CAST v);
 		xmlUnsetProp(pG, BAD_CAST "Indices");
+		if (!*o && o == lOut + 2) {        /* no text left: a run with none is not valid markup */
+			xmlUnlinkNode(pG);
+			xmlFreeNode(pG);
+		}
 		ts_clear(pX->tsel);
 		x_dirty(pX);
 		free(lOut);

@@ -112,8 +112,9 @@ EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char
 	unsigned char *lB = file_of(pSource, &n);
 	uint32_t lRC = !lB || !lTo || !*lTo ? E_IO : E_FORMAT;
 	NOHandler lPkg = lRC == E_FORMAT ? NOPackage_readPackageFromBuffer("", (const char *)lB, (uint32_t)n) : (NOHandler){ .mError = E_IO };
+	int lXps = !lPkg.mError && pkg_seq(lPkg.mPackage);
 	NOPackage_destroyPackage(&lPkg);
-	if (lRC == E_FORMAT && !lPkg.mError) {
+	if (lRC == E_FORMAT && lXps) {
 		lRC = write_file(lTo, lB, n) ? 0 : E_IO;
 	} else if (lRC == E_FORMAT && n >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
 		NOHandler lH = NOPackage_createFromImage(pSource);
