@@ -257,13 +257,10 @@ static void get_d(NOXHandler *pH, const char *pA, double *pOut)
 
 static void get_i(NOXHandler *pH, const char *pA, int32_t *pOut)
 {
-	double lD;
-	char *lV = a_val(pH, pA, pOut);
-	if (lV && parse_num(lV, &lD))
+	double lD = pOut ? *pOut : 0;
+	get_d(pH, pA, pOut ? &lD : NULL);
+	if (pOut)
 		*pOut = (int32_t)lD;
-	else if (lV)
-		pH->mError = E_FORMAT;
-	xmlFree(lV);
 }
 
 static void get_e(NOXHandler *pH, const char *pA, const char *const *pNames, int32_t *pOut)
