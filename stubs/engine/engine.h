@@ -148,6 +148,7 @@ char *x_attr(xmlNodePtr n, const char *name);                    /* malloc'd (xm
 double x_num(xmlNodePtr n, const char *name, double def);
 
 /* Geometry: matrices as {xx, yx, xy, yy, x0, y0}, applied x' = xx*x + xy*y + x0. */
+uint32_t utf8_next(const unsigned char **s);   /* next code point; advances *s */
 doubleMatrixC m_ident(void);
 doubleMatrixC m_mul(doubleMatrixC a, doubleMatrixC b);           /* a then b */
 doubleMatrixC m_parse(const char *s);                           /* "m11,m12,m21,m22,dx,dy" */

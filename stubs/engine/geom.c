@@ -127,17 +127,18 @@ FT_Face glyphs_face(XDoc *pX, xmlNodePtr pG, unsigned char **pData)
 	return lFace;
 }
 
-/* Next code point of UTF-8 text. */
-static uint32_t utf8_next(const unsigned char **pS)
+/* Next code point of UTF-8 text (advances *pS); invalid bytes come out as themselves. */
+uint32_t utf8_next(const unsigned char **pS)
 {
-	const unsigned char *s = *pS;
-	uint32_t c = *s++;
-	int lMore = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
-	c &= lMore ? 0x3F >> lMore : 0x7F;
-	while (lMore-- && (*s & 0xC0) == 0x80)
-		c = c << 6 | (*s++ & 0x3F);
-	*pS = s;
-	return c;
+	const unsigned char *lP = *pS;
+	uint32_t lC = *lP++;
+	int lMore = lC >= 0xF0 ? 3 : lC >= 0xE0 ? 2 : lC >= 0xC0 ? 1 : 0;
+	if (lMore)
+		lC &= 0x3F >> lMore;
+	for (; lMore && (*lP & 0xC0) == 0x80; lMore--)
+		lC = lC << 6 | (*lP++ & 0x3F);
+	*pS = lP;
+	return lC;
 }
 
 int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)

@@ -47,13 +47,6 @@ static void attr_collect(xmlNodePtr pN, const char *pName, const char *pValue, N
 	}
 }
 
-static xmlNodePtr first_elem(xmlNodePtr pN)
-{
-	for (pN = pN ? pN->children : NULL; pN && pN->type != XML_ELEMENT_NODE; pN = pN->next)
-		;
-	return pN;
-}
-
 /* <Name.prop> child of an element, e.g. Path.Fill */
 static xmlNodePtr prop_elem(xmlNodePtr pN, const char *pProp)
 {
@@ -112,7 +105,7 @@ xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
 		;
 	size_t lLen = strcspn(s, "} \t");
 	for (xmlNodePtr a = pN; a && a->type == XML_ELEMENT_NODE; a = a->parent) {
-		xmlNodePtr lD = first_elem(prop_elem(a, "Resources"));
+		xmlNodePtr lD = x_child(prop_elem(a, "Resources"), NULL, 0);
 		char *lSrc = lD ? x_attr(lD, "Source") : NULL;
 		if (lSrc) {
 			Part *lPt = pkg_part(pX->pkg, pX->part);
@@ -123,7 +116,7 @@ xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
 			free(lAbs);
 			xmlFree(lSrc);
 		}
-		for (xmlNodePtr c = first_elem(lD); c; c = c->next) {
+		for (xmlNodePtr c = x_child(lD, NULL, 0); c; c = c->next) {
 			char *lK = c->type == XML_ELEMENT_NODE ? attr_key(c) : NULL;
 			int lHit = lK && strlen(lK) == lLen && !strncmp(lK, s, lLen);
 			xmlFree(lK);
@@ -307,7 +300,7 @@ static doubleMatrixC transform_of(XDoc *pX, xmlNodePtr pN, const char *pName)
 	else if (lV)
 		lM = m_parse(lV);
 	else
-		lMt = first_elem(prop_elem(pN, pName));
+		lMt = x_child(prop_elem(pN, pName), NULL, 0);
 	xmlFree(lV);
 	if (NODE_IS(lMt, "MatrixTransform") && (lV = x_attr(lMt, "Matrix"))) {
 		lM = m_parse(lV);
@@ -373,7 +366,7 @@ static void path_pts(XDoc *pX, xmlNodePtr pN, Pts *pP)
 		geo_element(pX, lR, lM, pP);
 	else if (lV)
 		geo_abbr(lV, lM, pP);
-	else if ((lR = first_elem(prop_elem(pN, "Data"))))
+	else if ((lR = x_child(prop_elem(pN, "Data"), NULL, 0)))
 		geo_element(pX, lR, lM, pP);
 	xmlFree(lV);
 }
@@ -462,7 +455,7 @@ static void brush_of(XDoc *pX, xmlNodePtr pN, const char *pProp, Brush *pB)
 	char *lV = attr_or_res(pX, pN, pProp, &lR);
 	memset(pB, 0, sizeof *pB);
 	pB->alpha = 1;
-	if (!lV && (lR = first_elem(prop_elem(pN, pProp))))
+	if (!lV && (lR = x_child(prop_elem(pN, pProp), NULL, 0)))
 		pB->el = lR;
 	if (lR) {
 		char *lCol = NODE_IS(lR, "SolidColorBrush") ? x_attr(lR, "Color") : NULL;
@@ -590,7 +583,7 @@ EXPORT void NOPage_moveObject(NOHandler *pH, uint32_t pID, double pDx, double pD
 	doubleMatrixC lM = m_mul(transform_of(lX, lN, "RenderTransform"), lT);
 	char lBuf[200];
 	snprintf(lBuf, sizeof lBuf, "%.10g,%.10g,%.10g,%.10g,%.10g,%.10g", lM.xx, lM.yx, lM.xy, lM.yy, lM.x0, lM.y0);
-	xmlNodePtr lMt = first_elem(prop_elem(lN, "RenderTransform"));
+	xmlNodePtr lMt = x_child(prop_elem(lN, "RenderTransform"), NULL, 0);
 	if (NODE_IS(lMt, "MatrixTransform"))
 		xmlSetProp(lMt, (const xmlChar *)"Matrix", (const xmlChar *)lBuf);
 	else
@@ -1009,7 +1002,7 @@ static void inline_sources(xmlNodePtr pN, Package *pSrc, const char *pSName)
 		char *lSrc = NODE_IS(c, "ResourceDictionary") ? x_attr(c, "Source") : NULL;
 		char *lAbs = lSrc ? uri_resolve(pSName, lSrc) : NULL;
 		XDoc *lRx = lAbs ? pkg_xml(pSrc, pkg_find(pSrc, lAbs)) : NULL;
-		for (xmlNodePtr r = lRx ? first_elem(xmlDocGetRootElement(lRx->doc)) : NULL; r; r = r->next)
+		for (xmlNodePtr r = lRx ? x_child(xmlDocGetRootElement(lRx->doc), NULL, 0) : NULL; r; r = r->next)
 			if (r->type == XML_ELEMENT_NODE)
 				clone(r, c);
 		if (lRx)

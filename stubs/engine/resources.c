@@ -115,20 +115,6 @@ EXPORT void NOFont_getFontStyleName(NOHandler *pH, NOVoidHandler *pOut)
 	font_close(&lF);
 }
 
-/* Next code point of UTF-8 text (advances *pS); invalid bytes come out as themselves. */
-static uint32_t utf8_next(const unsigned char **pS)
-{
-	const unsigned char *lP = *pS;
-	uint32_t lC = *lP++;
-	int lMore = lC >= 0xF0 ? 3 : lC >= 0xE0 ? 2 : lC >= 0xC0 ? 1 : 0;
-	if (lMore)
-		lC &= 0x3F >> lMore;
-	for (; lMore && (*lP & 0xC0) == 0x80; lMore--)
-		lC = lC << 6 | (*lP++ & 0x3F);
-	*pS = lP;
-	return lC;
-}
-
 EXPORT uint32_t NOFont_hasGlyphsFor(NOHandler *pH, const char *pText)
 {
 	Font lF;

@@ -306,14 +306,8 @@ static int font_draws(XDoc *pX, xmlNodePtr pG, const char *pText)
 	unsigned char *lData;
 	FT_Face lFace = glyphs_face(pX, pG, &lData);
 	int lOk = lFace != NULL;
-	for (const unsigned char *s = (const unsigned char *)pText; *s && lOk; ) {
-		int lN = *s < 0x80 ? 1 : *s < 0xE0 ? 2 : *s < 0xF0 ? 3 : 4;
-		FT_ULong c = lN == 1 ? *s : *s & (0x7F >> lN);
-		for (int i = 1; i < lN && s[i]; i++)
-			c = c << 6 | (s[i] & 0x3F);
-		s += lN;
-		lOk = FT_Get_Char_Index(lFace, c) != 0;
-	}
+	for (const unsigned char *s = (const unsigned char *)pText; *s && lOk; )
+		lOk = FT_Get_Char_Index(lFace, utf8_next(&s)) != 0;
 	if (lFace)
 		FT_Done_Face(lFace);
 	free(lData);
