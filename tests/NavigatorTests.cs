@@ -108,7 +108,9 @@ namespace CalbeVik.Tests
 		[InlineData("#FF8000", 1, 1, 128 / 255.0, 0)]
 		[InlineData("#80FF0000", 128 / 255.0, 1, 0, 0)]
 		[InlineData("sc#0.5,0.25,0.75,1", 0.5, 0.25, 0.75, 1)]
-		[InlineData("sc#0.25,0.75,1", 1, 0.25, 0.75, 1)]
+		[InlineData(" sc#0.25,0.75,1 ", 1, 0.25, 0.75, 1)]
+		[InlineData("#FF8000zz", 0, 0, 0, 0)]
+		[InlineData("sc#0.1,0.2,0.3xyz", 0, 0, 0, 0)]
 		public void parsesXpsColours(string pText, double pA, double pR, double pG, double pB)
 		{
 			double lR = -1, lG = -1, lB = -1, lA = -1;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Xml.Linq;
 using NCommon;
 using CoreProperty = NCommon.CoreProperty;
 using Xunit;
@@ -129,20 +130,63 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
+		public void createdAndModifiedAreTypedW3CDTF()
+		{
+			NOPackage lPackage = NOPackage.createPackage(1, "");
+			NOCoreProperties lCore = lPackage.getCoreProperties();
+			lCore.setProperty(CoreProperty.Type.Created, "2026-01-02T03:04:05Z");
+			lCore.setProperty(CoreProperty.Type.Modified, "2026-02-03T04:05:06Z");
+			lCore.setProperty(CoreProperty.Type.Modified, "2026-03-04T05:06:07Z");
+			string lOut = TestXps.tempFile(".xps");
+			lPackage.writePackageToFile(lOut);
+
+			NOCoreProperties lRead = NOPackage.readPackageFromFile(lOut).getCoreProperties();
+			byte[] lStream = new byte[lRead.getContentStreamLength()];
+			lRead.getContentStream(lStream, (uint)lStream.Length);
+			XElement lRoot = XDocument.Parse(Encoding.UTF8.GetString(lStream)).Root;
+			XNamespace lTerms = "http://purl.org/dc/terms/", lXsi = "http://www.w3.org/2001/XMLSchema-instance";
+			foreach (string lName in new[] { "created", "modified" })
+			{
+				Assert.Equal("dcterms:W3CDTF", (string)Assert.Single(lRoot.Elements(lTerms + lName)).Attribute(lXsi + "type"));
+			}
+			Assert.Equal("2026-01-02T03:04:05Z", lRead.getProperty(CoreProperty.Type.Created));
+			Assert.Equal("2026-03-04T05:06:07Z", lRead.getProperty(CoreProperty.Type.Modified));
+		}
+
+		private static readonly byte[] mThumb = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
+
+		private static NOPackage withThumbnail()
+		{
+			string lRels = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"R0\" Type=\"http://schemas.microsoft.com/xps/2005/06/fixedrepresentation\" Target=\"/FixedDocumentSequence.fdseq\"/><Relationship Id=\"R1\" Type=\"http://schemas.openxmlformats.org/package/2006/relationships/metadata/thumbnail\" Target=\"/Metadata/thumb.png\"/></Relationships>";
+			byte[] lBytes = TestXps.build(new[] { TestXps.page("") }, new[] { ("Metadata/thumb.png", mThumb) }, null, lRels);
+			return NOPackage.readPackageFromBuffer("t.xps", lBytes, (uint)lBytes.Length);
+		}
+
+		[Fact]
 		public void thumbnailBytesOfAPackageThatHasOne()
 		{
-			byte[] lPng = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
-			string lRels = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"R0\" Type=\"http://schemas.microsoft.com/xps/2005/06/fixedrepresentation\" Target=\"/FixedDocumentSequence.fdseq\"/><Relationship Id=\"R1\" Type=\"http://schemas.openxmlformats.org/package/2006/relationships/metadata/thumbnail\" Target=\"/Metadata/thumb.png\"/></Relationships>";
-			byte[] lBytes = TestXps.build(new[] { TestXps.page("") }, new[] { ("Metadata/thumb.png", lPng) }, null, lRels);
-			NOPackage lPackage = NOPackage.readPackageFromBuffer("t.xps", lBytes, (uint)lBytes.Length);
+			NOPackage lPackage = withThumbnail();
 			Assert.Equal(1U, lPackage.hasThumbnail());
 			NOThumbnail lThumb = lPackage.getThumbnail();
 			Assert.Equal(7U, lThumb.getImageSize());
 			byte[] lData = new byte[7];
 			lThumb.getImageData(lData, 7);
-			Assert.Equal(lPng, lData);
+			Assert.Equal(mThumb, lData);
 			Assert.Equal(0U, twoPages().hasThumbnail());
 			Assert.Throws<NOException>(() => twoPages().getThumbnail());
+		}
+
+		[Fact]
+		public void aPackageHeldAsAPartWithResourcesAnswersForItsThumbnail()
+		{
+			NOPartWithResources lPart = withThumbnail();
+			Assert.Equal(1U, lPart.hasThumbnail());
+			byte[] lData = new byte[7];
+			lPart.getThumbnail().getImageData(lData, 7);
+			Assert.Equal(mThumb, lData);
+			NOPartWithResources lBare = twoPages();
+			Assert.Equal(0U, lBare.hasThumbnail());
+			Assert.Equal(4U, Assert.Throws<NOException>(() => lBare.getThumbnail()).getError());
 		}
 
 		[Fact]

@@ -98,6 +98,20 @@ namespace CalbeVik.Tests
 		}
 
 		[Fact]
+		public void rightToLeftRunsAreMeasuredLeftwardsFromTheirOrigin()
+		{
+			NOPage lPage = TestXps.open(new[] { TestXps.page(run("שלום עולם", "BidiLevel=\"1\"", 700)) },
+				new[] { ("Resources/DejaVuSans.ttf", File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")) }).getDocument(0).getPage(0);
+			Assert.Equal(1u, lPage.findAndSelectText("שלום", 0));
+			(_, _, doubleRectC lFirst, _) = entry(lPage.getTextSelection(), 0);
+			Assert.Equal(700, lFirst.mRight, 1);
+			Assert.InRange(lFirst.mLeft, 620, 690);
+			lPage.findAndSelectText("עולם", 0);
+			(_, _, doubleRectC lSecond, _) = entry(lPage.getTextSelection(), 0);
+			Assert.True(lSecond.mRight < lFirst.mLeft, "the second word lies left of the first");
+		}
+
+		[Fact]
 		public void replacesInOneRunAndAcrossTheDocument()
 		{
 			NOPackage lPackage = open();

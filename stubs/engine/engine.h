@@ -154,6 +154,8 @@ doubleMatrixC m_mul(doubleMatrixC a, doubleMatrixC b);           /* a then b */
 doubleMatrixC m_parse(const char *s);                           /* "m11,m12,m21,m22,dx,dy" */
 void m_apply(doubleMatrixC m, double *x, double *y);
 doubleMatrixC node_ctm(xmlNodePtr n);  /* RenderTransforms of the node and its canvases */
+/* An XPS colour string into a, r, g, b (utility.c): 1 sRGB, 2 scRGB, 0 (all 0) not a colour. */
+int color_parse(const char *text, double argb[4]);
 /* The element a "{StaticResource key}" value at node n names, or NULL (objects.c). */
 xmlNodePtr res_find(XDoc *x, xmlNodePtr n, const char *ref);
 doubleRectC box_transform(doubleRectC r, doubleMatrixC m);

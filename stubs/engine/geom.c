@@ -152,7 +152,7 @@ int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)
 	if (!strncmp((const char *)s, "{}", 2))
 		s += 2;
 	const char *lI = lIdx;
-	double lStart = lX, lEnd = lX;
+	double lStart = lX, lEnd = lX, lDir = (int)x_num(pG, "BidiLevel", 0) % 2 ? -1 : 1;   /* odd: right to left */
 	for (int i = 0; *s && (pTo < 0 || i < pTo); i++) {
 		uint32_t c = utf8_next(&s);
 		double lAdv = -1;
@@ -168,7 +168,7 @@ int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)
 				? lFace->glyph->metrics.horiAdvance / lUpem * lEm : 0.6 * lEm;
 		if (i == pFrom)
 			lStart = lX;
-		lX += lAdv;
+		lX += lDir * lAdv;
 		lEnd = lX;
 	}
 	if (lFace)
@@ -176,6 +176,6 @@ int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)
 	free(lData);
 	xmlFree(lText);
 	xmlFree(lIdx);
-	*pBox = box_transform((doubleRectC){ lY - lAsc * lEm, lStart, lY - lDesc * lEm, lEnd }, node_ctm(pG));
+	*pBox = box_transform((doubleRectC){ lY - lAsc * lEm, lStart < lEnd ? lStart : lEnd, lY - lDesc * lEm, lStart < lEnd ? lEnd : lStart }, node_ctm(pG));
 	return 1;
 }

@@ -414,26 +414,11 @@ typedef struct { double a, c[3]; int sc; } Col;
 
 static int col_parse(const char *pS, Col *pC)
 {
-	unsigned lV;
-	size_t lN = strlen(pS);
-	memset(pC, 0, sizeof *pC);
-	if (pS[0] == '#' && (lN == 7 || lN == 9) && sscanf(pS + 1, "%x", &lV) == 1) {
-		pC->a = lN == 9 ? (lV >> 24) / 255.0 : 1;
-		for (int i = 0; i < 3; i++)
-			pC->c[i] = ((lV >> (16 - 8 * i)) & 255) / 255.0;
-		return 1;
-	}
-	if (strncmp(pS, "sc#", 3))
-		return 0;
-	double lF[4];
-	int lK = 0;
-	for (pS += 3; lK < 4 && num(&pS, &lF[lK]); lK++)
-		;
-	if (lK < 3)
-		return 0;
-	pC->sc = 1, pC->a = lK == 4 ? lF[0] : 1;
-	memcpy(pC->c, lF + (lK == 4), 3 * sizeof(double));
-	return 1;
+	double lV[4];
+	int lKind = color_parse(pS, lV);
+	pC->a = lV[0], pC->sc = lKind == 2;
+	memcpy(pC->c, lV + 1, sizeof pC->c);
+	return lKind != 0;
 }
 
 static void col_print(const Col *pC, char *pBuf, size_t pLen)

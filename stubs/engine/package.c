@@ -15,6 +15,7 @@
 #define CT_FD "application/vnd.ms-package.xps-fixeddocument+xml"
 #define CT_FP "application/vnd.ms-package.xps-fixedpage+xml"
 #define NS_CP "http://schemas.openxmlformats.org/package/2006/metadata/core-properties"
+#define NS_XSI "http://www.w3.org/2001/XMLSchema-instance"
 #define MAXIDS 65536
 
 /* ---- part names ---- */
@@ -984,11 +985,12 @@ EXPORT NOHandler NOPackage_getThumbnail(NOHandler *pH)
 	return lID ? handle(lP, lID) : handle_err(E_NOTHING);
 }
 
-EXPORT uint32_t NOPartWithResources_hasThumbnail(NOHandler *pH) { return part_of(pH) && thumb_of(pH->mPackage, pH->mID); }
+/* The package's own handler (mID 0) answers for the package. */
+EXPORT uint32_t NOPartWithResources_hasThumbnail(NOHandler *pH) { return (pH->mID ? (void *)part_of(pH) : pkg_of(pH)) && thumb_of(pH->mPackage, pH->mID); }
 
 EXPORT NOHandler NOPartWithResources_getThumbnail(NOHandler *pH)
 {
-	uint32_t lID = part_of(pH) ? thumb_of(pH->mPackage, pH->mID) : 0;
+	uint32_t lID = (pH->mID ? (void *)part_of(pH) : pkg_of(pH)) ? thumb_of(pH->mPackage, pH->mID) : 0;
 	if (!pH->mError && !lID)
 		pH->mError = E_NOTHING;
 	return lID ? handle(pH->mPackage, lID) : handle_err(E_NOTHING);
@@ -1227,6 +1229,12 @@ static xmlNodePtr core_node(NOHandler *pH, uint32_t pType, int pCreate)
 		lNsp = xmlNewNs(lRoot, BAD_CAST lNs, BAD_CAST lPrefix);
 	}
 	xmlNodePtr lN = xmlNewChild(lRoot, lNsp, BAD_CAST lName, NULL);
+	if (lNs == mCoreNs[2]) {   /* OPC: dcterms:created and dcterms:modified are typed W3CDTF */
+		xmlNsPtr lXsi = xmlSearchNsByHref(lX->doc, lRoot, BAD_CAST NS_XSI);
+		char lType[32];
+		snprintf(lType, sizeof lType, "%s%sW3CDTF", lNsp->prefix ? (const char *)lNsp->prefix : "", lNsp->prefix ? ":" : "");
+		xmlNewNsProp(lN, lXsi ? lXsi : xmlNewNs(lRoot, BAD_CAST NS_XSI, BAD_CAST "xsi"), BAD_CAST "type", BAD_CAST lType);
+	}
 	node_id(lX, lN);
 	return lN;
 }

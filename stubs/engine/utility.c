@@ -59,30 +59,45 @@ EXPORT void NOUtility_getCSVFileColumnNames(const char *pFile, NOVoidHandler *pN
 	free(lB);
 }
 
-/* #RRGGBB, #AARRGGBB (sRGB bytes) and sc#r,g,b or sc#a,r,g,b (scRGB numbers); alpha defaults to
- * 1; anything else gives all 0. */
+/* #RRGGBB, #AARRGGBB (sRGB bytes) and sc#r,g,b or sc#a,r,g,b (scRGB numbers), nothing after them but
+ * spaces, into pV = a, r, g, b; alpha defaults to 1. Returns 1 (sRGB) or 2 (scRGB); anything else
+ * gives 0 and all 0. */
+int color_parse(const char *pText, double pV[4])
+{
+	const char *lP = pText + strspn(pText, " \t");
+	char *lEnd = (char *)lP;
+	double lW[4];
+	int lN = 0, lKind = *lP == '#' ? 1 : strncasecmp(lP, "sc#", 3) ? 0 : 2;
+	if (lKind == 1) {
+		size_t lLen = strspn(lP + 1, "0123456789abcdefABCDEF");
+		unsigned long lX = strtoul(lP + 1, &lEnd, 16);
+		lN = lLen == 6 || lLen == 8 ? lLen / 2 : 0;
+		for (int i = lN - 1; i >= 0; i--, lX >>= 8)
+			lW[i] = (lX & 255) / 255.0;
+	} else if (lKind == 2)
+		for (lP += 3; lN < 4; lN++, lP = lEnd + strspn(lEnd, " \t,")) {
+			char *lNext;
+			lW[lN] = strtod(lP, &lNext);
+			if (lNext == lP)
+				break;
+			lEnd = lNext;
+		}
+	pV[0] = 1;
+	if ((lN == 3 || lN == 4) && !lEnd[strspn(lEnd, " \t")]) {
+		memcpy(pV + 4 - lN, lW, lN * sizeof(double));
+		return lKind;
+	}
+	memset(pV, 0, 4 * sizeof(double));
+	return 0;
+}
+
 EXPORT void NOUtility_getColorFromXPSString(const char *pText, double *pR, double *pG, double *pB, double *pA)
 {
-	char *lT = cstr(pText), *lP = lT ? lT + strspn(lT, " \t") : NULL, *lEnd;
-	double lV[4] = { 1, 0, 0, 0 }, lW[4];
-	int n = 0;
-	if (lP && *lP == '#') {
-		size_t lLen = strspn(lP + 1, "0123456789abcdefABCDEF");
-		unsigned long lX = strtoul(lP + 1, NULL, 16);
-		n = lLen == 6 || lLen == 8 ? lLen / 2 : 0;
-		for (int i = n - 1; i >= 0; i--, lX >>= 8)
-			lW[i] = (lX & 255) / 255.0;
-	} else if (lP && !strncasecmp(lP, "sc#", 3))
-		for (lP += 3; n < 4; n++, lP = lEnd + strspn(lEnd, " \t,")) {
-			lW[n] = strtod(lP, &lEnd);
-			if (lEnd == lP)
-				break;
-		}
+	char *lT = cstr(pText);
+	double lV[4] = { 0 };
+	if (lT)
+		color_parse(lT, lV);
 	free(lT);
-	if (n == 3 || n == 4)
-		memcpy(lV + 4 - n, lW, n * sizeof(double));
-	else
-		lV[0] = 0;
 	*pA = lV[0], *pR = lV[1], *pG = lV[2], *pB = lV[3];
 }
 
