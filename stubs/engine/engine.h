@@ -120,7 +120,7 @@ void pkg_set_bytes(Package *p, uint32_t id, unsigned char *data, size_t len); /*
 int pkg_write(Package *p, unsigned char **buf, size_t *len);   /* ZIP; 0 on success */
 Package *pkg_read(const unsigned char *buf, size_t len, uint32_t *err);
 char *uri_resolve(const char *base, const char *ref); /* absolute part name */
-char *uri_relative(const char *from, const char *to);  /* reference from part to part */
+char *uri_absolute(const char *to);  /* a reference to a part: its absolute name, which is valid from any part */
 uint32_t pkg_docs(Package *p, uint32_t *out, uint32_t max);
 uint32_t pkg_pages(Package *p, uint32_t doc, uint32_t *out, uint32_t max);
 uint32_t pkg_doc_of_page(Package *p, uint32_t page);
@@ -165,6 +165,18 @@ int glyphs_box(XDoc *x, xmlNodePtr g, int from, int to, doubleRectC *box);
 FT_Library ft_library(void);   /* the one FreeType instance */
 /* The FreeType face of a Glyphs run's font; *data holds its bytes until FT_Done_Face, then free it. */
 FT_Face glyphs_face(XDoc *x, xmlNodePtr glyphs, unsigned char **data);
+
+/* Exported entry points that other files call too (package.c, resources.c, core.c). */
+EXPORT NOHandler NOPackage_create(uint32_t emptyDoc, const char *name);
+EXPORT NOHandler NOPackage_getDocument(NOHandler *h, uint32_t index);
+EXPORT NOHandler NODocument_createPage(NOHandler *h);
+EXPORT NOHandler NOPackage_readPackageFromBuffer(const char *name, const char *buf, uint32_t size);
+EXPORT void NOPackage_writePackageToFile(NOHandler *h, const char *name);
+EXPORT void NOPackage_destroyPackage(NOHandler *h);
+EXPORT NOHandler NOPackage_createFromImage(const char *file);
+EXPORT void NOVector_addPartID(NOVectorHandler *h, uint16_t id);
+EXPORT uint32_t NOVector_size(NOVectorHandler *h);
+EXPORT uint16_t NOVector_getPartIDAtIndex(NOVectorHandler *h, uint32_t index);
 
 /* The callback of NOProgressReporterHandler. */
 typedef void (*progress_fn)(void *handler, unsigned percent);

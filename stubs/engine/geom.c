@@ -28,11 +28,11 @@ doubleMatrixC m_parse(const char *pS)
 	return m;
 }
 
-void m_apply(doubleMatrixC m, double *pX, double *pY)
+void m_apply(doubleMatrixC pMatrix, double *pX, double *pY)
 {
 	double lX = *pX;
-	*pX = m.xx * lX + m.xy * *pY + m.x0;
-	*pY = m.yx * lX + m.yy * *pY + m.y0;
+	*pX = pMatrix.xx * lX + pMatrix.xy * *pY + pMatrix.x0;
+	*pY = pMatrix.yx * lX + pMatrix.yy * *pY + pMatrix.y0;
 }
 
 /* The element's own RenderTransform: the attribute, or a MatrixTransform in Owner.RenderTransform. */
@@ -62,12 +62,12 @@ doubleMatrixC node_ctm(xmlNodePtr pN)
 	return m;
 }
 
-doubleRectC box_transform(doubleRectC r, doubleMatrixC m)
+doubleRectC box_transform(doubleRectC pRect, doubleMatrixC pMatrix)
 {
-	double lX[4] = { r.mLeft, r.mRight, r.mLeft, r.mRight }, lY[4] = { r.mTop, r.mTop, r.mBottom, r.mBottom };
+	double lX[4] = { pRect.mLeft, pRect.mRight, pRect.mLeft, pRect.mRight }, lY[4] = { pRect.mTop, pRect.mTop, pRect.mBottom, pRect.mBottom };
 	doubleRectC lOut = { 1e300, 1e300, -1e300, -1e300 };
 	for (int i = 0; i < 4; i++) {
-		m_apply(m, &lX[i], &lY[i]);
+		m_apply(pMatrix, &lX[i], &lY[i]);
 		if (lX[i] < lOut.mLeft) lOut.mLeft = lX[i];
 		if (lX[i] > lOut.mRight) lOut.mRight = lX[i];
 		if (lY[i] < lOut.mTop) lOut.mTop = lY[i];
@@ -85,15 +85,15 @@ unsigned char *font_bytes(Package *pP, uint32_t pID, size_t *pLen)
 		return lData;
 	const char *lBase = strrchr(lPart->name, '/') + 1;
 	unsigned char lKey[16];
-	int k = 0;
-	for (const char *s = lBase; *s && *s != '.' && k < 32; s++) {
-		int lHex = *s >= '0' && *s <= '9' ? *s - '0' : (*s | 32) >= 'a' && (*s | 32) <= 'f' ? (*s | 32) - 'a' + 10 : -1;
+	int lDigits = 0;
+	for (const char *lS = lBase; *lS && *lS != '.' && lDigits < 32; lS++) {
+		int lHex = *lS >= '0' && *lS <= '9' ? *lS - '0' : (*lS | 32) >= 'a' && (*lS | 32) <= 'f' ? (*lS | 32) - 'a' + 10 : -1;
 		if (lHex < 0)
 			continue;
-		lKey[k / 2] = k % 2 ? (lKey[k / 2] | lHex) : lHex << 4;
-		k++;
+		lKey[lDigits / 2] = lDigits % 2 ? (lKey[lDigits / 2] | lHex) : lHex << 4;
+		lDigits++;
 	}
-	if (k == 32)
+	if (lDigits == 32)
 		for (int i = 0; i < 32; i++)
 			lData[i] ^= lKey[15 - i % 16];
 	return lData;
@@ -148,13 +148,13 @@ int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)
 	unsigned char *lData;
 	FT_Face lFace = glyphs_face(pX, pG, &lData);
 	double lUpem = lFace ? lFace->units_per_EM : 1, lAsc = lFace ? lFace->ascender / lUpem : 0.8, lDesc = lFace ? lFace->descender / lUpem : -0.2;
-	const unsigned char *s = (const unsigned char *)(lText ? lText : "");
-	if (!strncmp((const char *)s, "{}", 2))
-		s += 2;
+	const unsigned char *lS = (const unsigned char *)(lText ? lText : "");
+	if (!strncmp((const char *)lS, "{}", 2))
+		lS += 2;
 	const char *lI = lIdx;
 	double lStart = lX, lEnd = lX, lDir = (int)x_num(pG, "BidiLevel", 0) % 2 ? -1 : 1;   /* odd: right to left */
-	for (int i = 0; *s && (pTo < 0 || i < pTo); i++) {
-		uint32_t c = utf8_next(&s);
+	for (int i = 0; *lS && (pTo < 0 || i < pTo); i++) {
+		uint32_t lChar = utf8_next(&lS);
 		double lAdv = -1;
 		/* Indices: "glyph,advance,…;" entries, one a character here; an advance is in 1/100 em. */
 		if (lI && *lI) {
@@ -164,7 +164,7 @@ int glyphs_box(XDoc *pX, xmlNodePtr pG, int pFrom, int pTo, doubleRectC *pBox)
 			lI = lSemi ? lSemi + 1 : lI + strlen(lI);
 		}
 		if (lAdv < 0)
-			lAdv = lFace && !FT_Load_Glyph(lFace, FT_Get_Char_Index(lFace, c), FT_LOAD_NO_SCALE)
+			lAdv = lFace && !FT_Load_Glyph(lFace, FT_Get_Char_Index(lFace, lChar), FT_LOAD_NO_SCALE)
 				? lFace->glyph->metrics.horiAdvance / lUpem * lEm : 0.6 * lEm;
 		if (i == pFrom)
 			lStart = lX;

@@ -462,7 +462,7 @@ static int has_mask(XDoc *pX, xmlNodePtr pN)
 	return lR;
 }
 
-static const char *brush_props[] = { "Fill", "Stroke" };
+static const char *mBrushProps[] = { "Fill", "Stroke" };
 #define NPROPS(n) (NODE_IS(n, "Path") ? 2 : 1)
 
 static int transparent(XDoc *pX, xmlNodePtr pN)
@@ -471,7 +471,7 @@ static int transparent(XDoc *pX, xmlNodePtr pN)
 		return 1;
 	for (int i = 0; i < NPROPS(pN); i++) {
 		Brush lB;
-		brush_of(pX, pN, brush_props[i], &lB);
+		brush_of(pX, pN, mBrushProps[i], &lB);
 		if (lB.alpha < 1)
 			return 1;
 	}
@@ -487,7 +487,7 @@ static int flatten(XDoc *pX, xmlNodePtr pN)
 	if (has_mask(pX, pN))
 		return 0;
 	for (int i = 0; i < NPROPS(pN); i++) {
-		brush_of(pX, pN, brush_props[i], &lB[i]);
+		brush_of(pX, pN, mBrushProps[i], &lB[i]);
 		if (lB[i].kind == 2 && (lOp < 1 || lB[i].alpha < 1))
 			return 0;
 	}
@@ -503,7 +503,7 @@ static int flatten(XDoc *pX, xmlNodePtr pN)
 			xmlSetProp(lB[i].el, (const xmlChar *)"Color", (const xmlChar *)lBuf);
 			xmlUnsetProp(lB[i].el, (const xmlChar *)"Opacity");
 		} else
-			xmlSetProp(pN, (const xmlChar *)brush_props[i], (const xmlChar *)lBuf);
+			xmlSetProp(pN, (const xmlChar *)mBrushProps[i], (const xmlChar *)lBuf);
 		lChanged = 1;
 	}
 	if (lOp < 1)
@@ -948,7 +948,6 @@ static xmlNodePtr clone(xmlNodePtr pN, xmlNodePtr pParent)
 static void refs_rebase(XDoc *pX, xmlNodePtr pN, Package *pSrc, const char *pSName, uint32_t *pMap)
 {
 	static const char *lAttrs[] = { "FontUri", "ImageSource" };
-	Part *lDp = pkg_part(pX->pkg, pX->part);
 	for (xmlNodePtr c = pN; c; c = c->next) {
 		if (c->type != XML_ELEMENT_NODE)
 			continue;
@@ -963,7 +962,7 @@ static void refs_rebase(XDoc *pX, xmlNodePtr pN, Package *pSrc, const char *pSNa
 				if (lSid && lSid < 65536)
 					lNid = pMap[lSid] ? pMap[lSid] : (pMap[lSid] = pkg_copy_part(pX->pkg, pSrc, lSid, pX->part));
 				Part *lNp = lNid ? pkg_part(pX->pkg, lNid) : NULL;
-				if (lNp && (lRel = uri_relative(lDp->name, lNp->name))) {
+				if (lNp && (lRel = uri_absolute(lNp->name))) {
 					size_t lLen = strlen(lRel) + (lFrag ? strlen(lFrag + 1) + 2 : 1);
 					char *lNv = malloc(lLen);
 					snprintf(lNv, lLen, lFrag ? "%s#%s" : "%s", lRel, lFrag ? lFrag + 1 : "");

@@ -51,7 +51,7 @@ char *uri_resolve(const char *pBase, const char *pRef)
 	return lOut;
 }
 
-char *uri_relative(const char *pFrom, const char *pTo)
+char *uri_absolute(const char *pTo)
 {
 	return strdup(pTo);
 }
@@ -386,23 +386,23 @@ uint32_t pkg_doc_of_page(Package *pP, uint32_t pPage)
 }
 
 /* Fonts (FontUri) or images (ImageSource) that a page's markup names, and its required resources. */
-static uint32_t markup_refs(Package *pP, uint32_t pPage, xmlNodePtr pN, const char *pAttr, uint32_t *pOut, uint32_t lN, uint32_t pMax)
+static uint32_t markup_refs(Package *pP, uint32_t pPage, xmlNodePtr pN, const char *pAttr, uint32_t *pOut, uint32_t pCount, uint32_t pMax)
 {
-	for (; pN && lN < pMax; pN = pN->next) {
+	for (; pN && pCount < pMax; pN = pN->next) {
 		if (pN->type != XML_ELEMENT_NODE)
 			continue;
 		char *lV = x_attr(pN, pAttr);
 		if (lV && lV[0] != '{') {
 			char *lAbs = uri_resolve(pkg_part(pP, pPage)->name, lV);
 			uint32_t lID = pkg_find(pP, lAbs);
-			if (lID && index_of(pOut, lN, lID) == UINT32_MAX)
-				pOut[lN++] = lID;
+			if (lID && index_of(pOut, pCount, lID) == UINT32_MAX)
+				pOut[pCount++] = lID;
 			free(lAbs);
 		}
 		xmlFree(lV);
-		lN = markup_refs(pP, pPage, pN->children, pAttr, pOut, lN, pMax);
+		pCount = markup_refs(pP, pPage, pN->children, pAttr, pOut, pCount, pMax);
 	}
-	return lN;
+	return pCount;
 }
 
 uint32_t pkg_page_resources(Package *pP, uint32_t pPage, uint32_t pType, uint32_t *pOut, uint32_t pMax)

@@ -12,11 +12,6 @@
 #include <fontconfig/fontconfig.h>
 #include <tiffio.h>
 
-/* Entry points of the core used to build a package from an image. */
-NOHandler NOPackage_create(uint32_t pEmptyDoc, const char *pName);
-NOHandler NOPackage_getDocument(NOHandler *pH, uint32_t pIndex);
-NOHandler NODocument_createPage(NOHandler *pH);
-
 /* The package of a part handler whose part is of the given type. */
 static Package *typed(NOHandler *pH, uint32_t pType)
 {
@@ -186,7 +181,7 @@ EXPORT uint32_t NOFont_replaceWithFile(NOHandler *pH, const char *pFile)
 
 /* NCommon.Image.Format, with each format's part extension and content type. */
 enum { IF_unknown, IF_png, IF_tiff, IF_jpeg, IF_hdphoto };
-static const struct { const char *ext, *ctype; } formats[] = {
+static const struct { const char *ext, *ctype; } mFormats[] = {
 	{ "bin", "application/octet-stream" }, { "png", "image/png" }, { "tif", "image/tiff" },
 	{ "jpg", "image/jpeg" }, { "wdp", "image/vnd.ms-photo" } };
 /* NCommon.Image.ColorType */
@@ -310,7 +305,7 @@ static uint32_t img_info(const unsigned char *pB, size_t pN, const char *pCType,
 	else if (pN >= 3 && !memcmp(pB, "II\xBC", 3))
 		pInfo->fmt = IF_hdphoto;
 	for (uint32_t f = IF_png; !pInfo->fmt && pCType && f <= IF_hdphoto; f++)
-		if (!strcasecmp(pCType, formats[f].ctype))
+		if (!strcasecmp(pCType, mFormats[f].ctype))
 			pInfo->fmt = f;
 	if (pInfo->xres <= 0)
 		pInfo->xres = 96;
@@ -413,7 +408,7 @@ static NOHandler add_file(NOHandler *pH, const char *pPath, uint32_t pType)
 		lExt = lDot && !strcasecmp(lDot, ".otf") ? "otf" : "ttf";
 		FT_Done_Face(lF);
 	} else if (pType == PT_Image && img_info(lB, lN, NULL, &lInfo))
-		lExt = formats[lInfo.fmt].ext;
+		lExt = mFormats[lInfo.fmt].ext;
 	else {
 		free(lB);
 		pH->mError = E_FORMAT;
@@ -548,7 +543,7 @@ EXPORT NOHandler NOPackage_createFromImage(const char *pFile)
 		lH.mError = E_NOTHING;
 		return lH;
 	}
-	uint32_t lID = add_resource(lP, lPage.mID, formats[lInfo.fmt].ext, PT_Image, lB, lN);
+	uint32_t lID = add_resource(lP, lPage.mID, mFormats[lInfo.fmt].ext, PT_Image, lB, lN);
 	double lW = lInfo.w * 96.0 / lInfo.xres, lHt = lInfo.h * 96.0 / lInfo.yres;
 	char lNum[2][32], lRect[80], lData[120];
 	snprintf(lNum[0], 32, "%g", lW), snprintf(lNum[1], 32, "%g", lHt);

@@ -10,11 +10,6 @@
 
 #define MAXPAGES 65536
 
-/* The core's vector entry points. */
-void NOVector_addPartID(NOVectorHandler *pH, uint16_t pID);
-uint32_t NOVector_size(NOVectorHandler *pH);
-uint16_t NOVector_getPartIDAtIndex(NOVectorHandler *pH, uint32_t pIndex);
-
 /* A text selection: entries of (Glyphs id, its matrix, box of the matched characters, text). */
 typedef struct { uint32_t id; doubleMatrixC m; doubleRectC box; char *text; } TItem;
 typedef struct { TItem *v; uint32_t n; } TSel;
@@ -36,10 +31,10 @@ void tsel_free(void *pT)
 	free(pT);
 }
 
-static void ts_add(TSel *pT, uint32_t pID, doubleMatrixC m, doubleRectC pBox, const char *pText, size_t pLen)
+static void ts_add(TSel *pT, uint32_t pID, doubleMatrixC pMatrix, doubleRectC pBox, const char *pText, size_t pLen)
 {
 	pT->v = realloc(pT->v, (pT->n + 1) * sizeof *pT->v);
-	pT->v[pT->n++] = (TItem){ pID, m, pBox, strndup(pText, pLen) };
+	pT->v[pT->n++] = (TItem){ pID, pMatrix, pBox, strndup(pText, pLen) };
 }
 
 static void ts_copy(TSel *pDst, const TSel *pSrc)
@@ -98,9 +93,9 @@ static uint32_t *doc_pages(NOHandler *pH, Package **pP, uint32_t *pN)
 /* A run's text and the length of its "{}" escape. */
 static char *run_text(xmlNodePtr pG, int *pSkip)
 {
-	char *s = x_attr(pG, "UnicodeString");
-	*pSkip = s && !strncmp(s, "{}", 2) ? 2 : 0;
-	return s;
+	char *lText = x_attr(pG, "UnicodeString");
+	*pSkip = lText && !strncmp(lText, "{}", 2) ? 2 : 0;
+	return lText;
 }
 
 static int cps(const char *s, size_t pBytes)   /* code points in the first pBytes of s */
@@ -328,21 +323,21 @@ typedef struct { const char *find, *with; NOVectorHandler *missing; int dry; uin
 
 static int replace_each(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
-	Replace *r = pCtx;
+	Replace *lR = pCtx;
 	int lSkip;
 	char *s = run_text(pG, &lSkip);
-	int lHit = s && strstr(s + lSkip, r->find);
+	int lHit = s && strstr(s + lSkip, lR->find);
 	xmlFree(s);
 	if (!lHit)
 		return 0;
-	uint32_t lFont = run_font(pX, pG), i = 0, lN = NOVector_size(r->missing);
-	if (font_draws(pX, pG, r->with))
-		r->count += replace_run(pX, pG, r->find, r->with, r->dry);
+	uint32_t lFont = run_font(pX, pG), i = 0, lN = NOVector_size(lR->missing);
+	if (font_draws(pX, pG, lR->with))
+		lR->count += replace_run(pX, pG, lR->find, lR->with, lR->dry);
 	else if (lFont) {                     /* listed once */
-		while (i < lN && NOVector_getPartIDAtIndex(r->missing, i) != lFont)
+		while (i < lN && NOVector_getPartIDAtIndex(lR->missing, i) != lFont)
 			i++;
 		if (i == lN)
-			NOVector_addPartID(r->missing, lFont);
+			NOVector_addPartID(lR->missing, lFont);
 	}
 	return 0;
 }
@@ -386,10 +381,10 @@ static xmlNodePtr by_name(xmlNodePtr pN, const char *pName)
 /* Does the reference, against the document or against the page itself, name this page? */
 static int names_page(const char *pRef, const char *pDoc, const char *pPage)
 {
-	char *a = uri_resolve(pDoc, pRef), *b = uri_resolve(pPage, pRef);
-	int lHit = (a && !strcasecmp(a, pPage)) || (b && !strcasecmp(b, pPage));
-	free(a);
-	free(b);
+	char *lA = uri_resolve(pDoc, pRef), *lB = uri_resolve(pPage, pRef);
+	int lHit = (lA && !strcasecmp(lA, pPage)) || (lB && !strcasecmp(lB, pPage));
+	free(lA);
+	free(lB);
 	return lHit;
 }
 

@@ -8,12 +8,6 @@
 #include <strings.h>
 #include <libxml/parser.h>
 
-/* Entry points of the package core and of resources.c. */
-NOHandler NOPackage_createFromImage(const char *pFile);
-void NOPackage_writePackageToFile(NOHandler *pH, const char *pFile);
-NOHandler NOPackage_readPackageFromBuffer(const char *pName, const char *pBuf, uint32_t pSize);
-void NOPackage_destroyPackage(NOHandler *pH);
-
 static unsigned char *file_of(const char *pName, size_t *pLen)
 {
 	char *lName = cstr(pName);
@@ -39,21 +33,21 @@ EXPORT void NOUtility_getCSVFileColumnNames(const char *pFile, NOVoidHandler *pN
 	char *lField = malloc(lN + 1);
 	int lQuoted = 0, lAny = i < lN && lB[i] != '\n' && lB[i] != '\r';
 	for (; lAny; i++) {
-		int c = i < lN ? lB[i] : -1;
-		if (lQuoted && c == '"' && i + 1 < lN && lB[i + 1] == '"')
+		int lChar = i < lN ? lB[i] : -1;
+		if (lQuoted && lChar == '"' && i + 1 < lN && lB[i + 1] == '"')
 			lField[k++] = lB[i++];
-		else if (c == '"')
+		else if (lChar == '"')
 			lQuoted = !lQuoted;
-		else if (lQuoted && c >= 0)
-			lField[k++] = c;
-		else if (c == ',' || c == '\n' || c == '\r' || c < 0) {
+		else if (lQuoted && lChar >= 0)
+			lField[k++] = lChar;
+		else if (lChar == ',' || lChar == '\n' || lChar == '\r' || lChar < 0) {
 			lField[k] = 0;
 			strvec_push(pNames->mPtr, lField);
 			k = 0;
-			if (c != ',')
+			if (lChar != ',')
 				break;
 		} else
-			lField[k++] = c;
+			lField[k++] = lChar;
 	}
 	free(lField);
 	free(lB);
@@ -123,15 +117,15 @@ EXPORT uint32_t NOUtility_runScript(const char *pScript, NOVoidHandler *pIn, NOV
 EXPORT uint32_t NOUtility_convertToXPSViaPrinter(const char *pSource, const char *pDestination, const char *pPrinterOutputFile, const char *pDriverName, uint32_t pTimeOut)
 {
 	char *lTo = cstr(pDestination);
-	size_t n = 0;
-	unsigned char *lB = file_of(pSource, &n);
+	size_t lLen = 0;
+	unsigned char *lB = file_of(pSource, &lLen);
 	uint32_t lRC = !lB || !lTo || !*lTo ? E_IO : E_FORMAT;
-	NOHandler lPkg = lRC == E_FORMAT ? NOPackage_readPackageFromBuffer("", (const char *)lB, (uint32_t)n) : (NOHandler){ .mError = E_IO };
+	NOHandler lPkg = lRC == E_FORMAT ? NOPackage_readPackageFromBuffer("", (const char *)lB, (uint32_t)lLen) : (NOHandler){ .mError = E_IO };
 	int lXps = !lPkg.mError && pkg_seq(lPkg.mPackage);
 	NOPackage_destroyPackage(&lPkg);
 	if (lRC == E_FORMAT && lXps) {
-		lRC = write_file(lTo, lB, n) ? 0 : E_IO;
-	} else if (lRC == E_FORMAT && n >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
+		lRC = write_file(lTo, lB, lLen) ? 0 : E_IO;
+	} else if (lRC == E_FORMAT && lLen >= 4 && (!memcmp(lB, "\x89PNG", 4) || !memcmp(lB, "\xFF\xD8\xFF", 3) || !memcmp(lB, "II*\0", 4) || !memcmp(lB, "MM\0*", 4))) {
 		NOHandler lH = NOPackage_createFromImage(pSource);
 		if (!lH.mError)
 			NOPackage_writePackageToFile(&lH, lTo);
