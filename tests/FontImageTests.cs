@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Text;
 using System.Xml.Linq;
 using Xunit;
@@ -39,54 +38,6 @@ namespace CalbeVik.Tests
 			return lOut;
 		}
 
-		/// A w × h RGB PNG, with a pHYs chunk when pPixelsPerMetre > 0.
-		private static byte[] png(int pW, int pH, uint pPixelsPerMetre)
-		{
-			MemoryStream lOut = new MemoryStream();
-			lOut.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			chunk(lOut, "IHDR", be(pW), be(pH), new byte[] { 8, 2, 0, 0, 0 });
-			if (pPixelsPerMetre > 0)
-			{
-				chunk(lOut, "pHYs", be((int)pPixelsPerMetre), be((int)pPixelsPerMetre), new byte[] { 1 });
-			}
-			MemoryStream lZ = new MemoryStream();
-			using (ZLibStream lZip = new ZLibStream(lZ, CompressionLevel.Optimal, true))
-			{
-				lZip.Write(new byte[(pW * 3 + 1) * pH]);
-			}
-			chunk(lOut, "IDAT", lZ.ToArray());
-			chunk(lOut, "IEND");
-			return lOut.ToArray();
-		}
-
-		private static byte[] be(int pValue)
-		{
-			return new byte[] { (byte)(pValue >> 24), (byte)(pValue >> 16), (byte)(pValue >> 8), (byte)pValue };
-		}
-
-		private static void chunk(MemoryStream pOut, string pType, params byte[][] pParts)
-		{
-			MemoryStream lBody = new MemoryStream();
-			lBody.Write(Encoding.ASCII.GetBytes(pType));
-			foreach (byte[] lPart in pParts)
-			{
-				lBody.Write(lPart);
-			}
-			byte[] lData = lBody.ToArray();
-			uint lCrc = 0xFFFFFFFF;
-			foreach (byte lByte in lData)
-			{
-				lCrc ^= lByte;
-				for (int k = 0; k < 8; k++)
-				{
-					lCrc = (lCrc >> 1) ^ (0xEDB88320 & (0 - (lCrc & 1)));
-				}
-			}
-			pOut.Write(be(lData.Length - 4));
-			pOut.Write(lData);
-			pOut.Write(be((int)~lCrc));
-		}
-
 		private static string glyphs(string pFont)
 		{
 			return "<Glyphs FontUri=\"" + pFont + "\" FontRenderingEmSize=\"12\" OriginX=\"10\" OriginY=\"20\" UnicodeString=\"Hi\" Fill=\"#FF000000\"/>";
@@ -116,11 +67,8 @@ namespace CalbeVik.Tests
 
 		private static NOPackage reopen(NOPackage pPackage)
 		{
-			uint lSize = 0;
-			pPackage.writePackageToBuffer(new byte[0], 0, ref lSize);
-			byte[] lBuffer = new byte[lSize];
-			pPackage.writePackageToBuffer(lBuffer, lSize, ref lSize);
-			return NOPackage.readPackageFromBuffer("re.xps", lBuffer, lSize);
+			byte[] lBuffer = TestXps.bytes(pPackage);
+			return NOPackage.readPackageFromBuffer("re.xps", lBuffer, (uint)lBuffer.Length);
 		}
 
 		[Fact]
@@ -179,7 +127,7 @@ namespace CalbeVik.Tests
 		[Fact]
 		public void imagesAreListedWithPropertiesAndWritten()
 		{
-			byte[] lPng = png(4, 2, 7559);
+			byte[] lPng = TestXps.png(4, 2, 7559);
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page(imagePath("/Resources/a.png") + imagePath("/Resources/b.jpg")) },
 				new[] { ("Resources/a.png", lPng), ("Resources/b.jpg", mJpeg) });
 			NOImageVector lImages = new NOImageVector(lPackage);
@@ -207,7 +155,7 @@ namespace CalbeVik.Tests
 			NOImageVector lOtherImages = new NOImageVector(lOther);
 			firstPage(lOther).getImages(lOtherImages);
 			string lFile = TestXps.tempFile(".png");
-			File.WriteAllBytes(lFile, png(3, 5, 0));
+			File.WriteAllBytes(lFile, TestXps.png(3, 5, 0));
 			NOPage lPage = firstPage(lPackage);
 			NOImage lFromFile = lPage.addImage(lFile);
 			Assert.Equal(96.0, lFromFile.getXResolution());
@@ -221,7 +169,7 @@ namespace CalbeVik.Tests
 		public void packageIsMadeFromAnImage(string pExtension, double pWidth, double pHeight)
 		{
 			string lFile = TestXps.tempFile(pExtension), lXps = TestXps.tempFile(".xps");
-			File.WriteAllBytes(lFile, pExtension == ".png" ? png(4, 2, 7559) : mJpeg);
+			File.WriteAllBytes(lFile, pExtension == ".png" ? TestXps.png(4, 2, 7559) : mJpeg);
 			NOPackage lPackage = NOPackage.createFromImage(lFile);
 			lPackage.writePackageToFile(lXps);
 			NOPackage lRead = NOPackage.readPackageFromFile(lXps);
@@ -264,7 +212,7 @@ namespace CalbeVik.Tests
 			NOPackage lPackage = TestXps.open(new[] { TestXps.page("") });
 			NOPage lPage = firstPage(lPackage);
 			string lPng = TestXps.tempFile(".png");
-			File.WriteAllBytes(lPng, png(1, 1, 0));
+			File.WriteAllBytes(lPng, TestXps.png(1, 1, 0));
 			Assert.Throws<NOException>(() => lPage.addFont("/nonexistent/font.ttf"));
 			Assert.Throws<NOException>(() => lPage.addFont(lPng));
 			Assert.Throws<NOException>(() => lPage.addImage(mSans));

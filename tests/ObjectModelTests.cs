@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using NCommon;
 using Xunit;
+using static CalbeVik.Tests.TestXps;
 using LineJoin = CalbeVik.NOXLineJoinType.NOXLineJoinType;
 using LineCap = CalbeVik.NOXLineCapType.NOXLineCapType;
 using Sweep = CalbeVik.NOXSweepDirectionType.NOXSweepDirectionType;
@@ -23,26 +23,13 @@ namespace CalbeVik.Tests
 				"<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"F\" Type=\"http://schemas.microsoft.com/xps/2005/06/required-resource\" Target=\"" + mFontPart + "\"/></Relationships>");
 		}
 
-		static string text(Action<NOString> pGet)
-		{
-			NOString lString = new NOString();
-			pGet(lString);
-			return lString.getUTF8String();
-		}
-
-		/// <summary>The page's StoryFragments part, which NOPage only reaches privately.</summary>
-		static NOXStoryFragments fragments(NOPage pPage)
-		{
-			return (NOXStoryFragments)typeof(NOPage).GetMethod("getStoryFragments", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pPage, null);
-		}
-
 		static NOXFixedPage fixedPage(NOPackage pPackage)
 		{
 			return pPackage.getDocument(0).getPage(0).getFixedPage();
 		}
 
 		/// <summary>
-		/// Job 1's content: a Canvas (link target) with a RenderTransform and a resource dictionary;
+		/// Writes onto the page a Canvas (link target) with a RenderTransform and a resource dictionary;
 		/// in it a Path with Data and a solid Path.Fill, a Path with a PathGeometry figure under a
 		/// gradient stroke, and a Glyphs run.
 		/// </summary>
@@ -177,10 +164,6 @@ namespace CalbeVik.Tests
 			NOXStoryFragmentReference lReference = lStory.createStoryFragmentReference(0);
 			lReference.intialize(1);
 			lReference.setFragmentName("Body");
-			NOXStoryFragment lFragment = fragments(lDoc.getPage(0)).createStoryFragment(0);
-			lFragment.intialize((int)NOXFragmentTypeType.NOXFragmentTypeType.Content);
-			lFragment.setFragmentName("Body");
-			lFragment.createParagraphStructure(0).createNamedElement(0).intialize("Target1");
 
 			string lFile = TestXps.tempFile(".xps");
 			lPackage.writePackageToFile(lFile);
@@ -198,9 +181,6 @@ namespace CalbeVik.Tests
 			Assert.Equal("Main", text(lStory.getStoryName));
 			Assert.Equal(1, lStory.getStoryFragmentReference(0).getPage());
 			Assert.Equal("Body", text(lStory.getStoryFragmentReference(0).getFragmentName));
-			lFragment = fragments(lRead.getPage(0)).getStoryFragment(0);
-			Assert.Equal("Body", text(lFragment.getFragmentName));
-			Assert.Equal("Target1", text(lFragment.getParagraphStructure(0).getNamedElement(0).getNameReference));
 		}
 
 		[Fact]

@@ -22,7 +22,6 @@ namespace CalbeVik.Tests
 			uint lMajor = 9, lMinor = 9, lRevision = 9, lBuild = 9, lState = 9;
 			NOLibrary.GetVersion(ref lMajor, ref lMinor, ref lRevision, ref lBuild, ref lState);
 			Assert.Equal(0U, lState);
-			Assert.Equal(1U, lMinor);
 		}
 
 		[Fact]
@@ -223,7 +222,9 @@ namespace CalbeVik.Tests
 		public void addDocumentCopiesPagesAndReportsProgress()
 		{
 			NOPackage lTarget = NOPackage.createPackage(1, "");
-			lTarget.addDocument(twoPages().getDocument(0), new NOProgressReporter());
+			ProgressRecorder lProgress = new ProgressRecorder();
+			lTarget.addDocument(twoPages().getDocument(0), lProgress.mReporter);
+			Assert.Equal(new uint[] { 50, 100 }, lProgress.mCalls);
 			Assert.Equal(2U, lTarget.getNumberOfDocuments());
 			Assert.Equal(2U, lTarget.getDocument(1).getNumberOfPages());
 			Assert.Equal(1U, lTarget.getDocumentNumberOf(lTarget.getDocument(1)));

@@ -27,12 +27,8 @@ namespace CalbeVik.Tests
 
 		static Dictionary<string, byte[]> parts(NOPackage pPackage)
 		{
-			uint lSize = 0;
-			pPackage.writePackageToBuffer(new byte[0], 0, ref lSize);
-			byte[] lBuffer = new byte[lSize];
-			pPackage.writePackageToBuffer(lBuffer, lSize, ref lSize);
-			using ZipArchive lZip = new ZipArchive(new MemoryStream(lBuffer));
-			return lZip.Entries.ToDictionary(e => e.FullName, e => { MemoryStream m = new MemoryStream(); e.Open().CopyTo(m); return m.ToArray(); });
+			using ZipArchive lZip = new ZipArchive(new MemoryStream(TestXps.bytes(pPackage)));
+			return lZip.Entries.ToDictionary(e => e.FullName, e => { MemoryStream lStream = new MemoryStream(); e.Open().CopyTo(lStream); return lStream.ToArray(); });
 		}
 
 		static string markup(NOPackage pPackage) => System.Text.Encoding.UTF8.GetString(parts(pPackage)["Documents/1/Pages/1.fpage"]);
@@ -55,8 +51,8 @@ namespace CalbeVik.Tests
 			Assert.NotEqual(0u, lGlyphs);
 			Assert.NotEqual(lPath, lGlyphs);
 			Assert.Equal(0u, lPage.findObjectAt(400, 520, 408, 528));
-			Assert.NotNull(lPage.getObject(lPath).asPath());
-			Assert.NotNull(lPage.getObject(lGlyphs).asGlyphs());
+			Assert.Equal("A", TestXps.text(lPage.getObject(lPath).asPath().getName));
+			Assert.Equal("B", TestXps.text(lPage.getObject(lGlyphs).asGlyphs().getName));
 			box(lPage.getBoundingBox(lPath), 100, 100, 300, 200);
 			Rect lText = lPage.getBoundingBox(lGlyphs);
 			Assert.Equal(100, lText.mLeft, 1);
@@ -122,7 +118,7 @@ namespace CalbeVik.Tests
 			Assert.Equal(new[] { lA, lB, lC }.OrderBy(i => i), ids(lAll));
 
 			Assert.Equal(1u, lAll.hasObject(lB));
-			Assert.NotNull(lAll.getSelectedObject((uint)Enumerable.Range(0, 3).First(i => lAll.getSelectedObjectID((uint)i) == lB)).asGlyphs());
+			Assert.Equal("B", TestXps.text(lAll.getSelectedObject((uint)Enumerable.Range(0, 3).First(i => lAll.getSelectedObjectID((uint)i) == lB)).asGlyphs().getName));
 			uint lFirst = lAll.getSelectedObjectID(0);
 			lAll.removeObjectFromSelection(0);
 			Assert.Equal((2u, 0u), (lAll.getNumberOfSelectedObjects(), lAll.hasObject(lFirst)));
@@ -162,11 +158,11 @@ namespace CalbeVik.Tests
 		{
 			NOPage lPage = open(mRect, out NOPackage lPackage);
 			NOPage lOther = TestXps.open(new[] { TestXps.page(mText.Replace("/Resources/DejaVuSans.ttf", "/Fonts/f.ttf")) }, new[] { ("Fonts/f.ttf", mFont) }).getDocument(0).getPage(0);
-			Assert.NotNull(lPage.copyPageOnTop(lOther));
+			Assert.Equal(1u, lPage.copyPageOnTop(lOther).getNumChilds());
 			Assert.Matches("<Canvas><Glyphs [^>]*FontUri=\"(?!/Fonts/f.ttf)", markup(lPackage));
 			Assert.Contains(parts(lPackage), p => p.Key.EndsWith(".ttf") && p.Key != "Resources/DejaVuSans.ttf");
 			uint lCopy = at(lPage, 150, 490);
-			Assert.NotNull(lPage.getObject(lCopy).asGlyphs());
+			Assert.Equal("B", TestXps.text(lPage.getObject(lCopy).asGlyphs().getName));
 			Rect lBox = lPage.getBoundingBox(lCopy), lSource = lOther.getBoundingBox(at(lOther, 150, 490));
 			Assert.Equal((lSource.mLeft, lSource.mRight), (lBox.mLeft, lBox.mRight));
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -13,9 +12,6 @@ namespace CalbeVik.Tests
 	{
 		// A 200 × 100 page with a red rectangle over (50,25)–(100,75).
 		private static readonly string mRedPage = TestXps.page("<Path Data=\"M 50,25 L 100,25 100,75 50,75 Z\" Fill=\"#FF0000\"/>", 200, 100);
-
-		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		private delegate void Progress(IntPtr pHandler, uint pPercent);
 
 		private static NOPage redPage()
 		{
@@ -158,13 +154,9 @@ namespace CalbeVik.Tests
 		[Fact]
 		public void progressReporterIsCalledOncePerPageRising()
 		{
-			List<uint> lCalls = new List<uint>();
-			Progress lProgress = (pHandler, pPercent) => lCalls.Add(pPercent);
-			NOProgressReporter lReporter = new NOProgressReporter();
-			lReporter.mHandler.mFunction = Marshal.GetFunctionPointerForDelegate(lProgress);
-			twoPages().exportToPDF(TestXps.tempFile(".pdf"), lReporter);
-			GC.KeepAlive(lProgress);
-			Assert.Equal(new uint[] { 50, 100 }, lCalls);
+			ProgressRecorder lProgress = new ProgressRecorder();
+			twoPages().exportToPDF(TestXps.tempFile(".pdf"), lProgress.mReporter);
+			Assert.Equal(new uint[] { 50, 100 }, lProgress.mCalls);
 		}
 
 		[Fact]

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Runtime.InteropServices;
 using System.Text;
 
 // The engine is called from one thread at a time, so the test classes run one after another.
@@ -8,6 +10,23 @@ using System.Text;
 
 namespace CalbeVik.Tests
 {
+	/// <summary>A progress reporter that records the percentages the engine reports to it.</summary>
+	public sealed class ProgressRecorder
+	{
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+		private delegate void Progress(IntPtr pHandler, uint pPercent);
+
+		private readonly Progress mProgress;
+		public readonly List<uint> mCalls = new List<uint>();
+		public readonly NOProgressReporter mReporter = new NOProgressReporter();
+
+		public ProgressRecorder()
+		{
+			mProgress = (pHandler, pPercent) => mCalls.Add(pPercent);
+			mReporter.mHandler.mFunction = Marshal.GetFunctionPointerForDelegate(mProgress);
+		}
+	}
+
 	/// <summary>
 	/// Builds small XPS packages for the tests: one document whose pages hold the given markup.
 	/// </summary>
@@ -58,6 +77,72 @@ namespace CalbeVik.Tests
 		{
 			byte[] lBytes = build(pPages, pExtra, pPageRels);
 			return NOPackage.readPackageFromBuffer("test.xps", lBytes, (uint)lBytes.Length);
+		}
+
+		/// <summary>The text that a getter taking an NOString gives.</summary>
+		public static string text(Action<NOString> pGet)
+		{
+			NOString lString = new NOString();
+			pGet(lString);
+			return lString.getUTF8String();
+		}
+
+		/// <summary>The package as writePackageToBuffer writes it.</summary>
+		public static byte[] bytes(NOPackage pPackage)
+		{
+			uint lSize = 0;
+			pPackage.writePackageToBuffer(new byte[0], 0, ref lSize);
+			byte[] lBuffer = new byte[lSize];
+			pPackage.writePackageToBuffer(lBuffer, lSize, ref lSize);
+			return lBuffer;
+		}
+
+		/// <summary>A black w × h RGB PNG, with a pHYs chunk when pPixelsPerMetre > 0.</summary>
+		public static byte[] png(int pW, int pH, uint pPixelsPerMetre = 0)
+		{
+			MemoryStream lOut = new MemoryStream();
+			lOut.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			chunk(lOut, "IHDR", be(pW), be(pH), new byte[] { 8, 2, 0, 0, 0 });
+			if (pPixelsPerMetre > 0)
+			{
+				chunk(lOut, "pHYs", be((int)pPixelsPerMetre), be((int)pPixelsPerMetre), new byte[] { 1 });
+			}
+			MemoryStream lZ = new MemoryStream();
+			using (ZLibStream lZip = new ZLibStream(lZ, CompressionLevel.Optimal, true))
+			{
+				lZip.Write(new byte[(pW * 3 + 1) * pH]);
+			}
+			chunk(lOut, "IDAT", lZ.ToArray());
+			chunk(lOut, "IEND");
+			return lOut.ToArray();
+		}
+
+		private static byte[] be(int pValue)
+		{
+			return new byte[] { (byte)(pValue >> 24), (byte)(pValue >> 16), (byte)(pValue >> 8), (byte)pValue };
+		}
+
+		private static void chunk(MemoryStream pOut, string pType, params byte[][] pParts)
+		{
+			MemoryStream lBody = new MemoryStream();
+			lBody.Write(Encoding.ASCII.GetBytes(pType));
+			foreach (byte[] lPart in pParts)
+			{
+				lBody.Write(lPart);
+			}
+			byte[] lData = lBody.ToArray();
+			uint lCrc = 0xFFFFFFFF;
+			foreach (byte lByte in lData)
+			{
+				lCrc ^= lByte;
+				for (int k = 0; k < 8; k++)
+				{
+					lCrc = (lCrc >> 1) ^ (0xEDB88320 & (0 - (lCrc & 1)));
+				}
+			}
+			pOut.Write(be(lData.Length - 4));
+			pOut.Write(lData);
+			pOut.Write(be((int)~lCrc));
 		}
 
 		public static string tempFile(string pExtension)

@@ -30,11 +30,7 @@ namespace CalbeVik.Tests
 		/// <summary>The page's markup as written out in the package.</summary>
 		static string markup(NOPackage pPackage, int pPage)
 		{
-			uint lSize = 0;
-			pPackage.writePackageToBuffer(new byte[0], 0, ref lSize);
-			byte[] lBytes = new byte[lSize];
-			pPackage.writePackageToBuffer(lBytes, lSize, ref lSize);
-			using ZipArchive lZip = new ZipArchive(new MemoryStream(lBytes));
+			using ZipArchive lZip = new ZipArchive(new MemoryStream(TestXps.bytes(pPackage)));
 			using StreamReader lReader = new StreamReader(lZip.GetEntry("Documents/1/Pages/" + pPage + ".fpage").Open());
 			return lReader.ReadToEnd();
 		}
@@ -87,14 +83,14 @@ namespace CalbeVik.Tests
 			Assert.Equal(1u, lPage.hasTextSelection());
 			(uint lHit, _, _, string lText) = entry(lPage.getTextSelection(), 0);
 			Assert.Equal((lId, "hello world"), (lHit, lText));
-			double x1 = 0, y1 = 0, x2 = 0, y2 = 0, x3 = 0, y3 = 0, x4 = 0, y4 = 0, lSize = 0;
-			lPage.getTextProperties(lId, ref x1, ref y1, ref x2, ref y2, ref x3, ref y3, ref x4, ref y4, ref lSize);
+			double lX1 = 0, lY1 = 0, lX2 = 0, lY2 = 0, lX3 = 0, lY3 = 0, lX4 = 0, lY4 = 0, lSize = 0;
+			lPage.getTextProperties(lId, ref lX1, ref lY1, ref lX2, ref lY2, ref lX3, ref lY3, ref lX4, ref lY4, ref lSize);
 			Assert.Equal(20, lSize);
-			Assert.InRange(x1, 99, 101);
-			Assert.InRange(x2, 200, 240);
-			Assert.Equal((x1, x2, y1, y3), (x4, x3, y2, y4));
-			Assert.InRange(y1, 75, 90);
-			Assert.InRange(y3, 100, 110);
+			Assert.InRange(lX1, 99, 101);
+			Assert.InRange(lX2, 200, 240);
+			Assert.Equal((lX1, lX2, lY1, lY3), (lX4, lX3, lY2, lY4));
+			Assert.InRange(lY1, 75, 90);
+			Assert.InRange(lY3, 100, 110);
 		}
 
 		[Fact]
@@ -144,8 +140,8 @@ namespace CalbeVik.Tests
 			uint lId = 0;
 			Assert.Equal(1u, lDoc.resolveLink("Second", ref lPage, ref lId));
 			Assert.Equal(lDoc.getPage(0).getPartID(), lPage);
-			double x = 0, lSize = 0;
-			lDoc.getPage(0).getTextProperties(lId, ref x, ref x, ref x, ref x, ref x, ref x, ref x, ref x, ref lSize);
+			double lCorner = 0, lSize = 0;
+			lDoc.getPage(0).getTextProperties(lId, ref lCorner, ref lCorner, ref lCorner, ref lCorner, ref lCorner, ref lCorner, ref lCorner, ref lCorner, ref lSize);
 			Assert.Equal(16, lSize);
 			Assert.Equal(1u, lDoc.resolveLink("Pages/2.fpage#Other", ref lPage, ref lId));
 			Assert.Equal(lDoc.getPage(1).getPartID(), lPage);
