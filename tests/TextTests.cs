@@ -7,6 +7,9 @@ namespace CalbeVik.Tests
 {
 	public class TextTests
 	{
+		/// <summary>The DejaVu font as the part /Resources/DejaVuSans.ttf.</summary>
+		static readonly (string, byte[])[] mFont = { ("Resources/DejaVuSans.ttf", File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")) };
+
 		const string mRun = "<Glyphs FontUri=\"{0}\" Fill=\"#FF000000\" FontRenderingEmSize=\"{1}\" OriginX=\"{2}\" OriginY=\"100\" UnicodeString=\"{3}\" {4}/>";
 
 		static string run(string pText, string pMore = "", double pX = 100, double pSize = 20, string pFont = "/Resources/DejaVuSans.ttf")
@@ -23,7 +26,7 @@ namespace CalbeVik.Tests
 			return TestXps.open(new[] {
 				TestXps.page(run("hello world", "Name=\"Title\"") + "<Canvas RenderTransform=\"1,0,0,1,0,300\">" + run("world peace world", "Name=\"Second\" Indices=\";;;\"", 50, 16, "../../../Resources/DejaVuSans.ttf") + "</Canvas>"),
 				TestXps.page(run("world again", "Name=\"Other\"")) },
-				new[] { ("Resources/DejaVuSans.ttf", File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")) },
+				mFont,
 				"<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"F\" Type=\"http://schemas.microsoft.com/xps/2005/06/required-resource\" Target=\"../../../Resources/DejaVuSans.ttf\"/></Relationships>");
 		}
 
@@ -97,7 +100,7 @@ namespace CalbeVik.Tests
 		public void rightToLeftRunsAreMeasuredLeftwardsFromTheirOrigin()
 		{
 			NOPage lPage = TestXps.open(new[] { TestXps.page(run("שלום עולם", "BidiLevel=\"1\"", 700)) },
-				new[] { ("Resources/DejaVuSans.ttf", File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")) }).getDocument(0).getPage(0);
+				mFont).getDocument(0).getPage(0);
 			Assert.Equal(1u, lPage.findAndSelectText("שלום", 0));
 			(_, _, doubleRectC lFirst, _) = entry(lPage.getTextSelection(), 0);
 			Assert.Equal(700, lFirst.mRight, 1);
