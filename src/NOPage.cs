@@ -26,6 +26,10 @@ namespace CalbeVik
         public NOPage(ref NOPackage pPackage, ushort pPageID)
         {
             mHandler = DravoTia.NOPage_new(ref pPackage.mHandler, pPageID);
+            if (mHandler.mError != 0)
+            {
+                throw new NOException(this.mHandler);
+            }
         }
 
         /// <summary>
@@ -429,13 +433,13 @@ namespace CalbeVik
             return new NOTextSelection(lHandle);
         }
 
-        /// <summary>
-        /// Unlike its neighbours, this method neither reads mError nor throws, so a native failure
-        /// goes unnoticed here.
-        /// </summary>
         public void selectTextMarquee(ref DravoTia.doubleRectC pTextRectangle)
         {
             DravoTia.NOPage_selectTextMarquee(ref mHandler, pTextRectangle);
+            if (mHandler.mError != 0)
+            {
+                throw new NOException(this.mHandler);
+            }
         }
 
         public DravoTia.doubleRectC getBoundingBox(uint pId)
@@ -586,12 +590,15 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// The four corner points and the size come back through ref arguments. No error check is
-        /// made after this call.
+        /// The four corner points and the size come back through ref arguments.
         /// </summary>
         public void getTextProperties(uint pTextObjectID, ref double pX1, ref double pY1, ref double pX2, ref double pY2, ref double pX3, ref double pY3, ref double pX4, ref double pY4, ref double pSize)
         {
             DravoTia.NOPage_getTextProperties(ref mHandler, pTextObjectID, ref pX1, ref pY1, ref pX2, ref pY2, ref pX3, ref pY3, ref pX4, ref pY4, ref pSize);
+            if (mHandler.mError != 0)
+            {
+                throw new NOException(this.mHandler);
+            }
         }
 
         /// <summary>

@@ -33,12 +33,10 @@ namespace CalbeVik
 				return this.mHandler;
 		}
 
-		/// <summary>
-		/// Decodes with the ANSI code page despite the name, so non-ASCII UTF-8 text can come back
-		/// altered.
-		/// </summary>
 		public string getUTF8String() {
-			return Marshal.PtrToStringAnsi(NOString_c_str(ref this.mHandler));
+			byte[] lBytes = new byte[this.size()];
+			Marshal.Copy(NOString_c_str(ref this.mHandler), lBytes, 0, lBytes.Length);
+			return Encoding.UTF8.GetString(lBytes);
 		}
 
 		public uint size() {
@@ -46,11 +44,12 @@ namespace CalbeVik
 		}
 
 		/// <summary>
-		/// Replaces the handler without deleting the previous native string.
+		/// Deletes the previous native string and replaces the handler with a copy of pArgument's.
 		/// </summary>
 		public void initializeFrom(NOString pArgument) {
 				string currString = pArgument.getUTF8String();
-				this.mHandler = NOString_newWithCString(System.Text.Encoding.UTF8.GetBytes(currString));
+				NOString_delete(ref this.mHandler);
+				this.mHandler = NOString_newWithCString(System.Text.Encoding.UTF8.GetBytes(currString + "\0"));
 		}
 
 	  public NOString(NOString pArgument) {

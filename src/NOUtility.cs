@@ -20,11 +20,7 @@ namespace CalbeVik
             NOUtility_getColorFromXPSString(buffer, ref r, ref g, ref b, ref alpha);
         }
 
-        /// <summary>
-        /// pOutput is a by-value string, so the assignment below never reaches the caller. Only the
-        /// returned error code comes back.
-        /// </summary>
-        public static UInt32 runScript(byte[] pXMLScript, NOPackageMap pInputFiles, NOPackageMap pOutputFiles, NOProgressReporter pReporter, string pOutput)
+        public static UInt32 runScript(byte[] pXMLScript, NOPackageMap pInputFiles, NOPackageMap pOutputFiles, NOProgressReporter pReporter, ref string pOutput)
         {
             // Native side fills this string. It is read back after the call.
             NOString lOutput = new NOString();

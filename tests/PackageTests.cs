@@ -78,6 +78,7 @@ namespace CalbeVik.Tests
 			Assert.Equal(1U, lPage.getPageNumber());
 			Assert.Equal(0U, lPage.getDocument().getDocumentNumber());
 			Assert.Equal(1U, lDoc.getPageNumberOf(lPage));
+			Assert.Equal(1U, new NOPage(ref lPackage, (ushort)lPage.getPartID()).getPageNumber());
 
 			NOPage lCopy = lDoc.insertPage(lPage, 0);
 			Assert.Equal(3U, lDoc.getNumberOfPages());
@@ -99,6 +100,7 @@ namespace CalbeVik.Tests
 			NOPackage lPackage = twoPages();
 			Assert.NotEqual(0U, Assert.Throws<NOException>(() => lPackage.getDocument(0).getPage(2)).getError());
 			Assert.NotEqual(0U, Assert.Throws<NOException>(() => lPackage.getDocument(1)).getError());
+			Assert.Equal(1U, Assert.Throws<NOException>(() => new NOPage(ref lPackage, 9999)).getError());
 			NODocument lStale = lPackage.getDocument(0);
 			NOPackage.destroyPackage(ref lPackage);
 			NOPackage.createPackage(1, "").getDocument(0).createPage();

@@ -236,6 +236,8 @@ namespace CalbeVik.Tests
 			Assert.Throws<NOException>(() => lPage.moveObject(9999, 1, 1));
 			Assert.Throws<NOException>(() => lPage.getObject(at(lPage, 150, 490)).asPath());
 			Assert.Throws<NOException>(() => lPage.getObject(at(lPage, 200, 150)).asGlyphs());
+			double lD = 0;
+			Assert.Throws<NOException>(() => lPage.getTextProperties(at(lPage, 200, 150), ref lD, ref lD, ref lD, ref lD, ref lD, ref lD, ref lD, ref lD, ref lD));
 			Assert.Throws<NOException>(() => lPage.getCopyOfSelection().getSelectedObjectID(0));
 			Assert.Equal((0u, 0u), (lPage.undo(), lPage.redo()));
 		}

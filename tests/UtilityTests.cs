@@ -37,8 +37,10 @@ namespace CalbeVik.Tests
 		public void runsWellFormedScriptsOnly()
 		{
 			NOPackageMap lIn = new NOPackageMap(new DravoTia.NOVoidHandler()), lOut = new NOPackageMap(new DravoTia.NOVoidHandler());
-			Assert.Equal(0u, NOUtility.runScript(Encoding.UTF8.GetBytes("<Script><Unknown a=\"1\"/></Script>\0"), lIn, lOut, new NOProgressReporter(), null));
-			Assert.NotEqual(0u, NOUtility.runScript(Encoding.UTF8.GetBytes("<Script><Unknown></Script>\0"), lIn, lOut, new NOProgressReporter(), null));
+			string lOutput = null;
+			Assert.Equal(0u, NOUtility.runScript(Encoding.UTF8.GetBytes("<Script><Unknown a=\"1\"/></Script>\0"), lIn, lOut, new NOProgressReporter(), ref lOutput));
+			Assert.Equal("", lOutput);
+			Assert.NotEqual(0u, NOUtility.runScript(Encoding.UTF8.GetBytes("<Script><Unknown></Script>\0"), lIn, lOut, new NOProgressReporter(), ref lOutput));
 		}
 
 		[Fact]
