@@ -1,4 +1,3 @@
-using DravoTia;
 using System;
 using NCommon;
 using System.Text;
@@ -474,13 +473,6 @@ namespace CalbeVik{
         public uint getNumChilds(){
             return (uint) DravoTia.NAXStoryFragment_getNumChilds(ref this.mHandler);
         }
-    }
-}
-
-namespace DravoTia
-{
-    public class Class1
-    {
     }
 }
 
