@@ -10,7 +10,7 @@
 
 #define NS_KEY "http://schemas.microsoft.com/xps/2005/06/resourcedictionary-key"
 
-/* Enum attribute values, in the order of the C# enums in src/managed.cs. */
+/* Enum attribute values, in the order of the C# enums in src/NOXAttributeTypes.cs. */
 static const char *const E_SWEEP[] = { "Clockwise", "Counterclockwise", 0 };
 static const char *const E_EDGE[] = { "Aliased", 0 };
 static const char *const E_STYLE[] = { "None", "ItalicSimulation", "BoldSimulation", "BoldItalicSimulation", 0 };
