@@ -68,8 +68,8 @@ namespace CalbeVik
 
         public NOXDocumentStructure getDocumentStructure() {
 
-            // The cast relies on a conversion from the native return type to NOXDocumentStructure.
-            NOXDocumentStructure lDocumentStructure = (NOXDocumentStructure)NODocument_getDocumentStructure(ref mHandler);
+            // The assignment relies on a conversion from the native return type to NOXDocumentStructure.
+            NOXDocumentStructure lDocumentStructure = NODocument_getDocumentStructure(ref mHandler);
             if (mHandler.mError != 0) { throw new NOException(this.mHandler); }
 			
             return lDocumentStructure; 

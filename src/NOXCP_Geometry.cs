@@ -25,7 +25,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// This conversion is used by the casts in NOXCanvas clip accessors.
+        /// This conversion is used by the NOXCanvas clip accessors.
         /// </summary>
         public static implicit operator NOXCP_Geometry(DravoTia.NOXHandler lHandler)
         {
@@ -36,8 +36,8 @@ namespace CalbeVik
 
         public NOXPathGeometry getPathGeometry(uint pIndex)
         {
-            // The cast relies on NOXPathGeometry converting implicitly from the native handler.
-            return (NOXPathGeometry) (DravoTia.NAXCP_Geometry_getPathGeometry(ref this.mHandler, pIndex));
+            // The return relies on NOXPathGeometry converting implicitly from the native handler.
+            return DravoTia.NAXCP_Geometry_getPathGeometry(ref this.mHandler, pIndex);
         }
 
         /** Get count PathGeometry container-element */
@@ -51,7 +51,7 @@ namespace CalbeVik
 
         public NOXPathGeometry createPathGeometry(uint pIndex)
         {
-            return (NOXPathGeometry) (DravoTia.NAXCP_Geometry_createPathGeometry(ref this.mHandler, pIndex));
+            return DravoTia.NAXCP_Geometry_createPathGeometry(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing PathGeometry container-element */

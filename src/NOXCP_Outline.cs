@@ -27,19 +27,19 @@ namespace CalbeVik{
         }
 
         public NOXDocumentOutline getDocumentOutline(uint pIndex){
-            return (NOXDocumentOutline) DravoTia.NAXCP_Outline_getDocumentOutline(ref this.mHandler, pIndex);
+            return DravoTia.NAXCP_Outline_getDocumentOutline(ref this.mHandler, pIndex);
         }
 
         public uint getNumDocumentOutline(){
-            return (uint) DravoTia.NAXCP_Outline_getNumDocumentOutline(ref this.mHandler);
+            return DravoTia.NAXCP_Outline_getNumDocumentOutline(ref this.mHandler);
         }
 
         public NOXDocumentOutline createDocumentOutline(uint pIndex){
-            return (NOXDocumentOutline) DravoTia.NAXCP_Outline_createDocumentOutline(ref this.mHandler, pIndex);
+            return DravoTia.NAXCP_Outline_createDocumentOutline(ref this.mHandler, pIndex);
         }
 
         public uint deleteDocumentOutline(uint pIndex){
-            return (uint) DravoTia.NAXCP_Outline_deleteDocumentOutline(ref this.mHandler, pIndex);
+            return DravoTia.NAXCP_Outline_deleteDocumentOutline(ref this.mHandler, pIndex);
         }
 
         public void intialize(){
@@ -47,11 +47,11 @@ namespace CalbeVik{
         }
         
         public DravoTia.NOXHandler getChild(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXCP_Outline_getChild(ref this.mHandler, pIndex);
+            return DravoTia.NAXCP_Outline_getChild(ref this.mHandler, pIndex);
         }
         
         public uint getNumChilds(){
-            return (uint) DravoTia.NAXCP_Outline_getNumChilds(ref this.mHandler);
+            return DravoTia.NAXCP_Outline_getNumChilds(ref this.mHandler);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// This conversion is used by the casts in NOXCanvas resource accessors.
+        /// This conversion is used by the NOXCanvas resource accessors.
         /// </summary>
         public static implicit operator NOXCP_Resources(DravoTia.NOXHandler lHandler)
         {

@@ -36,8 +36,8 @@ namespace CalbeVik
 
         public NOXMatrixTransform getMatrixTransform(uint pIndex)
         {
-            // The cast relies on NOXMatrixTransform converting implicitly from the native handler.
-            return (NOXMatrixTransform) (DravoTia.NAXCP_Transform_getMatrixTransform(ref this.mHandler, pIndex));
+            // The return relies on NOXMatrixTransform converting implicitly from the native handler.
+            return DravoTia.NAXCP_Transform_getMatrixTransform(ref this.mHandler, pIndex);
         }
 
         /** Get count MatrixTransform container-element */
@@ -51,7 +51,7 @@ namespace CalbeVik
 
         public NOXMatrixTransform createMatrixTransform(uint pIndex)
         {
-            return (NOXMatrixTransform) (DravoTia.NAXCP_Transform_createMatrixTransform(ref this.mHandler, pIndex));
+            return DravoTia.NAXCP_Transform_createMatrixTransform(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing MatrixTransform container-element */

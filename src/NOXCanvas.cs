@@ -36,7 +36,7 @@ namespace CalbeVik
         {
             // Property-element children such as resources, transform, clip and opacity mask are
             // reached through typed wrappers by index, like ordinary children.
-            return (NOXCP_Resources) (DravoTia.NAXCanvas_getCanvasResources(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getCanvasResources(ref this.mHandler, pIndex);
         }
 
         /** Get count CanvasResources container-element */
@@ -50,7 +50,7 @@ namespace CalbeVik
 
         public NOXCP_Resources createCanvasResources(uint pIndex)
         {
-            return (NOXCP_Resources) (DravoTia.NAXCanvas_createCanvasResources(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createCanvasResources(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing CanvasResources container-element */
@@ -66,7 +66,7 @@ namespace CalbeVik
         {
             // The CanvasRenderTransform child is separate from the RenderTransform attribute
             // handled further down.
-            return (NOXCP_Transform) (DravoTia.NAXCanvas_getCanvasRenderTransform(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getCanvasRenderTransform(ref this.mHandler, pIndex);
         }
 
         /** Get count CanvasRenderTransform container-element */
@@ -80,7 +80,7 @@ namespace CalbeVik
 
         public NOXCP_Transform createCanvasRenderTransform(uint pIndex)
         {
-            return (NOXCP_Transform) (DravoTia.NAXCanvas_createCanvasRenderTransform(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createCanvasRenderTransform(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing CanvasRenderTransform container-element */
@@ -95,7 +95,7 @@ namespace CalbeVik
         public NOXCP_Geometry getCanvasClip(uint pIndex)
         {
             // The CanvasClip child is separate from the Clip attribute string.
-            return (NOXCP_Geometry) (DravoTia.NAXCanvas_getCanvasClip(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getCanvasClip(ref this.mHandler, pIndex);
         }
 
         /** Get count CanvasClip container-element */
@@ -109,7 +109,7 @@ namespace CalbeVik
 
         public NOXCP_Geometry createCanvasClip(uint pIndex)
         {
-            return (NOXCP_Geometry) (DravoTia.NAXCanvas_createCanvasClip(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createCanvasClip(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing CanvasClip container-element */
@@ -124,7 +124,7 @@ namespace CalbeVik
         public NOXCP_Brush getCanvasOpacityMask(uint pIndex)
         {
             // The opacity mask child is typed as a brush wrapper, NOXCP_Brush.
-            return (NOXCP_Brush) (DravoTia.NAXCanvas_getCanvasOpacityMask(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getCanvasOpacityMask(ref this.mHandler, pIndex);
         }
 
         /** Get count CanvasOpacityMask container-element */
@@ -138,7 +138,7 @@ namespace CalbeVik
 
         public NOXCP_Brush createCanvasOpacityMask(uint pIndex)
         {
-            return (NOXCP_Brush) (DravoTia.NAXCanvas_createCanvasOpacityMask(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createCanvasOpacityMask(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing CanvasOpacityMask container-element */
@@ -152,7 +152,7 @@ namespace CalbeVik
 
         public NOXPath getPath(uint pIndex)
         {
-            return (NOXPath) (DravoTia.NAXCanvas_getPath(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getPath(ref this.mHandler, pIndex);
         }
 
         /** Get count Path container-element */
@@ -166,7 +166,7 @@ namespace CalbeVik
 
         public NOXPath createPath(uint pIndex)
         {
-            return (NOXPath) (DravoTia.NAXCanvas_createPath(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createPath(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Path container-element */
@@ -180,7 +180,7 @@ namespace CalbeVik
 
         public NOXGlyphs getGlyphs(uint pIndex)
         {
-            return (NOXGlyphs) (DravoTia.NAXCanvas_getGlyphs(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getGlyphs(ref this.mHandler, pIndex);
         }
 
         /** Get count Glyphs container-element */
@@ -194,7 +194,7 @@ namespace CalbeVik
 
         public NOXGlyphs createGlyphs(uint pIndex)
         {
-            return (NOXGlyphs) (DravoTia.NAXCanvas_createGlyphs(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createGlyphs(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Glyphs container-element */
@@ -210,7 +210,7 @@ namespace CalbeVik
         {
             // Canvases nest, so this returns another NOXCP canvas wrapper whose handle copy is
             // independent of this one.
-            return (NOXCanvas) (DravoTia.NAXCanvas_getCanvas(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_getCanvas(ref this.mHandler, pIndex);
         }
 
         /** Get count Canvas-Node container-element */
@@ -225,7 +225,7 @@ namespace CalbeVik
 
         public NOXCanvas createCanvas(uint pIndex)
         {
-            return (NOXCanvas) (DravoTia.NAXCanvas_createCanvas(ref this.mHandler, pIndex));
+            return DravoTia.NAXCanvas_createCanvas(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Canvas-Node container-element */

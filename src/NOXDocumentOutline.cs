@@ -31,7 +31,7 @@ namespace CalbeVik
         }
 
 	    public CalbeVik.NOXOutlineEntry getOutlineEntry(uint pIndex) {
-            return (NOXOutlineEntry)(NAXDocumentOutline_getOutlineEntry(ref this.mHandler, pIndex));
+            return NAXDocumentOutline_getOutlineEntry(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumOutlineEntry() {
@@ -42,7 +42,7 @@ namespace CalbeVik
 	    /// Creates an entry at pIndex and returns a wrapper for it.
 	    /// </summary>
 	    public CalbeVik.NOXOutlineEntry createOutlineEntry(uint pIndex) {
-            return (NOXOutlineEntry)(NAXDocumentOutline_createOutlineEntry(ref this.mHandler, pIndex));
+            return NAXDocumentOutline_createOutlineEntry(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteOutlineEntry(uint pIndex) {

@@ -38,19 +38,19 @@ namespace CalbeVik{
         }
 
         /// <summary>
-        /// The casts on the returned handler go through the implicit conversion of the target
+        /// The returned handlers go through the implicit conversion of the target
         /// class, so a fresh wrapper is built around each result.
         /// </summary>
         public NOXCP_Outline getDocumentStructureOutline(uint pIndex){
-            return (NOXCP_Outline) DravoTia.NAXDocumentStructure_getDocumentStructureOutline(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_getDocumentStructureOutline(ref this.mHandler, pIndex);
         }
 
         /// <summary>
-        /// The count is cast to uint. Valid indexes for the get, create and delete calls run from
+        /// Valid indexes for the get, create and delete calls run from
         /// zero to one less than this count, as far as the engine keeps that order.
         /// </summary>
         public uint getNumDocumentStructureOutline(){
-            return (uint) DravoTia.NAXDocumentStructure_getNumDocumentStructureOutline(ref this.mHandler);
+            return DravoTia.NAXDocumentStructure_getNumDocumentStructureOutline(ref this.mHandler);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace CalbeVik{
         /// engine does with an index past the end is decided natively.
         /// </summary>
         public NOXCP_Outline createDocumentStructureOutline(uint pIndex){
-            return (NOXCP_Outline) DravoTia.NAXDocumentStructure_createDocumentStructureOutline(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_createDocumentStructureOutline(ref this.mHandler, pIndex);
         }
 
         /// <summary>
@@ -67,23 +67,23 @@ namespace CalbeVik{
         /// elsewhere afterwards.
         /// </summary>
         public uint deleteDocumentStructureOutline(uint pIndex){
-            return (uint) DravoTia.NAXDocumentStructure_deleteDocumentStructureOutline(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_deleteDocumentStructureOutline(ref this.mHandler, pIndex);
         }
 
         public NOXStory getStory(uint pIndex){
-            return (NOXStory) DravoTia.NAXDocumentStructure_getStory(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_getStory(ref this.mHandler, pIndex);
         }
 
         public uint getNumStory(){
-            return (uint) DravoTia.NAXDocumentStructure_getNumStory(ref this.mHandler);
+            return DravoTia.NAXDocumentStructure_getNumStory(ref this.mHandler);
         }
 
         public NOXStory createStory(uint pIndex){
-            return (NOXStory) DravoTia.NAXDocumentStructure_createStory(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_createStory(ref this.mHandler, pIndex);
         }
 
         public uint deleteStory(uint pIndex){
-            return (uint) DravoTia.NAXDocumentStructure_deleteStory(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_deleteStory(ref this.mHandler, pIndex);
         }
 
         /// <summary>
@@ -99,11 +99,11 @@ namespace CalbeVik{
         /// wrapper through that wrapper's implicit conversion.
         /// </summary>
         public DravoTia.NOXHandler getChild(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXDocumentStructure_getChild(ref this.mHandler, pIndex);
+            return DravoTia.NAXDocumentStructure_getChild(ref this.mHandler, pIndex);
         }
         
         public uint getNumChilds(){
-            return (uint) DravoTia.NAXDocumentStructure_getNumChilds(ref this.mHandler);
+            return DravoTia.NAXDocumentStructure_getNumChilds(ref this.mHandler);
         }
     }
 }

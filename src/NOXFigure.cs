@@ -38,7 +38,7 @@ namespace CalbeVik
         {
             // Figures hold named elements through the same pattern as paragraphs, but via the
             // figure's own native entry points.
-            return (NOXNamedElement) (DravoTia.NAXFigure_getNamedElement(ref this.mHandler, pIndex));
+            return DravoTia.NAXFigure_getNamedElement(ref this.mHandler, pIndex);
         }
 
         /** Get count NamedElement container-element */
@@ -52,7 +52,7 @@ namespace CalbeVik
 
         public NOXNamedElement createNamedElement(uint pIndex)
         {
-            return (NOXNamedElement) (DravoTia.NAXFigure_createNamedElement(ref this.mHandler, pIndex));
+            return DravoTia.NAXFigure_createNamedElement(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing NamedElement container-element */

@@ -26,19 +26,19 @@ namespace CalbeVik{
         }
 
         public NOXPageContent getPageContent(uint pIndex){
-            return (NOXPageContent) DravoTia.NAXFixedDocument_getPageContent(ref this.mHandler, pIndex);
+            return DravoTia.NAXFixedDocument_getPageContent(ref this.mHandler, pIndex);
         }
 
         public uint getNumPageContent(){
-            return (uint) DravoTia.NAXFixedDocument_getNumPageContent(ref this.mHandler);
+            return DravoTia.NAXFixedDocument_getNumPageContent(ref this.mHandler);
         }
 
         public NOXPageContent createPageContent(uint pIndex){
-            return (NOXPageContent) DravoTia.NAXFixedDocument_createPageContent(ref this.mHandler, pIndex);
+            return DravoTia.NAXFixedDocument_createPageContent(ref this.mHandler, pIndex);
         }
 
         public uint deletePageContent(uint pIndex){
-            return (uint) DravoTia.NAXFixedDocument_deletePageContent(ref this.mHandler, pIndex);
+            return DravoTia.NAXFixedDocument_deletePageContent(ref this.mHandler, pIndex);
         }
 
         public void intialize(){
@@ -46,11 +46,11 @@ namespace CalbeVik{
         }
         
         public DravoTia.NOXHandler getChild(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXFixedDocument_getChild(ref this.mHandler, pIndex);
+            return DravoTia.NAXFixedDocument_getChild(ref this.mHandler, pIndex);
         }
         
         public uint getNumChilds(){
-            return (uint) DravoTia.NAXFixedDocument_getNumChilds(ref this.mHandler);
+            return DravoTia.NAXFixedDocument_getNumChilds(ref this.mHandler);
         }
     }
 }

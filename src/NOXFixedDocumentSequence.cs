@@ -33,9 +33,9 @@ namespace CalbeVik
         /// <summary>
         /// Indices run from 0 up to getNumDocumentReference. Create inserts at pIndex.
         /// </summary>
-        public NOXDocumentReference getDocumentReference(UInt32 pIndex) { return (NOXDocumentReference)NAXFixedDocumentSequence_getDocumentReference(ref mHandler, pIndex); }
+        public NOXDocumentReference getDocumentReference(UInt32 pIndex) { return NAXFixedDocumentSequence_getDocumentReference(ref mHandler, pIndex); }
         public UInt32 getNumDocumentReference() { return NAXFixedDocumentSequence_getNumDocumentReference(ref mHandler); }
-        public NOXDocumentReference createDocumentReference(UInt32 pIndex) { return (NOXDocumentReference)NAXFixedDocumentSequence_createDocumentReference(ref mHandler, pIndex); }
+        public NOXDocumentReference createDocumentReference(UInt32 pIndex) { return NAXFixedDocumentSequence_createDocumentReference(ref mHandler, pIndex); }
         public UInt32 deleteDocumentReference(UInt32 pIndex) { return NAXFixedDocumentSequence_deleteDocumentReference(ref mHandler, pIndex); }
 
         /// <summary>

@@ -40,24 +40,24 @@ namespace CalbeVik
         }
         /// <summary>
         /// The indexed get, create and delete calls address child elements of the given kind,
-        /// counted by the matching getNum call. The cast relies on the same implicit conversion
+        /// counted by the matching getNum call. The returns rely on the same implicit conversion
         /// pattern in the target wrapper.
         /// </summary>
-        public NOXCP_Transform getGlyphsRenderTransform(UInt32 pIndex) { return (NOXCP_Transform)NAXGlyphs_getGlyphsRenderTransform(ref mHandler, pIndex); }
+        public NOXCP_Transform getGlyphsRenderTransform(UInt32 pIndex) { return NAXGlyphs_getGlyphsRenderTransform(ref mHandler, pIndex); }
         public UInt32 getNumGlyphsRenderTransform() { return NAXGlyphs_getNumGlyphsRenderTransform(ref mHandler); }
-        public NOXCP_Transform createGlyphsRenderTransform(UInt32 pIndex) { return (NOXCP_Transform)NAXGlyphs_createGlyphsRenderTransform(ref mHandler, pIndex); }
+        public NOXCP_Transform createGlyphsRenderTransform(UInt32 pIndex) { return NAXGlyphs_createGlyphsRenderTransform(ref mHandler, pIndex); }
         public UInt32 deleteGlyphsRenderTransform(UInt32 pIndex) { return NAXGlyphs_deleteGlyphsRenderTransform(ref mHandler, pIndex); }
-        public NOXCP_Geometry getGlyphsClip(UInt32 pIndex) { return (NOXCP_Geometry)NAXGlyphs_getGlyphsClip(ref mHandler, pIndex); }
+        public NOXCP_Geometry getGlyphsClip(UInt32 pIndex) { return NAXGlyphs_getGlyphsClip(ref mHandler, pIndex); }
         public UInt32 getNumGlyphsClip() { return NAXGlyphs_getNumGlyphsClip(ref mHandler); }
-        public NOXCP_Geometry createGlyphsClip(UInt32 pIndex) { return (NOXCP_Geometry)NAXGlyphs_createGlyphsClip(ref mHandler, pIndex); }
+        public NOXCP_Geometry createGlyphsClip(UInt32 pIndex) { return NAXGlyphs_createGlyphsClip(ref mHandler, pIndex); }
         public UInt32 deleteGlyphsClip(UInt32 pIndex) { return NAXGlyphs_deleteGlyphsClip(ref mHandler, pIndex); }
-        public NOXCP_Brush getGlyphsOpacityMask(UInt32 pIndex) { return (NOXCP_Brush)NAXGlyphs_getGlyphsOpacityMask(ref mHandler, pIndex); }
+        public NOXCP_Brush getGlyphsOpacityMask(UInt32 pIndex) { return NAXGlyphs_getGlyphsOpacityMask(ref mHandler, pIndex); }
         public UInt32 getNumGlyphsOpacityMask() { return NAXGlyphs_getNumGlyphsOpacityMask(ref mHandler); }
-        public NOXCP_Brush createGlyphsOpacityMask(UInt32 pIndex) { return (NOXCP_Brush)NAXGlyphs_createGlyphsOpacityMask(ref mHandler, pIndex); }
+        public NOXCP_Brush createGlyphsOpacityMask(UInt32 pIndex) { return NAXGlyphs_createGlyphsOpacityMask(ref mHandler, pIndex); }
         public UInt32 deleteGlyphsOpacityMask(UInt32 pIndex) { return NAXGlyphs_deleteGlyphsOpacityMask(ref mHandler, pIndex); }
-        public NOXCP_Brush getGlyphsFill(UInt32 pIndex) { return (NOXCP_Brush)NAXGlyphs_getGlyphsFill(ref mHandler, pIndex); }
+        public NOXCP_Brush getGlyphsFill(UInt32 pIndex) { return NAXGlyphs_getGlyphsFill(ref mHandler, pIndex); }
         public UInt32 getNumGlyphsFill() { return NAXGlyphs_getNumGlyphsFill(ref mHandler); }
-        public NOXCP_Brush createGlyphsFill(UInt32 pIndex) { return (NOXCP_Brush)NAXGlyphs_createGlyphsFill(ref mHandler, pIndex); }
+        public NOXCP_Brush createGlyphsFill(UInt32 pIndex) { return NAXGlyphs_createGlyphsFill(ref mHandler, pIndex); }
         public UInt32 deleteGlyphsFill(UInt32 pIndex) { return NAXGlyphs_deleteGlyphsFill(ref mHandler, pIndex); }
         /// <summary>
         /// The native call writes into lObject. If it writes nothing, the caller gets 0, so check

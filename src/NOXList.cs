@@ -31,7 +31,7 @@ namespace CalbeVik
         }
         
 	    public CalbeVik.NOXListItem getListItemStructure(uint pIndex) {
-            return (NOXListItem)(NAXList_getListItemStructure(ref this.mHandler, pIndex));
+            return NAXList_getListItemStructure(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumListItemStructure() {
@@ -42,7 +42,7 @@ namespace CalbeVik
 	    /// Creates a list item at pIndex and wraps the handle it returns.
 	    /// </summary>
 	    public CalbeVik.NOXListItem createListItemStructure(uint pIndex) {
-            return (NOXListItem)(NAXList_createListItemStructure(ref this.mHandler, pIndex));
+            return NAXList_createListItemStructure(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteListItemStructure(uint pIndex) {

@@ -25,7 +25,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// This conversion is used by the casts in NOXSection and NOXTableCell paragraph accessors.
+        /// This conversion is used by the NOXSection and NOXTableCell paragraph accessors.
         /// </summary>
         public static implicit operator NOXParagraph(DravoTia.NOXHandler lHandler)
         {
@@ -36,9 +36,9 @@ namespace CalbeVik
 
         public NOXNamedElement getNamedElement(uint pIndex)
         {
-            // The cast relies on NOXNamedElement having an implicit conversion from the native
+            // The return relies on NOXNamedElement having an implicit conversion from the native
             // handler.
-            return (NOXNamedElement) (DravoTia.NAXParagraph_getNamedElement(ref this.mHandler, pIndex));
+            return DravoTia.NAXParagraph_getNamedElement(ref this.mHandler, pIndex);
         }
 
         /** Get count NamedElement container-element */
@@ -53,7 +53,7 @@ namespace CalbeVik
 
         public NOXNamedElement createNamedElement(uint pIndex)
         {
-            return (NOXNamedElement) (DravoTia.NAXParagraph_createNamedElement(ref this.mHandler, pIndex));
+            return DravoTia.NAXParagraph_createNamedElement(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing NamedElement container-element */

@@ -37,11 +37,11 @@ namespace CalbeVik
         }
 
 	    /// <summary>
-	    /// The native handle is cast to the brush type through that type's implicit operator; no
+	    /// The native handle is converted to the brush type through that type's implicit operator; no
 	    /// type check is made.
 	    /// </summary>
 	    public CalbeVik.NOXImageBrush getImageBrush(uint pIndex) {
-            return (NOXImageBrush)(NAXResourceDictionary_getImageBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getImageBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumImageBrush() {
@@ -52,7 +52,7 @@ namespace CalbeVik
 	    /// pIndex is where the new brush goes; the later entries presumably shift.
 	    /// </summary>
 	    public CalbeVik.NOXImageBrush createImageBrush(uint pIndex) {
-            return (NOXImageBrush)(NAXResourceDictionary_createImageBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createImageBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteImageBrush(uint pIndex) {
@@ -60,7 +60,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXLinearGradientBrush getLinearGradientBrush(uint pIndex) {
-            return (NOXLinearGradientBrush)(NAXResourceDictionary_getLinearGradientBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getLinearGradientBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumLinearGradientBrush() {
@@ -68,7 +68,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXLinearGradientBrush createLinearGradientBrush(uint pIndex) {
-            return (NOXLinearGradientBrush)(NAXResourceDictionary_createLinearGradientBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createLinearGradientBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteLinearGradientBrush(uint pIndex) {
@@ -76,7 +76,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXRadialGradientBrush getRadialGradientBrush(uint pIndex) {
-            return (NOXRadialGradientBrush)(NAXResourceDictionary_getRadialGradientBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getRadialGradientBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumRadialGradientBrush() {
@@ -84,7 +84,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXRadialGradientBrush createRadialGradientBrush(uint pIndex) {
-            return (NOXRadialGradientBrush)(NAXResourceDictionary_createRadialGradientBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createRadialGradientBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteRadialGradientBrush(uint pIndex) {
@@ -92,7 +92,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXVisualBrush getVisualBrush(uint pIndex) {
-            return (NOXVisualBrush)(NAXResourceDictionary_getVisualBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getVisualBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumVisualBrush() {
@@ -100,7 +100,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXVisualBrush createVisualBrush(uint pIndex) {
-            return (NOXVisualBrush)(NAXResourceDictionary_createVisualBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createVisualBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteVisualBrush(uint pIndex) {
@@ -108,7 +108,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXSolidColorBrush getSolidColorBrush(uint pIndex) {
-            return (NOXSolidColorBrush)(NAXResourceDictionary_getSolidColorBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getSolidColorBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumSolidColorBrush() {
@@ -116,7 +116,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXSolidColorBrush createSolidColorBrush(uint pIndex) {
-            return (NOXSolidColorBrush)(NAXResourceDictionary_createSolidColorBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createSolidColorBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteSolidColorBrush(uint pIndex) {
@@ -124,7 +124,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXMatrixTransform getMatrixTransform(uint pIndex) {
-            return (NOXMatrixTransform)(NAXResourceDictionary_getMatrixTransform(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getMatrixTransform(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumMatrixTransform() {
@@ -132,7 +132,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXMatrixTransform createMatrixTransform(uint pIndex) {
-            return (NOXMatrixTransform)(NAXResourceDictionary_createMatrixTransform(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createMatrixTransform(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteMatrixTransform(uint pIndex) {
@@ -140,7 +140,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXPathGeometry getPathGeometry(uint pIndex) {
-            return (NOXPathGeometry)(NAXResourceDictionary_getPathGeometry(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getPathGeometry(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumPathGeometry() {
@@ -148,7 +148,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXPathGeometry createPathGeometry(uint pIndex) {
-            return (NOXPathGeometry)(NAXResourceDictionary_createPathGeometry(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createPathGeometry(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deletePathGeometry(uint pIndex) {
@@ -156,7 +156,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXPath getPath(uint pIndex) {
-            return (NOXPath)(NAXResourceDictionary_getPath(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getPath(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumPath() {
@@ -164,7 +164,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXPath createPath(uint pIndex) {
-            return (NOXPath)(NAXResourceDictionary_createPath(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createPath(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deletePath(uint pIndex) {
@@ -172,7 +172,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXGlyphs getGlyphs(uint pIndex) {
-            return (NOXGlyphs)(NAXResourceDictionary_getGlyphs(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getGlyphs(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumGlyphs() {
@@ -180,7 +180,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXGlyphs createGlyphs(uint pIndex) {
-            return (NOXGlyphs)(NAXResourceDictionary_createGlyphs(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createGlyphs(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteGlyphs(uint pIndex) {
@@ -188,7 +188,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXCanvas getCanvas(uint pIndex) {
-            return (NOXCanvas)(NAXResourceDictionary_getCanvas(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getCanvas(ref this.mHandler, pIndex);
 	    }
 
 	    public uint getNumCanvas() {
@@ -196,7 +196,7 @@ namespace CalbeVik
 	    }
 
 	    public CalbeVik.NOXCanvas createCanvas(uint pIndex) {
-            return (NOXCanvas)(NAXResourceDictionary_createCanvas(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_createCanvas(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteCanvas(uint pIndex) {

@@ -39,7 +39,7 @@ namespace CalbeVik
         {
             // The section-level paragraph calls mirror those of NOXTableCell but go to the
             // section's native entry points.
-            return (NOXParagraph) (DravoTia.NAXSection_getParagraphStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXSection_getParagraphStructure(ref this.mHandler, pIndex);
         }
 
         /** Get count Paragraphs container-element */
@@ -53,7 +53,7 @@ namespace CalbeVik
 
         public NOXParagraph createParagraphStructure(uint pIndex)
         {
-            return (NOXParagraph) (DravoTia.NAXSection_createParagraphStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXSection_createParagraphStructure(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Paragraphs container-element */
@@ -126,7 +126,7 @@ namespace CalbeVik
         public NOXFigure getFigureStructure(uint pIndex)
         {
             // Floater elements are wrapped as NOXFigure, the same as in table cells.
-            return (NOXFigure) (DravoTia.NAXSection_getFigureStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXSection_getFigureStructure(ref this.mHandler, pIndex);
         }
 
         /** Get count Floater container-element */
@@ -140,7 +140,7 @@ namespace CalbeVik
 
         public NOXFigure createFigureStructure(uint pIndex)
         {
-            return (NOXFigure) (DravoTia.NAXSection_createFigureStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXSection_createFigureStructure(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Floater container-element */

@@ -26,19 +26,19 @@ namespace CalbeVik{
         }
 
         public NOXStoryFragmentReference getStoryFragmentReference(uint pIndex){
-            return (NOXStoryFragmentReference) DravoTia.NAXStory_getStoryFragmentReference(ref this.mHandler, pIndex);
+            return DravoTia.NAXStory_getStoryFragmentReference(ref this.mHandler, pIndex);
         }
 
         public uint getNumStoryFragmentReference(){
-            return (uint) DravoTia.NAXStory_getNumStoryFragmentReference(ref this.mHandler);
+            return DravoTia.NAXStory_getNumStoryFragmentReference(ref this.mHandler);
         }
 
         public NOXStoryFragmentReference createStoryFragmentReference(uint pIndex){
-            return (NOXStoryFragmentReference) DravoTia.NAXStory_createStoryFragmentReference(ref this.mHandler, pIndex);
+            return DravoTia.NAXStory_createStoryFragmentReference(ref this.mHandler, pIndex);
         }
 
         public uint deleteStoryFragmentReference(uint pIndex){
-            return (uint) DravoTia.NAXStory_deleteStoryFragmentReference(ref this.mHandler, pIndex);
+            return DravoTia.NAXStory_deleteStoryFragmentReference(ref this.mHandler, pIndex);
         }
 
         /// <summary>
@@ -55,11 +55,11 @@ namespace CalbeVik{
         /// that is absent has results defined only by the engine.
         /// </summary>
         public uint hasStoryName(){
-            return (uint) DravoTia.NAXStory_hasStoryName(ref this.mHandler);
+            return DravoTia.NAXStory_hasStoryName(ref this.mHandler);
         }
 
         public uint removeStoryName(){
-            return (uint) DravoTia.NAXStory_removeStoryName(ref this.mHandler);
+            return DravoTia.NAXStory_removeStoryName(ref this.mHandler);
         }
 
         public void setStoryName(DravoTia.NOVoidHandler pObject){
@@ -75,11 +75,11 @@ namespace CalbeVik{
         }
         
         public DravoTia.NOXHandler getChild(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXStory_getChild(ref this.mHandler, pIndex);
+            return DravoTia.NAXStory_getChild(ref this.mHandler, pIndex);
         }
         
         public uint getNumChilds(){
-            return (uint) DravoTia.NAXStory_getNumChilds(ref this.mHandler);
+            return DravoTia.NAXStory_getNumChilds(ref this.mHandler);
         }
     }
 }

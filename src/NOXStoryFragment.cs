@@ -27,51 +27,51 @@ namespace CalbeVik{
         }
 
         public NOXBreak getStoryBreak(uint pIndex){
-            return (NOXBreak) DravoTia.NAXStoryFragment_getStoryBreak(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getStoryBreak(ref this.mHandler, pIndex);
         }
 
         public uint getNumStoryBreak(){
-            return (uint) DravoTia.NAXStoryFragment_getNumStoryBreak(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumStoryBreak(ref this.mHandler);
         }
 
         public NOXBreak createStoryBreak(uint pIndex){
-            return (NOXBreak) DravoTia.NAXStoryFragment_createStoryBreak(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_createStoryBreak(ref this.mHandler, pIndex);
         }
 
         public uint deleteStoryBreak(uint pIndex){
-            return (uint) DravoTia.NAXStoryFragment_deleteStoryBreak(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_deleteStoryBreak(ref this.mHandler, pIndex);
         }
 
         public NOXSection getSectionStructure(uint pIndex){
-            return (NOXSection) DravoTia.NAXStoryFragment_getSectionStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getSectionStructure(ref this.mHandler, pIndex);
         }
 
         public uint getNumSectionStructure(){
-            return (uint) DravoTia.NAXStoryFragment_getNumSectionStructure(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumSectionStructure(ref this.mHandler);
         }
 
         public NOXSection createSectionStructure(uint pIndex){
-            return (NOXSection) DravoTia.NAXStoryFragment_createSectionStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_createSectionStructure(ref this.mHandler, pIndex);
         }
 
         public uint deleteSectionStructure(uint pIndex){
-            return (uint) DravoTia.NAXStoryFragment_deleteSectionStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_deleteSectionStructure(ref this.mHandler, pIndex);
         }
 
         public NOXParagraph getParagraphStructure(uint pIndex){
-            return (NOXParagraph) DravoTia.NAXStoryFragment_getParagraphStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getParagraphStructure(ref this.mHandler, pIndex);
         }
 
         public uint getNumParagraphStructure(){
-            return (uint) DravoTia.NAXStoryFragment_getNumParagraphStructure(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumParagraphStructure(ref this.mHandler);
         }
 
         public NOXParagraph createParagraphStructure(uint pIndex){
-            return (NOXParagraph) DravoTia.NAXStoryFragment_createParagraphStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_createParagraphStructure(ref this.mHandler, pIndex);
         }
 
         public uint deleteParagraphStructure(uint pIndex){
-            return (uint) DravoTia.NAXStoryFragment_deleteParagraphStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_deleteParagraphStructure(ref this.mHandler, pIndex);
         }
 
         /// <summary>
@@ -79,51 +79,51 @@ namespace CalbeVik{
         /// explicitly before using it.
         /// </summary>
         public DravoTia.NOXHandler getListStructure(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXStoryFragment_getListStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getListStructure(ref this.mHandler, pIndex);
         }
 
         public uint getNumListStructure(){
-            return (uint) DravoTia.NAXStoryFragment_getNumListStructure(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumListStructure(ref this.mHandler);
         }
 
         public DravoTia.NOXHandler createListStructure(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXStoryFragment_createListStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_createListStructure(ref this.mHandler, pIndex);
         }
 
         public uint deleteListStructure(uint pIndex){
-            return (uint) DravoTia.NAXStoryFragment_deleteListStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_deleteListStructure(ref this.mHandler, pIndex);
         }
 
         public DravoTia.NOXHandler getTableStructure(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXStoryFragment_getTableStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getTableStructure(ref this.mHandler, pIndex);
         }
 
         public uint getNumTableStructure(){
-            return (uint) DravoTia.NAXStoryFragment_getNumTableStructure(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumTableStructure(ref this.mHandler);
         }
 
         public DravoTia.NOXHandler createTableStructure(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXStoryFragment_createTableStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_createTableStructure(ref this.mHandler, pIndex);
         }
 
         public uint deleteTableStructure(uint pIndex){
-            return (uint) DravoTia.NAXStoryFragment_deleteTableStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_deleteTableStructure(ref this.mHandler, pIndex);
         }
 
         public NOXFigure getFigureStructure(uint pIndex){
-            return (NOXFigure) DravoTia.NAXStoryFragment_getFigureStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getFigureStructure(ref this.mHandler, pIndex);
         }
 
         public uint getNumFigureStructure(){
-            return (uint) DravoTia.NAXStoryFragment_getNumFigureStructure(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumFigureStructure(ref this.mHandler);
         }
 
         public NOXFigure createFigureStructure(uint pIndex){
-            return (NOXFigure) DravoTia.NAXStoryFragment_createFigureStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_createFigureStructure(ref this.mHandler, pIndex);
         }
 
         public uint deleteFigureStructure(uint pIndex){
-            return (uint) DravoTia.NAXStoryFragment_deleteFigureStructure(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_deleteFigureStructure(ref this.mHandler, pIndex);
         }
 
         public void getStoryName(NOString pString){
@@ -132,11 +132,11 @@ namespace CalbeVik{
         }
 
         public uint hasStoryName(){
-            return (uint) DravoTia.NAXStoryFragment_hasStoryName(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_hasStoryName(ref this.mHandler);
         }
 
         public uint removeStoryName(){
-            return (uint) DravoTia.NAXStoryFragment_removeStoryName(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_removeStoryName(ref this.mHandler);
         }
 
         public void setStoryName(DravoTia.NOVoidHandler pObject){
@@ -152,11 +152,11 @@ namespace CalbeVik{
         }
 
         public uint hasFragmentName(){
-            return (uint) DravoTia.NAXStoryFragment_hasFragmentName(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_hasFragmentName(ref this.mHandler);
         }
 
         public uint removeFragmentName(){
-            return (uint) DravoTia.NAXStoryFragment_removeFragmentName(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_removeFragmentName(ref this.mHandler);
         }
 
         public void setFragmentName(DravoTia.NOVoidHandler pObject){
@@ -175,11 +175,11 @@ namespace CalbeVik{
         }
 
         public uint hasFragmentType(){
-            return (uint) DravoTia.NAXStoryFragment_hasFragmentType(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_hasFragmentType(ref this.mHandler);
         }
 
         public uint removeFragmentType(){
-            return (uint) DravoTia.NAXStoryFragment_removeFragmentType(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_removeFragmentType(ref this.mHandler);
         }
 
         /// <summary>
@@ -199,11 +199,11 @@ namespace CalbeVik{
         }
         
         public DravoTia.NOXHandler getChild(uint pIndex){
-            return (DravoTia.NOXHandler) DravoTia.NAXStoryFragment_getChild(ref this.mHandler, pIndex);
+            return DravoTia.NAXStoryFragment_getChild(ref this.mHandler, pIndex);
         }
         
         public uint getNumChilds(){
-            return (uint) DravoTia.NAXStoryFragment_getNumChilds(ref this.mHandler);
+            return DravoTia.NAXStoryFragment_getNumChilds(ref this.mHandler);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace CalbeVik
 
         public CalbeVik.NOXStoryFragment getStoryFragment(uint pIndex)
         {
-            return (NOXStoryFragment)(NAXStoryFragments_getStoryFragment(ref this.mHandler, pIndex));
+            return NAXStoryFragments_getStoryFragment(ref this.mHandler, pIndex);
         }
 
 	    public uint getNumStoryFragment() {
@@ -49,7 +49,7 @@ namespace CalbeVik
 	    /// pIndex sets the insertion position for the new fragment.
 	    /// </summary>
 	    public CalbeVik.NOXStoryFragment createStoryFragment(uint pIndex) {
-            return (NOXStoryFragment)(NAXStoryFragments_createStoryFragment(ref this.mHandler, pIndex));
+            return NAXStoryFragments_createStoryFragment(ref this.mHandler, pIndex);
 	    }
 
 	    public uint deleteStoryFragment(uint pIndex) {

@@ -44,7 +44,7 @@ namespace CalbeVik
         {
             // A table reaches its rows only through row groups, so this is the first step down to
             // rows and cells.
-            return (NOXTableRowGroup) (DravoTia.NAXTable_getTableRowGroupStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTable_getTableRowGroupStructure(ref this.mHandler, pIndex);
         }
 
         /** Get count RowGroups container-element */
@@ -59,7 +59,7 @@ namespace CalbeVik
 
         public NOXTableRowGroup createTableRowGroupStructure(uint pIndex)
         {
-            return (NOXTableRowGroup) (DravoTia.NAXTable_createTableRowGroupStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTable_createTableRowGroupStructure(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing RowGroups container-element */

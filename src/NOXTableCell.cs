@@ -32,7 +32,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// This conversion is what lets the typed accessors below cast a raw native handle to this
+        /// This conversion is what lets the typed accessors below convert a raw native handle to this
         /// wrapper. Each conversion builds a new object holding its own copy of the handle.
         /// </summary>
         public static implicit operator NOXTableCell(DravoTia.NOXHandler lHandler)
@@ -44,10 +44,10 @@ namespace CalbeVik
 
         public NOXParagraph getParagraphStructure(uint pIndex)
         {
-            // The native call returns a bare handler, and the cast wraps it through the implicit
+            // The native call returns a bare handler, and the return wraps it through the implicit
             // operator. The index is passed through unchecked, so any range rule is the native
             // library's.
-            return (NOXParagraph) (DravoTia.NAXTableCell_getParagraphStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTableCell_getParagraphStructure(ref this.mHandler, pIndex);
         }
 
         /** Get count Paragraphs container-element */
@@ -65,7 +65,7 @@ namespace CalbeVik
         {
             // The index tells the library where to insert the new paragraph. The returned wrapper
             // holds a copy of the new element's handle.
-            return (NOXParagraph) (DravoTia.NAXTableCell_createParagraphStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTableCell_createParagraphStructure(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Paragraphs container-element */
@@ -142,7 +142,7 @@ namespace CalbeVik
         public NOXFigure getFigureStructure(uint pIndex)
         {
             // Floater elements are exposed through the NOXFigure wrapper.
-            return (NOXFigure) (DravoTia.NAXTableCell_getFigureStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTableCell_getFigureStructure(ref this.mHandler, pIndex);
         }
 
         /** Get count Floater container-element */
@@ -156,7 +156,7 @@ namespace CalbeVik
 
         public NOXFigure createFigureStructure(uint pIndex)
         {
-            return (NOXFigure) (DravoTia.NAXTableCell_createFigureStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTableCell_createFigureStructure(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing Floater container-element */

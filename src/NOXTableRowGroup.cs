@@ -25,7 +25,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// This conversion is what the cast in NOXTable.getTableRowGroupStructure relies on.
+        /// This conversion is what NOXTable.getTableRowGroupStructure relies on.
         /// </summary>
         public static implicit operator NOXTableRowGroup(DravoTia.NOXHandler lHandler)
         {
@@ -36,9 +36,9 @@ namespace CalbeVik
 
         public NOXTableRow getTableRowStructure(uint pIndex)
         {
-            // The cast to NOXTableRow relies on that type's implicit conversion from the native
+            // The return relies on that type's implicit conversion from the native
             // handler.
-            return (NOXTableRow) (DravoTia.NAXTableRowGroup_getTableRowStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTableRowGroup_getTableRowStructure(ref this.mHandler, pIndex);
         }
 
         /** Get count TableRows container-element */
@@ -53,7 +53,7 @@ namespace CalbeVik
 
         public NOXTableRow createTableRowStructure(uint pIndex)
         {
-            return (NOXTableRow) (DravoTia.NAXTableRowGroup_createTableRowStructure(ref this.mHandler, pIndex));
+            return DravoTia.NAXTableRowGroup_createTableRowStructure(ref this.mHandler, pIndex);
         }
 
         /** Deletes an existing TableRows container-element */
