@@ -34,16 +34,16 @@ namespace CalbeVik
 
         public NOXGlyphs asGlyphs()
         {
-            // nh is a struct, so every field must be set on the success branch before it is used;
+            // lHandler is a struct, so every field must be set on the success branch before it is used;
             // the throwing branch never reaches the return.
-            DravoTia.NOXHandler nh;
+            DravoTia.NOXHandler lHandler;
             if (mType == (uint)NCommon.NXType.xGlyphs)
             {
-                nh.mDoc = mDoc;
-                nh.mType = (uint)NCommon.NXType.xGlyphs;
-                nh.mCursor = mID;
+                lHandler.mDoc = mDoc;
+                lHandler.mType = (uint)NCommon.NXType.xGlyphs;
+                lHandler.mCursor = mID;
                 // The rebuilt handler starts with no error, whatever mError the NOBase held.
-                nh.mError = 0;
+                lHandler.mError = 0;
             }
             else
             {
@@ -53,21 +53,21 @@ namespace CalbeVik
                 throw new NOException(1);
             }
 
-            return new NOXGlyphs(nh);
+            return new NOXGlyphs(lHandler);
 
         }
 
         public NOXPath asPath()
         {
-            DravoTia.NOXHandler nh;
+            DravoTia.NOXHandler lHandler;
             if (mType == (uint)NCommon.NXType.xPath)
             {
-                nh.mDoc = mDoc;
-                nh.mType = (uint)NCommon.NXType.xPath;
+                lHandler.mDoc = mDoc;
+                lHandler.mType = (uint)NCommon.NXType.xPath;
                 // mID was filled from the original handler's cursor, so this points at the same
                 // native object.
-                nh.mCursor = mID;
-                nh.mError = 0;
+                lHandler.mCursor = mID;
+                lHandler.mError = 0;
             }
             else
             {
@@ -75,7 +75,7 @@ namespace CalbeVik
                 throw new NOException(1);
             }
 
-            return new NOXPath(nh);
+            return new NOXPath(lHandler);
 
         }
     }

@@ -45,10 +45,10 @@ namespace CalbeVik
 
         public NOBase getSelectedObject(uint pIndex)
         {
-            NOXHandler nh = new NOXHandler();
+            NOXHandler lHandler = new NOXHandler();
             // mHandler is passed by reference so the native call can write an error code into
             // mHandler.mError; it is checked right after, before the result is used.
-            NOSelection_getSelectedObject(ref mHandler, pIndex, ref nh);
+            NOSelection_getSelectedObject(ref mHandler, pIndex, ref lHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(mHandler.mError);
@@ -56,7 +56,7 @@ namespace CalbeVik
 
             // NOBase keeps the handler's cursor as mID; asGlyphs and asPath put it back into
             // mCursor when they rebuild a handler.
-            return new NOBase(nh);
+            return new NOBase(lHandler);
         }
 
         public void removeObjectFromSelection(uint pIndex)
@@ -66,27 +66,27 @@ namespace CalbeVik
 
         public uint getSelectedObjectID(uint pIndex)
         {
-            uint FID;
-            // As in the other selection calls, the value is returned only if mHandler.mError is
-            // still 0 after the native call.
-            FID = NOSelection_getSelectedObjectID(ref mHandler, pIndex);
+            uint lRetVal;
+            // As in getNumberOfSelectedObjects and getSelectedObject, the value is returned only if
+            // mHandler.mError is still 0 after the native call.
+            lRetVal = NOSelection_getSelectedObjectID(ref mHandler, pIndex);
             if (mHandler.mError != 0)
             {
                 throw new NOException(mHandler.mError);
             }
-            return FID;
+            return lRetVal;
         }
 
         public uint hasObject(uint pId)
         {
-            uint FID;
+            uint lRetVal;
             // A nonzero mError after the lookup is raised as an NOException carrying that code.
-            FID = NOSelection_hasObject(ref mHandler, pId);
+            lRetVal = NOSelection_hasObject(ref mHandler, pId);
             if (mHandler.mError != 0)
             {
                 throw new NOException(mHandler.mError);
             }
-            return FID;
+            return lRetVal;
         }
 
     };

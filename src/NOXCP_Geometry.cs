@@ -13,7 +13,7 @@ namespace CalbeVik
         public NOXCP_Geometry()
         {
             // A zero document pointer marks this wrapper as unbound.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;

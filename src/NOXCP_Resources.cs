@@ -13,7 +13,7 @@ namespace CalbeVik
         public NOXCP_Resources()
         {
             // A zero document pointer means this wrapper is not bound.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;
@@ -36,7 +36,7 @@ namespace CalbeVik
 
         public NOXHandler getResourceDictionary(uint pIndex)
         {
-            // Resource dictionaries come back as raw handlers with no typed wrapper.
+            // Resource dictionaries come back as raw handlers; convert them to NOXResourceDictionary.
             return DravoTia.NAXCP_Resources_getResourceDictionary(ref this.mHandler, pIndex);
         }
 

@@ -14,7 +14,7 @@ namespace CalbeVik
         public NOXCanvas()
         {
             // This gives an unbound canvas with a zero document pointer.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;
@@ -208,7 +208,7 @@ namespace CalbeVik
 
         public NOXCanvas getCanvas(uint pIndex)
         {
-            // Canvases nest, so this returns another NOXCP canvas wrapper whose handle copy is
+            // Canvases nest, so this returns another NOXCanvas wrapper whose handle copy is
             // independent of this one.
             return DravoTia.NAXCanvas_getCanvas(ref this.mHandler, pIndex);
         }
@@ -242,8 +242,8 @@ namespace CalbeVik
             // The string's handler is copied into a local before the call, and any native change
             // to that copy is not stored back into pString. A null pString throws before the
             // native call is made.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getRenderTransform(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getRenderTransform(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute RenderTransform */
@@ -277,8 +277,8 @@ namespace CalbeVik
         {
             // The handler is copied into a local the same way as in getRenderTransform. A null
             // pString throws before the native call.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getClip(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getClip(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute Clip */
@@ -308,9 +308,9 @@ namespace CalbeVik
         {
             // The value starts at 0.0 and is returned unchanged if nothing is written. Compare
             // with hasOpacity to tell a real value from an absent one.
-            double value_temporaryProxyVar = (double)0;
-            DravoTia.NAXCanvas_getOpacity(ref this.mHandler, ref value_temporaryProxyVar);
-            return value_temporaryProxyVar;
+            double lValue = 0;
+            DravoTia.NAXCanvas_getOpacity(ref this.mHandler, ref lValue);
+            return lValue;
         }
 
         /** Check existence of optional attribute Opacity */
@@ -348,8 +348,8 @@ namespace CalbeVik
         {
             // The handler is copied into a local, so pString's own handler is not updated by the
             // call.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getOpacityMask(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getOpacityMask(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute OpacityMask */
@@ -378,8 +378,8 @@ namespace CalbeVik
         public void getName(NOString pString)
         {
             // The name is read through a copy of pString's handler. A null pString throws first.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getName(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getName(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute Name */
@@ -409,9 +409,9 @@ namespace CalbeVik
         {
             // This returns zero if the call writes nothing. There is no default getter for this
             // attribute here.
-            int value_temporaryProxyVar = (int)0;
-            DravoTia.NAXCanvas_getRenderOptionsEdgeMode(ref this.mHandler, ref value_temporaryProxyVar);
-            return value_temporaryProxyVar;
+            int lValue = 0;
+            DravoTia.NAXCanvas_getRenderOptionsEdgeMode(ref this.mHandler, ref lValue);
+            return lValue;
         }
 
         /** Check existence of optional attribute RenderOptionsEdgeMode */
@@ -440,8 +440,8 @@ namespace CalbeVik
         public void getFixedPageNavigateUri(NOString pString)
         {
             // The handler is copied before the call, as in the other string getters.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getFixedPageNavigateUri(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getFixedPageNavigateUri(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute FixedPage.NavigateUri */
@@ -471,8 +471,8 @@ namespace CalbeVik
         {
             // This is the same copy-in pattern. The result reaches pString only through the native
             // library's use of the handler.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getAutomationPropertiesName(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getAutomationPropertiesName(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute AutomationProperties.Name */
@@ -501,8 +501,8 @@ namespace CalbeVik
         public void getAutomationPropertiesHelpText(NOString pString)
         {
             // The handler is copied into a local. A null pString throws before the native call.
-            DravoTia.NOVoidHandler value_temporaryProxyVar = pString.getHandler();
-            DravoTia.NAXCanvas_getAutomationPropertiesHelpText(ref this.mHandler, ref value_temporaryProxyVar);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXCanvas_getAutomationPropertiesHelpText(ref this.mHandler, ref lStringHandle);
         }
 
         /** Check existence of optional attribute AutomationProperties.HelpText */

@@ -13,7 +13,7 @@ namespace CalbeVik
         public NOXFigure()
         {
             // This gives an unbound figure with a zero document pointer.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;

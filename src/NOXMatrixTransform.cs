@@ -8,7 +8,7 @@ namespace CalbeVik
 
 		public NOXMatrixTransform()
 		{
-			this.mHandler.mDoc = (IntPtr)0;
+			this.mHandler.mDoc = IntPtr.Zero;
 			this.mHandler.mType = 0U;
 			this.mHandler.mCursor = 0U;
 			this.mHandler.mError = 0U;

@@ -13,7 +13,7 @@ namespace CalbeVik
         public NOXParagraph()
         {
             // A zero document pointer means the paragraph is not bound to any document.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;

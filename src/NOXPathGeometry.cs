@@ -144,7 +144,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// Takes no required values, unlike the other wrappers' intialize methods.
+        /// Takes no required values, unlike the figure, segment and page wrappers' intialize methods.
         /// </summary>
         public void intialize()
         {

@@ -15,7 +15,7 @@ namespace CalbeVik
         /// </summary>
         public NOXResourceDictionary()
         {
-            this.mHandler.mDoc = (IntPtr)0;
+            this.mHandler.mDoc = IntPtr.Zero;
             this.mHandler.mType = 0;
             this.mHandler.mCursor = 0;
             this.mHandler.mError = 0;

@@ -14,7 +14,7 @@ namespace CalbeVik
         public NOXSection()
         {
             // This gives an unbound section with a zero document pointer.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;

@@ -12,7 +12,7 @@ namespace CalbeVik
 		/// </summary>
 		public NOXStoryFragmentReference()
 		{
-			this.mHandler.mDoc = (IntPtr)0;
+			this.mHandler.mDoc = IntPtr.Zero;
 			this.mHandler.mType = 0U;
 			this.mHandler.mCursor = 0U;
 			this.mHandler.mError = 0U;

@@ -14,7 +14,7 @@ namespace CalbeVik
         public NOXTable()
         {
             // This leaves an unbound table whose document pointer is zero.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;

@@ -16,7 +16,7 @@ namespace CalbeVik
         {
             // A handler with a zero document pointer is not bound to any document. Calls made
             // before a real handler is supplied go to the native library with this empty state.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;
@@ -32,7 +32,7 @@ namespace CalbeVik
         }
 
         /// <summary>
-        /// This conversion is what lets the typed accessors below convert a raw native handle to this
+        /// This conversion lets a caller convert a raw native handle to this
         /// wrapper. Each conversion builds a new object holding its own copy of the handle.
         /// </summary>
         public static implicit operator NOXTableCell(DravoTia.NOXHandler lHandler)
@@ -82,7 +82,7 @@ namespace CalbeVik
 
         public NOXHandler getListStructure(uint pIndex)
         {
-            // Lists have no typed wrapper here, so the raw handler is returned without conversion.
+            // Lists come back as a raw handler; convert it to NOXList for typed access.
             return DravoTia.NAXTableCell_getListStructure(ref this.mHandler, pIndex);
         }
 
@@ -172,9 +172,9 @@ namespace CalbeVik
         {
             // The value starts at zero and is returned as it stands after the call. The native
             // call has no return value to say whether it wrote anything.
-            int value_temporaryProxyVar = (int)0;
-            DravoTia.NAXTableCell_getRowSpan(ref this.mHandler, ref value_temporaryProxyVar);
-            return value_temporaryProxyVar;
+            int lValue = 0;
+            DravoTia.NAXTableCell_getRowSpan(ref this.mHandler, ref lValue);
+            return lValue;
         }
 
         /** Check existence of optional attribute RowSpan */
@@ -216,9 +216,9 @@ namespace CalbeVik
         public int getColumnSpan()
         {
             // As with getRowSpan, the zero start value is returned if nothing is written into it.
-            int value_temporaryProxyVar = (int)0;
-            DravoTia.NAXTableCell_getColumnSpan(ref this.mHandler, ref value_temporaryProxyVar);
-            return value_temporaryProxyVar;
+            int lValue = 0;
+            DravoTia.NAXTableCell_getColumnSpan(ref this.mHandler, ref lValue);
+            return lValue;
         }
 
         /** Check existence of optional attribute ColumnSpan */

@@ -13,7 +13,7 @@ namespace CalbeVik
         public NOXTableRowGroup()
         {
             // A zero document pointer marks this as not yet bound.
-            mHandler.mDoc = (IntPtr)0;
+            mHandler.mDoc = IntPtr.Zero;
             mHandler.mType = 0;
             mHandler.mCursor = 0;
             mHandler.mError = 0;
