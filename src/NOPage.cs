@@ -190,16 +190,16 @@ namespace CalbeVik
 
         public uint getPageNumber()
         {
-            uint pPageNumber = DravoTia.NOPage_getPageNumber(ref mHandler);
+            uint lPageNumber = DravoTia.NOPage_getPageNumber(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pPageNumber;
+            return lPageNumber;
         }
         public NOXFixedPage getFixedPage()
         {
-            NOXFixedPage lRetVal = (NOXFixedPage)DravoTia.NOPage_getFixedPage(ref mHandler);
+            NOXFixedPage lRetVal = DravoTia.NOPage_getFixedPage(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
@@ -209,7 +209,7 @@ namespace CalbeVik
 
         public NOXFixedPage createFixedPage()
         {
-            NOXFixedPage lRetVal = (NOXFixedPage)DravoTia.NOPage_createFixedPage(ref mHandler);
+            NOXFixedPage lRetVal = DravoTia.NOPage_createFixedPage(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
@@ -224,34 +224,24 @@ namespace CalbeVik
         /// </summary>
         public uint renderToImage(byte[] pImageBuffer, uint pWidth, uint pHeight, uint pAntiAliasing ,uint pOutlineMode)
         {
-            uint pStride = DravoTia.NOPage_renderToImage(ref mHandler, pImageBuffer, pWidth, pHeight, pAntiAliasing, pOutlineMode);
+            uint lStride = DravoTia.NOPage_renderToImage(ref mHandler, pImageBuffer, pWidth, pHeight, pAntiAliasing, pOutlineMode);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pStride;
+            return lStride;
         }
 
-        /// <summary>
-        /// Field-by-field copy of the rectangle into a local struct before it is passed by value to
-        /// the native call.
-        /// </summary>
         public uint renderToImagePartial(byte[] pImageBuffer, uint pWidth, uint pHeight, DravoTia.doubleRectC pXPSRect,uint pAntiAliasing, uint pOutlineMode)
         {
-            DravoTia.doubleRectC pUserObject;
-            pUserObject.mTop = pXPSRect.mTop;
-            pUserObject.mLeft = pXPSRect.mLeft;
-            pUserObject.mRight = pXPSRect.mRight;
-            pUserObject.mBottom = pXPSRect.mBottom;
-
             // Renders only the region given by the rectangle into the pWidth by pHeight buffer and
             // returns its stride.
-            uint pStride = DravoTia.NOPage_renderToImagePartial(ref mHandler, pImageBuffer, pWidth, pHeight, pUserObject, pAntiAliasing, pOutlineMode);
+            uint lStride = DravoTia.NOPage_renderToImagePartial(ref mHandler, pImageBuffer, pWidth, pHeight, pXPSRect, pAntiAliasing, pOutlineMode);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pStride;
+            return lStride;
         }
 
         /// <summary>
@@ -260,23 +250,23 @@ namespace CalbeVik
         /// </summary>
         public uint renderToTiff(string pFile, uint pWidth, uint pHeight, uint pResolutionInPixelsPerInch, uint pAntiAliasing)
         {
-            uint pStride = DravoTia.NOPage_renderToTiff(ref mHandler, Encoding.UTF8.GetBytes( pFile), pWidth, pHeight, pResolutionInPixelsPerInch, pAntiAliasing);
+            uint lRetVal = DravoTia.NOPage_renderToTiff(ref mHandler, Encoding.UTF8.GetBytes( pFile), pWidth, pHeight, pResolutionInPixelsPerInch, pAntiAliasing);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pStride;
+            return lRetVal;
         }
 
 
         public uint exportToSVG(string pFile)
         {
-            uint pStride = DravoTia.NOPage_exportToSVG(ref mHandler, Encoding.UTF8.GetBytes( pFile));
+            uint lRetVal = DravoTia.NOPage_exportToSVG(ref mHandler, Encoding.UTF8.GetBytes( pFile));
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pStride;
+            return lRetVal;
         }
 
         /// <summary>
@@ -297,22 +287,22 @@ namespace CalbeVik
         /// </summary>
         public uint undo()
         {
-            uint pVal = DravoTia.NOPage_undo(ref mHandler);
+            uint lRetVal = DravoTia.NOPage_undo(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         public uint redo()
         {
-            uint pVal = DravoTia.NOPage_redo(ref mHandler);
+            uint lRetVal = DravoTia.NOPage_redo(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         /// <summary>
@@ -321,12 +311,12 @@ namespace CalbeVik
         /// </summary>
         public uint findObjectAt(uint pX, uint pY, uint pWidth, uint pHeight)
         {
-            uint pFound = DravoTia.NOPage_findObjectAt(ref mHandler, pX, pY, pWidth, pHeight);
+            uint lFound = DravoTia.NOPage_findObjectAt(ref mHandler, pX, pY, pWidth, pHeight);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pFound;
+            return lFound;
         }
 
         /// <summary>
@@ -346,7 +336,7 @@ namespace CalbeVik
 
         private NOXStoryFragments getStoryFragments()
         {
-            NOXStoryFragments lRetVal = (NOXStoryFragments)DravoTia.NOPage_getStoryFragments(ref mHandler);
+            NOXStoryFragments lRetVal = DravoTia.NOPage_getStoryFragments(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
@@ -358,36 +348,36 @@ namespace CalbeVik
         /// pOccurrence picks which match to select; the returned value is passed through from the
         /// native side.
         /// </summary>
-        public uint findAndSelectText(string lText, uint pOccurrence)
+        public uint findAndSelectText(string pText, uint pOccurrence)
         {
-            uint pVal = DravoTia.NOPage_findAndSelectText(ref mHandler, Encoding.UTF8.GetBytes(lText), pOccurrence);
+            uint lRetVal = DravoTia.NOPage_findAndSelectText(ref mHandler, Encoding.UTF8.GetBytes(pText), pOccurrence);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
-        public uint findAndSelectTextAll(string lText)
+        public uint findAndSelectTextAll(string pText)
         {
 
 
-            uint pVal = DravoTia.NOPage_findAndSelectTextAll(ref mHandler, Encoding.UTF8.GetBytes(lText));
+            uint lRetVal = DravoTia.NOPage_findAndSelectTextAll(ref mHandler, Encoding.UTF8.GetBytes(pText));
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         public uint hasTextSelection()
         {
-            uint pVal = DravoTia.NOPage_hasTextSelection(ref mHandler);
+            uint lRetVal = DravoTia.NOPage_hasTextSelection(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         public void clearTextSelection()
@@ -401,12 +391,12 @@ namespace CalbeVik
 
         public uint getIDForTextSelection()
         {
-            uint pVal = DravoTia.NOPage_getIDForTextSelection(ref mHandler);
+            uint lRetVal = DravoTia.NOPage_getIDForTextSelection(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         /// <summary>
@@ -444,12 +434,12 @@ namespace CalbeVik
 
         public DravoTia.doubleRectC getBoundingBox(uint pId)
         {
-            DravoTia.doubleRectC pRect = DravoTia.NOPage_getBoundingBox(ref mHandler, pId);
+            DravoTia.doubleRectC lRect = DravoTia.NOPage_getBoundingBox(ref mHandler, pId);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pRect;
+            return lRect;
         }
 
         public void moveObject(uint pId, double pDeltaX, double pDeltaY)
@@ -472,22 +462,22 @@ namespace CalbeVik
 
         public uint isTransparentObject(uint pId)
         {
-            uint pVal = DravoTia.NOPage_isTransparentObject(ref mHandler, pId);
+            uint lRetVal = DravoTia.NOPage_isTransparentObject(ref mHandler, pId);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         public uint isRectangularObject(uint pId)
         {
-            uint pVal = DravoTia.NOPage_isRectangularObject(ref mHandler, pId);
+            uint lRetVal = DravoTia.NOPage_isRectangularObject(ref mHandler, pId);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
 
         /// <summary>
@@ -606,23 +596,23 @@ namespace CalbeVik
         /// </summary>
         public NOXCanvas copyPageOnTop(NOPage pPage)
         {
-            NOXCanvas pCanvas = (NOXCanvas)DravoTia.NOPage_copyPageOnTop(ref mHandler, pPage.mHandler);
+            NOXCanvas lRetVal = DravoTia.NOPage_copyPageOnTop(ref mHandler, pPage.mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pCanvas;
+            return lRetVal;
         }
 
 
         public uint flattenTransparency()
         {
-            uint pVal = DravoTia.NOPage_flattenTransparency(ref mHandler);
+            uint lRetVal = DravoTia.NOPage_flattenTransparency(ref mHandler);
             if (mHandler.mError != 0)
             {
                 throw new NOException(this.mHandler);
             }
-            return pVal;
+            return lRetVal;
         }
     }
 }
