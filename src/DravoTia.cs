@@ -130,10 +130,9 @@ namespace CalbeVik
 			public double y0;
 		}
 		
-		public static long getFileSizeOf(string lFile)
+		public static long getFileSizeOf(string pFile)
 		{
-			System.IO.FileInfo lFI = new System.IO.FileInfo(lFile);
-			return lFI.Length;
+			return new System.IO.FileInfo(pFile).Length;
 		}
 		
 		/// <summary>

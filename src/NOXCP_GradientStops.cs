@@ -10,7 +10,7 @@ namespace CalbeVik
 		private NOXHandler mHandler;
 		public NOXCP_GradientStops()
 		{
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -53,7 +53,7 @@ namespace CalbeVik
 			NAXCP_GradientStops_intialize(ref mHandler);
 		}
 
-		/* This function returns the current child of this element */
+		/* This function returns the child at pIndex, counting children of every kind */
 		public NOXHandler getChild(uint pIndex)
 		{
 			return NAXCP_GradientStops_getChild(ref mHandler, pIndex);

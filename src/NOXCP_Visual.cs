@@ -11,7 +11,7 @@ namespace CalbeVik
 		private NOXHandler mHandler;
 		public NOXCP_Visual()
 		{
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -88,7 +88,7 @@ namespace CalbeVik
 			NAXCP_Visual_intialize(ref mHandler);
 		}
 
-		/* This function returns the current child of this element */
+		/* This function returns the child at pIndex, counting children of every kind */
 		public NOXHandler getChild(uint pIndex)
 		{
 			return NAXCP_Visual_getChild(ref mHandler, pIndex);

@@ -28,8 +28,8 @@ return new NOXGradientStop(lHandler);
 
 public void getColor(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXGradientStop_getColor(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXGradientStop_getColor(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasColor()
@@ -48,13 +48,13 @@ NAXGradientStop_setColor(ref mHandler, pObject);
 }
 
 /// <summary>
-/// Returns 0 when the engine does not write lTemp; use hasOffset to tell absent from zero.
+/// Returns 0 when the engine does not write lValue; use hasOffset to tell absent from zero.
 /// </summary>
 public Double getOffset()
 {
-Double lTemp = 0;
-NAXGradientStop_getOffset(ref mHandler, ref lTemp);
-return lTemp;
+Double lValue = 0;
+NAXGradientStop_getOffset(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasOffset()

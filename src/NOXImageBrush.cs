@@ -56,9 +56,9 @@ return NAXImageBrush_deleteImageBrushTransform(ref mHandler, pIndex);
 /// </summary>
 public Double getOpacity()
 {
-Double lTemp = 0;
-NAXImageBrush_getOpacity(ref mHandler, ref lTemp);
-return lTemp;
+Double lValue = 0;
+NAXImageBrush_getOpacity(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasOpacity()
@@ -83,8 +83,8 @@ return NAXImageBrush_getDefaultOpacity();
 
 public void getTransform(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXImageBrush_getTransform(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXImageBrush_getTransform(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasTransform()
@@ -108,8 +108,8 @@ NAXImageBrush_setTransform(ref mHandler, pObject);
 /// </summary>
 public void getViewbox(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXImageBrush_getViewbox(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXImageBrush_getViewbox(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasViewbox()
@@ -129,8 +129,8 @@ NAXImageBrush_setViewbox(ref mHandler, pObject);
 
 public void getViewport(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXImageBrush_getViewport(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXImageBrush_getViewport(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasViewport()
@@ -150,9 +150,9 @@ NAXImageBrush_setViewport(ref mHandler, pObject);
 
 public Int32 getTileMode()
 {
-Int32 lTemp = 0;
-NAXImageBrush_getTileMode(ref mHandler, ref lTemp);
-return lTemp;
+Int32 lValue = 0;
+NAXImageBrush_getTileMode(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasTileMode()
@@ -180,13 +180,13 @@ return NAXImageBrush_getDefaultTileMode();
 }
 
 /// <summary>
-/// Units are plain Int32 values read into lTemp, which stays 0 when the engine writes nothing.
+/// Units are plain Int32 values read into lValue, which stays 0 when the engine writes nothing.
 /// </summary>
 public Int32 getViewboxUnits()
 {
-Int32 lTemp = 0;
-NAXImageBrush_getViewboxUnits(ref mHandler, ref lTemp);
-return lTemp;
+Int32 lValue = 0;
+NAXImageBrush_getViewboxUnits(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasViewboxUnits()
@@ -206,9 +206,9 @@ NAXImageBrush_setViewboxUnits(ref mHandler, pObject);
 
 public Int32 getViewportUnits()
 {
-Int32 lTemp = 0;
-NAXImageBrush_getViewportUnits(ref mHandler, ref lTemp);
-return lTemp;
+Int32 lValue = 0;
+NAXImageBrush_getViewportUnits(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasViewportUnits()
@@ -228,8 +228,8 @@ NAXImageBrush_setViewportUnits(ref mHandler, pObject);
 
 public void getImageSource(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXImageBrush_getImageSource(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXImageBrush_getImageSource(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasImageSource()

@@ -79,14 +79,14 @@ return NAXLinearGradientBrush_deleteLinearGradientBrushGradientStops(ref mHandle
 }
 
 /// <summary>
-/// Returns 0 if the native call leaves lTemp untouched, so check hasOpacity to tell a missing
+/// Returns 0 if the native call leaves lValue untouched, so check hasOpacity to tell a missing
 /// attribute from a real zero.
 /// </summary>
 public Double getOpacity()
 {
-Double lTemp = 0;
-NAXLinearGradientBrush_getOpacity(ref mHandler, ref lTemp);
-return lTemp;
+Double lValue = 0;
+NAXLinearGradientBrush_getOpacity(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasOpacity()
@@ -117,9 +117,9 @@ return NAXLinearGradientBrush_getDefaultOpacity();
 /// </summary>
 public Int32 getColorInterpolationMode()
 {
-Int32 lTemp = 0;
-NAXLinearGradientBrush_getColorInterpolationMode(ref mHandler, ref lTemp);
-return lTemp;
+Int32 lValue = 0;
+NAXLinearGradientBrush_getColorInterpolationMode(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasColorInterpolationMode()
@@ -144,9 +144,9 @@ return NAXLinearGradientBrush_getDefaultColorInterpolationMode();
 
 public Int32 getSpreadMethod()
 {
-Int32 lTemp = 0;
-NAXLinearGradientBrush_getSpreadMethod(ref mHandler, ref lTemp);
-return lTemp;
+Int32 lValue = 0;
+NAXLinearGradientBrush_getSpreadMethod(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasSpreadMethod()
@@ -175,9 +175,9 @@ return NAXLinearGradientBrush_getDefaultSpreadMethod();
 /// </summary>
 public Int32 getMappingMode()
 {
-Int32 lTemp = 0;
-NAXLinearGradientBrush_getMappingMode(ref mHandler, ref lTemp);
-return lTemp;
+Int32 lValue = 0;
+NAXLinearGradientBrush_getMappingMode(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasMappingMode()
@@ -200,8 +200,8 @@ NAXLinearGradientBrush_setMappingMode(ref mHandler, pObject);
 /// </summary>
 public void getTransform(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXLinearGradientBrush_getTransform(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXLinearGradientBrush_getTransform(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasTransform()
@@ -221,8 +221,8 @@ NAXLinearGradientBrush_setTransform(ref mHandler, pObject);
 
 public void getStartPoint(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXLinearGradientBrush_getStartPoint(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXLinearGradientBrush_getStartPoint(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasStartPoint()
@@ -242,8 +242,8 @@ NAXLinearGradientBrush_setStartPoint(ref mHandler, pObject);
 
 public void getEndPoint(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXLinearGradientBrush_getEndPoint(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXLinearGradientBrush_getEndPoint(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasEndPoint()

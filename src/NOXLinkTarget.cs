@@ -10,7 +10,7 @@ namespace CalbeVik
 		private NOXHandler mHandler;
 		public NOXLinkTarget()
 		{
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -28,8 +28,8 @@ namespace CalbeVik
 		/* Attribute name*/
 		public void getName(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXLinkTarget_getName(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXLinkTarget_getName(ref mHandler, ref lStringHandle);
 		}
 		public uint hasName()
 		{

@@ -124,8 +124,8 @@ return NAXListItem_deleteFigureStructure(ref mHandler, pIndex);
 /// </summary>
 public void getMarker(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXListItem_getMarker(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXListItem_getMarker(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasMarker()

@@ -10,7 +10,7 @@ namespace CalbeVik
 		private NOXHandler mHandler;
 		public NOXNamedElement()
 		{
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -28,8 +28,8 @@ namespace CalbeVik
 		/* Attribute NameReference*/
 		public void getNameReference(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXNamedElement_getNameReference(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXNamedElement_getNameReference(ref mHandler, ref lStringHandle);
 		}
 		public uint hasNameReference()
 		{

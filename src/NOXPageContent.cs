@@ -52,8 +52,8 @@ return NAXPageContent_deletePageContentLinkTargets(ref mHandler, pIndex);
 
 public void getSource(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXPageContent_getSource(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXPageContent_getSource(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasSource()
@@ -72,14 +72,14 @@ NAXPageContent_setSource(ref mHandler, pObject);
 }
 
 /// <summary>
-/// Width and height read back as 0 when unset, since lTemp starts at 0; use hasWidth and hasHeight
+/// Width and height read back as 0 when unset, since lValue starts at 0; use hasWidth and hasHeight
 /// to tell them apart.
 /// </summary>
 public Double getWidth()
 {
-Double lTemp = 0;
-NAXPageContent_getWidth(ref mHandler, ref lTemp);
-return lTemp;
+Double lValue = 0;
+NAXPageContent_getWidth(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasWidth()
@@ -99,9 +99,9 @@ NAXPageContent_setWidth(ref mHandler, pObject);
 
 public Double getHeight()
 {
-Double lTemp = 0;
-NAXPageContent_getHeight(ref mHandler, ref lTemp);
-return lTemp;
+Double lValue = 0;
+NAXPageContent_getHeight(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasHeight()

@@ -174,13 +174,13 @@ namespace CalbeVik
 		}
 
 		/// <summary>
-		/// The text is written into the caller's string through its handler; a is passed by ref so
-		/// the library can update that handler, but the update reaches only this local copy.
+		/// The text is written into the caller's string through its handler; lStringHandle is passed
+		/// by ref so the library can update that handler, but the update reaches only this copy.
 		/// </summary>
 		public void getData( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getData( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getData( ref mHandler, ref lStringHandle);
 		}
 
 		/// <summary>
@@ -212,8 +212,8 @@ namespace CalbeVik
 
 		public void getFill( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getFill( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getFill( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasFill()
@@ -233,8 +233,8 @@ namespace CalbeVik
 
 		public void getRenderTransform( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getRenderTransform( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getRenderTransform( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasRenderTransform()
@@ -254,8 +254,8 @@ namespace CalbeVik
 
 		public void getClip( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getClip( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getClip( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasClip()
@@ -279,9 +279,9 @@ namespace CalbeVik
 		/// </summary>
 		public double getOpacity()
 		{
-			double pObject = 0.0;
-			DravoTia.NAXPath_getOpacity( ref mHandler, ref pObject);
-			return pObject;
+			double lValue = 0.0;
+			DravoTia.NAXPath_getOpacity( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasOpacity()
@@ -310,8 +310,8 @@ namespace CalbeVik
 
 		public void getOpacityMask( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getOpacityMask( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getOpacityMask( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasOpacityMask()
@@ -331,8 +331,8 @@ namespace CalbeVik
 
 		public void getStroke( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getStroke( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getStroke( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasStroke()
@@ -352,8 +352,8 @@ namespace CalbeVik
 
 		public void getStrokeDashArray( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getStrokeDashArray( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getStrokeDashArray( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasStrokeDashArray()
@@ -377,9 +377,9 @@ namespace CalbeVik
 		public int getStrokeDashCap()
 		{
 			// Starts at zero so an unwritten native result returns 0 rather than garbage.
-			int pObject = 0;
-			DravoTia.NAXPath_getStrokeDashCap( ref mHandler, ref pObject);
-			return pObject;
+			int lValue = 0;
+			DravoTia.NAXPath_getStrokeDashCap( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeDashCap()
@@ -404,9 +404,9 @@ namespace CalbeVik
 
 		public double getStrokeDashOffset()
 		{
-			double pObject = 0.0;
-			DravoTia.NAXPath_getStrokeDashOffset( ref mHandler, ref pObject);
-			return pObject;
+			double lValue = 0.0;
+			DravoTia.NAXPath_getStrokeDashOffset( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeDashOffset()
@@ -431,9 +431,9 @@ namespace CalbeVik
 
 		public int getStrokeEndLineCap()
 		{
-			int pObject = 0;
-			DravoTia.NAXPath_getStrokeEndLineCap( ref mHandler, ref pObject);
-			return pObject;
+			int lValue = 0;
+			DravoTia.NAXPath_getStrokeEndLineCap( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeEndLineCap()
@@ -458,9 +458,9 @@ namespace CalbeVik
 
 		public int getStrokeStartLineCap()
 		{
-			int pObject = 0;
-			DravoTia.NAXPath_getStrokeStartLineCap( ref mHandler, ref pObject);
-			return pObject;
+			int lValue = 0;
+			DravoTia.NAXPath_getStrokeStartLineCap( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeStartLineCap()
@@ -485,9 +485,9 @@ namespace CalbeVik
 
 		public int getStrokeLineJoin()
 		{
-			int pObject = 0;
-			DravoTia.NAXPath_getStrokeLineJoin( ref mHandler, ref pObject);
-			return pObject;
+			int lValue = 0;
+			DravoTia.NAXPath_getStrokeLineJoin( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeLineJoin()
@@ -512,9 +512,9 @@ namespace CalbeVik
 
 		public double getStrokeMiterLimit()
 		{
-			double pObject = 0.0;
-			DravoTia.NAXPath_getStrokeMiterLimit( ref mHandler, ref pObject);
-			return pObject;
+			double lValue = 0.0;
+			DravoTia.NAXPath_getStrokeMiterLimit( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeMiterLimit()
@@ -539,9 +539,9 @@ namespace CalbeVik
 
 		public double getStrokeThickness()
 		{
-			double pObject = 0.0;
-			DravoTia.NAXPath_getStrokeThickness( ref mHandler, ref pObject);
-			return pObject;
+			double lValue = 0.0;
+			DravoTia.NAXPath_getStrokeThickness( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasStrokeThickness()
@@ -566,8 +566,8 @@ namespace CalbeVik
 
 		public void getName( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getName( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getName( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasName()
@@ -587,8 +587,8 @@ namespace CalbeVik
 
 		public void getFixedPageNavigateUri( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getFixedPageNavigateUri( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getFixedPageNavigateUri( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasFixedPageNavigateUri()
@@ -608,8 +608,8 @@ namespace CalbeVik
 
 		public void getAutomationPropertiesName( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getAutomationPropertiesName( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getAutomationPropertiesName( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasAutomationPropertiesName()
@@ -629,8 +629,8 @@ namespace CalbeVik
 
 		public void getAutomationPropertiesHelpText( NOString pString)
 		{
-			DravoTia.NOVoidHandler a =  pString.getHandler();
-			DravoTia.NAXPath_getAutomationPropertiesHelpText( ref mHandler, ref a);
+			DravoTia.NOVoidHandler lStringHandle =  pString.getHandler();
+			DravoTia.NAXPath_getAutomationPropertiesHelpText( ref mHandler, ref lStringHandle);
 		}
 
 		public uint hasAutomationPropertiesHelpText()
@@ -654,9 +654,9 @@ namespace CalbeVik
 		/// </summary>
 		public uint getSnapsToDevicePixels()
 		{
-			uint pObject = 0;
-			DravoTia.NAXPath_getSnapsToDevicePixels( ref mHandler, ref pObject);
-			return pObject;
+			uint lValue = 0;
+			DravoTia.NAXPath_getSnapsToDevicePixels( ref mHandler, ref lValue);
+			return lValue;
 		}
 
 		public uint hasSnapsToDevicePixels()

@@ -28,8 +28,8 @@ return new NOXPolyBezierSegment(lHandler);
 
 public void getPoints(NOString pString)
 {
-NOVoidHandler lHelper = pString.getHandler();
-NAXPolyBezierSegment_getPoints(ref mHandler, ref lHelper);
+NOVoidHandler lStringHandle = pString.getHandler();
+NAXPolyBezierSegment_getPoints(ref mHandler, ref lStringHandle);
 }
 
 public UInt32 hasPoints()
@@ -53,9 +53,9 @@ NAXPolyBezierSegment_setPoints(ref mHandler, pObject);
 /// </summary>
 public UInt32 getIsStroked()
 {
-UInt32 lTemp = 0;
-NAXPolyBezierSegment_getIsStroked(ref mHandler, ref lTemp);
-return lTemp;
+UInt32 lValue = 0;
+NAXPolyBezierSegment_getIsStroked(ref mHandler, ref lValue);
+return lValue;
 }
 
 public UInt32 hasIsStroked()

@@ -13,7 +13,7 @@ namespace CalbeVik
 		{
 			// The default constructor leaves a zeroed handler with no document, so calls made on
 			// it only reach the native side with a null document.
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -35,8 +35,8 @@ namespace CalbeVik
 		/* Attribute points*/
 		public void getPoints(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXPolyLineSegment_getPoints(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXPolyLineSegment_getPoints(ref mHandler, ref lStringHandle);
 		}
 		public uint hasPoints()
 		{
@@ -53,9 +53,9 @@ namespace CalbeVik
 		/* Attribute isStroked*/
 		public uint getIsStroked()
 		{
-			uint pReturn = 0;
-			NAXPolyLineSegment_getIsStroked(ref mHandler, ref pReturn);
-			return pReturn;
+			uint lValue = 0;
+			NAXPolyLineSegment_getIsStroked(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasIsStroked()
 		{

@@ -11,7 +11,7 @@ namespace CalbeVik
 		private NOXHandler mHandler;
 		public NOXRadialGradientBrush()
 		{
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -22,8 +22,7 @@ namespace CalbeVik
 		}
 		public static implicit operator NOXRadialGradientBrush(NOXHandler lHandler)
 		{
-			NOXRadialGradientBrush lRadialGradientBrush = new NOXRadialGradientBrush(lHandler);
-			return lRadialGradientBrush;
+			return new NOXRadialGradientBrush(lHandler);
 		}
 
 		/* Attribute Transform*/
@@ -67,9 +66,9 @@ namespace CalbeVik
 		public double getOpacity()
 		{
 			// Starts at zero; if the native call does not write the value, zero is returned.
-			double pReturn = 0;
-			NAXRadialGradientBrush_getOpacity(ref mHandler ,ref pReturn);
-			return pReturn;
+			double lValue = 0;
+			NAXRadialGradientBrush_getOpacity(ref mHandler ,ref lValue);
+			return lValue;
 		}
 		public uint hasOpacity()
 		{
@@ -91,9 +90,9 @@ namespace CalbeVik
 		public int getColorInterpolationMode()
 		{
 			// Interpolation mode is an int code defined by the native engine.
-			int pReturn = 0;
-			NAXRadialGradientBrush_getColorInterpolationMode(ref mHandler, ref pReturn);
-			return pReturn;
+			int lValue = 0;
+			NAXRadialGradientBrush_getColorInterpolationMode(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasColorInterpolationMode()
 		{
@@ -114,9 +113,9 @@ namespace CalbeVik
 		/* Attribute SpreadMethod*/
 		public int getSpreadMethod()
 		{
-			int pReturn = 0;
-			NAXRadialGradientBrush_getSpreadMethod(ref mHandler, ref pReturn);
-			return pReturn;
+			int lValue = 0;
+			NAXRadialGradientBrush_getSpreadMethod(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasSpreadMethod()
 		{
@@ -137,9 +136,9 @@ namespace CalbeVik
 		/* Attribute MappingMode*/
 		public int getMappingMode()
 		{
-			int pReturn = 0;
-			NAXRadialGradientBrush_getMappingMode(ref mHandler, ref pReturn);
-			return pReturn;
+			int lValue = 0;
+			NAXRadialGradientBrush_getMappingMode(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasMappingMode()
 		{
@@ -156,8 +155,8 @@ namespace CalbeVik
 		/* Attribute Transform*/
 		public void getTransform(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXRadialGradientBrush_getTransform(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXRadialGradientBrush_getTransform(ref mHandler, ref lStringHandle);
 		}
 		public uint hasTransform()
 		{
@@ -174,8 +173,8 @@ namespace CalbeVik
 		/* Attribute Center*/
 		public void getCenter(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXRadialGradientBrush_getCenter(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXRadialGradientBrush_getCenter(ref mHandler, ref lStringHandle);
 		}
 		public uint hasCenter()
 		{
@@ -192,8 +191,8 @@ namespace CalbeVik
 		/* Attribute GradientOrigin*/
 		public void getGradientOrigin(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXRadialGradientBrush_getGradientOrigin(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXRadialGradientBrush_getGradientOrigin(ref mHandler, ref lStringHandle);
 		}
 		public uint hasGradientOrigin()
 		{
@@ -210,9 +209,9 @@ namespace CalbeVik
 		/* Attribute RadiusX*/
 		public double getRadiusX()
 		{
-			double pReturn = 0;
-			NAXRadialGradientBrush_getRadiusX(ref mHandler ,ref pReturn);
-			return pReturn;
+			double lValue = 0;
+			NAXRadialGradientBrush_getRadiusX(ref mHandler ,ref lValue);
+			return lValue;
 		}
 		public uint hasRadiusX()
 		{
@@ -229,9 +228,9 @@ namespace CalbeVik
 		/* Attribute RadiusY*/
 		public double getRadiusY()
 		{
-			double pReturn = 0;
-			NAXRadialGradientBrush_getRadiusY(ref mHandler ,ref pReturn);
-			return pReturn;
+			double lValue = 0;
+			NAXRadialGradientBrush_getRadiusY(ref mHandler ,ref lValue);
+			return lValue;
 		}
 		public uint hasRadiusY()
 		{
@@ -252,7 +251,7 @@ namespace CalbeVik
 			NAXRadialGradientBrush_intialize(ref mHandler, pMappingMode, pCenter, pGradientOrigin, pRadiusX, pRadiusY);
 		}
 
-		/* This function returns the current child of this element */
+		/* This function returns the child at pIndex, counting children of every kind */
 		public NOXHandler getChild(uint pIndex)
 		{
 			return NAXRadialGradientBrush_getChild(ref mHandler, pIndex);

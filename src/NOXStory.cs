@@ -46,8 +46,8 @@ namespace CalbeVik{
         /// handle is passed by reference, so a handle changed by the engine does not reach pString.
         /// </summary>
         public void getStoryName(NOString pString){
-            DravoTia.NOVoidHandler lStoryName = (pString.getHandler());
-            DravoTia.NAXStory_getStoryName(ref this.mHandler, ref lStoryName);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXStory_getStoryName(ref this.mHandler, ref lStringHandle);
         }
 
         /// <summary>

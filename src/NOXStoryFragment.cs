@@ -75,8 +75,8 @@ namespace CalbeVik{
         }
 
         /// <summary>
-        /// Lists and tables are returned as bare handlers, not typed wrappers. Convert the result
-        /// explicitly before using it.
+        /// Lists and tables are returned as bare handlers, not typed wrappers. Assign the result to
+        /// NOXList or NOXTable to wrap it.
         /// </summary>
         public DravoTia.NOXHandler getListStructure(uint pIndex){
             return DravoTia.NAXStoryFragment_getListStructure(ref this.mHandler, pIndex);
@@ -127,8 +127,8 @@ namespace CalbeVik{
         }
 
         public void getStoryName(NOString pString){
-            DravoTia.NOVoidHandler lStoryName = (pString.getHandler());
-            DravoTia.NAXStoryFragment_getStoryName(ref this.mHandler, ref lStoryName);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXStoryFragment_getStoryName(ref this.mHandler, ref lStringHandle);
         }
 
         public uint hasStoryName(){
@@ -147,8 +147,8 @@ namespace CalbeVik{
         /// Works the same way as getStoryName: the text goes into the native string behind pString.
         /// </summary>
         public void getFragmentName(NOString pString){
-            DravoTia.NOVoidHandler lFragmentName = (pString.getHandler());
-            DravoTia.NAXStoryFragment_getFragmentName(ref this.mHandler, ref lFragmentName);
+            DravoTia.NOVoidHandler lStringHandle = pString.getHandler();
+            DravoTia.NAXStoryFragment_getFragmentName(ref this.mHandler, ref lStringHandle);
         }
 
         public uint hasFragmentName(){

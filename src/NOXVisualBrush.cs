@@ -11,7 +11,7 @@ namespace CalbeVik
 		private NOXHandler mHandler;
 		public NOXVisualBrush()
 		{
-			mHandler.mDoc = (System.IntPtr)0;
+			mHandler.mDoc = IntPtr.Zero;
 			mHandler.mType = 0;
 			mHandler.mCursor = 0;
 			mHandler.mError = 0;
@@ -22,8 +22,7 @@ namespace CalbeVik
 		}
 		public static implicit operator NOXVisualBrush(NOXHandler lHandler)
 		{
-			NOXVisualBrush lVisualBrush = new NOXVisualBrush(lHandler);
-			return lVisualBrush;
+			return new NOXVisualBrush(lHandler);
 		}
 
 		/* Attribute Transform*/
@@ -68,9 +67,9 @@ namespace CalbeVik
 		public double getOpacity()
 		{
 			// Starts at zero; if the native call does not write the value, zero is returned.
-			double pReturn = 0;
-			NAXVisualBrush_getOpacity(ref mHandler ,ref pReturn);
-			return pReturn;
+			double lValue = 0;
+			NAXVisualBrush_getOpacity(ref mHandler ,ref lValue);
+			return lValue;
 		}
 		public uint hasOpacity()
 		{
@@ -94,8 +93,8 @@ namespace CalbeVik
 		/* Attribute Transform*/
 		public void getTransform(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXVisualBrush_getTransform(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXVisualBrush_getTransform(ref mHandler, ref lStringHandle);
 		}
 		public uint hasTransform()
 		{
@@ -112,8 +111,8 @@ namespace CalbeVik
 		/* Attribute viewbox*/
 		public void getViewbox(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXVisualBrush_getViewbox(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXVisualBrush_getViewbox(ref mHandler, ref lStringHandle);
 		}
 		public uint hasViewbox()
 		{
@@ -130,8 +129,8 @@ namespace CalbeVik
 		/* Attribute viewport*/
 		public void getViewport(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXVisualBrush_getViewport(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXVisualBrush_getViewport(ref mHandler, ref lStringHandle);
 		}
 		public uint hasViewport()
 		{
@@ -149,9 +148,9 @@ namespace CalbeVik
 		public int getTileMode()
 		{
 			// Tile mode is an int code whose meaning is defined by the native engine.
-			int pReturn = 0;
-			NAXVisualBrush_getTileMode(ref mHandler, ref pReturn);
-			return pReturn;
+			int lValue = 0;
+			NAXVisualBrush_getTileMode(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasTileMode()
 		{
@@ -172,9 +171,9 @@ namespace CalbeVik
 		/* Attribute viewboxUnits*/
 		public int getViewboxUnits()
 		{
-			int pReturn = 0;
-			NAXVisualBrush_getViewboxUnits(ref mHandler, ref pReturn);
-			return pReturn;
+			int lValue = 0;
+			NAXVisualBrush_getViewboxUnits(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasViewboxUnits()
 		{
@@ -191,9 +190,9 @@ namespace CalbeVik
 		/* Attribute viewportUnits*/
 		public int getViewportUnits()
 		{
-			int pReturn = 0;
-			NAXVisualBrush_getViewportUnits(ref mHandler, ref pReturn);
-			return pReturn;
+			int lValue = 0;
+			NAXVisualBrush_getViewportUnits(ref mHandler, ref lValue);
+			return lValue;
 		}
 		public uint hasViewportUnits()
 		{
@@ -210,8 +209,8 @@ namespace CalbeVik
 		/* Attribute visual*/
 		public void getVisual(NOString pString)
 		{
-			NOVoidHandler lStringHandler= pString.getHandler();
-			NAXVisualBrush_getVisual(ref mHandler, ref lStringHandler);
+			NOVoidHandler lStringHandle= pString.getHandler();
+			NAXVisualBrush_getVisual(ref mHandler, ref lStringHandle);
 		}
 		public uint hasVisual()
 		{
@@ -232,7 +231,7 @@ namespace CalbeVik
 			NAXVisualBrush_intialize(ref mHandler, pViewbox, pViewport, pViewboxUnits, pViewportUnits);
 		}
 
-		/* This function returns the current child of this element */
+		/* This function returns the child at pIndex, counting children of every kind */
 		public NOXHandler getChild(uint pIndex)
 		{
 			return NAXVisualBrush_getChild(ref mHandler, pIndex);

@@ -10,7 +10,7 @@ namespace NCommon
 		eUnknown = 0,
 
 		/// <summary>
-		/// Entries are alphabetical with consecutive numbers. A new name therefore means changing
+		/// Entries are mostly alphabetical, with consecutive numbers. A new name therefore means changing
 		/// every later value, unless it is added after the last code.
 		/// </summary>
 		eArcSegment = 1,
