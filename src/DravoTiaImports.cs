@@ -1078,7 +1078,7 @@ namespace CalbeVik
 		[DllImport(mLibrary)] public static extern uint NOFont_hasGlyphsFor(ref NOHandler pHandler, byte[] pTextString);
 		[DllImport(mLibrary)] public static extern uint NOFont_isRestricted(ref NOHandler pHandler);
 		[DllImport(mLibrary)] public static extern NOHandler NOFont_new(ref NOHandler pPackage, ushort pID);
-		[DllImport(mLibrary)] public static extern uint NOFont_replaceWithFile(ref NOHandler pHandler, byte[] pDestinationPath);
+		[DllImport(mLibrary)] public static extern uint NOFont_replaceWithFile(ref NOHandler pHandler, byte[] pFilename);
 		[DllImport(mLibrary)] public static extern void NOFont_writeToFile(ref NOHandler pHandler, byte[] pDestinationPath);
 		[DllImport(mLibrary)] public static extern NOHandler NOHandler_empty();
 		[DllImport(mLibrary)] public static extern void NOHandler_getPartName(ref NOHandler pHandler, ref NOVoidHandler pName);

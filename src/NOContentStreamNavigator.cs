@@ -63,13 +63,13 @@ namespace CalbeVik
 		}
 
 		/// <summary>
-		/// Returns the node name decoded as ANSI, so non-ASCII names can come back altered.
+		/// Returns the node name decoded from UTF-8.
 		/// </summary>
 		public string getName()
 		{
-		    NOString nstring = new NOString();
-		    NOContentStreamNavigator_getName(ref mHandler, ref nstring.mHandler);
-		    return nstring.getUTF8String();
+		    NOString lString = new NOString();
+		    NOContentStreamNavigator_getName(ref mHandler, ref lString.mHandler);
+		    return lString.getUTF8String();
 		}
 
 		public uint hasAttributeValue(string pKey)
@@ -84,11 +84,11 @@ namespace CalbeVik
 		/// </summary>
 		public string getAttributeValue(string pKey)
 		{
-		    NOString nstring = new NOString();
-		    NOString newString = new NOString(Encoding.UTF8.GetBytes(pKey));
+		    NOString lValue = new NOString();
+		    NOString lKey = new NOString(Encoding.UTF8.GetBytes(pKey));
 
-		    NOContentStreamNavigator_getAttributeValue(ref mHandler, ref newString.mHandler, ref nstring.mHandler);
-		    return nstring.getUTF8String();
+		    NOContentStreamNavigator_getAttributeValue(ref mHandler, ref lKey.mHandler, ref lValue.mHandler);
+		    return lValue.getUTF8String();
 		}
 
 		/// <summary>
@@ -96,20 +96,20 @@ namespace CalbeVik
 		/// </summary>
 		public uint setAttributeValue(string pKey, string pValue)
 		{
-		    NOString nstring = new NOString(Encoding.UTF8.GetBytes(pKey));
-		    NOString nstring2 = new NOString(Encoding.UTF8.GetBytes(pValue));
+		    NOString lKey = new NOString(Encoding.UTF8.GetBytes(pKey));
+		    NOString lValue = new NOString(Encoding.UTF8.GetBytes(pValue));
 
-		    return NOContentStreamNavigator_setAttributeValue(ref mHandler, ref nstring.mHandler, ref nstring2.mHandler);
+		    return NOContentStreamNavigator_setAttributeValue(ref mHandler, ref lKey.mHandler, ref lValue.mHandler);
 		}
 
 		
 
 		public uint addAttribute(string pKey, string pValue)
 		{
-		    NOString nstring = new NOString(Encoding.UTF8.GetBytes(pKey));
-		    NOString nstring2 = new NOString(Encoding.UTF8.GetBytes(pValue));
+		    NOString lKey = new NOString(Encoding.UTF8.GetBytes(pKey));
+		    NOString lValue = new NOString(Encoding.UTF8.GetBytes(pValue));
 
-		    return NOContentStreamNavigator_addAttribute(ref mHandler,ref nstring.mHandler,ref nstring2.mHandler);
+		    return NOContentStreamNavigator_addAttribute(ref mHandler,ref lKey.mHandler,ref lValue.mHandler);
 		}
 
 		public uint toAttributeValue(string pKey)
@@ -125,15 +125,15 @@ namespace CalbeVik
 
 		public string getCharacterData()
 		{
-		    NOString nstring = new NOString();
-		    NOContentStreamNavigator_getCharacterData(ref mHandler, ref nstring.mHandler);
-		    return nstring.getUTF8String();
+		    NOString lString = new NOString();
+		    NOContentStreamNavigator_getCharacterData(ref mHandler, ref lString.mHandler);
+		    return lString.getUTF8String();
 		}
 
 		public uint insertChild(string pName, uint pPosition, uint pToChild)
 		{
-		    NOString nstring = new NOString(Encoding.UTF8.GetBytes(pName));
-		    return NOContentStreamNavigator_insertChild(ref mHandler, ref nstring.mHandler, pPosition, pToChild);
+		    NOString lName = new NOString(Encoding.UTF8.GetBytes(pName));
+		    return NOContentStreamNavigator_insertChild(ref mHandler, ref lName.mHandler, pPosition, pToChild);
 		}
 
 		/// <summary>

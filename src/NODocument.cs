@@ -32,9 +32,9 @@ namespace CalbeVik
         /// </summary>
         public NOPage getPage(UInt32 pNum)
         {
-            NOHandler lPage = NODocument_getPage(ref mHandler, pNum);
+            NOHandler lPageHandler = NODocument_getPage(ref mHandler, pNum);
             if (mHandler.mError != 0) { throw new NOException(this.mHandler); } 
-            return new NOPage(lPage);
+            return new NOPage(lPageHandler);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace CalbeVik
         }
 
 		/**
-		* Save the current document as PDF. A progress reporter in needed which you can pass to the function. Because this
+		* Save the current document as PDF. A progress reporter is needed which you can pass to the function. Because this
 		* function takes time you can abort the exporting process at any time.
 		*/
         public UInt32 exportToPDF(String pPDFFileName, NOProgressReporter pProgressReporter)

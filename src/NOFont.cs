@@ -38,37 +38,37 @@ namespace CalbeVik
 		{
 			// A fresh NOString receives the result; its UTF-8 content is read only after the error
 			// check.
-			NOString lNOStr = new NOString();
-			DravoTia.NOFont_getFileName(ref mHandler, ref lNOStr.mHandler);
+			NOString lString = new NOString();
+			DravoTia.NOFont_getFileName(ref mHandler, ref lString.mHandler);
 			if(mHandler.mError != 0)
 			{
 				throw new NOException(mHandler);
 			}
-			return lNOStr.getUTF8String();
+			return lString.getUTF8String();
 		}
 
 		/// Get the font family name
 		public String getFontFamilyName()
 		{
-			NOString lNOStr = new NOString();
-			DravoTia.NOFont_getFontFamilyName(ref mHandler, ref lNOStr.mHandler);
+			NOString lString = new NOString();
+			DravoTia.NOFont_getFontFamilyName(ref mHandler, ref lString.mHandler);
 			if(mHandler.mError != 0)
 			{
 				throw new NOException(mHandler);
 			}
-			return lNOStr.getUTF8String();
+			return lString.getUTF8String();
 		}
 
 		/// Get the font style
 		public String getFontStyleName()
 		{
-			NOString lNOStr = new NOString();
-			DravoTia.NOFont_getFontStyleName(ref mHandler, ref lNOStr.mHandler);
+			NOString lString = new NOString();
+			DravoTia.NOFont_getFontStyleName(ref mHandler, ref lString.mHandler);
 			if(mHandler.mError != 0)
 			{
 				throw new NOException(mHandler);
 			}
-			return lNOStr.getUTF8String();
+			return lString.getUTF8String();
 		}
 
 		/// Check, if the font has glyphs for the given text string
@@ -109,9 +109,9 @@ namespace CalbeVik
 
 	
 		/// Replace the font with the font that is stored in the given file
-		public UInt32 replaceWithFile (String destinationPath)
+		public UInt32 replaceWithFile (String pFilename)
 		{
-			UInt32 lRet = DravoTia.NOFont_replaceWithFile(ref mHandler, System.Text.Encoding.UTF8.GetBytes(destinationPath));
+			UInt32 lRet = DravoTia.NOFont_replaceWithFile(ref mHandler, System.Text.Encoding.UTF8.GetBytes(pFilename));
 			if(mHandler.mError != 0)
 			{
 				throw new NOException(mHandler);

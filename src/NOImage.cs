@@ -20,12 +20,12 @@ namespace CalbeVik
 		}
 
 		public string getFileName() {
-				NOString _filename = new NOString();
-				NOImage_getFileName(ref this.mHandler, ref _filename.mHandler);
+				NOString lString = new NOString();
+				NOImage_getFileName(ref this.mHandler, ref lString.mHandler);
 				if (this.mHandler.mError != 0U) {
 						throw new NOException(this.mHandler);
 				}
-				return _filename.getUTF8String();
+				return lString.getUTF8String();
 		}
 
 		/// <summary>

@@ -21,6 +21,6 @@ namespace CalbeVik
         /// <summary>
         /// Both key and value are passed as UTF-8 bytes. Names are taken as the caller gives them.
         /// </summary>
-        public void setOption(String pSource, String pDestination) { NOOptions_setOption(ref mHandler, System.Text.Encoding.UTF8.GetBytes(pSource), System.Text.Encoding.UTF8.GetBytes(pDestination)); }
+        public void setOption(String pKey, String pValue) { NOOptions_setOption(ref mHandler, System.Text.Encoding.UTF8.GetBytes(pKey), System.Text.Encoding.UTF8.GetBytes(pValue)); }
     }
 }

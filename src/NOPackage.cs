@@ -104,12 +104,12 @@ namespace CalbeVik
 		/// carries information.
 		/// </summary>
 		public string getOutputFilename() {
-				NOString _filename = new NOString();
-				NOPackage_getFilename(ref this.mHandler, ref _filename.mHandler);
+				NOString lString = new NOString();
+				NOPackage_getFilename(ref this.mHandler, ref lString.mHandler);
 				if (this.mHandler.mError != 0U) {
 						throw new NOException(this.mHandler);
 				}
-				return _filename.getUTF8String();
+				return lString.getUTF8String();
 		}
 
 		public void setOutputFilename(string pFilename) {

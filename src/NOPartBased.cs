@@ -6,7 +6,7 @@ namespace CalbeVik
 		public class NOPartBased : DravoTia
 		{
 				public NOPartBased() {
-						this.mHandler.mPackage = (IntPtr)0U;
+						this.mHandler.mPackage = IntPtr.Zero;
 						this.mHandler.mID = 0U;
 						this.mHandler.mType = 0U;
 						this.mHandler.mError = 0U;
@@ -35,7 +35,7 @@ namespace CalbeVik
 				/// parameterless constructor.
 				/// </summary>
 				public uint isEmpty() {
-						if (this.mHandler.mPackage == (IntPtr)0U) {
+						if (this.mHandler.mPackage == IntPtr.Zero) {
 								return 1U;
 						}
 						return 0U;
@@ -50,12 +50,12 @@ namespace CalbeVik
 				}
 
 				public string getPartName() {
-						NOString _name = new NOString();
-						NOHandler_getPartName(ref this.mHandler, ref _name.mHandler);
+						NOString lString = new NOString();
+						NOHandler_getPartName(ref this.mHandler, ref lString.mHandler);
 						if (this.mHandler.mError != 0U) {
 								throw new NOException(this.mHandler);
 						}
-						return _name.getUTF8String();
+						return lString.getUTF8String();
 				}
 
 				/// <summary>

@@ -20,7 +20,7 @@ namespace CalbeVik
 
 #region Member Functions
         /// <summary>
-        /// Hides NOPackage.hasThumbnail by name without override, so the method called depends on
+        /// NOPackage.hasThumbnail hides this by name without override, so the method called depends on
         /// the static type of the reference.
         /// </summary>
         public uint hasThumbnail() {

@@ -19,7 +19,7 @@ namespace CalbeVik
 				}
 
 				/// <summary>
-				/// Empty: progress updates reach this method and are ignored.
+				/// Empty, and nothing connects it to mHandler.mFunction, so native progress never reaches it.
 				/// </summary>
 				public void UpdateStatus(uint pValue) {
 				}

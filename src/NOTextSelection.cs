@@ -60,9 +60,7 @@ namespace CalbeVik
 		/// </summary>
 		public NOString getSelectedTextPart(UInt32 pIndex)
 		{
-			NOVoidHandler lHandler = NOTextSelection_getSelectedTextPart(ref mHandler, pIndex);
-			NOString lString = new NOString(lHandler);
-			return lString;
+			return new NOString(NOTextSelection_getSelectedTextPart(ref mHandler, pIndex));
 		}
 	}
 }

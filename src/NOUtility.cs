@@ -14,19 +14,19 @@ namespace CalbeVik
             NOUtility_getCSVFileColumnNames(buffer, ref pColumnNames.mHandler);
         }
 
-        public static void getColorFromXPSString(string pFillString, ref double r, ref double g, ref double b, ref double alpha)
+        public static void getColorFromXPSString(string pFillString, ref double pRed, ref double pGreen, ref double pBlue, ref double pAlpha)
         {
             byte[] buffer = System.Text.Encoding.UTF8.GetBytes(pFillString);
-            NOUtility_getColorFromXPSString(buffer, ref r, ref g, ref b, ref alpha);
+            NOUtility_getColorFromXPSString(buffer, ref pRed, ref pGreen, ref pBlue, ref pAlpha);
         }
 
         public static UInt32 runScript(byte[] pXMLScript, NOPackageMap pInputFiles, NOPackageMap pOutputFiles, NOProgressReporter pReporter, ref string pOutput)
         {
             // Native side fills this string. It is read back after the call.
             NOString lOutput = new NOString();
-            NOVoidHandler _inputFiles = pInputFiles.mHandler;
-            NOVoidHandler _outputFiles = pOutputFiles.mHandler;
-            UInt32 error = NOUtility_runScript(pXMLScript, ref _inputFiles, ref _outputFiles, pReporter.mHandler, ref lOutput.mHandler);
+            NOVoidHandler lInputFiles = pInputFiles.mHandler;
+            NOVoidHandler lOutputFiles = pOutputFiles.mHandler;
+            UInt32 error = NOUtility_runScript(pXMLScript, ref lInputFiles, ref lOutputFiles, pReporter.mHandler, ref lOutput.mHandler);
             pOutput = lOutput.getUTF8String();
             return error;
         }
@@ -37,21 +37,21 @@ namespace CalbeVik
         /// </summary>
         public static UInt32 convertToXPSViaPrinter(string pSource, string pDestination, string pPrinterOutputFile, string pXPSPrinterDriverName, UInt32 pTimeOut)
         {
-            byte[] pSource_ = System.Text.Encoding.UTF8.GetBytes(pSource);
-            byte[] pDestination_ = System.Text.Encoding.UTF8.GetBytes(pDestination);
-            byte[] pPrinterOutputFile_ = System.Text.Encoding.UTF8.GetBytes(pPrinterOutputFile);
-            byte[] pXPSPrinterDriverName_ = System.Text.Encoding.UTF8.GetBytes(pXPSPrinterDriverName);
+            byte[] lSource = System.Text.Encoding.UTF8.GetBytes(pSource);
+            byte[] lDestination = System.Text.Encoding.UTF8.GetBytes(pDestination);
+            byte[] lPrinterOutputFile = System.Text.Encoding.UTF8.GetBytes(pPrinterOutputFile);
+            byte[] lXPSPrinterDriverName = System.Text.Encoding.UTF8.GetBytes(pXPSPrinterDriverName);
 
-            return NOUtility_convertToXPSViaPrinter(pSource_, pDestination_, pPrinterOutputFile_, pXPSPrinterDriverName_, pTimeOut);
+            return NOUtility_convertToXPSViaPrinter(lSource, lDestination, lPrinterOutputFile, lXPSPrinterDriverName, pTimeOut);
         }
 
         public String getSuitableFontForFamilyAndStyle(String pFamilyName, String pStyleName, NOProgressReporter pReporter)
         {
-            NOString lFourCharCode = new NOString();
+            NOString lFontName = new NOString();
             // The native call writes the result into the local string, and the UTF-8 text is
             // returned.
-            NOUtility_getSuitableFontForFamilyAndStyle(ref lFourCharCode.mHandler, System.Text.Encoding.UTF8.GetBytes(pFamilyName), System.Text.Encoding.UTF8.GetBytes(pStyleName), pReporter.mHandler);
-            return lFourCharCode.getUTF8String();
+            NOUtility_getSuitableFontForFamilyAndStyle(ref lFontName.mHandler, System.Text.Encoding.UTF8.GetBytes(pFamilyName), System.Text.Encoding.UTF8.GetBytes(pStyleName), pReporter.mHandler);
+            return lFontName.getUTF8String();
         }
 
         public UInt32 haveCachedFontList()

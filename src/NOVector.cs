@@ -5,8 +5,8 @@ namespace CalbeVik
     public class NOVector : DravoTia
     {
         public NOVectorHandler mHandler;
-        public void addPart(NOHandler mPart) { NOVector_addPart(ref mHandler, mPart); }
-        public void addPartID(UInt16 mPartID) { NOVector_addPartID(ref mHandler, mPartID); }
+        public void addPart(NOHandler pPart) { NOVector_addPart(ref mHandler, pPart); }
+        public void addPartID(UInt16 pPartID) { NOVector_addPartID(ref mHandler, pPartID); }
         public UInt16 getPartIDAtIndex(UInt32 pIndex) { return NOVector_getPartIDAtIndex(ref mHandler, pIndex); }
         /// <summary>
         /// The native vector is bound to a package, and part ids only mean something within that

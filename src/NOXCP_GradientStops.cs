@@ -21,8 +21,7 @@ namespace CalbeVik
 		}
 		public static implicit operator NOXCP_GradientStops(NOXHandler lHandler)
 		{
-			NOXCP_GradientStops lCP_GradientStops = new NOXCP_GradientStops(lHandler);
-			return lCP_GradientStops;
+			return new NOXCP_GradientStops(lHandler);
 		}
 
 		/* Attribute GradientStop*/

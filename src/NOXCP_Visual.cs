@@ -22,8 +22,7 @@ namespace CalbeVik
 		}
 		public static implicit operator NOXCP_Visual(NOXHandler lHandler)
 		{
-			NOXCP_Visual lCP_Visual = new NOXCP_Visual(lHandler);
-			return lCP_Visual;
+			return new NOXCP_Visual(lHandler);
 		}
 
 		/* Attribute Path*/

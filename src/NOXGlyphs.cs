@@ -60,10 +60,10 @@ namespace CalbeVik
         public NOXCP_Brush createGlyphsFill(UInt32 pIndex) { return NAXGlyphs_createGlyphsFill(ref mHandler, pIndex); }
         public UInt32 deleteGlyphsFill(UInt32 pIndex) { return NAXGlyphs_deleteGlyphsFill(ref mHandler, pIndex); }
         /// <summary>
-        /// The native call writes into lObject. If it writes nothing, the caller gets 0, so check
+        /// The native call writes into lValue. If it writes nothing, the caller gets 0, so check
         /// hasBidiLevel to tell an absent attribute from a real 0.
         /// </summary>
-        public Int32 getBidiLevel() { Int32 lObject = 0; NAXGlyphs_getBidiLevel(ref mHandler, ref lObject); return lObject; }
+        public Int32 getBidiLevel() { Int32 lValue = 0; NAXGlyphs_getBidiLevel(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasBidiLevel() { return NAXGlyphs_hasBidiLevel(ref mHandler); }
         public UInt32 removeBidiLevel() { return NAXGlyphs_removeBidiLevel(ref mHandler); }
         public void setBidiLevel(Int32 pObject) { NAXGlyphs_setBidiLevel(ref mHandler, pObject); }
@@ -97,7 +97,7 @@ namespace CalbeVik
         /// Returns 0 when the native call leaves the value unset. Pair it with
         /// hasFontRenderingEmSize.
         /// </summary>
-        public Double getFontRenderingEmSize() { Double lObject = 0; NAXGlyphs_getFontRenderingEmSize(ref mHandler, ref lObject); return lObject; }
+        public Double getFontRenderingEmSize() { Double lValue = 0; NAXGlyphs_getFontRenderingEmSize(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasFontRenderingEmSize() { return NAXGlyphs_hasFontRenderingEmSize(ref mHandler); }
         public UInt32 removeFontRenderingEmSize() { return NAXGlyphs_removeFontRenderingEmSize(ref mHandler); }
         public void setFontRenderingEmSize(Double pObject) { NAXGlyphs_setFontRenderingEmSize(ref mHandler, pObject); }
@@ -105,11 +105,11 @@ namespace CalbeVik
         public UInt32 hasFontUri() { return NAXGlyphs_hasFontUri(ref mHandler); }
         public UInt32 removeFontUri() { return NAXGlyphs_removeFontUri(ref mHandler); }
         public void setFontUri(NOVoidHandler pObject) { NAXGlyphs_setFontUri(ref mHandler, pObject); }
-        public Double getOriginX() { Double lObject = 0; NAXGlyphs_getOriginX(ref mHandler, ref lObject); return lObject; }
+        public Double getOriginX() { Double lValue = 0; NAXGlyphs_getOriginX(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasOriginX() { return NAXGlyphs_hasOriginX(ref mHandler); }
         public UInt32 removeOriginX() { return NAXGlyphs_removeOriginX(ref mHandler); }
         public void setOriginX(Double pObject) { NAXGlyphs_setOriginX(ref mHandler, pObject); }
-        public Double getOriginY() { Double lObject = 0; NAXGlyphs_getOriginY(ref mHandler, ref lObject); return lObject; }
+        public Double getOriginY() { Double lValue = 0; NAXGlyphs_getOriginY(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasOriginY() { return NAXGlyphs_hasOriginY(ref mHandler); }
         public UInt32 removeOriginY() { return NAXGlyphs_removeOriginY(ref mHandler); }
         public void setOriginY(Double pObject) { NAXGlyphs_setOriginY(ref mHandler, pObject); }
@@ -117,7 +117,7 @@ namespace CalbeVik
         /// IsSideways is carried as a UInt32 flag rather than a bool, to match the native
         /// signature.
         /// </summary>
-        public UInt32 getIsSideways() { UInt32 lObject = 0; NAXGlyphs_getIsSideways(ref mHandler, ref lObject); return lObject; }
+        public UInt32 getIsSideways() { UInt32 lValue = 0; NAXGlyphs_getIsSideways(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasIsSideways() { return NAXGlyphs_hasIsSideways(ref mHandler); }
         public UInt32 removeIsSideways() { return NAXGlyphs_removeIsSideways(ref mHandler); }
         public void setIsSideways(UInt32 pObject) { NAXGlyphs_setIsSideways(ref mHandler, pObject); }
@@ -130,7 +130,7 @@ namespace CalbeVik
         public UInt32 hasUnicodeString() { return NAXGlyphs_hasUnicodeString(ref mHandler); }
         public UInt32 removeUnicodeString() { return NAXGlyphs_removeUnicodeString(ref mHandler); }
         public void setUnicodeString(NOVoidHandler pObject) { NAXGlyphs_setUnicodeString(ref mHandler, pObject); }
-        public Int32 getStyleSimulations() { Int32 lObject = 0; NAXGlyphs_getStyleSimulations(ref mHandler, ref lObject); return lObject; }
+        public Int32 getStyleSimulations() { Int32 lValue = 0; NAXGlyphs_getStyleSimulations(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasStyleSimulations() { return NAXGlyphs_hasStyleSimulations(ref mHandler); }
         public UInt32 removeStyleSimulations() { return NAXGlyphs_removeStyleSimulations(ref mHandler); }
         public void setStyleSimulations(Int32 pObject) { NAXGlyphs_setStyleSimulations(ref mHandler, pObject); }
@@ -146,7 +146,7 @@ namespace CalbeVik
         /// <summary>
         /// Returns 0 if unset, which differs from getDefaultOpacity. Check hasOpacity first.
         /// </summary>
-        public Double getOpacity() { Double lObject = 0; NAXGlyphs_getOpacity(ref mHandler, ref lObject); return lObject; }
+        public Double getOpacity() { Double lValue = 0; NAXGlyphs_getOpacity(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasOpacity() { return NAXGlyphs_hasOpacity(ref mHandler); }
         public UInt32 removeOpacity() { return NAXGlyphs_removeOpacity(ref mHandler); }
         public void setOpacity(Double pObject) { NAXGlyphs_setOpacity(ref mHandler, pObject); }

@@ -21,8 +21,7 @@ namespace CalbeVik
 		}
 		public static implicit operator NOXLinkTarget(NOXHandler lHandler)
 		{
-			NOXLinkTarget lLinkTarget = new NOXLinkTarget(lHandler);
-			return lLinkTarget;
+			return new NOXLinkTarget(lHandler);
 		}
 		
 		/* Attribute name*/

@@ -29,8 +29,8 @@ namespace CalbeVik
 		/// part classes.
 		/// </summary>
 		public void getMatrix(NOString pString) {
-			NOVoidHandler stringHanlder = pString.getHandler();
-			NAXMatrixTransform_getMatrix(ref this.mHandler, ref stringHanlder);
+			NOVoidHandler lStringHandle = pString.getHandler();
+			NAXMatrixTransform_getMatrix(ref this.mHandler, ref lStringHandle);
 		}
 		
 		public uint hasMatrix() {

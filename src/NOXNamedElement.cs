@@ -21,8 +21,7 @@ namespace CalbeVik
 		}
 		public static implicit operator NOXNamedElement(NOXHandler lHandler)
 		{
-			NOXNamedElement lNamedElement = new NOXNamedElement(lHandler);
-			return lNamedElement;
+			return new NOXNamedElement(lHandler);
 		}
 
 		/* Attribute NameReference*/

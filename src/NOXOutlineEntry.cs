@@ -31,9 +31,9 @@ namespace CalbeVik
 	    /// The level is written into a local through ref; if nothing is set, it may stay 0.
 	    /// </summary>
 	    public int getOutlineLevel() {
-		    int pObject = 0;
-		    NAXOutlineEntry_getOutlineLevel(ref this.mHandler, ref pObject);
-		    return pObject;
+		    int lValue = 0;
+		    NAXOutlineEntry_getOutlineLevel(ref this.mHandler, ref lValue);
+		    return lValue;
 	    }
 
 	    public uint hasOutlineLevel() {

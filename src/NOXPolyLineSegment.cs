@@ -28,8 +28,7 @@ namespace CalbeVik
 		/// </summary>
 		public static implicit operator NOXPolyLineSegment(NOXHandler lHandler)
 		{
-			NOXPolyLineSegment lPolyLineSegment = new NOXPolyLineSegment(lHandler);
-			return lPolyLineSegment;
+			return new NOXPolyLineSegment(lHandler);
 		}
 		
 		/* Attribute points*/
@@ -70,7 +69,7 @@ namespace CalbeVik
 			NAXPolyLineSegment_setIsStroked(ref mHandler, pObject);
 		}
 		/// <summary>
-		/// Static because the default does not depend on any element instance.
+		/// The native call takes no handler, because the default does not depend on any element instance.
 		/// </summary>
 		public uint getDefaultIsStroked()
 		{

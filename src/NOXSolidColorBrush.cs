@@ -28,7 +28,7 @@ namespace CalbeVik
         /// <summary>
         /// Returns 0 if unset. Compare with hasOpacity and getDefaultOpacity.
         /// </summary>
-        public Double getOpacity() { Double lObject = 0; NAXSolidColorBrush_getOpacity(ref mHandler, ref lObject); return lObject; }
+        public Double getOpacity() { Double lValue = 0; NAXSolidColorBrush_getOpacity(ref mHandler, ref lValue); return lValue; }
         public UInt32 hasOpacity() { return NAXSolidColorBrush_hasOpacity(ref mHandler); }
         public UInt32 removeOpacity() { return NAXSolidColorBrush_removeOpacity(ref mHandler); }
         public void setOpacity(Double pObject) { NAXSolidColorBrush_setOpacity(ref mHandler, pObject); }

@@ -55,9 +55,9 @@ namespace CalbeVik
 		/// apart from a real page 0; check hasPage first.
 		/// </summary>
 		public int getPage() {
-			int pObject = 0;
-			NAXStoryFragmentReference_getPage(ref this.mHandler, ref pObject);
-			return pObject;
+			int lValue = 0;
+			NAXStoryFragmentReference_getPage(ref this.mHandler, ref lValue);
+			return lValue;
 		}
 		
 		public uint hasPage() {

@@ -3,7 +3,7 @@ using System;
 namespace CalbeVik
 {
     /// <summary>
-    /// This is the managed implementation of NOTableRow
+    /// This is the managed implementation of NOXTableRow
     /// </summary>
     public class NOXTableRow : DravoTia
     {
@@ -19,7 +19,7 @@ namespace CalbeVik
         /// </summary>
         public NOXTableRow() 
         {
-            this.mHandler.mDoc = (System.IntPtr)0U;
+            this.mHandler.mDoc = IntPtr.Zero;
             this.mHandler.mType = 0U;
             this.mHandler.mCursor = 0U;
             this.mHandler.mError = 0U;
@@ -28,7 +28,7 @@ namespace CalbeVik
         /// <summary>
         /// ctor
         /// </summary>
-        /// <param name="pHandler">NOXHandle</param>
+        /// <param name="pHandler">NOXHandler</param>
         public NOXTableRow(NOXHandler pHandler) {
             this.mHandler = pHandler;
         }
@@ -53,14 +53,9 @@ namespace CalbeVik
         /// <param name="pIndex">index</param>
         /// <returns>NOXTableCell</returns>
         public NOXTableCell getTableCellStructure(uint pIndex) {
-            // The default value is overwritten at once by the native result.
-            NOXHandler nh = new NOXHandler();
-            nh = DravoTia.NAXTableRow_getTableCellStructure(ref this.mHandler, pIndex);
-
             // No error field is checked, so a failed lookup still yields a cell wrapping whatever
             // handler came back.
-            NOXTableCell result = new NOXTableCell(nh);
-            return result;
+            return new NOXTableCell(DravoTia.NAXTableRow_getTableCellStructure(ref this.mHandler, pIndex));
         }
 
         /// <summary>
@@ -79,11 +74,7 @@ namespace CalbeVik
         /// <returns>NOXTableCell</returns>
         public NOXTableCell createTableCellStructure(uint pIndex) {
             // Creates a new cell at pIndex in the native row and wraps the handler it returns.
-            NOXHandler nh = new NOXHandler();
-            nh = DravoTia.NAXTableRow_createTableCellStructure(ref this.mHandler, pIndex);
-
-            NOXTableCell result = new NOXTableCell(nh);
-            return result;
+            return new NOXTableCell(DravoTia.NAXTableRow_createTableCellStructure(ref this.mHandler, pIndex));
         }
 
         /// <summary>
