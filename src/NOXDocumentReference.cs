@@ -27,7 +27,7 @@ namespace CalbeVik
         /// <summary>
         /// Writes into the caller's native string. Check hasSource first.
         /// </summary>
-        public void getSource(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXDocumentReference_getSource(ref mHandler, ref lString); }
+        public void getSource(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXDocumentReference_getSource(ref mHandler, ref lStringHandle); }
         public UInt32 hasSource() { return NAXDocumentReference_hasSource(ref mHandler); }
         public UInt32 removeSource() { return NAXDocumentReference_removeSource(ref mHandler); }
         public void setSource(NOVoidHandler pObject) { NAXDocumentReference_setSource(ref mHandler, pObject); }

@@ -78,18 +78,18 @@ namespace CalbeVik
         /// The handler is copied to a local so the ref can be passed, and pString itself is not
         /// reassigned.
         /// </summary>
-        public void getCaretStops(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getCaretStops(ref mHandler, ref lString); }
+        public void getCaretStops(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getCaretStops(ref mHandler, ref lStringHandle); }
         public UInt32 hasCaretStops() { return NAXGlyphs_hasCaretStops(ref mHandler); }
         public UInt32 removeCaretStops() { return NAXGlyphs_removeCaretStops(ref mHandler); }
         /// <summary>
         /// Takes a raw native string handler. Ownership and lifetime stay with the caller.
         /// </summary>
         public void setCaretStops(NOVoidHandler pObject) { NAXGlyphs_setCaretStops(ref mHandler, pObject); }
-        public void getDeviceFontName(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getDeviceFontName(ref mHandler, ref lString); }
+        public void getDeviceFontName(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getDeviceFontName(ref mHandler, ref lStringHandle); }
         public UInt32 hasDeviceFontName() { return NAXGlyphs_hasDeviceFontName(ref mHandler); }
         public UInt32 removeDeviceFontName() { return NAXGlyphs_removeDeviceFontName(ref mHandler); }
         public void setDeviceFontName(NOVoidHandler pObject) { NAXGlyphs_setDeviceFontName(ref mHandler, pObject); }
-        public void getFill(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getFill(ref mHandler, ref lString); }
+        public void getFill(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getFill(ref mHandler, ref lStringHandle); }
         public UInt32 hasFill() { return NAXGlyphs_hasFill(ref mHandler); }
         public UInt32 removeFill() { return NAXGlyphs_removeFill(ref mHandler); }
         public void setFill(NOVoidHandler pObject) { NAXGlyphs_setFill(ref mHandler, pObject); }
@@ -101,7 +101,7 @@ namespace CalbeVik
         public UInt32 hasFontRenderingEmSize() { return NAXGlyphs_hasFontRenderingEmSize(ref mHandler); }
         public UInt32 removeFontRenderingEmSize() { return NAXGlyphs_removeFontRenderingEmSize(ref mHandler); }
         public void setFontRenderingEmSize(Double pObject) { NAXGlyphs_setFontRenderingEmSize(ref mHandler, pObject); }
-        public void getFontUri(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getFontUri(ref mHandler, ref lString); }
+        public void getFontUri(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getFontUri(ref mHandler, ref lStringHandle); }
         public UInt32 hasFontUri() { return NAXGlyphs_hasFontUri(ref mHandler); }
         public UInt32 removeFontUri() { return NAXGlyphs_removeFontUri(ref mHandler); }
         public void setFontUri(NOVoidHandler pObject) { NAXGlyphs_setFontUri(ref mHandler, pObject); }
@@ -122,11 +122,11 @@ namespace CalbeVik
         public UInt32 removeIsSideways() { return NAXGlyphs_removeIsSideways(ref mHandler); }
         public void setIsSideways(UInt32 pObject) { NAXGlyphs_setIsSideways(ref mHandler, pObject); }
         public UInt32 getDefaultIsSideways() { return NAXGlyphs_getDefaultIsSideways(); }
-        public void getIndices(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getIndices(ref mHandler, ref lString); }
+        public void getIndices(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getIndices(ref mHandler, ref lStringHandle); }
         public UInt32 hasIndices() { return NAXGlyphs_hasIndices(ref mHandler); }
         public UInt32 removeIndices() { return NAXGlyphs_removeIndices(ref mHandler); }
         public void setIndices(NOVoidHandler pObject) { NAXGlyphs_setIndices(ref mHandler, pObject); }
-        public void getUnicodeString(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getUnicodeString(ref mHandler, ref lString); }
+        public void getUnicodeString(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getUnicodeString(ref mHandler, ref lStringHandle); }
         public UInt32 hasUnicodeString() { return NAXGlyphs_hasUnicodeString(ref mHandler); }
         public UInt32 removeUnicodeString() { return NAXGlyphs_removeUnicodeString(ref mHandler); }
         public void setUnicodeString(NOVoidHandler pObject) { NAXGlyphs_setUnicodeString(ref mHandler, pObject); }
@@ -135,11 +135,11 @@ namespace CalbeVik
         public UInt32 removeStyleSimulations() { return NAXGlyphs_removeStyleSimulations(ref mHandler); }
         public void setStyleSimulations(Int32 pObject) { NAXGlyphs_setStyleSimulations(ref mHandler, pObject); }
         public Int32 getDefaultStyleSimulations() { return NAXGlyphs_getDefaultStyleSimulations(); }
-        public void getRenderTransform(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getRenderTransform(ref mHandler, ref lString); }
+        public void getRenderTransform(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getRenderTransform(ref mHandler, ref lStringHandle); }
         public UInt32 hasRenderTransform() { return NAXGlyphs_hasRenderTransform(ref mHandler); }
         public UInt32 removeRenderTransform() { return NAXGlyphs_removeRenderTransform(ref mHandler); }
         public void setRenderTransform(NOVoidHandler pObject) { NAXGlyphs_setRenderTransform(ref mHandler, pObject); }
-        public void getClip(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getClip(ref mHandler, ref lString); }
+        public void getClip(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getClip(ref mHandler, ref lStringHandle); }
         public UInt32 hasClip() { return NAXGlyphs_hasClip(ref mHandler); }
         public UInt32 removeClip() { return NAXGlyphs_removeClip(ref mHandler); }
         public void setClip(NOVoidHandler pObject) { NAXGlyphs_setClip(ref mHandler, pObject); }
@@ -151,15 +151,15 @@ namespace CalbeVik
         public UInt32 removeOpacity() { return NAXGlyphs_removeOpacity(ref mHandler); }
         public void setOpacity(Double pObject) { NAXGlyphs_setOpacity(ref mHandler, pObject); }
         public Double getDefaultOpacity() { return NAXGlyphs_getDefaultOpacity(); }
-        public void getOpacityMask(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getOpacityMask(ref mHandler, ref lString); }
+        public void getOpacityMask(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getOpacityMask(ref mHandler, ref lStringHandle); }
         public UInt32 hasOpacityMask() { return NAXGlyphs_hasOpacityMask(ref mHandler); }
         public UInt32 removeOpacityMask() { return NAXGlyphs_removeOpacityMask(ref mHandler); }
         public void setOpacityMask(NOVoidHandler pObject) { NAXGlyphs_setOpacityMask(ref mHandler, pObject); }
-        public void getName(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getName(ref mHandler, ref lString); }
+        public void getName(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getName(ref mHandler, ref lStringHandle); }
         public UInt32 hasName() { return NAXGlyphs_hasName(ref mHandler); }
         public UInt32 removeName() { return NAXGlyphs_removeName(ref mHandler); }
         public void setName(NOVoidHandler pObject) { NAXGlyphs_setName(ref mHandler, pObject); }
-        public void getFixedPageNavigateUri(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXGlyphs_getFixedPageNavigateUri(ref mHandler, ref lString); }
+        public void getFixedPageNavigateUri(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXGlyphs_getFixedPageNavigateUri(ref mHandler, ref lStringHandle); }
         public UInt32 hasFixedPageNavigateUri() { return NAXGlyphs_hasFixedPageNavigateUri(ref mHandler); }
         public UInt32 removeFixedPageNavigateUri() { return NAXGlyphs_removeFixedPageNavigateUri(ref mHandler); }
         public void setFixedPageNavigateUri(NOVoidHandler pObject) { NAXGlyphs_setFixedPageNavigateUri(ref mHandler, pObject); }

@@ -60,8 +60,8 @@ namespace CalbeVik
 	    /// first because ref needs a variable.
 	    /// </summary>
 	    public void getOutlineTarget(NOString pString) {
-		    NOVoidHandler lString = pString.getHandler();
-		    NAXOutlineEntry_getOutlineTarget(ref this.mHandler, ref lString);
+		    NOVoidHandler lStringHandle = pString.getHandler();
+		    NAXOutlineEntry_getOutlineTarget(ref this.mHandler, ref lStringHandle);
 	    }
 
 	    public uint hasOutlineTarget() {
@@ -77,8 +77,8 @@ namespace CalbeVik
 	    }
 
 	    public void getDescription(NOString pString) {
-		    NOVoidHandler lString = pString.getHandler();
-		    NAXOutlineEntry_getDescription(ref this.mHandler, ref lString);
+		    NOVoidHandler lStringHandle = pString.getHandler();
+		    NAXOutlineEntry_getDescription(ref this.mHandler, ref lStringHandle);
 	    }
 
 	    public uint hasDescription() {

@@ -207,8 +207,8 @@ namespace CalbeVik
 	    /// Fills the caller's NOString in place; a copied local handle is passed by ref.
 	    /// </summary>
 	    public void getSource(NOString pString) {
-		    NOVoidHandler lString = pString.getHandler();
-		    NAXResourceDictionary_getSource(ref this.mHandler, ref lString);
+		    NOVoidHandler lStringHandle = pString.getHandler();
+		    NAXResourceDictionary_getSource(ref this.mHandler, ref lStringHandle);
 	    }
 
 	    public uint hasSource() {

@@ -37,7 +37,7 @@ namespace CalbeVik
         /// The colour comes back in the caller's native string. getColorFromXPSString can split
         /// such text into channels.
         /// </summary>
-        public void getColor(NOString pString) { NOVoidHandler lString = pString.getHandler(); NAXSolidColorBrush_getColor(ref mHandler, ref lString); }
+        public void getColor(NOString pString) { NOVoidHandler lStringHandle = pString.getHandler(); NAXSolidColorBrush_getColor(ref mHandler, ref lStringHandle); }
         public UInt32 hasColor() { return NAXSolidColorBrush_hasColor(ref mHandler); }
         public UInt32 removeColor() { return NAXSolidColorBrush_removeColor(ref mHandler); }
         public void setColor(NOVoidHandler pObject) { NAXSolidColorBrush_setColor(ref mHandler, pObject); }
