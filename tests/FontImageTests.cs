@@ -29,12 +29,12 @@ namespace CalbeVik.Tests
 		private static byte[] restricted(byte[] pFont)
 		{
 			byte[] lOut = (byte[])pFont.Clone();
-			int i = 12;
-			while (Encoding.ASCII.GetString(lOut, i, 4) != "OS/2")
+			int lRecord = 12;
+			while (Encoding.ASCII.GetString(lOut, lRecord, 4) != "OS/2")
 			{
-				i += 16;
+				lRecord += 16;
 			}
-			lOut[(lOut[i + 8] << 24 | lOut[i + 9] << 16 | lOut[i + 10] << 8 | lOut[i + 11]) + 9] = 2;
+			lOut[(lOut[lRecord + 8] << 24 | lOut[lRecord + 9] << 16 | lOut[lRecord + 10] << 8 | lOut[lRecord + 11]) + 9] = 2;
 			return lOut;
 		}
 

@@ -107,12 +107,12 @@ namespace CalbeVik.Tests
 			{
 				chunk(lOut, "pHYs", be((int)pPixelsPerMetre), be((int)pPixelsPerMetre), new byte[] { 1 });
 			}
-			MemoryStream lZ = new MemoryStream();
-			using (ZLibStream lZip = new ZLibStream(lZ, CompressionLevel.Optimal, true))
+			MemoryStream lCompressed = new MemoryStream();
+			using (ZLibStream lZlib = new ZLibStream(lCompressed, CompressionLevel.Optimal, true))
 			{
-				lZip.Write(new byte[(pW * 3 + 1) * pH]);
+				lZlib.Write(new byte[(pW * 3 + 1) * pH]);
 			}
-			chunk(lOut, "IDAT", lZ.ToArray());
+			chunk(lOut, "IDAT", lCompressed.ToArray());
 			chunk(lOut, "IEND");
 			return lOut.ToArray();
 		}
