@@ -24,7 +24,7 @@ typedef struct { uint32_t mTop, mLeft, mBottom, mRight; } UInt32RectC;
 typedef struct { double mTop, mLeft, mBottom, mRight; } doubleRectC;
 typedef struct { double xx, yx, xy, yy, x0, y0; } doubleMatrixC;
 
-/* Error codes (engine.md): bad index/argument, file, format, nothing to act on. */
+/* Error codes: bad index/argument, file, format, nothing to act on. */
 enum { E_ARG = 1, E_IO = 2, E_FORMAT = 3, E_NOTHING = 4 };
 
 /* NCommon.Part.Type codes. */
@@ -89,13 +89,13 @@ typedef struct Part {
 } Part;
 
 typedef struct Package {
-	Part **parts;          /* id i is parts[i-1]; NULL once removed */
+	Part **parts;          /* id i is parts[i-1] */
 	uint32_t n;
 	char *filename;
 	int dirty;
 } Package;
 
-/* Handlers. Each sets h->mError to 0, then to a code on failure, returning NULL/0. */
+/* Handlers. pkg_of, part_of, xdoc_of and xnode set h->mError to 0, then to a code on failure, returning NULL. */
 Package *pkg_of(NOHandler *h);                    /* the package of any part handler */
 Part *part_of(NOHandler *h);                      /* the part the handler names */
 XDoc *xdoc_of(NOHandler *h);                      /* that part's DOM (parsed on demand) */
@@ -128,8 +128,8 @@ uint32_t pkg_seq(Package *p);
 /* Relationships of a part (source 0 = the package). */
 uint32_t rels_find(Package *p, uint32_t source, const char *type, uint32_t *out, uint32_t max);
 void rels_add(Package *p, uint32_t source, const char *type, uint32_t target);
+/* A page's fonts/images referred to from its markup or relationships. */
 uint32_t pkg_page_resources(Package *p, uint32_t page, uint32_t type, uint32_t *out, uint32_t max);
-/* A part's fonts/images referred to from the markup or relationships of its pages. */
 const char *type_for_ext(const char *name, uint32_t *type);
 uint32_t pkg_copy_part(Package *dst, Package *src, uint32_t id, uint32_t page); /* font/image into dst as a resource of page */
 

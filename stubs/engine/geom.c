@@ -22,10 +22,10 @@ doubleMatrixC m_mul(doubleMatrixC pA, doubleMatrixC pB)
 
 doubleMatrixC m_parse(const char *pS)
 {
-	doubleMatrixC m = m_ident();
+	doubleMatrixC lM = m_ident();
 	if (pS && pS[0] != '{')
-		sscanf(pS, " %lf , %lf , %lf , %lf , %lf , %lf", &m.xx, &m.yx, &m.xy, &m.yy, &m.x0, &m.y0);
-	return m;
+		sscanf(pS, " %lf , %lf , %lf , %lf , %lf , %lf", &lM.xx, &lM.yx, &lM.xy, &lM.yy, &lM.x0, &lM.y0);
+	return lM;
 }
 
 void m_apply(doubleMatrixC pMatrix, double *pX, double *pY)
@@ -48,18 +48,18 @@ static doubleMatrixC own_transform(xmlNodePtr pN)
 		snprintf(lProp, sizeof lProp, "%s.RenderTransform", (const char *)pN->name);
 		lV = x_attr(x_child(x_child(pN, lProp, 0), "MatrixTransform", 0), "Matrix");
 	}
-	doubleMatrixC m = m_parse(lV);
+	doubleMatrixC lM = m_parse(lV);
 	xmlFree(lV);
-	return m;
+	return lM;
 }
 
 doubleMatrixC node_ctm(xmlNodePtr pN)
 {
-	doubleMatrixC m = m_ident();
+	doubleMatrixC lM = m_ident();
 	for (; pN && pN->type == XML_ELEMENT_NODE; pN = pN->parent)
 		if (!strchr((const char *)pN->name, '.'))
-			m = m_mul(m, own_transform(pN));
-	return m;
+			lM = m_mul(lM, own_transform(pN));
+	return lM;
 }
 
 doubleRectC box_transform(doubleRectC pRect, doubleMatrixC pMatrix)

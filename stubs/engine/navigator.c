@@ -29,7 +29,7 @@ static xmlNodePtr attr_by_id(xmlNodePtr pN, uint32_t pID)
 	return NULL;
 }
 
-/* The node under the cursor (NULL and mError 1 when the handler or cursor is not valid). */
+/* The node under the cursor (NULL and mError E_ARG when the handler or cursor is not valid). */
 static xmlNodePtr nav_at(Nav *pH, XDoc **pX)
 {
 	if (!pH)
@@ -109,7 +109,7 @@ static xmlAttrPtr attr_find(xmlNodePtr pN, const char *pKey)
 	return NULL;
 }
 
-/* The cursor's element, for calls that need one: else mError 1 and return ret. */
+/* The cursor's element, for calls that need one: else mError E_ARG and return ret. */
 #define ELEM_OR(h, x, n, ret) \
 	XDoc *x = NULL; xmlNodePtr n = nav_at(h, &x); \
 	if (!n || !IS_ELEM(n)) { if (h) h->mError = E_ARG; return ret; }

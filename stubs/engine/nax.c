@@ -11,17 +11,17 @@
 #define NS_KEY "http://schemas.microsoft.com/xps/2005/06/resourcedictionary-key"
 
 /* Enum attribute values, in the order of the C# enums in src/NOXAttributeTypes.cs. */
-static const char *const E_SWEEP[] = { "Clockwise", "Counterclockwise", 0 };
-static const char *const E_EDGE[] = { "Aliased", 0 };
-static const char *const E_STYLE[] = { "None", "ItalicSimulation", "BoldSimulation", "BoldItalicSimulation", 0 };
-static const char *const E_TILE[] = { "None", "Tile", "FlipX", "FlipY", "FlipXY", 0 };
-static const char *const E_UNITS[] = { "Absolute", 0 };
-static const char *const E_CLRINT[] = { "ScRgbLinearInterpolation", "SRgbLinearInterpolation", 0 };
-static const char *const E_SPREAD[] = { "Pad", "Reflect", "Repeat", 0 };
-static const char *const E_CAP[] = { "Flat", "Round", "Square", "Triangle", 0 };
-static const char *const E_JOIN[] = { "Miter", "Bevel", "Round", 0 };
-static const char *const E_FILL[] = { "EvenOdd", "NonZero", 0 };
-static const char *const E_FRAG[] = { "Content", "Header", "Footer", 0 };
+static const char *const ENUM_SWEEP[] = { "Clockwise", "Counterclockwise", 0 };
+static const char *const ENUM_EDGE[] = { "Aliased", 0 };
+static const char *const ENUM_STYLE[] = { "None", "ItalicSimulation", "BoldSimulation", "BoldItalicSimulation", 0 };
+static const char *const ENUM_TILE[] = { "None", "Tile", "FlipX", "FlipY", "FlipXY", 0 };
+static const char *const ENUM_UNITS[] = { "Absolute", 0 };
+static const char *const ENUM_CLRINT[] = { "ScRgbLinearInterpolation", "SRgbLinearInterpolation", 0 };
+static const char *const ENUM_SPREAD[] = { "Pad", "Reflect", "Repeat", 0 };
+static const char *const ENUM_CAP[] = { "Flat", "Round", "Square", "Triangle", 0 };
+static const char *const ENUM_JOIN[] = { "Miter", "Bevel", "Round", 0 };
+static const char *const ENUM_FILL[] = { "EvenOdd", "NonZero", 0 };
+static const char *const ENUM_FRAG[] = { "Content", "Header", "Footer", 0 };
 
 /* ---- numbers, locale-independent ---- */
 
@@ -105,9 +105,8 @@ static NOXHandler ch_get(NOXHandler *pH, const char *pName, uint32_t pI)
 
 static uint32_t ch_num(NOXHandler *pH, const char *pName)
 {
-	XDoc *lX;
 	uint32_t lK = 0;
-	xmlNodePtr lN = xnode(pH, &lX);
+	xmlNodePtr lN = xnode(pH, NULL);
 	if (lN)
 		kid(lN, pName, 0, &lK);
 	return lK;
@@ -170,8 +169,7 @@ static uint32_t ch_delete(NOXHandler *pH, const char *pName, uint32_t pI)
 /* The attribute's value (xmlFree it), or NULL with mError set (also when there is no pOut). */
 static char *a_val(NOXHandler *pH, const char *pA, void *pOut)
 {
-	XDoc *lX;
-	xmlNodePtr lN = xnode(pH, &lX);
+	xmlNodePtr lN = xnode(pH, NULL);
 	char *lV = lN && pOut ? (char *)xmlGetNoNsProp(lN, BAD_CAST pA) : NULL;
 	if (lN && !lV)
 		pH->mError = E_ARG;
@@ -180,8 +178,7 @@ static char *a_val(NOXHandler *pH, const char *pA, void *pOut)
 
 static uint32_t a_has(NOXHandler *pH, const char *pA)
 {
-	XDoc *lX;
-	xmlNodePtr lN = xnode(pH, &lX);
+	xmlNodePtr lN = xnode(pH, NULL);
 	return lN && xmlHasNsProp(lN, BAD_CAST pA, NULL);
 }
 
@@ -286,20 +283,20 @@ static void get_f(NOXHandler *pH, const char *pA, uint32_t *pOut)
 
 /* ---- the table's macros: one line per element class, child list or attribute ---- */
 
-#define H NOXHandler *pH
+#define HANDLER NOXHandler *pH
 #define CLASS(C) \
-	EXPORT NOXHandler NAX##C##_getChild(H, uint32_t pI) { return ch_get(pH, NULL, pI); } \
-	EXPORT uint32_t NAX##C##_getNumChilds(H) { return ch_num(pH, NULL); }
+	EXPORT NOXHandler NAX##C##_getChild(HANDLER, uint32_t pI) { return ch_get(pH, NULL, pI); } \
+	EXPORT uint32_t NAX##C##_getNumChilds(HANDLER) { return ch_num(pH, NULL); }
 #define CHILD(C, N, name) \
-	EXPORT NOXHandler NAX##C##_get##N(H, uint32_t pI) { return ch_get(pH, name, pI); } \
-	EXPORT uint32_t NAX##C##_getNum##N(H) { return ch_num(pH, name); } \
-	EXPORT NOXHandler NAX##C##_create##N(H, uint32_t pI) { return ch_create(pH, name, pI); } \
-	EXPORT uint32_t NAX##C##_delete##N(H, uint32_t pI) { return ch_delete(pH, name, pI); }
+	EXPORT NOXHandler NAX##C##_get##N(HANDLER, uint32_t pI) { return ch_get(pH, name, pI); } \
+	EXPORT uint32_t NAX##C##_getNum##N(HANDLER) { return ch_num(pH, name); } \
+	EXPORT NOXHandler NAX##C##_create##N(HANDLER, uint32_t pI) { return ch_create(pH, name, pI); } \
+	EXPORT uint32_t NAX##C##_delete##N(HANDLER, uint32_t pI) { return ch_delete(pH, name, pI); }
 #define ATTR(C, N, a, T, get, put) \
-	EXPORT uint32_t NAX##C##_has##N(H) { return a_has(pH, a); } \
-	EXPORT uint32_t NAX##C##_remove##N(H) { return a_remove(pH, a); } \
-	EXPORT void NAX##C##_get##N(H, T *pV) { get; } \
-	EXPORT void NAX##C##_set##N(H, T pV) { PUT(pH, put); }
+	EXPORT uint32_t NAX##C##_has##N(HANDLER) { return a_has(pH, a); } \
+	EXPORT uint32_t NAX##C##_remove##N(HANDLER) { return a_remove(pH, a); } \
+	EXPORT void NAX##C##_get##N(HANDLER, T *pV) { get; } \
+	EXPORT void NAX##C##_set##N(HANDLER, T pV) { PUT(pH, put); }
 #define DEFAULT(C, N, T, d) EXPORT T NAX##C##_getDefault##N(void) { return d; }
 
 #define ASTR(C, N, a) ATTR(C, N, a, NOVoidHandler, get_s(pH, a, pV), put_s(lN, a, pV))
@@ -313,8 +310,8 @@ static void get_f(NOXHandler *pH, const char *pA, uint32_t *pOut)
 #define AENUMD(C, N, a, E, d) AENUM(C, N, a, E) DEFAULT(C, N, int32_t, d)
 
 /* intialize(...): sets the attributes its parameters name (none: the element is left as it is). */
-#define INIT0(C) EXPORT void NAX##C##_intialize(H) { xnode(pH, NULL); }
-#define INIT(C, expr, ...) EXPORT void NAX##C##_intialize(H, __VA_ARGS__) { PUT(pH, expr); }
+#define INIT0(C) EXPORT void NAX##C##_intialize(HANDLER) { xnode(pH, NULL); }
+#define INIT(C, expr, ...) EXPORT void NAX##C##_intialize(HANDLER, __VA_ARGS__) { PUT(pH, expr); }
 #define INITS(C, a) INIT(C, put_s(lN, a, pS), NOVoidHandler pS)
 
 #include "nax_table.h"
@@ -330,27 +327,27 @@ INITS(NamedElement, "NameReference") INITS(PageContent, "Source") INITS(PathFigu
 INITS(PolyBezierSegment, "Points") INITS(PolyLineSegment, "Points")
 INITS(PolyQuadraticBezierSegment, "Points") INITS(SolidColorBrush, "Color") INITS(Story, "StoryName")
 INIT(ArcSegment, put_s(lN, "Point", pPoint) | put_s(lN, "Size", pSize) | put_d(lN, "RotationAngle", pAngle)
-	| put_f(lN, "IsLargeArc", pLarge) | put_e(lN, "SweepDirection", E_SWEEP, pSweep),
+	| put_f(lN, "IsLargeArc", pLarge) | put_e(lN, "SweepDirection", ENUM_SWEEP, pSweep),
 	NOVoidHandler pPoint, NOVoidHandler pSize, double pAngle, uint32_t pLarge, int32_t pSweep)
 INIT(FixedPage, put_d(lN, "Width", pWidth) | put_d(lN, "Height", pHeight), double pWidth, double pHeight)
 INIT(Glyphs, put_d(lN, "FontRenderingEmSize", pEm) | put_s(lN, "FontUri", pUri) | put_d(lN, "OriginX", pX)
 	| put_d(lN, "OriginY", pY), double pEm, NOVoidHandler pUri, double pX, double pY)
 INIT(GradientStop, put_s(lN, "Color", pColor) | put_d(lN, "Offset", pOffset), NOVoidHandler pColor, double pOffset)
 INIT(ImageBrush, put_s(lN, "Viewbox", pBox) | put_s(lN, "Viewport", pPort)
-	| put_e(lN, "ViewboxUnits", E_UNITS, pBoxUnits) | put_e(lN, "ViewportUnits", E_UNITS, pPortUnits)
+	| put_e(lN, "ViewboxUnits", ENUM_UNITS, pBoxUnits) | put_e(lN, "ViewportUnits", ENUM_UNITS, pPortUnits)
 	| put_s(lN, "ImageSource", pSource),
 	NOVoidHandler pBox, NOVoidHandler pPort, int32_t pBoxUnits, int32_t pPortUnits, NOVoidHandler pSource)
-INIT(LinearGradientBrush, put_e(lN, "MappingMode", E_UNITS, pMode) | put_s(lN, "StartPoint", pStart)
+INIT(LinearGradientBrush, put_e(lN, "MappingMode", ENUM_UNITS, pMode) | put_s(lN, "StartPoint", pStart)
 	| put_s(lN, "EndPoint", pEnd), int32_t pMode, NOVoidHandler pStart, NOVoidHandler pEnd)
 INIT(OutlineEntry, put_s(lN, "OutlineTarget", pTarget) | put_s(lN, "Description", pText),
 	NOVoidHandler pTarget, NOVoidHandler pText)
-INIT(RadialGradientBrush, put_e(lN, "MappingMode", E_UNITS, pMode) | put_s(lN, "Center", pCenter)
+INIT(RadialGradientBrush, put_e(lN, "MappingMode", ENUM_UNITS, pMode) | put_s(lN, "Center", pCenter)
 	| put_s(lN, "GradientOrigin", pOrigin) | put_d(lN, "RadiusX", pRX) | put_d(lN, "RadiusY", pRY),
 	int32_t pMode, NOVoidHandler pCenter, NOVoidHandler pOrigin, double pRX, double pRY)
 INIT(StoryFragmentReference, put_i(lN, "Page", pPage), int32_t pPage)
-INIT(StoryFragment, put_e(lN, "FragmentType", E_FRAG, pType), int32_t pType)
+INIT(StoryFragment, put_e(lN, "FragmentType", ENUM_FRAG, pType), int32_t pType)
 INIT(VisualBrush, put_s(lN, "Viewbox", pBox) | put_s(lN, "Viewport", pPort)
-	| put_e(lN, "ViewboxUnits", E_UNITS, pBoxUnits) | put_e(lN, "ViewportUnits", E_UNITS, pPortUnits),
+	| put_e(lN, "ViewboxUnits", ENUM_UNITS, pBoxUnits) | put_e(lN, "ViewportUnits", ENUM_UNITS, pPortUnits),
 	NOVoidHandler pBox, NOVoidHandler pPort, int32_t pBoxUnits, int32_t pPortUnits)
 
 /* ---- DocumentStructure (from the FixedDocument) and StoryFragments (from the FixedPage) ---- */

@@ -68,7 +68,7 @@ static XDoc *page_x(NOHandler *pH, xmlNodePtr *pRoot)
 	return lX;
 }
 
-static xmlNodePtr page_obj(NOHandler *pH, uint32_t pID, XDoc **pPx)
+static xmlNodePtr page_obj(NOHandler *pH, uint32_t pID, XDoc **pX)
 {
 	xmlNodePtr lRoot, lN = NULL;
 	XDoc *lX = page_x(pH, &lRoot);
@@ -76,7 +76,7 @@ static xmlNodePtr page_obj(NOHandler *pH, uint32_t pID, XDoc **pPx)
 		pH->mError = E_ARG;
 		lN = NULL;
 	}
-	*pPx = lX;
+	*pX = lX;
 	return lN;
 }
 
@@ -96,14 +96,14 @@ static char *attr_key(xmlNodePtr pN)
  * X.Resources dictionaries (local or Source= parts); NULL when it is no reference or unknown. */
 xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
 {
-	const char *s = pRef;
-	while (isspace((unsigned char)*s))
-		s++;
-	if (strncmp(s, "{StaticResource", 15))
+	const char *lKey = pRef;
+	while (isspace((unsigned char)*lKey))
+		lKey++;
+	if (strncmp(lKey, "{StaticResource", 15))
 		return NULL;
-	for (s += 15; isspace((unsigned char)*s); s++)
+	for (lKey += 15; isspace((unsigned char)*lKey); lKey++)
 		;
-	size_t lLen = strcspn(s, "} \t");
+	size_t lLen = strcspn(lKey, "} \t");
 	for (xmlNodePtr a = pN; a && a->type == XML_ELEMENT_NODE; a = a->parent) {
 		xmlNodePtr lD = x_child(prop_elem(a, "Resources"), NULL, 0);
 		char *lSrc = lD ? x_attr(lD, "Source") : NULL;
@@ -118,7 +118,7 @@ xmlNodePtr res_find(XDoc *pX, xmlNodePtr pN, const char *pRef)
 		}
 		for (xmlNodePtr c = x_child(lD, NULL, 0); c; c = c->next) {
 			char *lK = c->type == XML_ELEMENT_NODE ? attr_key(c) : NULL;
-			int lHit = lK && strlen(lK) == lLen && !strncmp(lK, s, lLen);
+			int lHit = lK && strlen(lK) == lLen && !strncmp(lK, lKey, lLen);
 			xmlFree(lK);
 			if (lHit)
 				return c;
@@ -231,16 +231,16 @@ static void geo_abbr(const char *pS, doubleMatrixC pM, Pts *pP)
 				continue;
 			}
 		}
-		const char *lW = lCmd ? strchr(lCmds, toupper(lCmd)) : NULL;
-		if (!lW)
+		const char *lAt = lCmd ? strchr(lCmds, toupper(lCmd)) : NULL;
+		if (!lAt)
 			return;
-		int lK = lArgc[lW - lCmds], i, lRel = islower(lCmd);
+		int lK = lArgc[lAt - lCmds], i, lRel = islower(lCmd);
 		for (i = 0; i < lK && num(&pS, &lA[i]); i++)
 			;
 		if (i < lK)
 			return;
 		double lOx = lRel ? lCx : 0, lOy = lRel ? lCy : 0;
-		switch (*lW) {
+		switch (*lAt) {
 		case 'M':
 			pt_add(pP, pM, lSx = lCx = lA[0] + lOx, lSy = lCy = lA[1] + lOy, 1);
 			lCmd = lRel ? 'l' : 'L';
@@ -250,7 +250,7 @@ static void geo_abbr(const char *pS, doubleMatrixC pM, Pts *pP)
 		case 'V': pt_add(pP, pM, lCx, lCy = lA[0] + lOy, 0); break;
 		case 'C':
 		case 'S':
-			if (*lW == 'S') {   /* first control point: the reflection of the last one */
+			if (*lAt == 'S') {   /* first control point: the reflection of the last one */
 				int lSmooth = lPrev && strchr("CcSs", lPrev);
 				memmove(lA + 2, lA, 4 * sizeof *lA);
 				lA[0] = lSmooth ? 2 * lCx - lLx - lOx : lCx - lOx;
@@ -911,20 +911,20 @@ EXPORT uint32_t NOPage_redo(NOHandler *pH) { return step(pH, 0); }
 
 /* ---- composition ---- */
 
-EXPORT void NOPage_copyResourcesFrom(NOHandler *pH, NOHandler *pO)
+EXPORT void NOPage_copyResourcesFrom(NOHandler *pH, NOHandler *pPage)
 {
 	xmlNodePtr lRoot;
 	XDoc *lX = page_x(pH, &lRoot);
-	Package *lSrc = lX ? pkg_of(pO) : NULL;
-	if (!lSrc || !part_of(pO)) {
+	Package *lSrc = lX ? pkg_of(pPage) : NULL;
+	if (!lSrc || !part_of(pPage)) {
 		if (lX)
-			pH->mError = pO && pO->mError ? pO->mError : E_ARG;
+			pH->mError = pPage && pPage->mError ? pPage->mError : E_ARG;
 		return;
 	}
 	static const uint32_t lTypes[] = { PT_Font, PT_Image };
 	uint32_t lIds[1024];
 	for (int t = 0; t < 2; t++) {   /* parts of another package are copied, the same one's linked */
-		uint32_t lK = pkg_page_resources(lSrc, pO->mID, lTypes[t], lIds, 1024);
+		uint32_t lK = pkg_page_resources(lSrc, pPage->mID, lTypes[t], lIds, 1024);
 		for (uint32_t i = 0; i < lK; i++)
 			pkg_copy_part(lX->pkg, lSrc, lIds[i], lX->part);
 	}
@@ -935,12 +935,12 @@ EXPORT void NOPage_copyResourcesFrom(NOHandler *pH, NOHandler *pO)
  * the new place. */
 static xmlNodePtr clone(xmlNodePtr pN, xmlNodePtr pParent)
 {
-	xmlNodePtr lK = NULL;
-	if (xmlDOMWrapCloneNode(NULL, pN->doc, pN, &lK, pParent->doc, pParent, 1, 0) || !lK)
+	xmlNodePtr lCopy = NULL;
+	if (xmlDOMWrapCloneNode(NULL, pN->doc, pN, &lCopy, pParent->doc, pParent, 1, 0) || !lCopy)
 		return NULL;
-	xmlAddChild(pParent, lK);
-	xmlDOMWrapReconcileNamespaces(NULL, lK, 0);
-	return lK;
+	xmlAddChild(pParent, lCopy);
+	xmlDOMWrapReconcileNamespaces(NULL, lCopy, 0);
+	return lCopy;
 }
 
 /* Rewrites the font/image references of copied markup for the page it now lives on, bringing
@@ -954,7 +954,7 @@ static void refs_rebase(XDoc *pX, xmlNodePtr pN, Package *pSrc, const char *pSNa
 		for (int i = 0; i < 2; i++) {
 			char *lV = x_attr(c, lAttrs[i]);
 			if (lV && lV[0] != '{') {
-				char *lFrag = strchr(lV, '#'), *lAbs, *lRel;
+				char *lFrag = strchr(lV, '#'), *lAbs, *lRef;
 				if (lFrag)
 					*lFrag = 0;
 				uint32_t lSid = (lAbs = uri_resolve(pSName, lV)) ? pkg_find(pSrc, lAbs) : 0;
@@ -962,13 +962,13 @@ static void refs_rebase(XDoc *pX, xmlNodePtr pN, Package *pSrc, const char *pSNa
 				if (lSid && lSid < 65536)
 					lNid = pMap[lSid] ? pMap[lSid] : (pMap[lSid] = pkg_copy_part(pX->pkg, pSrc, lSid, pX->part));
 				Part *lNp = lNid ? pkg_part(pX->pkg, lNid) : NULL;
-				if (lNp && (lRel = uri_absolute(lNp->name))) {
-					size_t lLen = strlen(lRel) + (lFrag ? strlen(lFrag + 1) + 2 : 1);
+				if (lNp && (lRef = uri_absolute(lNp->name))) {
+					size_t lLen = strlen(lRef) + (lFrag ? strlen(lFrag + 1) + 2 : 1);
 					char *lNv = malloc(lLen);
-					snprintf(lNv, lLen, lFrag ? "%s#%s" : "%s", lRel, lFrag ? lFrag + 1 : "");
+					snprintf(lNv, lLen, lFrag ? "%s#%s" : "%s", lRef, lFrag ? lFrag + 1 : "");
 					xmlSetProp(c, (const xmlChar *)lAttrs[i], (const xmlChar *)lNv);
 					free(lNv);
-					free(lRel);
+					free(lRef);
 				}
 				free(lAbs);
 			}
@@ -998,25 +998,25 @@ static void inline_sources(xmlNodePtr pN, Package *pSrc, const char *pSName)
 	}
 }
 
-EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *pH, NOHandler pO)
+EXPORT NOXHandler NOPage_copyPageOnTop(NOHandler *pH, NOHandler pPage)
 {
 	xmlNodePtr lRoot;
 	XDoc *lX = page_x(pH, &lRoot);
 	if (!lX)
 		return xh_err(pH->mError);
-	XDoc *lOx = xdoc_of(&pO);
+	XDoc *lOx = xdoc_of(&pPage);
 	xmlNodePtr lORoot = lOx ? xmlDocGetRootElement(lOx->doc) : NULL;
 	Part *lOp = lOx ? pkg_part(lOx->pkg, lOx->part) : NULL;
 	if (!lORoot || !lOp) {
-		pH->mError = pO.mError ? pO.mError : E_ARG;
+		pH->mError = pPage.mError ? pPage.mError : E_ARG;
 		return xh_err(pH->mError);
 	}
 	xmlNodePtr lCv = xmlNewDocNode(lX->doc, lRoot->ns, (const xmlChar *)"Canvas", NULL);
 	xmlAddChild(lRoot, lCv);   /* last, so a page copied onto itself stops at it */
 	for (xmlNodePtr c = lORoot->children; c && c != lCv; c = c->next) {
-		xmlNodePtr lK = c->type == XML_ELEMENT_NODE ? clone(c, lCv) : NULL;
-		if (lK && NODE_IS(c, "FixedPage.Resources"))
-			xmlNodeSetName(lK, (const xmlChar *)"Canvas.Resources");
+		xmlNodePtr lCopy = c->type == XML_ELEMENT_NODE ? clone(c, lCv) : NULL;
+		if (lCopy && NODE_IS(c, "FixedPage.Resources"))
+			xmlNodeSetName(lCopy, (const xmlChar *)"Canvas.Resources");
 	}
 	inline_sources(lCv, lOx->pkg, lOp->name);
 	uint32_t *lMap = calloc(65536, sizeof *lMap);
@@ -1041,13 +1041,13 @@ static int inline_refs(XDoc *pX, xmlNodePtr pN)
 			snprintf(lName, sizeof lName, "%s.%s", (const char *)pN->name, (const char *)lA->name);
 			xmlNodePtr lPe = xmlNewDocNode(pX->doc, pN->ns, (const xmlChar *)lName, NULL), lAt;
 			xmlAddChild(pN, lPe);
-			xmlNodePtr lK = clone(lR, lPe);
-			for (xmlAttrPtr ka = lK->properties; ka; ka = ka->next)
+			xmlNodePtr lCopy = clone(lR, lPe);
+			for (xmlAttrPtr ka = lCopy->properties; ka; ka = ka->next)
 				if (!strcmp((const char *)ka->name, "Key")) {
 					xmlRemoveProp(ka);
 					break;
 				}
-			for (xmlNsPtr *d = &lK->nsDef; *d; d = &(*d)->next)
+			for (xmlNsPtr *d = &lCopy->nsDef; *d; d = &(*d)->next)
 				if (!strcmp((const char *)(*d)->href, NS_KEY)) {
 					xmlNsPtr lGone = *d;
 					*d = lGone->next;

@@ -62,9 +62,9 @@ static char *rels_name(Package *pP, uint32_t pSource)
 	if (!pSource || !lSrc)
 		return strdup("/_rels/.rels");
 	const char *lSlash = strrchr(lSrc->name, '/');
-	size_t lDir = lSlash - lSrc->name;
+	size_t lDirLen = lSlash - lSrc->name;
 	char *lOut = malloc(strlen(lSrc->name) + 16);
-	sprintf(lOut, "%.*s/_rels/%s.rels", (int)lDir, lSrc->name, lSlash + 1);
+	sprintf(lOut, "%.*s/_rels/%s.rels", (int)lDirLen, lSrc->name, lSlash + 1);
 	return lOut;
 }
 
@@ -296,10 +296,10 @@ uint32_t rels_find(Package *pP, uint32_t pSource, const char *pType, uint32_t *p
 
 void rels_add(Package *pP, uint32_t pSource, const char *pType, uint32_t pTarget)
 {
-	uint32_t lOld[64];
-	uint32_t lN = rels_find(pP, pSource, pType, lOld, 64);
+	uint32_t lTargets[64];
+	uint32_t lN = rels_find(pP, pSource, pType, lTargets, 64);
 	for (uint32_t i = 0; i < lN; i++)
-		if (lOld[i] == pTarget)
+		if (lTargets[i] == pTarget)
 			return;
 	char *lName = rels_name(pP, pSource);
 	uint32_t lID = pkg_find(pP, lName);
@@ -385,7 +385,8 @@ uint32_t pkg_doc_of_page(Package *pP, uint32_t pPage)
 	return 0;
 }
 
-/* Fonts (FontUri) or images (ImageSource) that a page's markup names, and its required resources. */
+/* The fonts (FontUri) or images (ImageSource) that a page's markup names, added once each to the
+ * pCount ids in pOut (up to pMax); returns the new count. */
 static uint32_t markup_refs(Package *pP, uint32_t pPage, xmlNodePtr pN, const char *pAttr, uint32_t *pOut, uint32_t pCount, uint32_t pMax)
 {
 	for (; pN && pCount < pMax; pN = pN->next) {
@@ -517,10 +518,10 @@ static uint32_t copy_page(Package *pDst, uint32_t pDoc, Package *pSrc, uint32_t 
 /* ---- reading and writing ---- */
 Package *pkg_read(const unsigned char *pBuf, size_t pLen, uint32_t *pErr)
 {
-	zip_error_t lZErr;
-	zip_error_init(&lZErr);
-	zip_source_t *lSrc = zip_source_buffer_create(pBuf, pLen, 0, &lZErr);
-	zip_t *lZip = lSrc ? zip_open_from_source(lSrc, ZIP_RDONLY, &lZErr) : NULL;
+	zip_error_t lErr;
+	zip_error_init(&lErr);
+	zip_source_t *lSrc = zip_source_buffer_create(pBuf, pLen, 0, &lErr);
+	zip_t *lZip = lSrc ? zip_open_from_source(lSrc, ZIP_RDONLY, &lErr) : NULL;
 	if (!lZip) {
 		zip_source_free(lSrc);
 		*pErr = E_FORMAT;
@@ -537,10 +538,10 @@ Package *pkg_read(const unsigned char *pBuf, size_t pLen, uint32_t *pErr)
 		zip_file_t *lF = zip_fopen_index(lZip, i, 0);
 		zip_int64_t lGot = lF ? zip_fread(lF, lData, lSt.size) : -1;
 		zip_fclose(lF);
-		char *lPart = malloc(strlen(lName) + 2);
-		sprintf(lPart, "/%s", lName);
-		pkg_add(lP, lPart, "", PT_Unknown, lData, lGot < 0 ? 0 : (size_t)lGot);
-		free(lPart);
+		char *lPartName = malloc(strlen(lName) + 2);
+		sprintf(lPartName, "/%s", lName);
+		pkg_add(lP, lPartName, "", PT_Unknown, lData, lGot < 0 ? 0 : (size_t)lGot);
+		free(lPartName);
 	}
 	zip_close(lZip);
 	XDoc *lCT = pkg_xml(lP, pkg_find(lP, "/[Content_Types].xml"));
@@ -602,7 +603,7 @@ int pkg_write(Package *pP, unsigned char **pBuf, size_t *pLen)
 	zip_source_t *lSrc = zip_source_buffer_create(NULL, 0, 0, &lErr);
 	zip_source_keep(lSrc);
 	zip_t *lZip = zip_open_from_source(lSrc, ZIP_TRUNCATE, &lErr);
-	/* [Content_Types].xml is written anew: a Default for relationships, an Override for each part. */
+	/* [Content_Types].xml is written anew: a Default for relationships, an Override for each part but the .rels ones. */
 	xmlDocPtr lCT = xmlNewDoc(BAD_CAST "1.0");
 	xmlNodePtr lTypes = xmlNewNode(NULL, BAD_CAST "Types");
 	xmlDocSetRootElement(lCT, lTypes);
@@ -702,12 +703,12 @@ XDoc *xdoc_of(NOHandler *pH)
 static NOHandler handle(Package *pP, uint32_t pID)
 {
 	Part *lPart = pkg_part(pP, pID);
-	return (NOHandler){ pP, pID, lPart ? lPart->type : 0, lPart || !pID ? 0 : E_ARG };
+	return (NOHandler){ pP, pID, lPart ? lPart->type : PT_Unknown, lPart || !pID ? 0 : E_ARG };
 }
 
 static NOHandler handle_err(uint32_t pErr)
 {
-	return (NOHandler){ NULL, 0, 0, pErr };
+	return (NOHandler){ NULL, 0, PT_Unknown, pErr };
 }
 
 EXPORT NOHandler NOHandler_empty(void) { return handle_err(0); }
@@ -887,7 +888,7 @@ EXPORT void NOPackage_setDirty(NOHandler *pH, uint32_t pDirty)
 EXPORT uint32_t NOPackage_getTypeForID(NOHandler *pH, uint32_t pID)
 {
 	Part *lPart = pkg_part(pkg_of(pH), pID);
-	return lPart ? lPart->type : 0;
+	return lPart ? lPart->type : PT_Unknown;
 }
 
 static uint32_t core_id(Package *pP)

@@ -88,14 +88,14 @@ static uint32_t refs_of(NOHandler *pH, Ref **pOut)
 	return lN;
 }
 
-static GXPSPage *gx_page(Gx *pG, Ref pRef, double *pW, double *pH)
+static GXPSPage *gx_page(Gx *pG, Ref pRef, double *pW, double *pHt)
 {
 	GXPSDocument *lDoc = gxps_file_get_document(pG->mFile, pRef.mDoc, NULL);
 	GXPSPage *lPage = lDoc ? gxps_document_get_page(lDoc, pRef.mPage, NULL) : NULL;
 	if (lDoc)
 		g_object_unref(lDoc);
 	if (lPage)
-		gxps_page_get_size(lPage, pW, pH);
+		gxps_page_get_size(lPage, pW, pHt);
 	return lPage;
 }
 
@@ -110,7 +110,7 @@ static int gx_draw(GXPSPage *pPage, cairo_t *pCr)
 	return lOk;
 }
 
-/* Renders one page into a pW × pH ARGB32 buffer on white, the page rectangle pRect (page units;
+/* Renders one page into a pW × pHt ARGB32 buffer on white, the page rectangle pRect (page units;
  * NULL: the whole page) scaled to fill it. pBuf NULL: a buffer is malloc'd into *pOwn.
  * Returns the stride, 0 on error (pH->mError set). */
 static uint32_t raster(NOHandler *pH, unsigned char *pBuf, uint32_t pW, uint32_t pHt, const doubleRectC *pRect, uint32_t pAA, unsigned char **pOwn)
@@ -168,7 +168,7 @@ EXPORT uint32_t NOPage_renderToImagePartial(NOHandler *pH, const char *pBuf, uin
 	return raster(pH, (unsigned char *)pBuf, pW, pHt, &pRect, pAA, NULL);
 }
 
-/* The output file name of a call, or NULL with error 4 when none is given. */
+/* The output file name of a call, or NULL with E_NOTHING when none is given. */
 static char *out_name(NOHandler *pH, const char *pBytes)
 {
 	char *lName = cstr(pBytes);
@@ -266,7 +266,7 @@ static uint32_t vector(NOHandler *pH, const char *pFile, Sink *pMem, int pSvg, N
 		lErr = E_IO;
 	else
 		lErr = gx_open(&lG, pkg_of(pH));
-	double lK = pSvg ? 1 : 72.0 / 96, lPW = 0, lPH = 0;
+	double lScale = pSvg ? 1 : 72.0 / 96, lPW = 0, lPH = 0;
 	cairo_surface_t *lS = NULL;
 	for (uint32_t i = 0; i < lN && !lErr; i++) {
 		GXPSPage *lPage = gx_page(&lG, lRefs[i], &lPW, &lPH);
@@ -276,7 +276,7 @@ static uint32_t vector(NOHandler *pH, const char *pFile, Sink *pMem, int pSvg, N
 		}
 		if (!lS) {
 			lS = pSvg ? cairo_svg_surface_create_for_stream(sink_write, lOut, lPW, lPH)
-				: cairo_pdf_surface_create_for_stream(sink_write, lOut, lPW * lK, lPH * lK);
+				: cairo_pdf_surface_create_for_stream(sink_write, lOut, lPW * lScale, lPH * lScale);
 			if (pSvg)
 				cairo_svg_surface_set_document_unit(lS, CAIRO_SVG_UNIT_PX);
 			for (size_t m = 0; pOpts && !pSvg && m < sizeof mMeta / sizeof *mMeta; m++) {
@@ -285,9 +285,9 @@ static uint32_t vector(NOHandler *pH, const char *pFile, Sink *pMem, int pSvg, N
 					cairo_pdf_surface_set_metadata(lS, mMeta[m].mField, lV);
 			}
 		} else
-			cairo_pdf_surface_set_size(lS, lPW * lK, lPH * lK);
+			cairo_pdf_surface_set_size(lS, lPW * lScale, lPH * lScale);
 		cairo_t *lCr = cairo_create(lS);
-		cairo_scale(lCr, lK, lK);
+		cairo_scale(lCr, lScale, lScale);
 		if (!gx_draw(lPage, lCr))
 			lErr = E_FORMAT;
 		cairo_show_page(lCr);

@@ -246,7 +246,7 @@ static void jpeg_info(const unsigned char *pB, size_t pN, ImgInfo *pInfo)
 
 /* libtiff over a buffer in memory. */
 typedef struct { const unsigned char *b; toff_t n, pos; } Mem;
-static tmsize_t m_read(thandle_t pH, void *pD, tmsize_t pC)
+static tmsize_t mem_read(thandle_t pH, void *pD, tmsize_t pC)
 {
 	Mem *lM = pH;
 	if (lM->pos >= lM->n)
@@ -257,21 +257,21 @@ static tmsize_t m_read(thandle_t pH, void *pD, tmsize_t pC)
 	lM->pos += pC;
 	return pC;
 }
-static tmsize_t m_write(thandle_t pH, void *pD, tmsize_t pC) { return 0; }
-static toff_t m_seek(thandle_t pH, toff_t pO, int pWhence)
+static tmsize_t mem_write(thandle_t pH, void *pD, tmsize_t pC) { return 0; }
+static toff_t mem_seek(thandle_t pH, toff_t pO, int pWhence)
 {
 	Mem *lM = pH;
 	return lM->pos = pWhence == SEEK_SET ? pO : pWhence == SEEK_CUR ? lM->pos + pO : lM->n + pO;
 }
-static int m_close(thandle_t pH) { return 0; }
-static toff_t m_size(thandle_t pH) { return ((Mem *)pH)->n; }
-static int m_map(thandle_t pH, void **pD, toff_t *pN) { return 0; }
-static void m_unmap(thandle_t pH, void *pD, toff_t pN) {}
+static int mem_close(thandle_t pH) { return 0; }
+static toff_t mem_size(thandle_t pH) { return ((Mem *)pH)->n; }
+static int mem_map(thandle_t pH, void **pD, toff_t *pN) { return 0; }
+static void mem_unmap(thandle_t pH, void *pD, toff_t pN) {}
 
 static void tiff_info(const unsigned char *pB, size_t pN, ImgInfo *pInfo)
 {
 	Mem lM = { pB, pN, 0 };
-	TIFF *lT = TIFFClientOpen("image", "rm", &lM, m_read, m_write, m_seek, m_close, m_size, m_map, m_unmap);
+	TIFF *lT = TIFFClientOpen("image", "rm", &lM, mem_read, mem_write, mem_seek, mem_close, mem_size, mem_map, mem_unmap);
 	if (!lT)
 		return;
 	uint16_t lBits = 1, lSpp = 1, lPhoto = PHOTOMETRIC_RGB, lUnit = RESUNIT_INCH;
@@ -314,7 +314,7 @@ static uint32_t img_info(const unsigned char *pB, size_t pN, const char *pCType,
 	return pInfo->fmt;
 }
 
-/* The image part's bytes (malloc'd) and header; an unknown format is error 3. */
+/* The image part's bytes (malloc'd) and header; an unknown format is E_FORMAT. */
 static unsigned char *image_of(NOHandler *pH, ImgInfo *pInfo, size_t *pN)
 {
 	Package *lP = typed(pH, PT_Image);
@@ -389,7 +389,7 @@ static uint32_t add_resource(Package *pP, uint32_t pPage, const char *pExt, uint
 	return lID;
 }
 
-/* A font or image file added to the page (error 2 unreadable, 3 not a font/image). */
+/* A font or image file added to the page (E_IO unreadable, E_FORMAT not a font/image). */
 static NOHandler add_file(NOHandler *pH, const char *pPath, uint32_t pType)
 {
 	size_t lN;
@@ -517,7 +517,7 @@ EXPORT NOHandler NOPackage_createFromImage(const char *pFile)
 	ImgInfo lInfo;
 	char *lPath = cstr(pFile), *lOut = NULL;
 	unsigned char *lB = lPath ? read_file(lPath, &lN) : NULL;
-	NOHandler lH = handler(NULL, 0, 0);
+	NOHandler lH = handler(NULL, 0, PT_Unknown);
 	if (!lB)
 		lH.mError = E_IO;
 	else if (!img_info(lB, lN, NULL, &lInfo) || !lInfo.w || !lInfo.h) {

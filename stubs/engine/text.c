@@ -76,7 +76,7 @@ static XDoc *page_x(NOHandler *pH)
 	return lX;
 }
 
-/* The page part ids of a FixedDocument handler (malloc'd), else error 1 and NULL. */
+/* The page part ids of a FixedDocument handler (malloc'd), else E_ARG and NULL. */
 static uint32_t *doc_pages(NOHandler *pH, Package **pP, uint32_t *pN)
 {
 	Package *lP = *pP = pkg_of(pH);
@@ -98,11 +98,11 @@ static char *run_text(xmlNodePtr pG, int *pSkip)
 	return lText;
 }
 
-static int cps(const char *s, size_t pBytes)   /* code points in the first pBytes of s */
+static int cps(const char *pText, size_t pBytes)   /* code points in the first pBytes of pText */
 {
 	int lN = 0;
-	for (size_t i = 0; i < pBytes && s[i]; i++)
-		lN += ((unsigned char)s[i] & 0xC0) != 0x80;
+	for (size_t i = 0; i < pBytes && pText[i]; i++)
+		lN += ((unsigned char)pText[i] & 0xC0) != 0x80;
 	return lN;
 }
 
@@ -129,19 +129,19 @@ static int find_run(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
 	Find *lF = pCtx;
 	int lSkip, lDone = 0;
-	char *s = run_text(pG, &lSkip);
+	char *lText = run_text(pG, &lSkip);
 	size_t lLen = strlen(lF->find);
-	for (char *p = s ? strstr(s + lSkip, lF->find) : NULL; p && !lDone; p = strstr(p + lLen, lF->find)) {
+	for (char *p = lText ? strstr(lText + lSkip, lF->find) : NULL; p && !lDone; p = strstr(p + lLen, lF->find)) {
 		if (lF->want < 0 || lF->seen == lF->want) {
 			doubleRectC lBox;
-			int lFrom = cps(s + lSkip, p - s - lSkip);
+			int lFrom = cps(lText + lSkip, p - lText - lSkip);
 			glyphs_box(pX, pG, lFrom, lFrom + cps(p, lLen), &lBox);
 			ts_add(lF->t, node_id(pX, pG), node_ctm(pG), lBox, p, lLen);
 			lDone = lF->want >= 0;
 		}
 		lF->seen++;
 	}
-	xmlFree(s);
+	xmlFree(lText);
 	return lDone;
 }
 
@@ -203,13 +203,13 @@ EXPORT NOVoidHandler NOPage_getTextSelection(NOHandler *pH)
 /* The marquee: whole runs whose boxes meet the rectangle. */
 static int marquee_run(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
-	doubleRectC *r = pCtx, b;
+	doubleRectC *lRect = pCtx, lBox;
 	int lSkip;
-	char *s = run_text(pG, &lSkip);
-	if (s && glyphs_box(pX, pG, 0, -1, &b) && b.mLeft <= r->mRight && b.mRight >= r->mLeft
-			&& b.mTop <= r->mBottom && b.mBottom >= r->mTop)
-		ts_add(pX->tsel, node_id(pX, pG), node_ctm(pG), b, s + lSkip, strlen(s + lSkip));
-	xmlFree(s);
+	char *lText = run_text(pG, &lSkip);
+	if (lText && glyphs_box(pX, pG, 0, -1, &lBox) && lBox.mLeft <= lRect->mRight && lBox.mRight >= lRect->mLeft
+			&& lBox.mTop <= lRect->mBottom && lBox.mBottom >= lRect->mTop)
+		ts_add(pX->tsel, node_id(pX, pG), node_ctm(pG), lBox, lText + lSkip, strlen(lText + lSkip));
+	xmlFree(lText);
 	return 0;
 }
 
@@ -222,7 +222,7 @@ EXPORT void NOPage_selectTextMarquee(NOHandler *pH, doubleRectC pRect)
 	walk(lX, xmlDocGetRootElement(lX->doc), marquee_run, &pRect);
 }
 
-/* The Glyphs element with that id on the page, else error 1. */
+/* The Glyphs element with that id on the page, else E_ARG. */
 static xmlNodePtr run_by_id(NOHandler *pH, XDoc *pX, uint32_t pID)
 {
 	xmlNodePtr lG = pX ? node_by_id(pX, pID) : NULL;
@@ -238,14 +238,14 @@ EXPORT void NOPage_getTextProperties(NOHandler *pH, uint32_t pID, double *pX1, d
 {
 	XDoc *lX = page_x(pH);
 	xmlNodePtr lG = run_by_id(pH, lX, pID);
-	doubleRectC b = { 0, 0, 0, 0 };
+	doubleRectC lBox = { 0, 0, 0, 0 };
 	if (lG)
-		glyphs_box(lX, lG, 0, -1, &b);
+		glyphs_box(lX, lG, 0, -1, &lBox);
 	/* clockwise from the top left */
-	*pX1 = *pX4 = b.mLeft;
-	*pX2 = *pX3 = b.mRight;
-	*pY1 = *pY2 = b.mTop;
-	*pY3 = *pY4 = b.mBottom;
+	*pX1 = *pX4 = lBox.mLeft;
+	*pX2 = *pX3 = lBox.mRight;
+	*pY1 = *pY2 = lBox.mTop;
+	*pY3 = *pY4 = lBox.mBottom;
 	*pSize = lG ? x_num(lG, "FontRenderingEmSize", 0) : 0;
 }
 
@@ -253,24 +253,24 @@ EXPORT void NOPage_getTextProperties(NOHandler *pH, uint32_t pID, double *pX1, d
 static uint32_t replace_run(XDoc *pX, xmlNodePtr pG, const char *pFind, const char *pWith, int pDry)
 {
 	int lSkip;
-	char *s = run_text(pG, &lSkip);
+	char *lText = run_text(pG, &lSkip);
 	size_t lFL = strlen(pFind), lWL = strlen(pWith);
 	uint32_t lN = 0;
-	for (char *p = s ? strstr(s + lSkip, pFind) : NULL; p; p = strstr(p + lFL, pFind))
+	for (char *p = lText ? strstr(lText + lSkip, pFind) : NULL; p; p = strstr(p + lFL, pFind))
 		lN++;
 	if (lN && !pDry) {
-		char *lOut = malloc(strlen(s) + lN * lWL + 3), *o = lOut + 2, *v = o;
-		const char *q = s + lSkip;
-		for (char *p; (p = strstr(q, pFind)); q = p + lFL) {
-			memcpy(o, q, p - q);
-			o = stpcpy(o + (p - q), pWith);
+		char *lOut = malloc(strlen(lText) + lN * lWL + 3), *lW = lOut + 2, *lValue = lW;
+		const char *lRest = lText + lSkip;
+		for (char *p; (p = strstr(lRest, pFind)); lRest = p + lFL) {
+			memcpy(lW, lRest, p - lRest);
+			lW = stpcpy(lW + (p - lRest), pWith);
 		}
-		strcpy(o, q);
-		if (lSkip || *v == '{')            /* the escape stays, or is needed before a '{' */
-			memcpy(v = lOut, "{}", 2);
-		xmlSetProp(pG, BAD_CAST "UnicodeString", BAD_CAST v);
+		strcpy(lW, lRest);
+		if (lSkip || *lValue == '{')       /* the escape stays, or is needed before a '{' */
+			memcpy(lValue = lOut, "{}", 2);
+		xmlSetProp(pG, BAD_CAST "UnicodeString", BAD_CAST lValue);
 		xmlUnsetProp(pG, BAD_CAST "Indices");
-		if (!*o && o == lOut + 2) {        /* no text left: a run with none is not valid markup */
+		if (!*lW && lW == lOut + 2) {      /* no text left: a run with none is not valid markup */
 			xmlUnlinkNode(pG);
 			xmlFreeNode(pG);
 		}
@@ -278,7 +278,7 @@ static uint32_t replace_run(XDoc *pX, xmlNodePtr pG, const char *pFind, const ch
 		x_dirty(pX);
 		free(lOut);
 	}
-	xmlFree(s);
+	xmlFree(lText);
 	return lN;
 }
 
@@ -325,9 +325,9 @@ static int replace_each(XDoc *pX, xmlNodePtr pG, void *pCtx)
 {
 	Replace *lR = pCtx;
 	int lSkip;
-	char *s = run_text(pG, &lSkip);
-	int lHit = s && strstr(s + lSkip, lR->find);
-	xmlFree(s);
+	char *lText = run_text(pG, &lSkip);
+	int lHit = lText && strstr(lText + lSkip, lR->find);
+	xmlFree(lText);
 	if (!lHit)
 		return 0;
 	uint32_t lFont = run_font(pX, pG), i = 0, lN = NOVector_size(lR->missing);
@@ -348,18 +348,18 @@ EXPORT uint32_t NODocument_searchAndReplaceText(NOHandler *pH, const char *pSear
 	Package *lP;
 	uint32_t lN = 0, *lPages = doc_pages(pH, &lP, &lN);
 	char *lFind = cstr(pSearch), *lWith = cstr(pReplace);
-	Replace r = { lFind, lWith ? lWith : "", &pMissing, pDryRun != 0, 0 };
+	Replace lReplace = { lFind, lWith ? lWith : "", &pMissing, pDryRun != 0, 0 };
 	if (lPages && (!lFind || !*lFind))
 		pH->mError = E_ARG;
 	for (uint32_t i = 0; lPages && !pH->mError && i < lN; i++) {
 		XDoc *lX = pkg_xml(lP, lPages[i]);
 		if (lX)
-			walk(lX, xmlDocGetRootElement(lX->doc), replace_each, &r);
+			walk(lX, xmlDocGetRootElement(lX->doc), replace_each, &lReplace);
 	}
 	free(lPages);
 	free(lFind);
 	free(lWith);
-	return r.count;
+	return lReplace.count;
 }
 
 /* The first element from pN on (and below) whose Name is pName. */
@@ -381,10 +381,10 @@ static xmlNodePtr by_name(xmlNodePtr pN, const char *pName)
 /* Does the reference, against the document or against the page itself, name this page? */
 static int names_page(const char *pRef, const char *pDoc, const char *pPage)
 {
-	char *lA = uri_resolve(pDoc, pRef), *lB = uri_resolve(pPage, pRef);
-	int lHit = (lA && !strcasecmp(lA, pPage)) || (lB && !strcasecmp(lB, pPage));
-	free(lA);
-	free(lB);
+	char *lFromDoc = uri_resolve(pDoc, pRef), *lFromPage = uri_resolve(pPage, pRef);
+	int lHit = (lFromDoc && !strcasecmp(lFromDoc, pPage)) || (lFromPage && !strcasecmp(lFromPage, pPage));
+	free(lFromDoc);
+	free(lFromPage);
 	return lHit;
 }
 
@@ -447,7 +447,7 @@ EXPORT uint32_t NOTextSelection_getNumberOfSelections(NOVoidHandler *pH)
 	return lT ? lT->n : 0;
 }
 
-/* The pIndex-th entry, else error 1 and NULL. */
+/* The pIndex-th entry, else E_ARG and NULL. */
 static TItem *ts_item(NOVoidHandler *pH, uint32_t pIndex)
 {
 	TSel *lT = ts_of(pH);

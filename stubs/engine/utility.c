@@ -22,32 +22,32 @@ EXPORT void NOUtility_getCSVFileColumnNames(const char *pFile, NOVoidHandler *pN
 	if (!pNames)
 		return;
 	pNames->mError = 0;
-	size_t lN = 0, i = 0, k = 0;
-	unsigned char *lB = live_is(pNames->mPtr, K_STRVEC) ? file_of(pFile, &lN) : NULL;
+	size_t lLen = 0, i = 0, lFieldLen = 0;
+	unsigned char *lB = live_is(pNames->mPtr, K_STRVEC) ? file_of(pFile, &lLen) : NULL;
 	if (!lB) {
 		pNames->mError = live_is(pNames->mPtr, K_STRVEC) ? E_IO : E_ARG;
 		return;
 	}
-	if (lN >= 3 && !memcmp(lB, "\xEF\xBB\xBF", 3))
+	if (lLen >= 3 && !memcmp(lB, "\xEF\xBB\xBF", 3))
 		i = 3;
-	char *lField = malloc(lN + 1);
-	int lQuoted = 0, lAny = i < lN && lB[i] != '\n' && lB[i] != '\r';
+	char *lField = malloc(lLen + 1);
+	int lQuoted = 0, lAny = i < lLen && lB[i] != '\n' && lB[i] != '\r';
 	for (; lAny; i++) {
-		int lChar = i < lN ? lB[i] : -1;
-		if (lQuoted && lChar == '"' && i + 1 < lN && lB[i + 1] == '"')
-			lField[k++] = lB[i++];
+		int lChar = i < lLen ? lB[i] : -1;
+		if (lQuoted && lChar == '"' && i + 1 < lLen && lB[i + 1] == '"')
+			lField[lFieldLen++] = lB[i++];
 		else if (lChar == '"')
 			lQuoted = !lQuoted;
 		else if (lQuoted && lChar >= 0)
-			lField[k++] = lChar;
+			lField[lFieldLen++] = lChar;
 		else if (lChar == ',' || lChar == '\n' || lChar == '\r' || lChar < 0) {
-			lField[k] = 0;
+			lField[lFieldLen] = 0;
 			strvec_push(pNames->mPtr, lField);
-			k = 0;
+			lFieldLen = 0;
 			if (lChar != ',')
 				break;
 		} else
-			lField[k++] = lChar;
+			lField[lFieldLen++] = lChar;
 	}
 	free(lField);
 	free(lB);
@@ -60,25 +60,25 @@ int color_parse(const char *pText, double pV[4])
 {
 	const char *lP = pText + strspn(pText, " \t");
 	char *lEnd = (char *)lP;
-	double lW[4];
+	double lValues[4];
 	int lN = 0, lKind = *lP == '#' ? 1 : strncasecmp(lP, "sc#", 3) ? 0 : 2;
 	if (lKind == 1) {
 		size_t lLen = strspn(lP + 1, "0123456789abcdefABCDEF");
-		unsigned long lX = strtoul(lP + 1, &lEnd, 16);
+		unsigned long lPacked = strtoul(lP + 1, &lEnd, 16);
 		lN = lLen == 6 || lLen == 8 ? lLen / 2 : 0;
-		for (int i = lN - 1; i >= 0; i--, lX >>= 8)
-			lW[i] = (lX & 255) / 255.0;
+		for (int i = lN - 1; i >= 0; i--, lPacked >>= 8)
+			lValues[i] = (lPacked & 255) / 255.0;
 	} else if (lKind == 2)
 		for (lP += 3; lN < 4; lN++, lP = lEnd + strspn(lEnd, " \t,")) {
 			char *lNext;
-			lW[lN] = strtod(lP, &lNext);
+			lValues[lN] = strtod(lP, &lNext);
 			if (lNext == lP)
 				break;
 			lEnd = lNext;
 		}
 	pV[0] = 1;
 	if ((lN == 3 || lN == 4) && !lEnd[strspn(lEnd, " \t")]) {
-		memcpy(pV + 4 - lN, lW, lN * sizeof(double));
+		memcpy(pV + 4 - lN, lValues, lN * sizeof(double));
 		return lKind;
 	}
 	memset(pV, 0, 4 * sizeof(double));
