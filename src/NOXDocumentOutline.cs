@@ -35,7 +35,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumOutlineEntry() {
-            return (NAXDocumentOutline_getNumOutlineEntry(ref this.mHandler));
+            return NAXDocumentOutline_getNumOutlineEntry(ref this.mHandler);
 	    }
 
 	    /// <summary>
@@ -46,7 +46,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteOutlineEntry(uint pIndex) {
-            return (NAXDocumentOutline_deleteOutlineEntry(ref this.mHandler, pIndex));
+            return NAXDocumentOutline_deleteOutlineEntry(ref this.mHandler, pIndex);
 	    }
 
 	    public void intialize() {
@@ -58,11 +58,11 @@ namespace CalbeVik
         /// </summary>
         public NOXHandler getChild(uint pIndex)
         {
-            return (NAXDocumentOutline_getChild(ref this.mHandler, pIndex));
+            return NAXDocumentOutline_getChild(ref this.mHandler, pIndex);
         }
 
 	    public uint getNumChilds() {
-            return (NAXDocumentOutline_getNumChilds(ref this.mHandler));
+            return NAXDocumentOutline_getNumChilds(ref this.mHandler);
 	    }
     }
 }

@@ -35,7 +35,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumListItemStructure() {
-            return (NAXList_getNumListItemStructure(ref this.mHandler));
+            return NAXList_getNumListItemStructure(ref this.mHandler);
 	    }
 
 	    /// <summary>
@@ -46,7 +46,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteListItemStructure(uint pIndex) {
-            return (NAXList_deleteListItemStructure(ref this.mHandler, pIndex));
+            return NAXList_deleteListItemStructure(ref this.mHandler, pIndex);
 	    }
 
 	    public void intialize() {
@@ -58,11 +58,11 @@ namespace CalbeVik
         /// </summary>
         public NOXHandler getChild(uint pIndex)
         {
-            return (NAXList_getChild(ref this.mHandler, pIndex));
+            return NAXList_getChild(ref this.mHandler, pIndex);
         }
 
 	    public uint getNumChilds() {
-            return (NAXList_getNumChilds(ref this.mHandler));
+            return NAXList_getNumChilds(ref this.mHandler);
 	    }
     }
 }

@@ -37,11 +37,11 @@ namespace CalbeVik
 	    }
 
 	    public uint hasOutlineLevel() {
-            return (NAXOutlineEntry_hasOutlineLevel(ref this.mHandler));
+            return NAXOutlineEntry_hasOutlineLevel(ref this.mHandler);
 	    }
 
 	    public uint removeOutlineLevel() {
-            return (NAXOutlineEntry_removeOutlineLevel(ref this.mHandler));
+            return NAXOutlineEntry_removeOutlineLevel(ref this.mHandler);
 	    }
 
 	    public void setOutlineLevel(int pObject) {
@@ -52,7 +52,7 @@ namespace CalbeVik
 	    /// Static on the native side; it does not use this entry's handle.
 	    /// </summary>
 	    public int getDefaultOutlineLevel() {
-            return (NAXOutlineEntry_getDefaultOutlineLevel());
+            return NAXOutlineEntry_getDefaultOutlineLevel();
 	    }
 
 	    /// <summary>
@@ -65,11 +65,11 @@ namespace CalbeVik
 	    }
 
 	    public uint hasOutlineTarget() {
-            return (NAXOutlineEntry_hasOutlineTarget(ref this.mHandler));
+            return NAXOutlineEntry_hasOutlineTarget(ref this.mHandler);
 	    }
 
 	    public uint removeOutlineTarget() {
-            return (NAXOutlineEntry_removeOutlineTarget(ref this.mHandler));
+            return NAXOutlineEntry_removeOutlineTarget(ref this.mHandler);
 	    }
 
 	    public void setOutlineTarget(NOVoidHandler pObject) {
@@ -82,11 +82,11 @@ namespace CalbeVik
 	    }
 
 	    public uint hasDescription() {
-            return (NAXOutlineEntry_hasDescription(ref this.mHandler));
+            return NAXOutlineEntry_hasDescription(ref this.mHandler);
 	    }
 
 	    public uint removeDescription() {
-            return (NAXOutlineEntry_removeDescription(ref this.mHandler));
+            return NAXOutlineEntry_removeDescription(ref this.mHandler);
 	    }
 
 	    public void setDescription(NOVoidHandler pObject) {

@@ -45,7 +45,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumImageBrush() {
-            return (NAXResourceDictionary_getNumImageBrush(ref this.mHandler));
+            return NAXResourceDictionary_getNumImageBrush(ref this.mHandler);
 	    }
 
 	    /// <summary>
@@ -56,7 +56,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteImageBrush(uint pIndex) {
-            return (NAXResourceDictionary_deleteImageBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteImageBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXLinearGradientBrush getLinearGradientBrush(uint pIndex) {
@@ -64,7 +64,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumLinearGradientBrush() {
-            return (NAXResourceDictionary_getNumLinearGradientBrush(ref this.mHandler));
+            return NAXResourceDictionary_getNumLinearGradientBrush(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXLinearGradientBrush createLinearGradientBrush(uint pIndex) {
@@ -72,7 +72,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteLinearGradientBrush(uint pIndex) {
-            return (NAXResourceDictionary_deleteLinearGradientBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteLinearGradientBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXRadialGradientBrush getRadialGradientBrush(uint pIndex) {
@@ -80,7 +80,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumRadialGradientBrush() {
-            return (NAXResourceDictionary_getNumRadialGradientBrush(ref this.mHandler));
+            return NAXResourceDictionary_getNumRadialGradientBrush(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXRadialGradientBrush createRadialGradientBrush(uint pIndex) {
@@ -88,7 +88,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteRadialGradientBrush(uint pIndex) {
-            return (NAXResourceDictionary_deleteRadialGradientBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteRadialGradientBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXVisualBrush getVisualBrush(uint pIndex) {
@@ -96,7 +96,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumVisualBrush() {
-            return (NAXResourceDictionary_getNumVisualBrush(ref this.mHandler));
+            return NAXResourceDictionary_getNumVisualBrush(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXVisualBrush createVisualBrush(uint pIndex) {
@@ -104,7 +104,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteVisualBrush(uint pIndex) {
-            return (NAXResourceDictionary_deleteVisualBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteVisualBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXSolidColorBrush getSolidColorBrush(uint pIndex) {
@@ -112,7 +112,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumSolidColorBrush() {
-            return (NAXResourceDictionary_getNumSolidColorBrush(ref this.mHandler));
+            return NAXResourceDictionary_getNumSolidColorBrush(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXSolidColorBrush createSolidColorBrush(uint pIndex) {
@@ -120,7 +120,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteSolidColorBrush(uint pIndex) {
-            return (NAXResourceDictionary_deleteSolidColorBrush(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteSolidColorBrush(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXMatrixTransform getMatrixTransform(uint pIndex) {
@@ -128,7 +128,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumMatrixTransform() {
-            return (NAXResourceDictionary_getNumMatrixTransform(ref this.mHandler));
+            return NAXResourceDictionary_getNumMatrixTransform(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXMatrixTransform createMatrixTransform(uint pIndex) {
@@ -136,7 +136,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteMatrixTransform(uint pIndex) {
-            return (NAXResourceDictionary_deleteMatrixTransform(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteMatrixTransform(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXPathGeometry getPathGeometry(uint pIndex) {
@@ -144,7 +144,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumPathGeometry() {
-            return (NAXResourceDictionary_getNumPathGeometry(ref this.mHandler));
+            return NAXResourceDictionary_getNumPathGeometry(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXPathGeometry createPathGeometry(uint pIndex) {
@@ -152,7 +152,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deletePathGeometry(uint pIndex) {
-            return (NAXResourceDictionary_deletePathGeometry(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deletePathGeometry(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXPath getPath(uint pIndex) {
@@ -160,7 +160,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumPath() {
-            return (NAXResourceDictionary_getNumPath(ref this.mHandler));
+            return NAXResourceDictionary_getNumPath(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXPath createPath(uint pIndex) {
@@ -168,7 +168,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deletePath(uint pIndex) {
-            return (NAXResourceDictionary_deletePath(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deletePath(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXGlyphs getGlyphs(uint pIndex) {
@@ -176,7 +176,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumGlyphs() {
-            return (NAXResourceDictionary_getNumGlyphs(ref this.mHandler));
+            return NAXResourceDictionary_getNumGlyphs(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXGlyphs createGlyphs(uint pIndex) {
@@ -184,7 +184,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteGlyphs(uint pIndex) {
-            return (NAXResourceDictionary_deleteGlyphs(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteGlyphs(ref this.mHandler, pIndex);
 	    }
 
 	    public CalbeVik.NOXCanvas getCanvas(uint pIndex) {
@@ -192,7 +192,7 @@ namespace CalbeVik
 	    }
 
 	    public uint getNumCanvas() {
-            return (NAXResourceDictionary_getNumCanvas(ref this.mHandler));
+            return NAXResourceDictionary_getNumCanvas(ref this.mHandler);
 	    }
 
 	    public CalbeVik.NOXCanvas createCanvas(uint pIndex) {
@@ -200,7 +200,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteCanvas(uint pIndex) {
-            return (NAXResourceDictionary_deleteCanvas(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_deleteCanvas(ref this.mHandler, pIndex);
 	    }
 
 	    /// <summary>
@@ -212,14 +212,14 @@ namespace CalbeVik
 	    }
 
 	    public uint hasSource() {
-            return (NAXResourceDictionary_hasSource(ref this.mHandler));
+            return NAXResourceDictionary_hasSource(ref this.mHandler);
 	    }
 
 	    /// <summary>
 	    /// The value returned is passed through from the native side.
 	    /// </summary>
 	    public uint removeSource() {
-            return (NAXResourceDictionary_removeSource(ref this.mHandler));
+            return NAXResourceDictionary_removeSource(ref this.mHandler);
 	    }
 
 	    public void setSource(NOVoidHandler pObject) {
@@ -235,11 +235,11 @@ namespace CalbeVik
         /// </summary>
         public NOXHandler getChild(uint pIndex)
         {
-            return (NAXResourceDictionary_getChild(ref this.mHandler, pIndex));
+            return NAXResourceDictionary_getChild(ref this.mHandler, pIndex);
         }
 
 	    public uint getNumChilds() {
-            return (NAXResourceDictionary_getNumChilds(ref this.mHandler));
+            return NAXResourceDictionary_getNumChilds(ref this.mHandler);
 	    }
     }
 }

@@ -42,7 +42,7 @@ namespace CalbeVik
         }
 
 	    public uint getNumStoryFragment() {
-            return (NAXStoryFragments_getNumStoryFragment(ref this.mHandler));
+            return NAXStoryFragments_getNumStoryFragment(ref this.mHandler);
 	    }
 
 	    /// <summary>
@@ -53,7 +53,7 @@ namespace CalbeVik
 	    }
 
 	    public uint deleteStoryFragment(uint pIndex) {
-            return (NAXStoryFragments_deleteStoryFragment(ref this.mHandler, pIndex));
+            return NAXStoryFragments_deleteStoryFragment(ref this.mHandler, pIndex);
 	    }
 
 	    public void intialize() {
@@ -65,11 +65,11 @@ namespace CalbeVik
         /// </summary>
         public NOXHandler getChild(uint pIndex)
         {
-            return (NAXStoryFragments_getChild(ref this.mHandler, pIndex));
+            return NAXStoryFragments_getChild(ref this.mHandler, pIndex);
         }
 
 	    public uint getNumChilds() {
-            return (NAXStoryFragments_getNumChilds(ref this.mHandler));
+            return NAXStoryFragments_getNumChilds(ref this.mHandler);
 	    }
     }
 }
